@@ -1,0 +1,15 @@
+namespace LordeLix.AlvaLio
+{
+	/// <summary>
+	/// Ends automatic play outright, not just pausing it.
+	/// </summary>
+	public class IGB_StopAutospinButton : IGB_Button 
+	{
+		protected override void MouseReleased()
+		{
+			base.MouseReleased ();
+			
+			IG_AutospinManager.EndAutospin();
+		}
+	}
+}

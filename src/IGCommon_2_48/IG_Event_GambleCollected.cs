@@ -1,0 +1,19 @@
+using System;
+
+namespace LordeLix.IGCommon_2_48 {
+	/// <summary>
+	/// Collected gamble amount with the bet and lines of its spin.
+	/// </summary>
+	public class IG_Event_GambleCollected : EventArgs {
+	
+		public IG_Event_GambleCollected(int amt, int bet, int lines) {
+			amount = amt;
+			betAmount = bet;
+			linesUsed = lines;
+		}
+
+		public readonly int amount;
+		public readonly int betAmount;
+		public readonly int linesUsed;
+	}
+}

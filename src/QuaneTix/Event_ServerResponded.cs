@@ -1,0 +1,8 @@
+using System;
+
+namespace QuaneTix
+{
+    public class Event_ServerResponded : EventArgs
+    {
+    }
+}

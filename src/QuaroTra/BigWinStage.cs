@@ -1,0 +1,31 @@
+using UnityEngine;
+
+namespace LordeLix.QuaroTra
+{
+    /// <summary>
+    /// ビッグウィンアニメーションステージです。
+    /// </summary>
+    public enum BigWinStage
+    {
+        /// <summary>
+        /// ジャックウィンステージ
+        /// </summary>
+        JACKPOT_WIN = 0,
+        /// <summary>
+        /// どのウィンステージ
+        /// </summary>
+        ANY_WIN,
+        /// <summary>
+        /// 小さいビッグウィンステージ
+        /// </summary>
+        SMALL_WIN,
+        /// <summary>
+        /// 中くらいのビッグウィンステージ
+        /// </summary>
+        MEDIUM_WIN,
+        /// <summary>
+        /// 大きいビッグウィンステージ
+        /// </summary>
+        LARGE_WIN
+    }
+}
