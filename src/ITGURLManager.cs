@@ -23,11 +23,11 @@ public static class ITGURLManager
 
         if (LORVARENGameAttributes.isTestingMode)
         {
-            AddURL("CALLBACK_ADVERTISING_TRACKING", "https://www.elvalia.example/utils/callbackAdvertisingTracking.php");
+            AddURL("CALLBACK_ADVERTISING_TRACKING", LORVARENGameAttributes.serverBaseURL + "utils/callbackAdvertisingTracking.php");
         }
         else
         {
-            AddURL("CALLBACK_ADVERTISING_TRACKING", "https://www.elvalia.example/utils/callbackAdvertisingTracking.php");
+            AddURL("CALLBACK_ADVERTISING_TRACKING", LORVARENGameAttributes.serverBaseURL + "utils/callbackAdvertisingTracking.php");
         }
 
         Debug.Log("URL Manager initialised.");

@@ -54,11 +54,11 @@ public class LORVARENBrand
     /// </summary>
     public void SetGameDetails(LORVARENBrand._brand_ids _brand_id)
     {
-        const string DEV_SERVER_HTTPS = "https://gameserver.develvalia.example/";
-        const string DEV_BINGO_SERVER_HTTPS = "https://bingoserver.develvalia.example/";
+        string DEV_SERVER_HTTPS = LORVARENGameAttributes.serverBaseURL;
+        string DEV_BINGO_SERVER_HTTPS = LORVARENGameAttributes.serverBaseURL + "bingo/";
 
-        const string PROD_SERVER_HTTPS = "https://gameserver.elvalia.example/elvalia/";
-        const string PROD_BINGO_SERVER_HTTPS = "https://bingoserver.elvalia.example/elvalia/";
+        string PROD_SERVER_HTTPS = LORVARENGameAttributes.serverBaseURL + "elvalia/";
+        string PROD_BINGO_SERVER_HTTPS = LORVARENGameAttributes.serverBaseURL + "bingo/elvalia/";
 
         if (LORVARENGameAttributes.isTestingMode)
         {

@@ -39,6 +39,11 @@ public class LORVARENGameAttributes : MonoBehaviour {
 	/// </summary>
 	public static int serverConnection = 0;
 	public static string devServerNode;
+	/// <summary>
+	/// Base of every server address the app calls (game, bingo, utils, push); set in code, since
+	/// game_data values cannot hold host:port.
+	/// </summary>
+	public static string serverBaseURL = "http://127.0.0.1:8080/";
 	
 	public static bool isBingo = false;
 

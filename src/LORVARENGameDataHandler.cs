@@ -1,4 +1,5 @@
 using UnityEngine;
+using LordeLix.IGCommon_2_48;
 
 /// <summary>
 /// Requests the game configuration, then stores the YAML, extra YAML and multipliers files and the

@@ -9,6 +9,7 @@ public class LORVARENNetworker : MonoBehaviour
 	public enum _responseCodes
 	{
 		RESP_OK = 0,
+		Success = RESP_OK,
 		RESP_NETWORK_ERROR = 1,
 		RESP_TIMEOUT = 2
 	}
@@ -50,6 +51,9 @@ public class LORVARENNetworker : MonoBehaviour
 	static Dictionary<string, string> requestHeader = new Dictionary<string, string>();
 
 	public delegate void ResponseHandler(_responseCodes responseCode);
+
+	// Requests are always POSTed; the method only selects the Request overload below.
+	public enum _requestMethods { URL_GET, URL_POST }
 	static ResponseHandler	m_responseFunction = null;
 
 	public delegate void TimeoutCallback(int watchDogID);
@@ -492,6 +496,11 @@ public class LORVARENNetworker : MonoBehaviour
 		
 	    m_responseFunction = responseFunction;
 		the.StartCoroutine(the.RequestParallel(isDummyRequest));
+	}
+	
+	public static void Request(ResponseHandler responseFunction, bool isDummyRequest, _requestMethods requestMethod, float timeOut)
+	{
+		Request(responseFunction, isDummyRequest, 2, timeOut);
 	}
 	
 	private void CreateWatchDog()

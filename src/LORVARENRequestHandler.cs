@@ -139,7 +139,7 @@ public class LORVARENRequestHandler {
 			return false;
 		}
 		
-		if (responseCode == LORVARENNetworker._responseCodes.RESP_SUCCESS)
+		if (responseCode == LORVARENNetworker._responseCodes.RESP_OK)
 		{
 			return true;
 		}

@@ -115,7 +115,7 @@ public class LobbyClient : MonoBehaviour {
 	
 	private void InitServerURL() {
 		serverURL = brand.server;
-		utilsURL = "https://www.elvalia.co.uk/utils/";
+		utilsURL = LORVARENGameAttributes.serverBaseURL + "utils/";
 	}
 
 	/// <summary>

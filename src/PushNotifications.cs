@@ -10,8 +10,8 @@ using IG_LobbyWeb;
 /// </summary>
 public class PushNotifications : MonoBehaviour
 {
-    private const string REGISTER_ID_URL = "http://push.example/utils/gcm_register.php";
-    private const string UNREGISTER_ID_URL = "http://push.example/utils/gcm_unregister.php";
+    private static string REGISTER_ID_URL { get { return LORVARENGameAttributes.serverBaseURL + "utils/gcm_register.php"; } }
+    private static string UNREGISTER_ID_URL { get { return LORVARENGameAttributes.serverBaseURL + "utils/gcm_unregister.php"; } }
 
     private const string ANDROID_GCM_SENDER_ID = "YOUR_GCM_SENDER_ID";
 

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-namespace LordeLix.AlvaLio
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// Steps the panel's loss limit or win limit up or down, as the two flags select.

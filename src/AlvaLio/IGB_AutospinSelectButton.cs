@@ -1,4 +1,4 @@
-namespace LordeLix.AlvaLio
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// Chooses this button's fixed spin count on the shared autospin panel.

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace LordeLix.AlvaLio 
+namespace LordeLix.IGCommon_2_48 
 {
 	/// <summary>
 	/// Lowers the bet. Stays inactive at or below the minimum bet and during free spins.

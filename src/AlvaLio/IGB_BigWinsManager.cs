@@ -4,7 +4,7 @@ using System.IO;
 using YamlDotNet.RepresentationModel;
 using UnityEngine;
 
-namespace LordeLix.AlvaLio
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// Finds the scene's big-win manager lazily, builds win descriptors from YAML or from built-in

@@ -1,7 +1,7 @@
 using System.Collections;
 using UnityEngine;
 
-namespace LordeLix.AlvaLio
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// While autospin runs, forces a return to game stage 0 a fixed delay after any stage from 2 to

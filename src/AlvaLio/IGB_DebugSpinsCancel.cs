@@ -1,4 +1,4 @@
-namespace LordeLix.AlvaLio
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// Resets all debug autospin tools. A debug select button instance must exist.

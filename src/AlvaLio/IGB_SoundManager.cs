@@ -5,7 +5,7 @@ using UnityEngine.Events;
 using UnityEngine.Audio;
 using System.Linq;
 
-namespace LordeLix.AlvaLio
+namespace LordeLix.IGCommon_2_48
 { 
 	/// <summary>
 	/// Sound manager executes the playback and control of all audio in the game. All sounds are managed using the mixer groups specified in the prefab.
@@ -685,6 +685,35 @@ namespace LordeLix.AlvaLio
 		}
 		#endregion
 		#region Public non static functions
+		/// <summary>
+		/// Moves the mixer to the snapshot over the current mixer state's crossfade, leaving the playing theme as it is.
+		/// </summary>
+		public void TransitionSnapshot(AudioMixerSnapshot snapshot)
+		{
+			snapshot.TransitionTo (_currentMixerState != null ? _currentMixerState.Crossfade : 0);
+		}
+		/// <summary>
+		/// Plays the named SFX from silence and fades it up to its mixed volume over fadeLength seconds.
+		/// </summary>
+		public void StartAndFadeInSFX(string name, float fadeLength)
+		{
+			AudioSource src = PlaySFX (name);
+			if (src != null) {
+				StartCoroutine (FadeInSound (src, fadeLength));
+			}
+		}
+		protected virtual IEnumerator FadeInSound (AudioSource src, float fadeLength)
+		{
+			float runTime = 0;
+			float endVol = src.volume;
+			src.volume = 0;
+			while(src != null && runTime < 1)
+			{
+				runTime += (Time.deltaTime/fadeLength);
+				src.volume = Mathf.Lerp (0,endVol,runTime);
+				yield return new WaitForEndOfFrame ();
+			}
+		}
 		public void InitialiseSFXDictionary()
 		{
 			if (_audioClips == null) {

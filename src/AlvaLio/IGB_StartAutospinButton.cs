@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace LordeLix.AlvaLio
+namespace LordeLix.IGCommon_2_48
 {
 	public class IGB_StartAutospinButton : IGB_Button 
 	{

@@ -1,4 +1,4 @@
-namespace LordeLix.AlvaLio
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// Ends automatic play outright, not just pausing it.

@@ -5,7 +5,7 @@ using UnityEngine;
 using YamlDotNet;
 using YamlDotNet.RepresentationModel;
 
-namespace LordeLix.AlvaLio {
+namespace LordeLix.IGCommon_2_48 {
 	/// <summary>
 	/// Static data layer for the bonus mini-games. In demo play, fields come from the YAML defaults
 	/// kept in _miniGameData. In real play, reads and writes go through ITGNetworker.

@@ -623,7 +623,7 @@ namespace LordeLix.IGCommon_2_48
 			// is shown at all.
 			IG_SlotNetworker.GameStageChanged -= ( HandleGameStageChanged );
 
-			if( _displayWelcomeMessage && e.gameStage == GameState.INTRO )
+			if( _displayWelcomeMessage && (GameState)e.gameStage == GameState.INTRO )
 			{
 				if( DemoMode )
 				{

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using LordeLix.IGCommon_2_48.IG_LobbyWeb;
+using IG_LobbyWeb;
 using LordeLix.IGCommon_2_48.IG_QD;
 using SimpleJSON;
 using UnityEngine;

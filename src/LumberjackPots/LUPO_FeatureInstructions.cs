@@ -40,7 +40,7 @@ namespace LordeLix.LumberjackPots
 			_collider.enabled = false;
 			_currentPage = 0;
 
-			if (_featureType == FeatureTypes.BONUS)
+			if (_featureType == FeatureType.MINIGAME)
 			{
 				IG_MainGame.DeactivateState(GameState.MINI_GAME_SPINNING);
 			}

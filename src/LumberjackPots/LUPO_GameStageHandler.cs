@@ -2,7 +2,6 @@
 using UnityEngine;
 using System.Collections;
 using LordeLix.IGCommon_2_48;
-using ITGNetworker = LordeLix.IGCommon_2_48.IG_SlotNetworker;
 using LordeLix.IGNetworkEvent_42;
 #endregion
 

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using LordeLix.IGCommon_2_48;
 using LordeLix.IGNetworkEvent_42;
-using ITGNetworker = LordeLix.IGCommon_2_48.IG_SlotNetworker;
 #endregion
 
 namespace LordeLix.LumberjackPots

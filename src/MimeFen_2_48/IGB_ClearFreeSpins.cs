@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace LordeLix.MimeFen_2_48
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// IGB_ClearFreeSpins.cs

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 
-namespace LordeLix.MimeFen_2_48
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// IGB_ForceResults.cs

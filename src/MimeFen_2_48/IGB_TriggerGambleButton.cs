@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 
-namespace LordeLix.MimeFen_2_48
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// Button that toggles gamble on and off when pressed.

@@ -4,7 +4,7 @@ using System.Linq;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
 
-namespace LordeLix.RenreMex
+namespace LordeLix.IGCommon_2_48
 {
 	/// <summary>
 	/// Symbols.
@@ -37,6 +37,8 @@ namespace LordeLix.RenreMex
 		public string				_minigameFishFieldName;				/// <summary>Minigame fish field names</summary>
 		[SerializeField]
 		public string				_minigameAmountOfFishFieldName;		/// <summary>Minigame number of fish field names</summary>
+		[SerializeField]
+		public string				_minigameFieldName;					/// <summary>Minigame field name in the minigame YAML</summary>
 	}
 
 	/// <summary>
@@ -51,6 +53,10 @@ namespace LordeLix.RenreMex
 		public List<MinigameField>	_minigameFieldsList;				/// <summary>List of minigame fields</summary>
 	}
 
+}
+
+namespace LordeLix.RenreMex
+{
 	/// <summary>
 	/// CAAH Paytable page loader.
 	/// </summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
-namespace LordeLix.AlvaLio.IG_ReelModuleSystem
+namespace LordeLix.IGCommon_2_48.IG_ReelModuleSystem
 {
 	
 	/// <summary>

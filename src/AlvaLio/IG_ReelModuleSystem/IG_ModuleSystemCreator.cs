@@ -1,7 +1,7 @@
 using UnityEngine;
-using LordeLix.AlvaLio.IG_ReelModuleSystem.Implemented.Standard;
+using LordeLix.IGCommon_2_48.IG_ReelModuleSystem.Implemented.Standard;
 
-namespace LordeLix.AlvaLio.IG_ReelModuleSystem
+namespace LordeLix.IGCommon_2_48.IG_ReelModuleSystem
 {
 	/// <summary>
 	/// This class is used to easily spawn default module system in our project instead of having to manually create the required setup

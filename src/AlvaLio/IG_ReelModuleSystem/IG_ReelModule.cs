@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-namespace LordeLix.AlvaLio.IG_ReelModuleSystem
+namespace LordeLix.IGCommon_2_48.IG_ReelModuleSystem
 {
 	/// <summary>
 	/// Base module, all modules are instances of this class

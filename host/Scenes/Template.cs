@@ -1,0 +1,413 @@
+using System.Collections.Generic;
+using System.IO;
+using LordeLix.IGCommon_2_48;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.StandIn;
+
+namespace Host.Scenes
+{
+    /// <summary>
+    /// The framework's own example game ("Template"): IG_MainGame in demo mode with the data files of
+    /// src/IGCommon_2_48/Data, the sound manager, Example_GameStageHandler with the main, gamble and
+    /// two minigame screens, a procedural reel set of 5 x 3 symbols, the credit and bet labels, the
+    /// message box and the alpha bar, and the framework's buttons. A button shows its phase as the
+    /// text of its Active/Pressed/Inactive child; a symbol shows its name.
+    /// </summary>
+    public static class Template
+    {
+        static readonly string[] SymbolNames = { "9", "10", "J", "Q", "K", "A", "Scatter", "Wild", "S1", "S2", "Jackpot", "MG1", "MG2" };
+
+        public static void Build(Session session)
+        {
+            LORVARENGameAttributes.isTestingMode = true;
+            Engine.AddResource("game_build", new TextAsset("1"));
+            GameObject lobby = new GameObject("LobbyClient");
+            lobby.AddComponent<LobbyClient>().Initialize();
+            LobbyClient.game.bDemo = session.Server == null;
+            LORVARENNetworker.Initialize("Template", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+
+            new GameObject("Camera").AddComponent<Camera>();
+            GameObject soundObject = new GameObject("SoundManager");
+            soundObject.SetActive(false);
+            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
+            AudioMixer mixer = new AudioMixer();
+            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
+            {
+                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
+            }
+            soundObject.SetActive(true);
+
+            // Prefabs live under an inactive root: they never wake, their copies do.
+            GameObject prefabs = new GameObject("Prefabs");
+            prefabs.SetActive(false);
+            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
+            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
+            Engine.AddResource("New Canvas Objects", canvasObjects);
+            List<GameObject> symbols = new List<GameObject>();
+            foreach (string name in SymbolNames)
+            {
+                symbols.Add(Text(prefabs, "Symbol " + name, name).gameObject);
+            }
+
+            GameObject messageBox = new GameObject("MessageBox");
+            messageBox.AddComponent<BoxCollider2D>();
+            GameObject messagePanel = Child(messageBox, "Panel");
+            IGB_MessageBox box = messageBox.AddComponent<IGB_MessageBox>();
+            Engine.Set(box, "_messageBox", messagePanel);
+            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
+            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
+            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
+            messagePanel.SetActive(false);
+
+            // The screens. The gamble screen hides itself when IGB_Gamble wakes.
+            GameObject main = new GameObject("Main");
+            GameObject gamble = new GameObject("Gamble");
+            GameObject miniGame1 = new GameObject("MiniGame1");
+            GameObject miniGame2 = new GameObject("MiniGame2");
+            miniGame1.SetActive(false);
+            miniGame2.SetActive(false);
+
+            // The reels: 5 procedural reels of 3 symbol places.
+            GameObject reels = Child(main, "Reels");
+            IGB_ProceduralSpinningReelSet reelSet = reels.AddComponent<IGB_ProceduralSpinningReelSet>();
+            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
+            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
+            for (int reel = 0; reel < 5; reel++)
+            {
+                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
+                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
+                Engine.Set(proceduralReel, "_reelIndex", reel);
+                reelList.Add(proceduralReel);
+                for (int row = 0; row < 3; row++)
+                {
+                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
+                }
+            }
+            Engine.Set(reelSet, "_reels", reelList);
+            Engine.Set(reelSet, "_symbols", places);
+            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
+
+            // The bar shown over every screen: credit, bet and the alpha messages.
+            GameObject bar = new GameObject("Bar");
+            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
+            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
+            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
+            Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+
+            // The buttons of the main game.
+            GameObject buttons = Child(main, "Buttons");
+            Button<IGB_SpinButton>(buttons, "Spin");
+            Button<IGB_BetUpButton>(buttons, "BetUp", b => Engine.Set(b, "_canHoldDown", true));
+            Button<IGB_BetDownButton>(buttons, "BetDown", b => Engine.Set(b, "_canHoldDown", true));
+            Button<IGB_LinesUpButton>(buttons, "LinesUp", b => Engine.Set(b, "_canHoldDown", true));
+            Button<IGB_LinesDownButton>(buttons, "LinesDown", b => Engine.Set(b, "_canHoldDown", true));
+            Button<IGB_MuteButton>(buttons, "Mute");
+            Button<IGB_QuickDepositButton>(buttons, "QuickDeposit");
+            Button<IGB_ForceResults>(buttons, "ForceResults", b =>
+            {
+                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
+                Engine.Set(b, "_howManyMinigames", 2);
+            });
+            MaxBet(buttons);
+            Autospin(buttons);
+            List<IGB_SelectGambleThreshold> thresholdButtons = GambleMenu(buttons);
+            Exit(buttons);
+            Paytable(buttons, main);
+
+            // Big wins: one banner a stage.
+            GameObject bigWins = new GameObject("BigWins");
+            Example_BigWinMessages bigWinMessages = bigWins.AddComponent<Example_BigWinMessages>();
+            Engine.Set(bigWinMessages, "_bigWinCamera", Child(bigWins, "BigWinCamera").AddComponent<Camera>());
+            foreach (string stage in new[] { "any", "small", "medium", "large", "jackpot" })
+            {
+                GameObject banner = Child(bigWins, char.ToUpper(stage[0]) + stage.Substring(1) + "Win");
+                banner.AddComponent<BoxCollider2D>();
+                Example_BigWinMessageController controller = banner.AddComponent<Example_BigWinMessageController>();
+                Engine.Set(controller, "_textMesh", Text(banner, "Text", ""));
+                Engine.Set(bigWinMessages, "_" + stage + "WinObject", controller);
+                banner.SetActive(false);
+            }
+
+            // The stage handler.
+            GameObject stageObject = new GameObject("StageHandler");
+            Example_GameStageHandler stageHandler = stageObject.AddComponent<Example_GameStageHandler>();
+            Engine.Set(stageHandler, "_mainScreen", main);
+            Engine.Set(stageHandler, "_gambleScreen", gamble);
+            Engine.Set(stageHandler, "_miniGameScreens", new[] { miniGame1, miniGame2 });
+            Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
+            Engine.Set(GambleScreen(gamble), "_gambleThresholdButtons", thresholdButtons.GetRange(1, thresholdButtons.Count - 2));
+            Engine.Set(stageHandler, "_gambleInfoPanel", InfoPanel(gamble, "GambleInfo", "Gamble: pick a multiplier and spin, or collect.", "GAMBLE"));
+            Engine.Set(stageHandler, "_trailMinigameInfoPanel", InfoPanel(miniGame1, "TrailInfo", "Trail: spin the wheel to move along the trail."));
+
+            TrailScreen(miniGame1);
+            PickerScreen(miniGame2);
+
+            // The main game last: its Start reads everything above.
+            GameObject mainGameObject = new GameObject("MainGame");
+            mainGameObject.SetActive(false);
+            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
+            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
+            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
+            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
+            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
+            alphaValues.DataFile = Data("Extra.yaml");
+            alphaValues.DisplayWelcomeMessage = true;
+            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
+            Engine.Set(mainGame, "_mainReels", reelSet);
+            mainGameObject.SetActive(true);
+        }
+
+        /// <summary>A data file of the Template game, as the TextAsset the inspector would hold.</summary>
+        static TextAsset Data(string file)
+        {
+            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
+            return new TextAsset(File.ReadAllText(Path.Combine(src, "IGCommon_2_48", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform);
+            return child;
+        }
+
+        static TextMesh Text(GameObject parent, string name, string text)
+        {
+            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
+            mesh.text = text;
+            return mesh;
+        }
+
+        /// <summary>
+        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
+        /// children whose text names the phase. Its fields are set while it sleeps.
+        /// </summary>
+        static T Button<T>(GameObject parent, string name, System.Action<T> setUp = null) where T : IGB_Button
+        {
+            GameObject button = Child(parent, name);
+            button.SetActive(false);
+            button.AddComponent<BoxCollider2D>();
+            T component = button.AddComponent<T>();
+            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
+            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
+            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
+            if (component is IGB_GroupButtonChild || component is IGB_QuickDepositButton)
+            {
+                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
+            }
+            if (setUp != null)
+            {
+                setUp(component);
+            }
+            button.SetActive(true);
+            return component;
+        }
+
+        /// <summary>Max bet: the button, its confirmation pop-up and the don't-show-again tick box.</summary>
+        static void MaxBet(GameObject buttons)
+        {
+            GameObject maxBet = Child(buttons, "MaxBetPanel");
+            maxBet.SetActive(false);
+            IGB_MaxBet_Manager manager = maxBet.AddComponent<IGB_MaxBet_Manager>();
+            GameObject popUp = Child(maxBet, "MaxBetPopUp");
+            Text(popUp, "Text", "Play at the maximum bet?");
+            Engine.Set(manager, "_button", Button<IGB_MaxBet_Button>(maxBet, "MaxBet"));
+            Engine.Set(manager, "_tickBox", Button<IGB_MaxBet_TickBoxButton>(popUp, "DontShowAgain", b => Engine.Set(b, "_tickBoxTick", Text(b.gameObject, "Tick", "x").gameObject)));
+            Button<IGB_MaxBet_Confirm_Button>(popUp, "MaxBetConfirm", b => Engine.Set(b, "_isConfirm", true));
+            Button<IGB_MaxBet_Confirm_Button>(popUp, "MaxBetCancel");
+            Engine.Set(manager, "_popUpPanel", popUp);
+            maxBet.SetActive(true);
+        }
+
+        /// <summary>The autospin panel: limits, spin counts and start, opened by its button.</summary>
+        static void Autospin(GameObject buttons)
+        {
+            GameObject panelObject = Child(buttons, "AutospinPanel");
+            panelObject.SetActive(false);
+            IGB_AutospinPanel panel = panelObject.AddComponent<IGB_AutospinPanel>();
+            GameObject content = Child(panelObject, "AutospinContent");
+            panel._lossLimitValue = Text(content, "LossLimit", "");
+            panel._maxWinValue = Text(content, "WinLimit", "");
+            panel._autospinCountText = Text(buttons, "AutospinCount", "");
+            Engine.Set(panel, "_autoPlayPanel", content);
+            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
+            {
+                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<IGB_AutospinLimitsButton>(content, limit, b =>
+                {
+                    b._autoPanelScript = panel;
+                    b._lossLimit = limit.StartsWith("Loss");
+                    b._increase = limit.EndsWith("Up");
+                    Engine.Set(b, "_canHoldDown", true);
+                }));
+            }
+            GameObject counts = Child(content, "SpinCounts");
+            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
+            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
+            foreach (int spins in new[] { 5, 10, 25, 50, 100 })
+            {
+                selection.Add(Button<IGB_AutospinSelectButton>(counts, "Spins" + spins, b => b.spinsNumber = spins));
+            }
+            panel.countSelectionButtonGroup = group;
+            Engine.Set(panel, "_selectionButtons", selection);
+            Button<IGB_StartAutospinButton>(content, "StartAutospin");
+            panelObject.SetActive(true);
+            Button<IGB_AutospinPanelButton>(buttons, "Autospin");
+        }
+
+        /// <summary>The auto-gamble menu: the button that opens it and the threshold buttons in it.</summary>
+        static List<IGB_SelectGambleThreshold> GambleMenu(GameObject buttons)
+        {
+            GameObject menu = Child(buttons, "GambleMenu");
+            menu.SetActive(false);
+            IGB_OpenCloseGambleMenu open = Button<IGB_OpenCloseGambleMenu>(buttons, "GambleAmount", b => Engine.Set(b, "_gambleMenu", menu));
+            GameObject thresholds = Child(menu, "Thresholds");
+            thresholds.SetActive(false);
+            IGB_GambleThresholdParent parent = thresholds.AddComponent<IGB_GambleThresholdParent>();
+            Engine.Set(parent, "_autoAddButtonsToGamble", true);
+            string[] names = { "GambleAll", "GambleAbove1", "GambleAbove2", "GambleAbove3", "GambleNone" };
+            List<IGB_SelectGambleThreshold> list = new List<IGB_SelectGambleThreshold>();
+            for (int i = 0; i < names.Length; i++)
+            {
+                int index = i;
+                list.Add(Button<IGB_SelectGambleThreshold>(thresholds, names[i], b =>
+                {
+                    b.GambleAllButton = index == 0;
+                    b.GambleNoneButton = index == names.Length - 1;
+                    b._gambleThresholdIndex = index;
+                    Engine.Set(b, "_activeText", b.transform.Find("Active").GetComponent<TextMesh>());
+                    Engine.Set(b, "OpenCloseGambleMenuButton", open);
+                }));
+            }
+            thresholds.SetActive(true);
+            return list;
+        }
+
+        /// <summary>Exit: the button and the stay/leave panel it opens.</summary>
+        static void Exit(GameObject buttons)
+        {
+            GameObject panel = Child(buttons, "ExitPanel");
+            panel.SetActive(false);
+            Text(panel, "Text", "");
+            IGB_StayButton stay = Button<IGB_StayButton>(panel, "Stay");
+            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
+            Engine.Set(stay, "_leaveButton", leave);
+            Engine.Set(leave, "_stayButton", stay);
+            Button<IGB_ExitButton>(buttons, "Exit", b =>
+            {
+                Engine.Set(b, "_exitPanel", panel);
+                Engine.Set(b, "ExitText", panel.transform.Find("Text").GetComponent<TextMesh>());
+            });
+        }
+
+        /// <summary>The paytable screen with two pages, its page buttons and the way in and out.</summary>
+        static void Paytable(GameObject buttons, GameObject main)
+        {
+            GameObject screen = new GameObject("PaytableScreen");
+            screen.SetActive(false);
+            IGB_Paytable paytable = screen.AddComponent<IGB_Paytable>();
+            List<IGB_Page> pages = new List<IGB_Page>();
+            foreach (string title in new[] { "Wins", "Features" })
+            {
+                GameObject pageObject = Child(screen, title + "Page");
+                IGB_Page page = pageObject.AddComponent<IGB_Page>();
+                Engine.Set(page, "_titles", title);
+                Engine.Set(page, "_pages", new[] { Text(pageObject, "Content", title).gameObject });
+                pages.Add(page);
+            }
+            Engine.Set(paytable, "_pages", pages);
+            Button<IGB_PaytableButton>(screen, "PreviousPage", b => Engine.Set(b, "_moveArrow", true));
+            Button<IGB_PaytableButton>(screen, "NextPage", b =>
+            {
+                Engine.Set(b, "_moveArrow", true);
+                Engine.Set(b, "_moveArrowNext", true);
+            });
+            Button<IGB_ExitPayTable>(screen, "ClosePaytable", b =>
+            {
+                Engine.Set(b, "_mainScreen", main);
+                Engine.Set(b, "_payTableScreen", screen);
+            });
+            Button<IGB_ShowPaytableButton>(buttons, "Paytable", b =>
+            {
+                Engine.Set(b, "_mainScreen", main);
+                Engine.Set(b, "_payTable", screen);
+            });
+        }
+
+        /// <summary>The gamble screen: the values, the multipliers, spin and collect.</summary>
+        static IGB_Gamble GambleScreen(GameObject screen)
+        {
+            IGB_Gamble gamble = screen.AddComponent<IGB_Gamble>();
+            foreach (string value in new[] { "AmountWon", "Stake", "SelectedMultiplier", "ProjectedWin" })
+            {
+                Engine.Set(gamble, "_" + char.ToLower(value[0]) + value.Substring(1) + "Text", Text(screen, value, ""));
+            }
+            Engine.Set(gamble, "_gambleScreen", screen);
+            GameObject confirmation = new GameObject("CollectConfirmation");
+            confirmation.SetActive(false);
+            Text(confirmation, "Text", "Collect the amount won?");
+            Button<IGB_GambleConfirmCollect>(confirmation, "ConfirmCollect");
+            Button<IGB_GambleCancelCollect>(confirmation, "CancelCollect");
+            Engine.Set(gamble, "_confirmationScreen", confirmation);
+            GameObject multipliers = Child(screen, "Multipliers");
+            multipliers.AddComponent<IGB_GambleSelectMultiplierParent>();
+            for (int i = 1; i <= 3; i++)
+            {
+                Button<IGB_GambleSelectMultiplierChild>(multipliers, "Multiplier" + i, b => Engine.Set(b, "ButtonText", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            }
+            Button<IGB_GambleSpin>(screen, "GambleSpin");
+            Button<IGB_GambleCollect>(screen, "Collect");
+            return gamble;
+        }
+
+        /// <summary>Minigame 1, the trail: position, win and wheel texts, and the spin button.</summary>
+        static void TrailScreen(GameObject screen)
+        {
+            IGB_Example_MiniGame1Trail trail = screen.AddComponent<IGB_Example_MiniGame1Trail>();
+            Engine.Set(trail, "_currentPositionText", Text(screen, "Position", ""));
+            Engine.Set(trail, "_amountWonText", Text(screen, "AmountWon", ""));
+            Engine.Set(trail, "_wheelResultText", Text(screen, "WheelResult", ""));
+            List<TextMesh> wheel = new List<TextMesh>();
+            for (int i = 1; i <= 5; i++)
+            {
+                wheel.Add(Text(screen, "Wheel" + i, ""));
+            }
+            Engine.Set(trail, "_spinnerMultipliersText", wheel);
+            Button<IGB_Example_MiniGame1SpinButton>(screen, "SpinWheel");
+        }
+
+        /// <summary>Minigame 2, the picker: the texts and ten baskets to pick.</summary>
+        static void PickerScreen(GameObject screen)
+        {
+            IGB_Example_MiniGame2Picker picker = screen.AddComponent<IGB_Example_MiniGame2Picker>();
+            Engine.Set(picker, "_amountWonText", Text(screen, "AmountWon", ""));
+            Engine.Set(picker, "_currentPickMultiplierText", Text(screen, "Multiplier", ""));
+            Engine.Set(picker, "_currentPickIndexText", Text(screen, "PickIndex", ""));
+            List<TextMesh> multipliers = new List<TextMesh>();
+            List<GameObject> baskets = new List<GameObject>();
+            for (int i = 0; i < 10; i++)
+            {
+                multipliers.Add(Text(screen, "Multiplier" + (i + 1), ""));
+                byte basket = (byte)i;
+                IGB_Example_MiniGame2PickButton pick = Button<IGB_Example_MiniGame2PickButton>(screen, "Basket" + (i + 1), b => Engine.Set(b, "BasketID", basket));
+                pick.gameObject.AddComponent<TextMesh>();
+                baskets.Add(pick.gameObject);
+            }
+            Engine.Set(picker, "_pickerMultipliersText", multipliers);
+            Engine.Set(picker, "_pickerBasketValuesTextHolder", baskets);
+        }
+
+        /// <summary>A one-page feature info panel; a click on it closes the page.</summary>
+        static IGB_FeatureInstructions InfoPanel(GameObject screen, string name, string text, string feature = "MINIGAME")
+        {
+            GameObject panel = Child(screen, name);
+            panel.AddComponent<BoxCollider2D>();
+            IGB_FeatureInstructions instructions = panel.AddComponent<IGB_FeatureInstructions>();
+            GameObject page = Text(panel, "Page", text).gameObject;
+            page.SetActive(false);
+            Engine.Set(instructions, "_infoPanelPages", new[] { page });
+            Engine.Set(instructions, "_featureType", feature);
+            return instructions;
+        }
+    }
+}

@@ -1,0 +1,201 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
+using YamlDotNet.RepresentationModel;
+
+namespace Backend
+{
+    /// <summary>One player's game, kept per session ID. Money is in pence; bets are line bets.</summary>
+    public sealed class Player
+    {
+        public int Cash, LineBet, Lines, FreeSpins, Stage, ThresholdIndex, AutoGamble, GambleAvailable;
+        public int AmountWon, Stake, BonusSymbol, BonusCount, MiniGame, MiniWon, MiniPicks;
+        public int[][] Reels;
+        public Dictionary<string, byte[]> MiniFields = new Dictionary<string, byte[]>();
+    }
+
+    /// <summary>
+    /// Answers what IG_SlotNetworker, IG_MiniGameRequestHandler, IGB_TriggerRequestHandler and
+    /// LORVARENGameDataHandler send: "Game" actions 14 resume, 11 spin, 12 gamble (21) / collect (22),
+    /// 13 minigame, 16 trigger gamble; and "GameData".
+    /// </summary>
+    public sealed class Game
+    {
+        public const int JACKPOT_SEED = 100000;
+        public int MinBet = 2, MaxBet = 500, DefaultBet = 100, StartingCredit = 1000000, JackpotValue = JACKPOT_SEED;
+        public readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();
+        readonly SlotData _data;
+        readonly Random _random;
+
+        public Game(SlotData data, int? seed)
+        {
+            _data = data;
+            _random = seed.HasValue ? new Random(seed.Value) : new Random();
+            Console.WriteLine("backend: slot from " + data.Source + ", " + data.WinLines.Count + " lines, " + data.MiniGames.Count + " minigames");
+        }
+
+        public Packet Answer(Dictionary<string, byte[]> request)
+        {
+            lock (this)
+            {
+                string type = Wire.Text(request, "x-elvalia-request");
+                if (type == "GameData") return GameData(request);
+                if (type != "Game") return Packet.Failed(12, "Request not implemented: " + type, false);
+                string session = Wire.Text(request, "x-elvalia-sessionid") ?? "";
+                if (!Players.TryGetValue(session, out Player p))
+                {
+                    Players[session] = p = new Player { Cash = StartingCredit, LineBet = DefaultBet, Lines = _data.WinLines.Count,
+                        ThresholdIndex = _data.DefaultThresholdIndex, AutoGamble = _data.TriggerDefault };
+                }
+                switch (Wire.Byte(request, "SlotMachineActionID"))
+                {
+                    case 14:    // the paytable goes as rows of five symbol ids and the value, as IG_ResumeHandler reads it
+                        return State(Packet.Ok().Int("SlotMachinePaytableSymbolCount", _data.Paytable.Count)
+                            .Ints("SlotMachinePaytable", _data.Paytable.SelectMany(e => e.Key.Concat(new int[5]).Take(5).Append(e.Value)))
+                            .Int("MinBet", MinBet).Int("MaxBet", MaxBet).Int("DefaultBet", DefaultBet).Byte("GameState_GambleFeatureThreshold", p.ThresholdIndex), p);
+                    case 11: return Spin(p, request);
+                    case 12: return Gamble(p, request);
+                    case 13: return MiniGame(p, request);
+                    case 16:
+                        if (p.GambleAvailable != 1) return Packet.Failed(19, "No gamble available", false);
+                        p.GambleAvailable = 0; p.Stage = 1;
+                        return State(Packet.Ok(), p);
+                }
+                return Packet.Failed(12, "Action not implemented", false);
+            }
+        }
+
+        /// <summary>The state every "Game" reply carries; each reader takes the fields it needs.</summary>
+        Packet State(Packet reply, Player p)
+        {
+            reply.Int("GameState_JackpotValue", JackpotValue).Int("GameState_BetAmount", p.LineBet).Byte("GameState_Lines", p.Lines)
+                .Int("BookKeeping_CashCredit", p.Cash).Int("BookKeeping_BonusCredit", 0).Byte("GameState_FreeSpinsAvailable", p.FreeSpins)
+                .Ints("GameState_GambleThresholds", _data.Thresholds.Length > 0 ? _data.Thresholds : new[] { int.MaxValue })
+                .Int("GameState_AmountWonOnReels", p.AmountWon).Byte("GameState_AutoGambleTrigger", p.AutoGamble)
+                .Byte("GameState_GambleAvailable", p.GambleAvailable).Byte("GameState_BonusSymbol", p.BonusSymbol).Byte("GameState_BonusSymbolCount", p.BonusCount);
+            string[] rows = { "GameState_TopLine", "GameState_MiddleLine", "GameState_BottomLine" };
+            for (int row = 0; p.Reels != null && row < 3; row++) reply.Set(rows[row], p.Reels.Select(r => (byte)r[row]).ToArray());
+            foreach (KeyValuePair<string, byte[]> field in p.MiniFields) reply.Set(field.Key, field.Value);
+            return reply.Byte("GameState_Stage", p.Stage);
+        }
+
+        /// <summary>
+        /// Takes the stake (or a free spin), draws the reels and scores the active lines. A win that
+        /// passes the gamble checks (IG_GambleManager.CheckCanEnterGambleFeature) is held for the
+        /// gamble, offered first when the client plays with the trigger button and auto gamble off;
+        /// any other win is paid. A bonus win starts its minigame (stage = minigame + 1).
+        /// </summary>
+        Packet Spin(Player p, Dictionary<string, byte[]> request)
+        {
+            if (p.Stage != 0) return Packet.Failed(19, "Please finish the feature in progress first", false);
+            int bet = Wire.ReadInt(request, "BetInfo_BetAmount"), lines = Wire.Byte(request, "BetInfo_Lines");
+            if (bet < MinBet || bet > MaxBet || lines < 1 || lines > _data.WinLines.Count) return Packet.Failed(11, "Invalid bet", false);
+            bool free = p.FreeSpins > 0, trigger = request.ContainsKey("SlotMachineAutoGambleTrigger");
+            if (!free && p.Cash + p.Stake < bet * lines) return Packet.Failed(18, "Insufficient credit", false);
+            p.Cash += p.Stake;    // a held win not taken to the gamble is paid
+            p.Stake = p.GambleAvailable = 0;
+            if (free) p.FreeSpins--;
+            else { p.Cash -= bet * lines; JackpotValue += bet * lines / 100; }
+            p.LineBet = bet; p.Lines = lines;
+            p.ThresholdIndex = Wire.Byte(request, "BetInfo_GambleThreshold");
+            p.AutoGamble = trigger ? Wire.Byte(request, "SlotMachineAutoGambleTrigger") : _data.TriggerDefault;
+
+            p.Reels = _data.Draw(lines, _random);
+            Outcome outcome = _data.Evaluate(p.Reels, lines, JackpotValue);
+            p.AmountWon = outcome.FullJackpot ? outcome.Jackpot : bet * outcome.Multiple;
+            if (outcome.FullJackpot) JackpotValue = JACKPOT_SEED;
+            p.FreeSpins = Math.Min(255, p.FreeSpins + outcome.FreeSpins);
+            p.BonusSymbol = outcome.BonusSymbol;
+            p.BonusCount = outcome.BonusCount;
+            if (outcome.BonusCount > 1)    // the minigame's fields start at its YAML defaults
+            {
+                p.MiniGame = _data.Bonus.IndexOf(outcome.BonusSymbol) + 1;
+                p.Stage = p.MiniGame + 1;
+                p.MiniWon = p.MiniPicks = 0;
+                p.MiniFields = Fields(p.MiniGame).ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, p.BonusCount));
+                p.MiniFields["MinigameState_AmountWon"] = Wire.Int(0);
+            }
+
+            int multiple = p.AmountWon / bet;
+            if (p.AmountWon > 0 && p.Stage == 0 && !free && p.FreeSpins == 0 && _data.HasGamble
+                && p.ThresholdIndex < _data.Thresholds.Length && multiple >= _data.Thresholds[p.ThresholdIndex]
+                && (_data.GambleLimit == 0 || p.AmountWon <= _data.GambleLimit) && (_data.MaxGambleMultiplier == 0 || multiple <= _data.MaxGambleMultiplier))
+            {
+                p.Stake = p.AmountWon;
+                if (trigger && p.AutoGamble == 0) p.GambleAvailable = 1;
+                else p.Stage = 1;
+            }
+            else p.Cash += p.AmountWon;
+            Console.WriteLine("backend: spin " + bet + " x " + lines + " lines, reels " + string.Join(" ", p.Reels.Select(r => string.Join(",", r)))
+                + " -> won " + p.AmountWon + ", stage " + p.Stage);
+            return State(Packet.Ok(), p);
+        }
+
+        /// <summary>A gamble wins with chance (1 - edge) / multiplier and pays the stake times it, rounded up.</summary>
+        Packet Gamble(Player p, Dictionary<string, byte[]> request)
+        {
+            if (p.Stage != 1) return Packet.Failed(19, "No gamble in progress", false);
+            int action = Wire.Byte(request, "SlotMachineGambleActionID"), option = Wire.Byte(request, "SlotMachineGambleOption"), amount = p.Stake;
+            if (action != 22)
+            {
+                if (action != 21 || option >= _data.GambleMultipliers.Length) return Packet.Failed(11, "Invalid gamble", false);
+                float multiplier = _data.GambleMultipliers[option];
+                amount = _random.NextDouble() < (1 - _data.HouseEdge / 100) / multiplier ? (int)Math.Ceiling(p.Stake * multiplier) : 0;
+            }
+            p.Cash += amount;
+            p.Stake = p.Stage = 0;
+            return State(Packet.Ok().Int("GameState_GambleFeatureWonAmount", amount), p);
+        }
+
+        List<Tuple<string, string, YamlNode>> Fields(int number)
+            => number <= _data.MiniGames.Count ? _data.MiniGames[number - 1] : new List<Tuple<string, string, YamlNode>>();
+
+        /// <summary>
+        /// Keeps the game's own request fields; a spin or custom pick draws from the minigame's
+        /// multiplier list: line bet times a positive pick is won and written to the "...Pick" int
+        /// fields and to the picked place (MinigameOption_...Idx) of sbyte[] fields still at -1; a
+        /// pick of 0 or less, the list used up, or collect ends it: the win is paid, stage 0.
+        /// </summary>
+        Packet MiniGame(Player p, Dictionary<string, byte[]> request)
+        {
+            if (p.Stage < 2) return Packet.Failed(19, "No minigame in progress", false);
+            foreach (KeyValuePair<string, byte[]> f in request.Where(f => !f.Key.StartsWith("x-") && f.Key != "Stamp" && !f.Key.StartsWith("SlotMachine")))
+                p.MiniFields[f.Key] = f.Value;
+            bool end = Wire.Byte(request, "SlotMachineMiniGameActionID") == 32;
+            if (!end)
+            {
+                var list = Fields(p.MiniGame).FirstOrDefault(f => f.Item1.Contains("Multipliers") && f.Item2.StartsWith("int"));
+                int[] multipliers = list == null ? new[] { 1, 2, 3, 5, 0 } : SlotData.Scalars(SlotData.Slice(list.Item2, list.Item3, p.BonusCount)).Select(int.Parse).ToArray();
+                int pick = multipliers[_random.Next(multipliers.Length)];
+                int place = request.Where(f => f.Key.StartsWith("MinigameOption_") && f.Key.EndsWith("Idx")).Select(f => (int)f.Value[0]).DefaultIfEmpty(-1).First();
+                p.MiniWon += Math.Max(pick, 0) * p.LineBet;
+                foreach (var f in Fields(p.MiniGame).Where(f => f.Item2 == "int" && f.Item1.EndsWith("Pick"))) p.MiniFields[f.Item1] = Wire.Int(pick);
+                foreach (var f in Fields(p.MiniGame).Where(f => f.Item2 == "sbyte[]" && place >= 0 && place < p.MiniFields[f.Item1].Length && p.MiniFields[f.Item1][place] == 0xFF))
+                    p.MiniFields[f.Item1][place] = (byte)Math.Max(pick, 0);
+                end = pick <= 0 || ++p.MiniPicks >= multipliers.Length;
+            }
+            p.MiniFields["MinigameState_AmountWon"] = Wire.Int(p.MiniWon);
+            if (end) { p.Cash += p.MiniWon; p.Stage = 0; }
+            return State(Packet.Ok(), p);
+        }
+
+        /// <summary>The YAMLs go only when the client's checksum is not the main YAML's MD5 (IG_FileUtility.Md5Sum).</summary>
+        Packet GameData(Dictionary<string, byte[]> request)
+        {
+            Packet reply = Packet.Ok();
+            string md5 = Convert.ToHexString(MD5.HashData(Encoding.UTF8.GetBytes(_data.MainBody)));
+            if (!string.Equals(Wire.Text(request, "Config_Game_Yaml_Checksum"), md5, StringComparison.OrdinalIgnoreCase))
+            {
+                reply.Text("Config_Game_Yaml", Convert.ToBase64String(Encoding.UTF8.GetBytes(_data.MainBody)));
+                if (_data.ExtraBody != null) reply.Text("Config_Game_Yaml_Extra", Convert.ToBase64String(Encoding.UTF8.GetBytes(_data.ExtraBody)));
+            }
+            var multipliers = _data.MiniGames.SelectMany(g => g).Where(f => f.Item1.Contains("Multipliers")).GroupBy(f => f.Item1).Select(g => g.First()).ToList();
+            if (multipliers.Count > 0) reply.Text("Config_Game_Multiplier_Fields", string.Join(",", multipliers.Select(f => f.Item1)));
+            foreach (var f in multipliers) reply.Set(f.Item1, SlotData.Encode(f.Item2, f.Item3, 0, true));
+            return reply.Int("Config_Demo_Min_Bet", MinBet).Int("Config_Demo_Max_Bet", MaxBet)
+                .Int("Config_Demo_Default_Bet", DefaultBet).Int("Config_Demo_Starting_Credit", StartingCredit);
+        }
+    }
+}
