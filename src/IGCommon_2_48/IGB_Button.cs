@@ -76,9 +76,11 @@ namespace LordeLix.IGCommon_2_48
 			CheckActive();
 		}
 
+		/// <summary>
+		/// For subclasses: the button's state is already set by Awake and OnEnable.
+		/// </summary>
 		protected virtual void Start()
 		{
-			CheckActive();
 		}
 
 		/// <summary>

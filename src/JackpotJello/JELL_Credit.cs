@@ -1,5 +1,6 @@
 using UnityEngine;
 using LordeLix.IGCommon_2_48;
+using IG_QD = LordeLix.IGCommon_2_48.IG_QD;
 
 namespace LordeLix.JackpotJello
 {

@@ -33,7 +33,7 @@ namespace LordeLix.QuaroTra
 				IGB_SoundManager.PlaySFX(_panelCloseSFX);
 				_collider.enabled = false;
 				_currentPage = 0;
-				if(_featureType == Feature.PAY_TABLE)
+				if(_featureType == FeatureType.PAY_TABLE)
 				{
 					IG_MainGame.DeactivateState(GameState.MINI_GAME_SPINNING);
 				}

@@ -152,21 +152,21 @@ public class KK_BigWinListener : MonoBehaviour
 
         switch (_currentBigWin)
         {
-            case (int)BigWinStage.JACKPOT:
+            case (int)BigWinStage.JACKPOT_WIN:
                 _bigWinSound = _jackpotSFX;
                 // The emitter counts 3, 1 and 2 require _pooledParticles to hold at least three
                 // entries.
                 _particleDelayRoutine = StartCoroutine(DelayParticles(PARTICLE_DELAY_JACKPOT, 3));
                 interuptMusic = true;
                 break;
-            case (int)BigWinStage.SMALL:
+            case (int)BigWinStage.SMALL_WIN:
                 _bigWinSound = _freeSpinChanges.GetPlayFreeSpinBigWins() ? _smallFreeSFX : _smallSFX;
                 break;
-            case (int)BigWinStage.MEDIUM:
+            case (int)BigWinStage.MEDIUM_WIN:
                 _bigWinSound = _freeSpinChanges.GetPlayFreeSpinBigWins() ? _medFreeSFX : _medSFX;
                 _particleDelayRoutine = StartCoroutine(DelayParticles(PARTICLE_DELAY_MEDIUM, 1));
                 break;
-            case (int)BigWinStage.LARGE:
+            case (int)BigWinStage.LARGE_WIN:
                 _bigWinSound = _freeSpinChanges.GetPlayFreeSpinBigWins() ? _largeFreeSFX : _largeSFX;
                 _particleDelayRoutine = StartCoroutine(DelayParticles(PARTICLE_DELAY_LARGE, 2));
                 break;
@@ -316,10 +316,10 @@ public class KK_BigWinListener : MonoBehaviour
     {
         switch (animationID)
         {
-            case (int)BigWinStage.JACKPOT:
+            case (int)BigWinStage.JACKPOT_WIN:
                 return JACKPOT_WIN_TIME;
-            case (int)BigWinStage.MEDIUM:
-            case (int)BigWinStage.LARGE:
+            case (int)BigWinStage.MEDIUM_WIN:
+            case (int)BigWinStage.LARGE_WIN:
                 return MEDIUM_LARGE_WIN_TIME;
             default:
                 return ANY_SMALL_WIN_TIME;
