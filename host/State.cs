@@ -34,6 +34,17 @@ namespace Host
             text.AppendLine("free spins: " + IG_FreeSpinManager.FreeSpins);
             text.AppendLine("reels: " + Reels());
             text.AppendLine("last win: " + IG_LastWinData.totalWin + (IG_LastWinData.jackpotWin > 0 ? " (jackpot " + IG_LastWinData.jackpotWin + ")" : ""));
+            text.AppendLine("sound: " + (IG_MainGame.Mute ? "muted" : "on"));
+            IGB_IdleManager idle = UnityEngine.Object.FindObjectOfType<IGB_IdleManager>();
+            if (idle != null)
+            {
+                List<IG_IdleEventType> begun = Engine.Get<List<IG_IdleEventType>>(idle, "_begunEvents");
+                text.AppendLine("idle: " + (begun.Count > 0 ? string.Join(", ", begun) : "none"));
+            }
+            if (Engine.LoadedScene != null)
+            {
+                text.AppendLine("scene loaded: " + Engine.LoadedScene);
+            }
             return text.ToString().TrimEnd();
         }
 

@@ -62,21 +62,21 @@ public class LORVARENPacket
 	{
 	    LORVARENField	field = GetField(key);
 
-	    return field.GetIntArray();
+	    return field != null ? field.GetIntArray() : null;
 	}
 
 	public int[][] GetFieldIntArray2d(string key, int nLines, int nColumns)
 	{
 	    LORVARENField	field = GetField(key);
 	    
-	    return field.GetIntArray2d(nLines, nColumns);
+	    return field != null ? field.GetIntArray2d(nLines, nColumns) : null;
 	}	
 	
 	public int[][][] GetFieldIntArray3d(string key, int nLines, int nColumns, int nFloors)
 	{
 	    LORVARENField	field = GetField(key);
 	
-	    return field.GetIntArray3d(nLines, nColumns, nFloors);
+	    return field != null ? field.GetIntArray3d(nLines, nColumns, nFloors) : null;
 	}
 	
 	public int GetFieldInt(string key, int index = 0)
@@ -143,14 +143,14 @@ public class LORVARENPacket
 	{
 		LORVARENField	field = GetField(key);
 		
-		return field.GetByteArray2d(nLines, nColumns);
+		return field != null ? field.GetByteArray2d(nLines, nColumns) : null;
 	}	
 	
 	public byte[][][] GetFieldByteArray3d(string key, int nLines, int nColumns, int nFloors)
 	{
 		LORVARENField	field = GetField(key);
 		
-		return field.GetByteArray3d(nLines, nColumns, nFloors);
+		return field != null ? field.GetByteArray3d(nLines, nColumns, nFloors) : null;
 	}
 
 	public sbyte[] GetFieldSByteArray(string key)
@@ -167,14 +167,14 @@ public class LORVARENPacket
 	{
 		LORVARENField	field = GetField(key);
 		
-		return field.GetSByteArray2d(nLines, nColumns);
+		return field != null ? field.GetSByteArray2d(nLines, nColumns) : null;
 	}
 
 	public sbyte[][][] GetFieldSByteArray3d(string key, int nLines, int nColumns, int nFloors)
 	{
 		LORVARENField	field = GetField(key);
 		
-		return field.GetSByteArray3d(nLines, nColumns, nFloors);
+		return field != null ? field.GetSByteArray3d(nLines, nColumns, nFloors) : null;
 	}
 
 	// ****************************************************************************

@@ -20,12 +20,27 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
+            BuildWith(session, ProceduralReels);
+        }
+
+        /// <summary>The scene with the reel set that reels(main, symbol prefabs) puts under Main.</summary>
+        internal static void BuildWith(Session session, System.Func<GameObject, List<GameObject>, IGB_ReelSet> reels)
+        {
             LORVARENGameAttributes.isTestingMode = true;
             Engine.AddResource("game_build", new TextAsset("1"));
             GameObject lobby = new GameObject("LobbyClient");
             lobby.AddComponent<LobbyClient>().Initialize();
             LobbyClient.game.bDemo = session.Server == null;
             LORVARENNetworker.Initialize("Template", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            if (session.Server != null)
+            {
+                // Live, the lobby's part first: the game's configuration, which the game's start then reads.
+                new LORVARENGameDataHandler().RequestGameData();
+                while (LORVARENNetworker.busy)
+                {
+                    Engine.Step();
+                }
+            }
 
             new GameObject("Camera").AddComponent<Camera>();
             GameObject soundObject = new GameObject("SoundManager");
@@ -68,25 +83,20 @@ namespace Host.Scenes
             miniGame1.SetActive(false);
             miniGame2.SetActive(false);
 
-            // The reels: 5 procedural reels of 3 symbol places.
-            GameObject reels = Child(main, "Reels");
-            IGB_ProceduralSpinningReelSet reelSet = reels.AddComponent<IGB_ProceduralSpinningReelSet>();
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
-            for (int reel = 0; reel < 5; reel++)
+            IGB_ReelSet reelSet = reels(main, symbols);
+
+            // The win lines, one button each: a click shows its line.
+            GameObject winLines = Child(main, "WinLines");
+            for (int line = 1; line <= 10; line++)
             {
-                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
-                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(proceduralReel, "_reelIndex", reel);
-                reelList.Add(proceduralReel);
-                for (int row = 0; row < 3; row++)
+                int id = line;
+                Button<IGB_LineButton>(winLines, "Line" + line, b =>
                 {
-                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
-                }
+                    IGB_WinLine winLine = b.gameObject.AddComponent<IGB_WinLine>();
+                    Engine.Set(winLine, "_winLineID", id);
+                    Engine.Set(winLine, "_winLine", Text(b.gameObject, "Drawn", "line " + id).gameObject);
+                });
             }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", places);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
 
             // The bar shown over every screen: credit, bet and the alpha messages.
             GameObject bar = new GameObject("Bar");
@@ -94,15 +104,37 @@ namespace Host.Scenes
             Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
             Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
             Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+            Text(bar, "Clock", "").gameObject.AddComponent<IG_TextMeshClock>();
+            Child(bar, "ClockPro").AddComponent<TMPro.TextMeshPro>().gameObject.AddComponent<IG_TextMeshProClock>();
+            Child(bar, "CanvasClock").AddComponent<UnityEngine.UI.Text>().gameObject.AddComponent<IG_CanvasClock>();
+
+            // Idle: the timer, and a responder that sets "Idle" on its Animator while the game waits.
+            GameObject idle = new GameObject("Idle");
+            idle.AddComponent<IGB_IdleManager>();
+            Child(idle, "IdleCharacter").AddComponent<Animator>().gameObject.AddComponent<Example_IdleAnimationMechanim>();
 
             // The buttons of the main game.
             GameObject buttons = Child(main, "Buttons");
             Button<IGB_SpinButton>(buttons, "Spin");
+            Button<IGB_SpinButtonSprites>(buttons, "SpinSprites", b =>
+            {
+                Engine.Set(b, "SpinActive", b.transform.Find("Active").gameObject);
+                Engine.Set(b, "StartAutoActive", Hidden(Text(b.gameObject, "StartAuto", "Start Auto Spin")));
+                Engine.Set(b, "StopAutoActive", Hidden(Text(b.gameObject, "StopAuto", "Stop Auto Spin")));
+            });
+            Button<IGB_SpinButtonTextMesh>(buttons, "SpinText", b => Engine.Set(b, "_buttonText", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<IGB_SpinButtonTextMeshPro>(buttons, "SpinTextPro", b => Engine.Set(b, "_buttonText", new[] { Child(b.gameObject, "Label").AddComponent<TMPro.TextMeshPro>() }));
             Button<IGB_BetUpButton>(buttons, "BetUp", b => Engine.Set(b, "_canHoldDown", true));
             Button<IGB_BetDownButton>(buttons, "BetDown", b => Engine.Set(b, "_canHoldDown", true));
             Button<IGB_LinesUpButton>(buttons, "LinesUp", b => Engine.Set(b, "_canHoldDown", true));
             Button<IGB_LinesDownButton>(buttons, "LinesDown", b => Engine.Set(b, "_canHoldDown", true));
-            Button<IGB_MuteButton>(buttons, "Mute");
+            // The mute button shows the sound setting when it wakes, so it wakes after the main game.
+            GameObject mute = Button<IGB_MuteButton>(buttons, "Mute", b =>
+            {
+                Engine.Set(b, "SoundOn", Text(b.gameObject, "SoundOn", "Sound on").gameObject);
+                Engine.Set(b, "SoundOff", Text(b.gameObject, "SoundOff", "Sound off").gameObject);
+            }).gameObject;
+            mute.SetActive(false);
             Button<IGB_QuickDepositButton>(buttons, "QuickDeposit");
             Button<IGB_ForceResults>(buttons, "ForceResults", b =>
             {
@@ -137,7 +169,9 @@ namespace Host.Scenes
             Engine.Set(stageHandler, "_miniGameScreens", new[] { miniGame1, miniGame2 });
             Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
             Engine.Set(GambleScreen(gamble), "_gambleThresholdButtons", thresholdButtons.GetRange(1, thresholdButtons.Count - 2));
-            Engine.Set(stageHandler, "_gambleInfoPanel", InfoPanel(gamble, "GambleInfo", "Gamble: pick a multiplier and spin, or collect.", "GAMBLE"));
+            IGB_FeatureInstructions gambleInfo = InfoPanel(gamble, "GambleInfo", "Gamble: pick a multiplier and spin, or collect.", "GAMBLE");
+            Engine.Set(stageHandler, "_gambleInfoPanel", gambleInfo);
+            Button<IGB_FeatureInfoButton>(gamble, "GambleInfoButton", b => Engine.Set(b, "_instructionPanel", gambleInfo));
             Engine.Set(stageHandler, "_trailMinigameInfoPanel", InfoPanel(miniGame1, "TrailInfo", "Trail: spin the wheel to move along the trail."));
 
             TrailScreen(miniGame1);
@@ -156,6 +190,85 @@ namespace Host.Scenes
             Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
             Engine.Set(mainGame, "_mainReels", reelSet);
             mainGameObject.SetActive(true);
+            mute.SetActive(true);
+        }
+
+        /// <summary>
+        /// 5 reels of 3 symbol places under Main/Reels: the set T, and reel(set, reel object, index)
+        /// for each reel, all set up before they wake.
+        /// </summary>
+        static T Reels<T>(GameObject main, List<GameObject> symbols, System.Action<T, GameObject, int> reel) where T : IGB_ReelSet
+        {
+            GameObject reels = Child(main, "Reels");
+            reels.SetActive(false);
+            T reelSet = reels.AddComponent<T>();
+            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
+            for (int index = 0; index < 5; index++)
+            {
+                GameObject reelObject = Child(reels, "Reel" + (index + 1));
+                reel(reelSet, reelObject, index);
+                for (int row = 0; row < 3; row++)
+                {
+                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
+                }
+            }
+            Engine.Set(reelSet, "_symbols", places);
+            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
+            reels.SetActive(true);
+            return reelSet;
+        }
+
+        /// <summary>Procedural reels (IGB_ProceduralSpinningReelSet): moved by code.</summary>
+        static IGB_ReelSet ProceduralReels(GameObject main, List<GameObject> symbols)
+        {
+            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
+            return Reels<IGB_ProceduralSpinningReelSet>(main, symbols, (set, reelObject, index) =>
+            {
+                IGB_ProceduralReel reel = reelObject.AddComponent<IGB_ProceduralReel>();
+                Engine.Set(reel, "_reelIndex", index);
+                reelList.Add(reel);
+                Engine.Set(set, "_reels", reelList);
+            });
+        }
+
+        /// <summary>IGB_SpinningReelSet: an Animator a reel, which can take its symbols while it spins.</summary>
+        internal static IGB_ReelSet SpinningReels(GameObject main, List<GameObject> symbols)
+        {
+            List<Animator> animators = new List<Animator>();
+            return Reels<IGB_SpinningReelSet>(main, symbols, (set, reelObject, index) =>
+            {
+                animators.Add(SpinAnimator(reelObject.AddComponent<Animator>(), "RaiseReelCanUpdateEvent", (0.3f, "RaiseReelHasStoppedEvent")));
+                Engine.Set(reelObject.AddComponent<IGB_SpinningReel>(), "_reelIndex", index);
+                Engine.Set(set, "_animators", animators);
+            });
+        }
+
+        /// <summary>IGB_SimpleAnimatedReelSet: its one Animator (added with it) swaps the symbols halfway through the stop.</summary>
+        internal static IGB_ReelSet AnimatedReels(GameObject main, List<GameObject> symbols)
+        {
+            return Reels<IGB_SimpleAnimatedReelSet>(main, symbols, (set, reelObject, index) =>
+            {
+                if (index == 0)
+                {
+                    SpinAnimator(set.GetComponent<Animator>(), null, (0.3f, "ReelsCanChange"), (0.6f, "StopAnimationComplete"));
+                }
+            });
+        }
+
+        /// <summary>
+        /// The art's reel animator: the integer SpinState moves Idle to Spin (1) and Spin to Stop (2);
+        /// Spin loops every 0.2 s sending spinEvent, Stop sends its events and ends in Idle.
+        /// </summary>
+        static Animator SpinAnimator(Animator animator, string spinEvent, params (float, string)[] stopEvents)
+        {
+            AnimatorSetup.Default(animator, "Idle");
+            AnimatorSetup.State(animator, "Idle", 0f);
+            AnimatorSetup.State(animator, "Spin", 0.2f, (0.1f, spinEvent));
+            AnimatorSetup.State(animator, "Stop", stopEvents[stopEvents.Length - 1].Item1, stopEvents);
+            AnimatorSetup.Condition(animator, "SpinState", 1, "Idle", "Spin");
+            AnimatorSetup.Condition(animator, "SpinState", 2, "Spin", "Stop");
+            AnimatorSetup.AfterEnd(animator, "Stop", "Idle");
+            return animator;
         }
 
         /// <summary>A data file of the Template game, as the TextAsset the inspector would hold.</summary>
@@ -163,6 +276,12 @@ namespace Host.Scenes
         {
             string src = Path.GetDirectoryName(Application.streamingAssetsPath);
             return new TextAsset(File.ReadAllText(Path.Combine(src, "IGCommon_2_48", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
+        }
+
+        static GameObject Hidden(Component component)
+        {
+            component.gameObject.SetActive(false);
+            return component.gameObject;
         }
 
         static GameObject Child(GameObject parent, string name)
@@ -217,6 +336,8 @@ namespace Host.Scenes
             Button<IGB_MaxBet_Confirm_Button>(popUp, "MaxBetConfirm", b => Engine.Set(b, "_isConfirm", true));
             Button<IGB_MaxBet_Confirm_Button>(popUp, "MaxBetCancel");
             Engine.Set(manager, "_popUpPanel", popUp);
+            maxBet.AddComponent<IGB_MaxBet_BetUpdater>();
+            maxBet.AddComponent<IGB_MaxBet_LineUpdater>();
             maxBet.SetActive(true);
         }
 
@@ -307,15 +428,31 @@ namespace Host.Scenes
             screen.SetActive(false);
             IGB_Paytable paytable = screen.AddComponent<IGB_Paytable>();
             List<IGB_Page> pages = new List<IGB_Page>();
+            List<GameObject> contents = new List<GameObject>();
             foreach (string title in new[] { "Wins", "Features" })
             {
                 GameObject pageObject = Child(screen, title + "Page");
                 IGB_Page page = pageObject.AddComponent<IGB_Page>();
                 Engine.Set(page, "_titles", title);
-                Engine.Set(page, "_pages", new[] { Text(pageObject, "Content", title).gameObject });
+                contents.Add(Text(pageObject, "Content", title).gameObject);
+                Engine.Set(page, "_pages", new[] { contents[contents.Count - 1] });
                 pages.Add(page);
             }
             Engine.Set(paytable, "_pages", pages);
+
+            // The values: line wins of symbols 9 to A (by symbol id; 0 is Any) and free spins for 3 to 5 scatters.
+            screen.AddComponent<BoxCollider2D>();
+            screen.AddComponent<IGB_PaytableSwipe>();
+            screen.AddComponent<IGB_PaytableMinigamePageLoad>();
+            IGB_PaytableDataLoader loader = screen.AddComponent<IGB_PaytableDataLoader>();
+            Symbols[] symbolWins = new Symbols[7];
+            for (int i = 0; i < symbolWins.Length; i++)
+            {
+                symbolWins[i] = new Symbols(i == 0 ? "Any" : SymbolNames[i - 1]);
+                symbolWins[i]._symbolText = i == 0 ? null : Text(contents[0], symbolWins[i]._symbolNames, "");
+            }
+            Engine.Set(loader, "_paytableSymbolWins", symbolWins);
+            Engine.Set(loader, "_freeSpinsRewardsText", new[] { Text(contents[1], "FreeSpins3", ""), Text(contents[1], "FreeSpins4", ""), Text(contents[1], "FreeSpins5", "") });
             Button<IGB_PaytableButton>(screen, "PreviousPage", b => Engine.Set(b, "_moveArrow", true));
             Button<IGB_PaytableButton>(screen, "NextPage", b =>
             {
@@ -408,6 +545,24 @@ namespace Host.Scenes
             Engine.Set(instructions, "_infoPanelPages", new[] { page });
             Engine.Set(instructions, "_featureType", feature);
             return instructions;
+        }
+    }
+
+    /// <summary>The Template game on IGB_SpinningReelSet.</summary>
+    public static class TemplateSpinning
+    {
+        public static void Build(Session session)
+        {
+            Template.BuildWith(session, Template.SpinningReels);
+        }
+    }
+
+    /// <summary>The Template game on IGB_SimpleAnimatedReelSet.</summary>
+    public static class TemplateAnimated
+    {
+        public static void Build(Session session)
+        {
+            Template.BuildWith(session, Template.AnimatedReels);
         }
     }
 }

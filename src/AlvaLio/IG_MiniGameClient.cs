@@ -499,8 +499,8 @@ namespace LordeLix.IGCommon_2_48 {
 				} else if(typeof(T) == typeof(sbyte[])) {
 					sbyte[] shorterValues = ITGNetworker.GetFieldSByteArray(FieldName);
 					// The result is a new array, not the one returned by the networker.
-					sbyte[] val = new sbyte[shorterValues.Length];
-					for(int i = 0; i < shorterValues.Length; i++) {
+					sbyte[] val = shorterValues != null ? new sbyte[shorterValues.Length] : null;
+					for(int i = 0; val != null && i < shorterValues.Length; i++) {
 						val[i] = (sbyte)shorterValues[i];
 					}
 					if(val != null) {

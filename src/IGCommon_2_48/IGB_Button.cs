@@ -72,6 +72,8 @@ namespace LordeLix.IGCommon_2_48
 
 			IG_MainGame.CurrentStateHasChanged -= StateChanged;
 			IG_MainGame.CurrentStateHasChanged += StateChanged;
+			IG_MainGame.InitializationHasFinished -= HandleInitializationHasFinished;
+			IG_MainGame.InitializationHasFinished += HandleInitializationHasFinished;
 
 			CheckActive();
 		}
@@ -108,8 +110,8 @@ namespace LordeLix.IGCommon_2_48
 		}
 
 		/// <summary>
-		/// Handler of IG_MainGame.InitializationHasFinished; subclasses subscribe it themselves and
-		/// check the button again once the managers exist.
+		/// Handler of IG_MainGame.InitializationHasFinished: the button is checked again once the
+		/// managers exist.
 		/// </summary>
 		protected virtual void HandleInitializationHasFinished(object sender, EventArgs evt)
 		{

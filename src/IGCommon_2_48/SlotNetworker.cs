@@ -380,11 +380,11 @@ namespace LordeLix.IGCommon_2_48
 			}
 
 			// Server code 1 means success. For any other code the server supplies the message and
-			// the logout flag, where any non-zero byte means kick.
+			// the logout flag, a decimal string like the status, where any non-zero value means kick.
 			if(ITGNetworker.ServerResponseCode() != 1)
 			{
 				string message = ITGNetworker.GetFieldString(serverMessageField);
-				bool Kick = ITGNetworker.GetFieldByte(serverLogoutField) != 0;
+				bool Kick = int.TryParse(ITGNetworker.GetFieldString(serverLogoutField), out int logout) && logout != 0;
 
 				if(string.IsNullOrEmpty(message))
 					message = "Sorry, there was a problem getting a server response. Please try again later";

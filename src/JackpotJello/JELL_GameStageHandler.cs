@@ -54,7 +54,7 @@ namespace LordeLix.JackpotJello
 
         protected override void ChangeToMainGame(bool FromGamble, int MiniGameNumber)
         {
-            if (MiniGameNumber < 0 && MiniGameNumber > 3)
+            if (MiniGameNumber < 0 || MiniGameNumber > 3)
                 ChangeToMainComplete();
         }
 

@@ -107,9 +107,9 @@ namespace LordeLix.LumberjackPots
                 _changeToMainGameFirstTime = false;
                 _waitBeforeChangingToMainGame = false;
 
-                // Only minigame 2 holds the transition until EndMinigame2 clears the flag; in
-                // every other case the coroutine goes straight through without waiting.
-                if (MiniGameNumber == 2)
+                // Minigames 1 and 2 hold the transition until EndMinigame2 clears the flag, once
+                // their result has been shown; otherwise the coroutine goes straight through.
+                if (MiniGameNumber == 1 || MiniGameNumber == 2)
                 {
                     _waitBeforeChangingToMainGame = true;
                 }
@@ -119,7 +119,7 @@ namespace LordeLix.LumberjackPots
         }
 
         /// <summary>
-        /// Waits for minigame 2 to finish, then starts the log transition; the actual screen swap
+        /// Waits for the minigame to finish, then starts the log transition; the actual screen swap
         /// happens in HandleMiddlePositionEvent.
         /// </summary>
         IEnumerator WaitBeforeChangingToMainGame()

@@ -332,6 +332,10 @@ namespace LordeLix.LumberjackPots
 				_freeSpinWinText.SetActive(true);
 			}
 			_winText.EnableDisableTextGameObject(WinText, true);
+
+			// The return to the main game waits until the win has been shown.
+			yield return new WaitForSeconds(_secondsBeforeWinTextAnim);
+			LUPO_GameStageHandler.EndMinigame2();
 		}
 
 		private void StartIdleTreeAnim()

@@ -5,7 +5,8 @@
 //
 // --data is the game's main YAML (or its Data folder); the minigame and extra (alpha) YAMLs are found
 // beside it. Without it src/<NAME>/Data is read (NAME defaults to IGCommon_2_48), else a small
-// built-in slot. Any URL path is served; these path segments give the failure cases:
+// built-in slot. Any URL path is served (a path with a `utils` segment is the push and tracking
+// utilities: answered "OK"); these path segments give the failure cases:
 //   maintenance       status 100             unauthenticated   status 10, logout 1
 //   delay/S           the reply after S s     fail/N            HTTP 500 to the first N requests on that path
 using System;
@@ -31,6 +32,8 @@ namespace Backend
         readonly HttpListener _listener = new HttpListener();
         readonly Dictionary<string, int> _failures = new Dictionary<string, int>();
         public Game Game { get; private set; }
+        /// <summary>The utility calls received (push registration, tracking callbacks), "METHOD path?query body".</summary>
+        public readonly List<string> Calls = new List<string>();
         public string Url { get; private set; }
 
         public static int Main(string[] args)
@@ -94,6 +97,15 @@ namespace Backend
                 MemoryStream body = new MemoryStream();
                 context.Request.InputStream.CopyTo(body);
                 byte[] bytes = body.ToArray();
+                if (segments.Contains("utils"))     // the push and tracking utilities: a form POST or a GET, answered "OK"
+                {
+                    string call = context.Request.HttpMethod + " " + context.Request.Url.PathAndQuery + (bytes.Length > 0 ? " " + Encoding.UTF8.GetString(bytes) : "");
+                    lock (Calls) Calls.Add(call);
+                    Console.WriteLine("backend: " + call);
+                    context.Response.OutputStream.Write(Encoding.ASCII.GetBytes("OK"));
+                    context.Response.Close();
+                    return;
+                }
                 int start = bytes.Length > 0 && bytes[0] == SCRAMBLE_FLAG ? 1 : 0;    // no flag: a plain packet
                 for (int i = start; start == 1 && i < bytes.Length; i++) bytes[i] ^= SCRAMBLE_KEY;
                 Dictionary<string, byte[]> request = Wire.Parse(bytes, start);

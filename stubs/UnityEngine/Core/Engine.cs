@@ -101,6 +101,7 @@ namespace UnityEngine.StandIn
                 foreach (Object o in list) DestroyNow(o);
             }
             Prune();
+            if (WWW._inFlight > 0) System.Threading.Thread.Sleep((int)(Time.Step * 1000));    // real time while a request is out
             Time._unscaledTime += Time.Step;
             Time._time += Time.Step * Time.timeScale;
             Time.frameCount++;

@@ -87,7 +87,7 @@ namespace UnityEngine
         public int GetInteger(string name) { return GetInteger(StringToHash(name)); }
         public int GetInteger(int id) { object v; return _parameters.TryGetValue(id, out v) && v is int ? (int)v : 0; }
         public void SetInteger(string name, int value) { SetInteger(StringToHash(name), value); }
-        public void SetInteger(int id, int value) { _parameters[id] = value; }
+        public void SetInteger(int id, int value) { Advance(); _parameters[id] = value; }
         public float GetFloat(string name) { return GetFloat(StringToHash(name)); }
         public float GetFloat(int id) { object v; return _parameters.TryGetValue(id, out v) && v is float ? (float)v : 0f; }
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
@@ -206,10 +206,10 @@ namespace UnityEngine
                 _lastTime = now;
                 for (int guard = 0; guard < 1000; guard++)
                 {
-                    AnimatorSetup.Transition tr = _setup.transitions.Find(t => _triggers.Contains(StringToHash(t.trigger)) && (t.fromState == null || t.fromState == _state));
+                    AnimatorSetup.Transition tr = _setup.transitions.Find(t => (t.trigger != null ? _triggers.Contains(StringToHash(t.trigger)) : GetInteger(t.parameter) == t.value && t.toState != _state) && (t.fromState == null || t.fromState == _state));
                     if (tr != null)
                     {
-                        _triggers.Remove(StringToHash(tr.trigger));
+                        if (tr.trigger != null) _triggers.Remove(StringToHash(tr.trigger));
                         Enter(tr.toState);
                         continue;
                     }
@@ -300,6 +300,8 @@ namespace UnityEngine.StandIn
         internal class Transition
         {
             internal string trigger;
+            internal string parameter;
+            internal int value;
             internal string fromState;
             internal string toState;
         }
@@ -340,6 +342,12 @@ namespace UnityEngine.StandIn
         public static void Trigger(Animator a, string trigger, string fromState, string toState)
         {
             Of(a).transitions.Add(new Transition { trigger = trigger, fromState = fromState, toState = toState });
+        }
+
+        /// The integer parameter set to value moves fromState (null = any other state) to toState.
+        public static void Condition(Animator a, string parameter, int value, string fromState, string toState)
+        {
+            Of(a).transitions.Add(new Transition { parameter = parameter, value = value, fromState = fromState, toState = toState });
         }
 
         /// The entry state.

@@ -1,6 +1,7 @@
 // Stands in for the Unity engine: WWW and WWWForm. file:// URLs read the file; http(s) goes only to
 // loopback (127.0.0.1, localhost, ::1) with HttpClient in the background; any other host is refused
-// at once with `error` set. Yielding a WWW waits until isDone.
+// at once with `error` set. Yielding a WWW waits until isDone. While one is in flight the frame loop
+// runs in real time (Engine.Step), as Unity does, so a reply can arrive before a simulated timeout.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +14,7 @@ namespace UnityEngine
     public class WWW : CustomYieldInstruction, IDisposable
     {
         static readonly HttpClient _client = new HttpClient();
+        internal static int _inFlight;
 
         volatile bool _done;
         byte[] _bytes = new byte[0];
@@ -37,6 +39,7 @@ namespace UnityEngine
             }
             else if (Uri.TryCreate(url, UriKind.Absolute, out uri) && (uri.Scheme == "http" || uri.Scheme == "https") && IsLoopback(uri.Host))
             {
+                System.Threading.Interlocked.Increment(ref _inFlight);
                 Task.Run(() => Send(uri, postData, headers));
             }
             else
@@ -80,6 +83,7 @@ namespace UnityEngine
                 _error = e is HttpRequestException ? "Cannot connect to destination host" : e.Message;
             }
             _done = true;
+            System.Threading.Interlocked.Decrement(ref _inFlight);
         }
 
         public string url { get; private set; }
