@@ -36,6 +36,7 @@ namespace Host
             SceneName = builder.Name;
             Server = server;
             Engine.Reset();
+            UnityEngine.Application.productName = builder.Name;
             builder.GetMethod("Build").Invoke(null, new object[] { this });
             Engine.Step();
         }

@@ -76,12 +76,16 @@ namespace Host.Scenes
             GameObject buttons = Child(main, "Buttons");
             Button<JELL_SpinButton>(buttons, "Spin", b =>
             {
-                foreach (string face in new[] { "Spin", "StartAuto", "StopAuto" })
+                // The spin faces are the button's own; autospin gets faces of its own.
+                Engine.Set(b, "SpinActive", b.transform.Find("Active").gameObject);
+                Engine.Set(b, "SpinPress", b.transform.Find("Pressed").gameObject);
+                Engine.Set(b, "SpinInactive", b.transform.Find("Inactive").gameObject);
+                foreach (string face in new[] { "StartAuto", "StopAuto" })
                 {
-                    string label = face == "Spin" ? "Spin" : face == "StartAuto" ? "Start autospin" : "Stop autospin";
-                    Engine.Set(b, face + "Active", face == "Spin" ? b.transform.Find("Active").gameObject : Text(b.gameObject, face + "Active", label).gameObject);
-                    Engine.Set(b, face + (face == "Spin" ? "Press" : "Press"), face == "Spin" ? b.transform.Find("Pressed").gameObject : Text(b.gameObject, face + "Press", label + " (pressed)").gameObject);
-                    Engine.Set(b, face + "Inactive", face == "Spin" ? b.transform.Find("Inactive").gameObject : Text(b.gameObject, face + "Inactive", label + " (off)").gameObject);
+                    string label = face == "StartAuto" ? "Start autospin" : "Stop autospin";
+                    Engine.Set(b, face + "Active", Text(b.gameObject, face + "Active", label).gameObject);
+                    Engine.Set(b, face + "Press", Text(b.gameObject, face + "Press", label + " (pressed)").gameObject);
+                    Engine.Set(b, face + "Inactive", Text(b.gameObject, face + "Inactive", label + " (off)").gameObject);
                 }
                 Engine.Set(b, "_spinSounds", new[] { Clip("Spin") });
                 JELL_Idle_Script_ButtonAnimator pulse = b.gameObject.AddComponent<JELL_Idle_Script_ButtonAnimator>();

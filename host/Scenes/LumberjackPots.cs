@@ -35,6 +35,20 @@ namespace Host.Scenes
             LobbyClient.game.bDemo = session.Server == null;
             LORVARENNetworker.Initialize("LumberjackPots", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
 
+            // The main game wakes first, as its script order has it (LUPO's Awake methods start
+            // coroutines through it); its Start, on the first frame, reads everything below.
+            GameObject mainGameObject = Child(null, "MainGame", false);
+            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
+            Engine.Set(mainGame, "_gameName", "Lumberjack Pots");
+            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
+            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
+            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
+            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
+            alphaValues.DataFile = Data("Extra.yaml");
+            alphaValues.DisplayWelcomeMessage = true;
+            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
+            mainGameObject.SetActive(true);
+
             Camera camera = new GameObject("Camera").AddComponent<Camera>();
             camera.transform.localPosition = new Vector3(0, 0, -5);
             GameObject soundObject = new GameObject("SoundManager");
@@ -135,7 +149,9 @@ namespace Host.Scenes
             beavers.SetActive(true);
             GameObject beaverTap = Child(main, "TapBeaver", false);
             beaverTap.AddComponent<BoxCollider2D>();
-            Engine.Set(beaverTap.AddComponent<LUPO_BeaverTap>(), "_spinAnimator", beaverTap.AddComponent<Animator>());
+            LUPO_BeaverTap tap = beaverTap.AddComponent<LUPO_BeaverTap>();
+            Engine.Set(tap, "_spinAnimator", beaverTap.AddComponent<Animator>());
+            Engine.Set(tap, "_pressedSound", new[] { Clip("BeaverTap") });
             beaverTap.SetActive(true);
 
             // The bar shown over every screen: credit, bet, last win and the alpha messages.
@@ -150,7 +166,11 @@ namespace Host.Scenes
             Button<IGB_SpinButton>(buttons, "Spin");
             Button<IGB_BetUpButton>(buttons, "BetUp", b => Engine.Set(b, "_canHoldDown", true));
             Button<IGB_BetDownButton>(buttons, "BetDown", b => Engine.Set(b, "_canHoldDown", true));
-            Button<IGB_MuteButton>(buttons, "Mute");
+            Button<IGB_MuteButton>(buttons, "Mute", b =>
+            {
+                Engine.Set(b, "SoundOn", Text(b.gameObject, "SoundOn", "sound on").gameObject);
+                Engine.Set(b, "SoundOff", Text(b.gameObject, "SoundOff", "sound off").gameObject);
+            });
             Button<IGB_ForceResults>(buttons, "ForceResults", b =>
             {
                 Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
@@ -164,7 +184,7 @@ namespace Host.Scenes
                 Engine.Set(line, "_winLine", Text(b.gameObject, "Line", "line 1").gameObject);
             });
             Autospin(buttons);
-            GameObject exitPanel = Exit(buttons, logs);
+            Exit(buttons, logs);
             Paytable(buttons, main);
 
             // Big wins: one banner a stage, shown through the big-win camera.
@@ -206,19 +226,7 @@ namespace Host.Scenes
             Engine.Set(sound, "_audioClips", Clips);
             sound.InitialiseSFXDictionary();
 
-            // The main game last: its Start reads everything above.
-            GameObject mainGameObject = Child(null, "MainGame", false);
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "Lumberjack Pots");
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
             Engine.Set(mainGame, "_mainReels", reelSet);
-            mainGameObject.SetActive(true);
         }
 
         /// <summary>
@@ -428,13 +436,14 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// Exit: LUPO's button opens the stay/leave panel behind the logs, with the camera moved to
-        /// the panel (x -20).
+        /// Exit: LUPO's button opens the stay/leave panel behind the logs. The camera goes to the
+        /// panel's x, so the panel sits over the main screen (x 0): nothing moves the camera back
+        /// on stay.
         /// </summary>
-        static GameObject Exit(GameObject buttons, LUPO_MoveTransitionLogs logs)
+        static void Exit(GameObject buttons, LUPO_MoveTransitionLogs logs)
         {
             GameObject panel = Child(null, "ExitPanel", false);
-            panel.transform.localPosition = new Vector3(-20, 0, 0);
+            panel.transform.localPosition = Vector3.zero;
             Text(panel, "Text", "");
             IGB_StayButton stay = Button<IGB_StayButton>(panel, "Stay");
             IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
@@ -447,7 +456,6 @@ namespace Host.Scenes
                 Engine.Set(b, "_exitPanelTransform", panel.transform);
                 Engine.Set(b, "_transitionLogs", logs);
             });
-            return panel;
         }
 
         /// <summary>

@@ -409,7 +409,7 @@ namespace Host.Scenes
         /// </summary>
         static GameObject Paytable(GameObject buttons, GameObject main, KAKA_IdleSounds idleSounds)
         {
-            GameObject screen = Root("Paytable", false);
+            GameObject screen = Root("PaytableScreen", false);
             KAKA_PaytableChangePageSound paytable = screen.AddComponent<KAKA_PaytableChangePageSound>();
             screen.AddComponent<IGB_PaytableMinigamePageLoad>();
             KK_PaytableDataLoader loader = screen.AddComponent<KK_PaytableDataLoader>();
@@ -454,10 +454,10 @@ namespace Host.Scenes
             flyPage.AddComponent<KAKA_PaytableFlySound>();
             KK_Paytable_FlyKatcherPage flyKatcherPage = flyPage.AddComponent<KK_Paytable_FlyKatcherPage>();
             KK_InstructionFly fly = Child(flyPage, "InstructionFly").AddComponent<KK_InstructionFly>();
-            Engine.Set(fly, "_middlePoint", Child(flyPage, "FlyZone").transform);
+            Engine.Set(fly, "_middlePoint", Child(flyPage, "PageFlyZone").transform);
             Engine.Set(fly, "_hats", new[] { Child(fly.gameObject, "Hat", false) });
             Engine.Set(flyKatcherPage, "_fly", fly);
-            Engine.Set(flyKatcherPage, "_spinner", Child(flyPage, "Magnifier"));
+            Engine.Set(flyKatcherPage, "_spinner", Child(flyPage, "PageMagnifier"));
             Engine.Set(flyKatcherPage, "_text", new[] { Text(flyPage, "MagnifierText", "x?") });
             Engine.Set(flyKatcherPage, "_timerLimit", 1f);
             Engine.Set(flyKatcherPage, "_magnifyActive", 1f);
@@ -678,6 +678,8 @@ namespace Host.Scenes
                 KK_FightKlubPick pick = move.AddComponent<KK_FightKlubPick>();
                 Engine.Set(pick, "_spriteActive", Text(move, "Active", "Move" + (i + 1)).gameObject);
                 Engine.Set(pick, "_spriteInactive", Text(move, "Inactive", "Move" + (i + 1) + " (off)").gameObject);
+                // A wheel can be picked only while no move is being fought.
+                Engine.Set(pick, "_validStates", new List<GameState> { GameState.MINI_GAME });
                 Engine.Set(pick, "_moveID", id);
                 Engine.Set(pick, "_offScreenPos", offScreen);
                 Engine.Set(pick, "_middlePos", middle);
@@ -784,7 +786,7 @@ namespace Host.Scenes
         static void Spinner(ProceduralSpinner spinner, int anchors)
         {
             Engine.Set(spinner, "_anchors", Enumerable.Range(0, anchors).Select(i => new AnchorPoint { rotation = i * 360f / anchors }).ToArray());
-            Engine.Set(spinner, "_spinningSpeed", 720f);
+            Engine.Set(spinner, "_spinningSpeed", 1440f);
             Engine.Set(spinner, "_speedUpCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f)));
             Engine.Set(spinner, "_slowDownCurve", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.99f, 0.1f), new Keyframe(1f, 0f)));
         }

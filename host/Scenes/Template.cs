@@ -24,7 +24,7 @@ namespace Host.Scenes
         }
 
         /// <summary>The scene with the reel set that reels(main, symbol prefabs) puts under Main.</summary>
-        internal static void BuildWith(Session session, System.Func<GameObject, List<GameObject>, IGB_ReelSet> reels)
+        internal static void BuildWith(Session session, System.Func<GameObject, List<GameObject>, IGB_ReelSet> reels, bool triggerGamble = false)
         {
             LORVARENGameAttributes.isTestingMode = true;
             Engine.AddResource("game_build", new TextAsset("1"));
@@ -128,7 +128,7 @@ namespace Host.Scenes
             Button<IGB_BetDownButton>(buttons, "BetDown", b => Engine.Set(b, "_canHoldDown", true));
             Button<IGB_LinesUpButton>(buttons, "LinesUp", b => Engine.Set(b, "_canHoldDown", true));
             Button<IGB_LinesDownButton>(buttons, "LinesDown", b => Engine.Set(b, "_canHoldDown", true));
-            // The mute button shows the sound setting when it wakes, so it wakes after the main game.
+            // The mute button shows the sound setting as it wakes: it wakes after the main game.
             GameObject mute = Button<IGB_MuteButton>(buttons, "Mute", b =>
             {
                 Engine.Set(b, "SoundOn", Text(b.gameObject, "SoundOn", "Sound on").gameObject);
@@ -140,7 +140,9 @@ namespace Host.Scenes
             {
                 Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
                 Engine.Set(b, "_howManyMinigames", 2);
+                Engine.Set(b, "_forceAmount", 3);
             });
+            Button<IGB_ClearFreeSpins>(buttons, "ClearFreeSpins");
             MaxBet(buttons);
             Autospin(buttons);
             List<IGB_SelectGambleThreshold> thresholdButtons = GambleMenu(buttons);
@@ -189,8 +191,23 @@ namespace Host.Scenes
             alphaValues.DisplayWelcomeMessage = true;
             Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
             Engine.Set(mainGame, "_mainReels", reelSet);
+            if (triggerGamble)
+            {
+                // A win over the threshold lights the gamble button; its trigger button sets gamble on or off.
+                Engine.Set(mainGame, "_winDataFile", new TextAsset(Data("Main.yaml").text.Replace("trigger-button: 0", "trigger-button: 1")));
+                IGB_GambleButton gambleButton = Button<IGB_GambleButton>(buttons, "GambleButton", Labelled);
+                Button<IGB_TriggerGambleButton>(buttons, "TriggerGamble", b =>
+                {
+                    Labelled(b);
+                    Engine.Set(b, "_gambleButton", gambleButton);
+                });
+            }
             mainGameObject.SetActive(true);
             mute.SetActive(true);
+
+            // The max bet updaters start after the main game has read the max bet setting.
+            Engine.Find("MaxBetPanel").AddComponent<IGB_MaxBet_BetUpdater>();
+            Engine.Find("MaxBetPanel").AddComponent<IGB_MaxBet_LineUpdater>();
         }
 
         /// <summary>
@@ -219,7 +236,7 @@ namespace Host.Scenes
         }
 
         /// <summary>Procedural reels (IGB_ProceduralSpinningReelSet): moved by code.</summary>
-        static IGB_ReelSet ProceduralReels(GameObject main, List<GameObject> symbols)
+        internal static IGB_ReelSet ProceduralReels(GameObject main, List<GameObject> symbols)
         {
             List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
             return Reels<IGB_ProceduralSpinningReelSet>(main, symbols, (set, reelObject, index) =>
@@ -336,8 +353,6 @@ namespace Host.Scenes
             Button<IGB_MaxBet_Confirm_Button>(popUp, "MaxBetConfirm", b => Engine.Set(b, "_isConfirm", true));
             Button<IGB_MaxBet_Confirm_Button>(popUp, "MaxBetCancel");
             Engine.Set(manager, "_popUpPanel", popUp);
-            maxBet.AddComponent<IGB_MaxBet_BetUpdater>();
-            maxBet.AddComponent<IGB_MaxBet_LineUpdater>();
             maxBet.SetActive(true);
         }
 
@@ -372,8 +387,42 @@ namespace Host.Scenes
             panel.countSelectionButtonGroup = group;
             Engine.Set(panel, "_selectionButtons", selection);
             Button<IGB_StartAutospinButton>(content, "StartAutospin");
+            Button<IGB_StopAutospinButton>(buttons, "StopAutospin");
+            DebugSpins(counts, buttons);
             panelObject.SetActive(true);
             Button<IGB_AutospinPanelButton>(buttons, "Autospin");
+        }
+
+        /// <summary>
+        /// The debug spin count: its button among the counts opens a panel with the count typed, the
+        /// minigame and time scale toggles, accept and cancel; IGB_DebugSpinsCancel resets it all.
+        /// </summary>
+        static void DebugSpins(GameObject counts, GameObject buttons)
+        {
+            GameObject panel = Child(buttons, "DebugSpinPanel");
+            panel.SetActive(false);
+            IGB_DebugAutospinSelectButton debug = Button<IGB_DebugAutospinSelectButton>(counts, "DebugSpins", b =>
+            {
+                Engine.Set(b, "_spinCountInputObject", panel);
+                Engine.Set(b, "_inputField", Child(panel, "SpinCount").AddComponent<UnityEngine.UI.InputField>());
+                Engine.Set(b, "_timeScaleInputField", Child(panel, "TimeScale").AddComponent<UnityEngine.UI.InputField>());
+                foreach (string toggle in new[] { "AutoExitMinigames", "PreventMinigames", "UseTimeScale" })
+                {
+                    Engine.Set(b, "_" + char.ToLower(toggle[0]) + toggle.Substring(1) + "Toggle", Child(panel, toggle).AddComponent<UnityEngine.UI.Toggle>());
+                }
+            });
+            Child(panel, "Accept").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(debug.AcceptSpin);
+            Child(panel, "Cancel").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(debug.CancelSpin);
+            Button<IGB_DebugSpinsCancel>(buttons, "DebugSpinsCancel");
+        }
+
+        /// <summary>A label under each phase sprite of a button that writes its own text there.</summary>
+        static void Labelled(IGB_Button button)
+        {
+            foreach (string phase in new[] { "Active", "Pressed", "Inactive" })
+            {
+                Text(button.transform.Find(phase).gameObject, "Label", "");
+            }
         }
 
         /// <summary>The auto-gamble menu: the button that opens it and the threshold buttons in it.</summary>
@@ -401,6 +450,7 @@ namespace Host.Scenes
                 }));
             }
             thresholds.SetActive(true);
+            Text(buttons, "SelectedThreshold", "").gameObject.AddComponent<IGB_SelectedGambleThresholdDisplay>();
             return list;
         }
 
@@ -493,7 +543,9 @@ namespace Host.Scenes
                 Button<IGB_GambleSelectMultiplierChild>(multipliers, "Multiplier" + i, b => Engine.Set(b, "ButtonText", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
             }
             Button<IGB_GambleSpin>(screen, "GambleSpin");
-            Button<IGB_GambleCollect>(screen, "Collect");
+            Button<IGB_GambleCollect>(screen, "Collect", b => Engine.Set(b, "_displayConfirmation", true));
+            Button<IGB_GambleForce>(screen, "ForceWin", b => Engine.Set(b, "_forceWinButton", true));
+            Button<IGB_GambleForce>(screen, "ForceLoss");
             return gamble;
         }
 
@@ -545,6 +597,15 @@ namespace Host.Scenes
             Engine.Set(instructions, "_infoPanelPages", new[] { page });
             Engine.Set(instructions, "_featureType", feature);
             return instructions;
+        }
+    }
+
+    /// <summary>The Template game with the trigger gamble (trigger-button: 1).</summary>
+    public static class TemplateTriggerGamble
+    {
+        public static void Build(Session session)
+        {
+            Template.BuildWith(session, Template.ProceduralReels, true);
         }
     }
 

@@ -19,6 +19,7 @@ namespace LordeLix.IGCommon_2_48 {
             else {
                 IG_SlotNetworker.ZZ_RaiseGambleCollectedEvent(amountWon, IG_BetManager.CurrentBet, IG_LineManager.GetActiveWinLines());
             }
+            PayDemoCredit(amountWon);
 
             // The dummy stage is written before the event, so listeners that read GameState_Stage
             // see 0.
@@ -35,8 +36,19 @@ namespace LordeLix.IGCommon_2_48 {
 			else {
 				IG_SlotNetworker.ZZ_RaiseGambleRespondedEvent(AmountWon, IG_BetManager.CurrentBet, IG_LineManager.GetActiveWinLines());
 			}
+            PayDemoCredit(AmountWon);
             ITGNetworker.SetDummyByte("GameState_Stage", 0x00);
             IG_SlotNetworker.ZZ_RaiseGameStageChangedEvent(0x00);
+        }
+
+        /// <summary>
+        /// The gambled or collected amount goes into bonus credit, which is then reported as the
+        /// server's bookkeeping would be, between the gamble event and the stage change.
+        /// </summary>
+        protected virtual void PayDemoCredit(int amountWon) {
+            IG_DemoClient.bonusCredit += amountWon;
+            ITGNetworker.SetDummyInt("BookKeeping_BonusCredit", IG_DemoClient.bonusCredit);
+            IG_SlotNetworker.ZZ_RaiseCreditUpdatedEvent(IG_DemoClient.cashCredit, IG_DemoClient.bonusCredit);
         }
 	}	
 }

@@ -80,6 +80,10 @@ namespace LordeLix.IGCommon_2_48 {
 			// Gamble is unavailable unless the gamble branch below sets it.
 			ITGNetworker.SetDummyByte("GameState_GambleAvailable", 0x00);
 
+			// A trigger-gamble stake left ungambled is paid when the next spin is made.
+			IG_DemoClient.bonusCredit += IG_DemoClient.gambleStakeHeld;
+			IG_DemoClient.gambleStakeHeld = 0;
+
 			// A free spin costs nothing; otherwise bonus credit drops by spinBet × lines, e.g. 20
 			// × 10 = 200.
 			if(IG_DemoClient.freeSpins > 0) {

@@ -319,6 +319,8 @@ namespace LordeLix.QuaroTra {
 	        // Setting this flag releases any StopSpinningDelay that is already waiting.
 	        _instance._isSpinning = true;
 
+	        // Removed first so each round's stop runs the win sequence once, not once per round.
+	        _instance._magnifySpinner.OnStopSpin -= HandleOnStopSpin;
 	        _instance._magnifySpinner.OnStopSpin += HandleOnStopSpin;
             }
 

@@ -22,12 +22,6 @@ namespace LordeLix.ReelMonsters
             base.Awake();
         }
 
-        protected override void MousePressed()
-        {
-            base.MousePressed();
-            IGB_SoundManager.PlaySFX("RM_Mini_2_Spin_Button");
-        }
-
         protected override void MouseReleased()
         {
             base.MouseReleased();

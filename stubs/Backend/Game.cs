@@ -145,6 +145,7 @@ namespace Backend
                 amount = _random.NextDouble() < (1 - _data.HouseEdge / 100) / multiplier ? (int)Math.Ceiling(p.Stake * multiplier) : 0;
             }
             p.Cash += amount;
+            Console.WriteLine("backend: " + (action == 22 ? "collect " : "gamble x" + _data.GambleMultipliers[option] + " on ") + p.Stake + " -> " + amount);
             p.Stake = p.Stage = 0;
             return State(Packet.Ok().Int("GameState_GambleFeatureWonAmount", amount), p);
         }
@@ -178,6 +179,7 @@ namespace Backend
             }
             p.MiniFields["MinigameState_AmountWon"] = Wire.Int(p.MiniWon);
             if (end) { p.Cash += p.MiniWon; p.Stage = 0; }
+            Console.WriteLine("backend: minigame " + p.MiniGame + " action " + Wire.Byte(request, "SlotMachineMiniGameActionID") + " -> won " + p.MiniWon + (end ? ", paid" : ""));
             return State(Packet.Ok(), p);
         }
 

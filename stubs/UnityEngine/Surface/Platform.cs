@@ -51,8 +51,6 @@ namespace UnityEngine
 
     public static class Application
     {
-        static string _persistentDataPath;
-
         /// The src folder plays the part of the editor's Assets folder.
         public static string dataPath { get { return StandInPaths.SrcRoot; } }
         public static string streamingAssetsPath { get { return Path.Combine(StandInPaths.SrcRoot, "StreamingAssets"); } }
@@ -61,12 +59,10 @@ namespace UnityEngine
         {
             get
             {
-                if (_persistentDataPath == null)
-                {
-                    _persistentDataPath = Path.Combine(Path.GetTempPath(), "unity-standin-persistent");
-                    Directory.CreateDirectory(_persistentDataPath);
-                }
-                return _persistentDataPath;
+                // one folder per product, as each app has its own on a device
+                string path = Path.Combine(Path.GetTempPath(), "unity-standin-persistent", productName);
+                Directory.CreateDirectory(path);
+                return path;
             }
         }
 

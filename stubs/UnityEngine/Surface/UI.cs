@@ -156,6 +156,9 @@ namespace UnityEngine.UI
         public class ButtonClickedEvent : UnityEvent { }
 
         public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
+
+        /// A click on the object (press and release on it) calls onClick, as Unity's pointer click does.
+        void OnMouseUpAsButton() { if (interactable) onClick.Invoke(); }
     }
 
     public class Toggle : Selectable
@@ -165,6 +168,9 @@ namespace UnityEngine.UI
 
         bool _isOn;
         public ToggleEvent onValueChanged = new ToggleEvent();
+
+        /// A click on the object flips isOn.
+        void OnMouseUpAsButton() { if (interactable) isOn = !isOn; }
 
         /// Setting a new value calls onValueChanged, as in Unity.
         public bool isOn

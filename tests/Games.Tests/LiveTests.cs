@@ -1,0 +1,244 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Backend;
+using Host;
+using LordeLix.IGCommon_2_48;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+using YamlDotNet.RepresentationModel;
+
+namespace Games.Tests
+{
+    /// <summary>
+    /// The Template game played live (--server) against the backend stand-in, started here on a free
+    /// loopback port. The game's downloaded files are removed before and after each test.
+    /// </summary>
+    public class LiveTests : IDisposable
+    {
+        readonly SlotData _data = SlotData.Load(SlotData.FindDataFolder("IGCommon_2_48"));
+        readonly Server _server;
+        readonly List<IG_Event_RequestFailed> _failures = new List<IG_Event_RequestFailed>();
+        readonly string _files;
+
+        public LiveTests()
+        {
+            Application.productName = "Template";
+            _files = Application.persistentDataPath;
+            RemoveFiles();
+            Engine.ResetPlayerPrefs();
+            LORVARENNetworker.busy = false;
+            IG_SlotNetworker.ShouldLogOut = false;
+            IG_SlotNetworker.RequestFailed += Failed;
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            _server = Server.Start(port, _data, 1);
+        }
+
+        public void Dispose()
+        {
+            _server.Stop();
+            IG_SlotNetworker.RequestFailed -= Failed;
+            RemoveFiles();
+        }
+
+        void RemoveFiles()
+        {
+            foreach (string file in new[] { "NewYAML.yaml", "NewYAMLExtra.yaml", "Multipliers.yaml" })
+            {
+                File.Delete(Path.Combine(_files, file));
+            }
+        }
+
+        void Failed(object sender, IG_Event_RequestFailed e)
+        {
+            _failures.Add(e);
+        }
+
+        Player Player { get { return _server.Game.Players[""]; } }
+
+        /// <summary>The scene started live, the resume answered and its message boxes closed.</summary>
+        Session Start(params string[] commands)
+        {
+            Session session = new Session("Template", _server.Url);
+            foreach (string command in new[] { "wait 1", "click MessageBox", "click MessageBox" }.Concat(commands))
+            {
+                session.Execute(command, TextWriter.Null);
+            }
+            return session;
+        }
+
+        static string Text(string path)
+        {
+            return Engine.Find(path).GetComponent<TextMesh>().text;
+        }
+
+        [Fact]
+        public void ResumeSetsTheGameAndASpinPlaysTheServersReels()
+        {
+            _server.Game.Players[""] = new Player { Cash = 50000, LineBet = 20, Lines = 7, FreeSpins = 2, ThresholdIndex = 2 };
+            List<int[][]> paytables = new List<int[][]>();
+            EventHandler<IG_Event_PaytableReceived> paytable = (s, e) => paytables.Add(e.reelsPaytable);
+            IG_SlotNetworker.PaytableReceived += paytable;
+            Session session = Start();
+            IG_SlotNetworker.PaytableReceived -= paytable;
+
+            Assert.Equal(_data.Paytable.Count, paytables.Single().Length);
+            Assert.Equal((50000, 20, 7, 2, 0), (IG_CreditManager.Credit, IG_BetManager.CurrentBet, (int)IG_LineManager.GetActiveWinLines(), IG_FreeSpinManager.FreeSpins, IGB_GameStageHandler.CurrentStage));
+            Assert.Equal(new[] { 5, 10, 20, int.MaxValue }, IG_GambleManager.GambleThresholds);
+            Assert.Equal(2, IG_GambleManager.ThresholdIndex);
+
+            session.Execute("click Spin", TextWriter.Null);
+            session.Execute("wait 6", TextWriter.Null);
+            StringWriter state = new StringWriter();
+            session.Execute("state", state);
+
+            Assert.Equal((20, 7, 1), (Player.LineBet, Player.Lines, Player.FreeSpins));
+            Assert.Contains("reels: " + string.Join(" ", Player.Reels.Select(r => "[" + string.Join(" ", r) + "]")), state.ToString());
+            Assert.Equal(Player.Cash, IG_CreditManager.Credit);
+            Assert.Equal(Player.AmountWon, IG_LastWinData.totalWin);
+        }
+
+        [Theory]
+        [InlineData("GambleSpin", 2000)]
+        [InlineData("Collect", 1000)]
+        public void AGambleIsPlayedOrCollectedLive(string button, int won)
+        {
+            _server.Game.Players[""] = new Player { Cash = 50000, LineBet = 100, Lines = 10, Stage = 1, Stake = 1000, AmountWon = 1000, ThresholdIndex = 1 };
+            Session session = Start("click GambleInfo", "click Multiplier1", "click " + button, "click ConfirmCollect", "wait 3");
+
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.Equal((0, 50000 + won), (Player.Stage, Player.Cash));
+            Assert.Equal(50000 + won, IG_CreditManager.Credit);
+        }
+
+        [Fact]
+        public void AMinigameSpinsAndCollectsLive()
+        {
+            _server.Game.Players[""] = new Player { Cash = 50000, LineBet = 100, Lines = 10, Stage = 2, MiniGame = 1,
+                MiniFields = _data.MiniGames[0].ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, 3)) };
+            Session session = Start();
+            Assert.True(IG_MainGame.IsStateActive(GameState.MINI_GAME));
+
+            session.Execute("click SpinWheel", TextWriter.Null);
+            session.Execute("wait 1", TextWriter.Null);
+            int won = Player.MiniWon;
+            Assert.Equal("Amount Won: " + IG_CreditManager.FormatCurrency(won, false), Text("MiniGame1/AmountWon"));
+            Assert.Equal(2, Player.Stage);
+
+            IG_MiniGameClient.RequestCollect();
+            session.Execute("wait 3", TextWriter.Null);
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.Equal(50000 + won, IG_CreditManager.Credit);
+        }
+
+        [Fact]
+        public void TheGameDataIsSavedAndTheNextStartUsesIt()
+        {
+            // The server's multipliers for the trail differ from the embedded minigame YAML's.
+            int at = _data.MiniGames[0].FindIndex(f => f.Item1 == "GameTemplate_Trail_Multipliers");
+            _data.MiniGames[0][at] = Tuple.Create(_data.MiniGames[0][at].Item1, "int[]", (YamlNode)new YamlSequenceNode(
+                new[] { 9, 8, 7, 6, 5, 0, -1, -2 }.Select(n => new YamlScalarNode(n.ToString()))));
+            StringWriter log = new StringWriter();
+            TextWriter console = Console.Out;
+            Console.SetOut(log);
+            try
+            {
+                new Session("Template", _server.Url);
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+
+            Assert.Equal(_data.MainBody, File.ReadAllText(Path.Combine(_files, "NewYAML.yaml")));
+            Assert.Equal(_data.ExtraBody, File.ReadAllText(Path.Combine(_files, "NewYAMLExtra.yaml")));
+            Assert.StartsWith("GameTemplate_Trail_Multipliers,GameTemplate_Picker_Multipliers\n#Minigames multipliers\n", File.ReadAllText(Path.Combine(_files, "Multipliers.yaml")));
+            Assert.Equal((2, 500, 100, 1000000), (PlayerPrefs.GetInt("Config_Demo_Min_Bet"), PlayerPrefs.GetInt("Config_Demo_Max_Bet"), PlayerPrefs.GetInt("Config_Demo_Default_Bet"), PlayerPrefs.GetInt("Config_Demo_Starting_Credit")));
+            Assert.Contains("Using downloaded main YAML", log.ToString());
+            Assert.Contains("Using downloaded minigame YAML", log.ToString());
+            Assert.Contains("DefaultValue: [9, 8, 7, 6, 5, 0, -1, -2]", Engine.Get<string>(UnityEngine.Object.FindObjectOfType<IG_MainGame>(), "_minigameDataFileText"));
+        }
+    
+        [Fact]
+        public void ANetworkErrorIsRetriedASecondApartThenReported()
+        {
+            Session session = Start();
+            LORVARENNetworker.ResetServerURL(_server.Url + "fail/2/");
+            IG_SlotNetworker.RequestResume();
+            session.Execute("wait 3", TextWriter.Null);
+            Assert.Equal(2, Engine.Get<int>(LORVARENNetworker.the, "crtAttempt"));    // the third attempt is answered
+            Assert.Empty(_failures);
+
+            LORVARENNetworker.ResetServerURL(_server.Url + "fail/3/");
+            float start = Time.time;
+            IG_SlotNetworker.RequestResume();
+            while (_failures.Count == 0 && Time.time < start + 10)
+            {
+                Engine.Step();
+            }
+            Assert.InRange(Time.time - start, 2f, 2.2f);
+            Assert.Equal(("Sorry, could not reach the game server", true), (_failures.Single().message, _failures.Single().bKick));
+            Assert.Equal("Network Error", Text("MessageBox/Panel/Title"));
+        }
+
+        [Fact]
+        public void TheWatchdogTimesARequestOut()
+        {
+            Session session = Start();
+            LORVARENNetworker.ResetServerURL(_server.Url + "delay/6/");
+            List<LORVARENNetworker._responseCodes> codes = new List<LORVARENNetworker._responseCodes>();
+            float start = Time.time;
+            LORVARENNetworker.Request(codes.Add, false, 0, 1f);    // 5 s at the least
+            while (codes.Count == 0)
+            {
+                Engine.Step();
+            }
+            Assert.InRange(Time.time - start, 5f, 5.1f);
+            session.Execute("wait 1.5", TextWriter.Null);    // the late reply is dropped
+            Assert.Equal(new[] { LORVARENNetworker._responseCodes.RESP_TIMEOUT }, codes);
+        }
+
+        [Theory]
+        [InlineData("maintenance/", "The game server is in maintenance", "Network Error", false)]
+        [InlineData("unauthenticated/", "Your session has expired", "Server Timeout", true)]
+        public void AStatusOtherThanOkShowsTheFrameworksMessage(string path, string message, string title, bool logout)
+        {
+            Session session = Start();
+            LORVARENNetworker.ResetServerURL(_server.Url + path);
+            IG_SlotNetworker.RequestResume();
+            session.Execute("wait 1", TextWriter.Null);
+
+            Assert.Equal((message, logout), (_failures.Single().message, _failures.Single().bKick));
+            Assert.Equal(title, Text("MessageBox/Panel/Title"));
+            Assert.Equal(logout, IG_SlotNetworker.ShouldLogOut);
+        }
+
+        [Fact]
+        public void ASecondRequestWhileOneIsInFlightIsRefused()
+        {
+            Session session = Start();
+            LORVARENNetworker.ResetServerURL(_server.Url + "delay/0.5/");
+            List<LORVARENNetworker._responseCodes> codes = new List<LORVARENNetworker._responseCodes>();
+            IG_SlotNetworker.RequestResume();
+            LORVARENNetworker.Request(codes.Add);
+            Assert.Equal(new[] { LORVARENNetworker._responseCodes.RESP_NETWORK_ERROR }, codes);
+
+            int collected = 0;
+            EventHandler<IG_Event_GambleCollected> collect = (s, e) => collected++;
+            IG_SlotNetworker.GambleCollected += collect;
+            IG_SlotNetworker.RequestGambleCollect();    // the slot handlers drop it
+            session.Execute("wait 1", TextWriter.Null);
+            IG_SlotNetworker.GambleCollected -= collect;
+            Assert.Equal(0, collected);
+            Assert.Empty(_failures);
+            Assert.False(LORVARENNetworker.busy);
+        }
+    }
+}

@@ -1,0 +1,328 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Host;
+using LordeLix.IGCommon_2_48;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Games.Tests
+{
+    /// <summary>
+    /// The framework's own jobs in the Template scene, driven by its buttons through the host's
+    /// commands, and the rules they rest on.
+    /// </summary>
+    public class TemplateF3Tests
+    {
+        /// <summary>The scene after its start, the welcome message dismissed.</summary>
+        static Session Start(string scene = "Template", int credit = 1000000)
+        {
+            Engine.ResetPlayerPrefs();
+            PlayerPrefs.SetInt("Config_Demo_Starting_Credit", credit);
+            IG_ReelManager.ForceValue = -1;
+            Session session = new Session(scene);
+            Run(session, "wait 3", "click MessageBox");
+            return session;
+        }
+
+        static string Run(Session session, params string[] commands)
+        {
+            StringWriter output = new StringWriter();
+            foreach (string command in commands)
+            {
+                session.Execute(command, output);
+            }
+            return output.ToString();
+        }
+
+        static string Text(string path)
+        {
+            return Engine.Find(path).GetComponent<TextMesh>().text;
+        }
+
+        static bool Shown(string path)
+        {
+            return Engine.Find(path).activeInHierarchy;
+        }
+
+        [Fact]
+        public void SpinTakesTheBetAndPaysTheWinOfTheLinesItShows()
+        {
+            Session session = Start();
+            List<int> shown = new List<int>();
+            EventHandler<IG_Event_WinLinesUpdatedEventArgs> record = (sender, e) => { if (!e.DisplayAllLines) shown.Add(e.LineNumber); };
+            IG_LineManager.WinLinesUpdated += record;
+            // Gamble off, and every reel forced to "10": all ten lines pay 50 x the line bet of 500.
+            string state = Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click ForceResults", "click ForceResults", "click Spin", "wait 4", "state");
+            IG_LineManager.WinLinesUpdated -= record;
+
+            Assert.Contains("reels: [2 2 2] [2 2 2] [2 2 2] [2 2 2] [2 2 2]", state);
+            Assert.Contains("credit: " + (1000000 - 5000 + 250000), state);
+            Assert.Contains("last win: 250000", state);
+            Assert.Equal(Enumerable.Range(1, 10), shown.Distinct().OrderBy(line => line));
+            Assert.Equal("£12450", Text("Bar/Credit"));
+            Assert.Equal("£2500", Text("BigWins/LargeWin/Text"));
+        }
+
+        [Fact]
+        public void SpinAndBetUpAreRefusedWhenTheCreditIsShort()
+        {
+            Session session = Start(credit: 5000);
+            Run(session, "click BetUp");
+            Assert.Equal("You do not have enough credit for this bet.", Text("MessageBox/Panel/Message"));
+
+            // A forced loss spends the whole credit on one spin; then the spin is refused.
+            string state = Run(session, "click MessageBox", "click ForceResults", "click Spin", "wait 4", "click Spin", "wait 0.1", "state");
+            Assert.Contains("credit: 0", state);
+            Assert.Contains("states: MAIN_GAME (current MAIN_GAME)", state);
+            Assert.Equal("You do not have enough credit to spin. Lower your bet or add credit.", Text("MessageBox/Panel/Message"));
+        }
+
+        [Theory]
+        [InlineData("TemplateSpinning")]
+        [InlineData("TemplateAnimated")]
+        public void AnimatedReelSetsStopOnTheDemoResultAndPayIt(string scene)
+        {
+            Session session = Start(scene);
+            // Every reel forced to "9": ten lines of 40 x 500.
+            string state = Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click ForceResults", "click Spin", "wait 4", "state");
+
+            Assert.Contains("reels: [1 1 1] [1 1 1] [1 1 1] [1 1 1] [1 1 1]", state);
+            Assert.Contains("credit: " + (1000000 - 5000 + 200000), state);
+        }
+
+        [Fact]
+        public void SpinButtonVariantsNameTheAutospinStart()
+        {
+            Session session = Start();
+            Run(session, "click Autospin");
+
+            Assert.True(Shown("SpinSprites/StartAuto"));
+            Assert.Equal("Start\nAuto Spin", Text("SpinText/Active"));
+            Assert.Equal("Start\nAuto Spin", Engine.Find("SpinTextPro/Label").GetComponent<TMPro.TextMeshPro>().text);
+        }
+
+        [Fact]
+        public void BetButtonsStepTheBetAndStopAtItsLimits()
+        {
+            Session session = Start();
+            Run(session, "click BetUp");
+            Assert.Equal("£6", Text("Bar/Bet"));
+            Assert.Equal("£60", Text("Bar/TotalBet"));
+
+            Run(session, "hold BetDown 20", "click BetDown");
+            Assert.Equal(2, IG_BetManager.CurrentBet);
+            Assert.True(Shown("BetDown/Inactive"));
+            Assert.Equal("Minimum bet limit", Text("Bar/AlphaMessage"));
+
+            Run(session, "hold BetUp 40");
+            Assert.Equal(9500, IG_BetManager.CurrentBet);
+            Assert.True(Shown("BetUp/Inactive"));
+        }
+
+        [Fact]
+        public void BetStepsFollowTheirBands()
+        {
+            Start();
+            int[] up = { 9, 10, 37, 100, 500 };
+            int[] down = { 10, 37, 100, 130, 600 };
+            Assert.Equal(new[] { 10, 20, 40, 120, 600 }, up.Select(bet => Step(bet, IG_BetManager.IncreaseBet)));
+            Assert.Equal(new[] { 9, 30, 90, 120, 500 }, down.Select(bet => Step(bet, IG_BetManager.DecreaseBet)));
+        }
+
+        static int Step(int bet, Action step)
+        {
+            IG_BetManager.CurrentBet = bet;
+            step();
+            return IG_BetManager.CurrentBet;
+        }
+
+        [Fact]
+        public void LineButtonsChangeTheLinesPlayedAndShowOneLine()
+        {
+            Session session = Start();
+            Run(session, "click LinesDown", "wait 1.1");
+            Assert.Equal(9, IG_LineManager.GetActiveWinLines());
+            Assert.Equal(4500, IG_BetManager.TotalBet);
+            Assert.True(Shown("Line10/Inactive"));
+
+            Run(session, "click Line3");
+            Assert.True(Shown("Line3/Drawn"));
+            Assert.False(Shown("Line2/Drawn"));
+        }
+
+        [Fact]
+        public void WinsAreFoundOnlyOnTheLinesPlayed()
+        {
+            Start();
+            // Line 1 (middle row): A, Wild, A, 9, 10. Line 2 (top row): five K.
+            int[][] reels = { new[] { 5, 6, 4 }, new[] { 5, 8, 4 }, new[] { 5, 6, 3 }, new[] { 5, 1, 3 }, new[] { 5, 2, 3 } };
+
+            Dictionary<int, IG_WinResult> oneLine = IG_WinManager.CheckForWins<IG_WinResult>(1, reels);
+            Dictionary<int, IG_WinResult> allLines = IG_WinManager.CheckForWins<IG_WinResult>(10, reels);
+
+            Assert.Equal(new[] { 0 }, oneLine.Keys);
+            Assert.Equal(10, oneLine[0].winAmount);
+            Assert.Equal(150, allLines[1].winAmount);
+        }
+
+        [Fact]
+        public void ButtonsAreDeadWhileTheReelsSpin()
+        {
+            Session session = Start();
+            Run(session, "click ForceResults", "click Spin", "click BetUp", "click LinesDown", "click Paytable", "click Exit");
+
+            Assert.Equal(GameState.SPINNING_REELS, IG_MainGame.GetCurrentState());
+            Assert.Equal(5000, IG_BetManager.TotalBet);
+            Run(session, "wait 4", "click BetUp");
+            Assert.Equal(6000, IG_BetManager.TotalBet);
+        }
+
+        [Fact]
+        public void MaxBetSpinsOnceAtTheMaximumThenRestoresTheLastBetAndLines()
+        {
+            Session session = Start();
+            // Gamble off and forced losses, so every spin ends on the main game.
+            Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click LinesDown", "click BetDown", "click Spin", "wait 4", "click MaxBet");
+            Assert.True(IG_MainGame.IsStateActive(GameState.IN_GAME_CONFIRMATION));
+
+            Run(session, "click DontShowAgain", "click MaxBetConfirm", "wait 1");
+            Assert.Equal(95000, IG_BetManager.TotalBet);
+            Run(session, "wait 3");
+            Assert.Equal(480, IG_BetManager.CurrentBet);
+            Assert.Equal(9, IG_LineManager.GetActiveWinLines());
+            Assert.Equal(1000000 - 4320 - 95000, IG_CreditManager.Credit);
+
+            // The tick box skips the confirmation next time.
+            Run(session, "click MaxBet");
+            Assert.Equal(GameState.SPINNING_REELS, IG_MainGame.GetCurrentState());
+        }
+
+        [Fact]
+        public void PaytableOpensWithItsValuesTurnsPagesAndCloses()
+        {
+            Session session = Start();
+            Run(session, "click Paytable", "wait 0.1");
+            Assert.Equal(GameState.PAYTABLE, IG_MainGame.GetCurrentState());
+            Assert.False(Shown("Main"));
+            Assert.Equal("x5 pays x200\nx4 pays x50\nx3 pays x10", Text("WinsPage/Content/A"));
+
+            Run(session, "click NextPage");
+            Assert.Equal("=X5 free spins", Text("FeaturesPage/Content/FreeSpins3"));
+
+            // A swipe to the right turns back a page.
+            GameObject screen = Engine.Find("PaytableScreen");
+            Engine.Press(screen);
+            Engine.Set(typeof(Input), "mousePosition", new Vector3(1000f, 0f, 0f));
+            Engine.Release(screen);
+            Assert.True(Shown("WinsPage/Content"));
+
+            Run(session, "click ClosePaytable");
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.True(Shown("Main"));
+        }
+
+        [Fact]
+        public void MessagesQueueAndGoOnATouchWhileHintsCycle()
+        {
+            Session session = Start();
+            IG_MessageBoxManager.NewMessageBox("First", "One", "First message");
+            IG_MessageBoxManager.NewPresetMessageBox("NotEnoughCreditMessageLines");
+            Assert.Equal("First message", Text("MessageBox/Panel/Message"));
+
+            Run(session, "click MessageBox");
+            Assert.Equal("You do not have enough credit to play more lines.", Text("MessageBox/Panel/Message"));
+            Run(session, "click MessageBox");
+            Assert.False(Shown("MessageBox/Panel"));
+
+            HashSet<string> hints = new HashSet<string>();
+            for (int i = 0; i < 30; i++)
+            {
+                Run(session, "wait 1");
+                hints.Add(Text("Bar/AlphaMessage"));
+            }
+            Assert.Contains("Good luck!", hints);
+            Assert.Contains("Line up matching symbols from the left to win.", hints);
+        }
+
+        [Fact]
+        public void ExitAsksThenStaysOrLeavesForTheLobby()
+        {
+            Session session = Start();
+            Run(session, "click Exit");
+            Assert.Equal(GameState.EXIT_GAME, IG_MainGame.GetCurrentState());
+            Assert.Equal("Are you sure you want to leave?", Text("ExitPanel/Text"));
+
+            Run(session, "click Stay");
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.Null(Engine.LoadedScene);
+
+            Run(session, "click Exit", "click Leave");
+            Assert.Equal("mainMenu", Engine.LoadedScene);
+        }
+
+        [Fact]
+        public void MuteTogglesTheSettingAndTheMasterVolume()
+        {
+            Session session = Start();
+            AudioMixer mixer = Engine.Get<AudioMixerGroup>(IGB_SoundManager.instance, "_masterChannel").audioMixer;
+            float volume;
+
+            Run(session, "click Mute");
+            Assert.Equal(1, PlayerPrefs.GetInt("soundMuted"));
+            Assert.True(mixer.GetFloat("Volume", out volume) && volume == -80f);
+            Assert.True(Shown("Mute/SoundOff"));
+
+            Run(session, "click Mute");
+            Assert.False(IG_MainGame.Mute);
+            Assert.True(mixer.GetFloat("Volume", out volume) && volume == 0f);
+        }
+
+        [Fact]
+        public void ClocksShowTheTimeAndCreditsTheCurrencySign()
+        {
+            DateTime before = DateTime.Now;
+            Start();
+            string[] times = { before.ToString("HH:mm"), DateTime.Now.ToString("HH:mm") };
+
+            Assert.Contains(Text("Bar/Clock"), times);
+            Assert.Contains(Engine.Find("Bar/ClockPro").GetComponent<TMPro.TextMeshPro>().text, times);
+            Assert.Contains(Engine.Find("Bar/CanvasClock").GetComponent<UnityEngine.UI.Text>().text, times);
+            Assert.Equal("£", IG_CurrencyManager.CurrencyString);
+            Assert.Equal("£10.5", IG_CurrencyManager.FormatDecimal(1050));
+        }
+
+        [Fact]
+        public void FeatureInfoShowsOnTheButtonAndHidesOnATouch()
+        {
+            Session session = Start();
+            // A forced win of 50 x the line bet starts the gamble, which shows its instructions once.
+            Run(session, "click ForceResults", "click ForceResults", "click ForceResults", "click Spin", "wait 4", "click GambleInfo");
+            Assert.False(Shown("GambleInfo/Page"));
+
+            Run(session, "click GambleInfoButton");
+            Assert.True(Shown("GambleInfo/Page"));
+            Assert.True(IG_MainGame.IsStateActive(GameState.GAMBLE_SPINNING));
+
+            Run(session, "click GambleInfo");
+            Assert.False(Shown("GambleInfo/Page"));
+            Assert.False(IG_MainGame.IsStateActive(GameState.GAMBLE_SPINNING));
+        }
+
+        [Fact]
+        public void IdleAnimationsStartAfterTheIdleTimeAndStopOnInput()
+        {
+            Session session = Start();
+            Animator idle = Engine.Find("IdleCharacter").GetComponent<Animator>();
+
+            Assert.Contains("idle: SPIN_FLASH, BUTTON_FLASH", Run(session, "wait 16", "state"));
+            Assert.True(idle.GetBool("Idle"));
+
+            Assert.Contains("idle: none", Run(session, "click Bar", "wait 0.1", "state"));
+            Assert.False(idle.GetBool("Idle"));
+        }
+    }
+}
