@@ -577,6 +577,7 @@ public class LORVARENNetworker : MonoBehaviour
 								{
 					        		m_responseFunction(_responseCodes.RESP_NETWORK_ERROR);
 									busy = false;
+									break;
 								}
 								else
 								{

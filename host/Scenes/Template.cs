@@ -193,7 +193,9 @@ namespace Host.Scenes
             Engine.Set(mainGame, "_mainReels", reelSet);
             if (triggerGamble)
             {
-                // A win over the threshold lights the gamble button; its trigger button sets gamble on or off.
+                // A win over the threshold lights the gamble button, and its trigger button turns gamble
+                // on or off, in place of the auto-gamble menu's button.
+                Object.DestroyImmediate(Engine.Find("GambleAmount"));
                 Engine.Set(mainGame, "_winDataFile", new TextAsset(Data("Main.yaml").text.Replace("trigger-button: 0", "trigger-button: 1")));
                 IGB_GambleButton gambleButton = Button<IGB_GambleButton>(buttons, "GambleButton", Labelled);
                 Button<IGB_TriggerGambleButton>(buttons, "TriggerGamble", b =>

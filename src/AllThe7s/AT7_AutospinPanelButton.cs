@@ -33,11 +33,12 @@ namespace LordeLix.AllThe7s
         protected override void MouseReleased()
         {
             // The open button ignores presses while the panel is already active. The close button
-            // always acts. Both paths deactivate _xButton.
+            // always acts. Both paths deactivate _xButton first, so the state change re-enables it
+            // only where it is valid (after it, the other button stayed off for good).
             if ((_isOpenButton && !_autoSpinPanelObject.activeSelf) || !_isOpenButton)
             {
-                base.MouseReleased();
                 _xButton.DeactivateButton();
+                base.MouseReleased();
             }
         }
     }

@@ -80,6 +80,8 @@ namespace LordeLix.IGCommon_2_48
 				// Credit covers exactly the chosen spins. 20 spins at total bet 5 gives 100.
 				IG_DemoClient.cashCredit = spinsNumber * IG_BetManager.TotalBet;
 				ITGNetworker.SetDummyInt("BookKeeping_CashCredit", IG_DemoClient.cashCredit);
+				IG_DemoClient.bonusCredit = 0;
+				ITGNetworker.SetDummyInt("BookKeeping_BonusCredit", IG_DemoClient.bonusCredit);
 				
 				IG_SlotNetworker.ZZ_RaiseCreditUpdatedEvent(IG_DemoClient.cashCredit, 0);
 				

@@ -186,6 +186,16 @@ namespace Games.Tests
             Assert.InRange(Time.time - start, 2f, 2.2f);
             Assert.Equal(("Sorry, could not reach the game server", true), (_failures.Single().message, _failures.Single().bKick));
             Assert.Equal("Network Error", Text("MessageBox/Panel/Title"));
+
+            // A request sent at once after the failure gets its own reply, once.
+            int resumed = 0;
+            EventHandler<IG_Event_ResumeResponded> resume = (s, e) => resumed++;
+            IG_SlotNetworker.ResumeResponded += resume;
+            LORVARENNetworker.ResetServerURL(_server.Url);
+            IG_SlotNetworker.RequestResume();
+            session.Execute("wait 2", TextWriter.Null);
+            IG_SlotNetworker.ResumeResponded -= resume;
+            Assert.Equal(1, resumed);
         }
 
         [Fact]

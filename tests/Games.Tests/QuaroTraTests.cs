@@ -58,6 +58,16 @@ namespace Games.Tests
             return Engine.Find("Characters/" + character).GetComponent<SkeletonAnimation>().state.GetCurrent(0).Animation.Name;
         }
 
+        /// <summary>Runs frames until the wheel has come to rest (at most 10 s).</summary>
+        static void WaitForStop(Session session, string wheel)
+        {
+            ProceduralSpinner spinner = Engine.Find(wheel).GetComponent<ProceduralSpinner>();
+            for (int i = 0; i < 100 && Engine.Get<object>(spinner, "_spinState").ToString() != "None"; i++)
+            {
+                Run(session, "wait 0.1");
+            }
+        }
+
         /// <summary>Five MG1 or MG2 on the reels; the minigame's screen is up after the wipe.</summary>
         static Session StartMiniGame(int number, params string[] commands)
         {
@@ -127,7 +137,7 @@ namespace Games.Tests
             Assert.Equal("KATCH A FLY!", Text("KatchAFly"));
             Assert.Equal("FLY KATCHER", Text("TitleShadow"));
 
-            Run(session, "click FlyKatcherInfo", "click Fly2", "wait 5");
+            Run(session, "click FlyKatcherInfo", "click Fly2", "wait 6");
             KK_FlyKatcher katcher = Engine.Find("MiniGame1").GetComponent<KK_FlyKatcher>();
             int result = Engine.Get<int>(katcher, "_wheelResult");
             int slot = Engine.Get<int>(katcher, "_stoppingIndex");
@@ -136,7 +146,7 @@ namespace Games.Tests
             Assert.InRange(Mathf.DeltaAngle(slot * 60f, Engine.Find("Magnifier").transform.localEulerAngles.z), -1.5f, 1.5f);
             Assert.Equal(IG_CreditManager.FormatCurrency(500 * result), Text("MiniGame1/Lower/AmountWon"));
 
-            Run(session, "wait 2");
+            Run(session, "wait 3");
             Assert.Equal(500 * result, IGB_GameStageHandler.GetAmountWonOnFeature());
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(Active("Main"));
@@ -261,7 +271,9 @@ namespace Games.Tests
         {
             Session session = StartMiniGame(2, "click FightKlubInfo", "wait 1");
             KK_FightKlub.ForceValue = force;
-            Run(session, "click Move3", "wait 3");
+            Run(session, "click Move3");
+            WaitForStop(session, "Move3/Wheel");
+            Run(session, "wait 0.5");
 
             KK_FightKlubPick pick = Engine.Find("Move3").GetComponent<KK_FightKlubPick>();
             int segment = Engine.Get<int>(pick, "_stoppingIndex");

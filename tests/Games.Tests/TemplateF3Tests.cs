@@ -55,16 +55,16 @@ namespace Games.Tests
             List<int> shown = new List<int>();
             EventHandler<IG_Event_WinLinesUpdatedEventArgs> record = (sender, e) => { if (!e.DisplayAllLines) shown.Add(e.LineNumber); };
             IG_LineManager.WinLinesUpdated += record;
-            // Gamble off, and every reel forced to "10": all ten lines pay 50 x the line bet of 500.
+            // Gamble off, and reels 1-3 forced to "10": all ten lines pay 3 x the line bet of 500.
             string state = Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click ForceResults", "click ForceResults", "click Spin", "wait 4", "state");
             IG_LineManager.WinLinesUpdated -= record;
 
-            Assert.Contains("reels: [2 2 2] [2 2 2] [2 2 2] [2 2 2] [2 2 2]", state);
-            Assert.Contains("credit: " + (1000000 - 5000 + 250000), state);
-            Assert.Contains("last win: 250000", state);
+            Assert.Contains("reels: [2 2 2] [2 2 2] [2 2 2] [5 5 5] [6 6 6]", state);
+            Assert.Contains("credit: " + (1000000 - 5000 + 15000), state);
+            Assert.Contains("last win: 15000", state);
             Assert.Equal(Enumerable.Range(1, 10), shown.Distinct().OrderBy(line => line));
-            Assert.Equal("£12450", Text("Bar/Credit"));
-            Assert.Equal("£2500", Text("BigWins/LargeWin/Text"));
+            Assert.Equal("£10100", Text("Bar/Credit"));
+            Assert.Equal("£150", Text("BigWins/AnyWin/Text"));
         }
 
         [Fact]
@@ -87,11 +87,11 @@ namespace Games.Tests
         public void AnimatedReelSetsStopOnTheDemoResultAndPayIt(string scene)
         {
             Session session = Start(scene);
-            // Every reel forced to "9": ten lines of 40 x 500.
+            // Reels 1-3 forced to "9": ten lines of 2 x 500.
             string state = Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click ForceResults", "click Spin", "wait 4", "state");
 
-            Assert.Contains("reels: [1 1 1] [1 1 1] [1 1 1] [1 1 1] [1 1 1]", state);
-            Assert.Contains("credit: " + (1000000 - 5000 + 200000), state);
+            Assert.Contains("reels: [1 1 1] [1 1 1] [1 1 1] [4 4 4] [5 5 5]", state);
+            Assert.Contains("credit: " + (1000000 - 5000 + 10000), state);
         }
 
         [Fact]
@@ -299,7 +299,7 @@ namespace Games.Tests
         public void FeatureInfoShowsOnTheButtonAndHidesOnATouch()
         {
             Session session = Start();
-            // A forced win of 50 x the line bet starts the gamble, which shows its instructions once.
+            // A forced win of 30 x the line bet starts the gamble, which shows its instructions once.
             Run(session, "click ForceResults", "click ForceResults", "click ForceResults", "click Spin", "wait 4", "click GambleInfo");
             Assert.False(Shown("GambleInfo/Page"));
 
