@@ -212,6 +212,8 @@ namespace Host.Scenes
             });
             Button<ATS_MuteButton>(buttons, "MuteClick", b =>
             {
+                Engine.Set(b, "SoundOn", Text(b.gameObject, "SoundOn", "Sound on").gameObject);
+                Engine.Set(b, "SoundOff", Text(b.gameObject, "SoundOff", "Sound off").gameObject);
                 Engine.Set(b, "_audioSource", b.gameObject.AddComponent<AudioSource>());
                 Engine.Set(b, "_soundPressed", Clip("Click"));
             });
@@ -350,7 +352,7 @@ namespace Host.Scenes
             GameObject pageObject = Child(screen, "WinsPage");
             IGB_Page page = pageObject.AddComponent<IGB_Page>();
             Engine.Set(page, "_titles", "Wins");
-            Engine.Set(page, "_pages", new[] { Text(pageObject, "Content", "5 Red7 pay 500, 5 Blue7 pay 400").gameObject });
+            Engine.Set(page, "_pages", new[] { Text(pageObject, "Content", "5 Red7 pay 500 x the line bet, 5 Blue7 400 x").gameObject });
             Engine.Set(paytable, "_pages", new[] { page });
             Engine.Set(paytable, "_mainScreen", main);
             Button<AT7_ExitPayTable>(screen, "ClosePaytable", b => Engine.Set(b, "_payTableScreen", paytable));

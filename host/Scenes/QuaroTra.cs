@@ -114,7 +114,7 @@ namespace Host.Scenes
             Button<KAKA_Line_Down>(buttons, "LinesDown", b => Engine.Set(b, "_canHoldDown", true));
             Autospin(buttons, idleSounds);
             Exit(buttons, idleSounds);
-            GameObject paytable = Paytable(buttons, main, idleSounds);
+            Paytable(buttons, main, idleSounds);
 
             GameObject miniGame1 = Root("MiniGame1", false);
             GameObject miniGame2 = Root("MiniGame2", false);
@@ -123,7 +123,7 @@ namespace Host.Scenes
             Characters();
             KK_FightKlub_Instructions fightInfo = FightKlub(miniGame2);
 
-            BigWins(freeSpins, coin, presentation);
+            BigWins(freeSpins, presentation);
             DevTools();
 
             // The stage handler: the wipe between the screens and the fight's entrance.
@@ -140,11 +140,14 @@ namespace Host.Scenes
             Engine.Set(stage, "_alphaMessageText", alpha);
             Engine.Set(stage, "_mainScreenUpperObject", upper.transform);
             Engine.Set(stage, "_mainScreenLowerObject", lower.transform);
-            foreach (string point in new[] { "upperOffScreenPos:0,12", "lowerOffScreenPos:0,-12", "upperOnScreenPos:0,0", "lowerOnScreenPos:0,0", "bonsaiTreeOffScreen:12,0", "bonsaiTreeOnScreen:5,0", "kidMiddle:-1.5,-2", "jerkMiddle:1.5,-2" })
-            {
-                string[] parts = point.Split(':', ',');
-                Engine.Set(stage, "_" + parts[0], Marker(stageObject, char.ToUpper(parts[0][0]) + parts[0].Substring(1), float.Parse(parts[1]), float.Parse(parts[2])));
-            }
+            Engine.Set(stage, "_upperOffScreenPos", Marker(stageObject, "UpperOffScreen", 0f, 12f));
+            Engine.Set(stage, "_lowerOffScreenPos", Marker(stageObject, "LowerOffScreen", 0f, -12f));
+            Engine.Set(stage, "_upperOnScreenPos", Marker(stageObject, "UpperOnScreen", 0f, 0f));
+            Engine.Set(stage, "_lowerOnScreenPos", Marker(stageObject, "LowerOnScreen", 0f, 0f));
+            Engine.Set(stage, "_bonsaiTreeOffScreen", Marker(stageObject, "BonsaiTreeOffScreen", 12f, 0f));
+            Engine.Set(stage, "_bonsaiTreeOnScreen", Marker(stageObject, "BonsaiTreeOnScreen", 5f, 0f));
+            Engine.Set(stage, "_kidMiddle", Marker(stageObject, "KidMiddle", -1.5f, -2f));
+            Engine.Set(stage, "_jerkMiddle", Marker(stageObject, "JerkMiddle", 1.5f, -2f));
             Engine.Set(stage, "_minigameUpperObject", new[] { miniGame1.transform.Find("Upper"), miniGame2.transform.Find("Upper") });
             Engine.Set(stage, "_minigameLowerObject", new[] { miniGame1.transform.Find("Lower"), miniGame2.transform.Find("Lower") });
             Engine.Set(stage, "_bonsaiTree", miniGame1.transform.Find("Upper/BonsaiTree"));
@@ -217,9 +220,9 @@ namespace Host.Scenes
             return mesh;
         }
 
-        static T Sprite<T>(GameObject parent, string name, bool active = true) where T : Component
+        static SpriteRenderer Sprite(GameObject parent, string name)
         {
-            return Child(parent, name, active).AddComponent<T>();
+            return Child(parent, name).AddComponent<SpriteRenderer>();
         }
 
         /// <summary>
@@ -243,6 +246,7 @@ namespace Host.Scenes
             return component;
         }
 
+        /// <summary>A one-page feature info panel; a click on it closes the page.</summary>
         static T InfoPanel<T>(GameObject screen, string name, string text) where T : IGB_FeatureInstructions
         {
             GameObject panel = Child(screen, name);
@@ -255,6 +259,7 @@ namespace Host.Scenes
             return instructions;
         }
 
+        /// <summary>The sky: two drifting cloud groups and a turning sun clipped to the upper half.</summary>
         static void Clouds(GameObject upper)
         {
             GameObject sky = Child(upper, "Clouds");
@@ -272,7 +277,7 @@ namespace Host.Scenes
         /// <summary>Five procedural reels of three symbol places, and the reel set that darkens them on wins.</summary>
         static KK_ProceduralReelSet Reels(GameObject upper, List<GameObject> symbols, Material staticSymbols)
         {
-            GameObject reels = Child(upper, "Reels", false);
+            GameObject reels = Child(upper, "Reels");
             KK_ProceduralReelSet reelSet = reels.AddComponent<KK_ProceduralReelSet>();
             List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
             List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
@@ -293,7 +298,6 @@ namespace Host.Scenes
             Engine.Set(reelSet, "_staticMaterial", staticSymbols);
             Engine.Set(reelSet, "_darkenedColour", Color.grey);
             Engine.Set(reelSet, "_delayForWinEvents", 0.2f);
-            reels.SetActive(true);
             return reelSet;
         }
 
@@ -303,20 +307,19 @@ namespace Host.Scenes
             GameObject lines = Child(upper, "WinLines");
             for (int i = 1; i <= 10; i++)
             {
-                GameObject winLine = Child(lines, "WinLine" + i, false);
+                GameObject winLine = Child(lines, "WinLine" + i);
                 IGB_WinLine line = winLine.AddComponent<IGB_WinLine>();
                 GameObject shown = Child(winLine, "Line" + i);
                 Engine.Set(shown.AddComponent<Win_Line_Handler>(), "_winLineMarker", Child(lines, "Marker" + i, false));
                 Engine.Set(line, "_winLineID", i);
                 Engine.Set(line, "_winLine", shown);
-                winLine.SetActive(true);
             }
         }
 
         /// <summary>The free-spin kites, bet-lines cover and counter (each with an Animator), and the sky they redden.</summary>
         static KK_FreeSpinChanges FreeSpins(GameObject upper)
         {
-            GameObject freeSpins = Child(upper, "FreeSpins", false);
+            GameObject freeSpins = Child(upper, "FreeSpins");
             KK_FreeSpinChanges changes = freeSpins.AddComponent<KK_FreeSpinChanges>();
             foreach (string part in new[] { "LeftKite", "RightKite", "BetLinesCover", "Count" })
             {
@@ -326,11 +329,10 @@ namespace Host.Scenes
             }
             GameObject count = freeSpins.transform.Find("Count").gameObject;
             Engine.Set(count.AddComponent<KK_FreeSpinCounter>(), "_freeSpinsCountText", Text(count, "FreeSpinsLeft", ""));
-            Engine.Set(changes, "_backgroundSky", Sprite<SpriteRenderer>(upper, "Sky"));
-            Engine.Set(changes, "_backgroundCoverSky", Sprite<SpriteRenderer>(upper, "CoverSky"));
+            Engine.Set(changes, "_backgroundSky", Sprite(upper, "Sky"));
+            Engine.Set(changes, "_backgroundCoverSky", Sprite(upper, "CoverSky"));
             Engine.Set(changes, "_originalSky", Color.white);
             Engine.Set(changes, "_redSky", Color.red);
-            freeSpins.SetActive(true);
             return changes;
         }
 
@@ -340,7 +342,7 @@ namespace Host.Scenes
         /// </summary>
         static void Autospin(GameObject buttons, KAKA_IdleSounds idleSounds)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel", false);
+            GameObject panelObject = Child(buttons, "AutospinPanel");
             KK_AutospinPanel panel = panelObject.AddComponent<KK_AutospinPanel>();
             GameObject fan = Child(panelObject, "AutospinFan");
             panel._lossLimitValue = Text(fan, "LossLimit", "");
@@ -380,7 +382,6 @@ namespace Host.Scenes
             Engine.Set(panel, "_openDuration", 0.5f);
             Engine.Set(panel, "_closeDuration", 0.5f);
             Button<IGB_StartAutospinButton>(fan, "StartAutospin");
-            panelObject.SetActive(true);
             Button<KK_AutospinPanelButton>(buttons, "Autospin", b => Engine.Set(b, "_idleSounds", idleSounds));
         }
 
@@ -407,7 +408,7 @@ namespace Host.Scenes
         /// magnifier) and the Fight Klub page, a lantern button for each page and for the next
         /// and previous page, the close button, and the button on the main screen that opens it.
         /// </summary>
-        static GameObject Paytable(GameObject buttons, GameObject main, KAKA_IdleSounds idleSounds)
+        static void Paytable(GameObject buttons, GameObject main, KAKA_IdleSounds idleSounds)
         {
             GameObject screen = Root("PaytableScreen", false);
             KAKA_PaytableChangePageSound paytable = screen.AddComponent<KAKA_PaytableChangePageSound>();
@@ -480,7 +481,6 @@ namespace Host.Scenes
                 Engine.Set(b, "_payTable", screen);
                 Engine.Set(b, "_idleSounds", idleSounds);
             });
-            return screen;
         }
 
         /// <summary>
@@ -514,7 +514,7 @@ namespace Host.Scenes
             Spinner(wheel, 6);
             Engine.Set(katcher, "_magnifySpinner", wheel);
             Engine.Set(katcher, "_spinnerMultipliersText", Enumerable.Range(1, 6).Select(i => Text(magnifier, "Multiplier" + i, "")).ToArray());
-            Engine.Set(katcher, "_overlayForSpinner", Sprite<SpriteRenderer>(upperHalf, "SpinnerOverlay"));
+            Engine.Set(katcher, "_overlayForSpinner", Sprite(upperHalf, "SpinnerOverlay"));
 
             GameObject endTransition = Child(lowerHalf, "EndTransition", false);
             KK_FlyKatcher_EndTransition end = endTransition.AddComponent<KK_FlyKatcher_EndTransition>();
@@ -606,7 +606,7 @@ namespace Host.Scenes
             GameObject upperHalf = Child(screen, "Upper");
             GameObject lowerHalf = Child(screen, "Lower");
             GameObject whamPivot = Child(upperHalf, "Wham", false);
-            Sprite<SpriteRenderer>(whamPivot, "WhamBurst");
+            Sprite(whamPivot, "WhamBurst");
             Text(whamPivot, "FightKlubTitle", "FIGHT KLUB");
 
             KK_FightKlub fight = screen.AddComponent<KK_FightKlub>();
@@ -640,7 +640,7 @@ namespace Host.Scenes
             KK_FK_WhamHandler whamHandler = upperHalf.AddComponent<KK_FK_WhamHandler>();
             GameObject hit = Child(upperHalf, "Hit");
             Engine.Set(whamHandler, "_whamNULL", hit.transform);
-            Engine.Set(whamHandler, "_whamSprite", Sprite<SpriteRenderer>(hit, "HitBurst"));
+            Engine.Set(whamHandler, "_whamSprite", Sprite(hit, "HitBurst"));
             foreach (string move in new[] { "punch", "smash", "dragon", "fury", "spider", "lose" })
             {
                 Engine.Set(whamHandler, "_" + move + "Pos", Marker(upperHalf, char.ToUpper(move[0]) + move.Substring(1) + "Hit", 0f, -1f));
@@ -689,7 +689,7 @@ namespace Host.Scenes
                 Engine.Set(pick, "_losingIDs", Enumerable.Range(0, 12).Where(s => MoveWheels[i][s] == 1).ToArray());
                 Engine.Set(pick, "_winningFlash", Enumerable.Repeat(flash, 12).ToArray());
                 Engine.Set(pick, "_multiplier", flying);
-                Engine.Set(pick, "_winAnimation", (KidSpineAnimations)new[] { 4, 3, 9, 2, 0 }[i]);
+                Engine.Set(pick, "_winAnimation", new[] { KidSpineAnimations.FRONT_PUNCH, KidSpineAnimations.FRONT_KICK, KidSpineAnimations.UPPERCUT, KidSpineAnimations.FLYING_KICK, KidSpineAnimations.CRANE_KICK }[i]);
                 Engine.Set(pick, "_loseAnimation", KidSpineAnimations.FALL);
                 Engine.Set(pick, "_winWait", 0.3f);
                 Engine.Set(pick, "_loseWait", 0.3f);
@@ -709,8 +709,8 @@ namespace Host.Scenes
             GameObject page = info.transform.Find("Page").gameObject;
             KK_InstructionPanelWheel wheelHelp = page.AddComponent<KK_InstructionPanelWheel>();
             Engine.Set(wheelHelp, "_multiplierText", Text(page, "WheelMultiplier", ""));
-            Engine.Set(wheelHelp, "_segments", Enumerable.Range(1, 12).Select(s => Sprite<SpriteRenderer>(page, "Segment" + s)).ToArray());
-            Engine.Set(wheelHelp, "_moveText", Sprite<SpriteRenderer>(page, "MoveName"));
+            Engine.Set(wheelHelp, "_segments", Enumerable.Range(1, 12).Select(s => Sprite(page, "Segment" + s)).ToArray());
+            Engine.Set(wheelHelp, "_moveText", Sprite(page, "MoveName"));
             Engine.Set(wheelHelp, "_moveTextOptions", new Sprite[5]);
             Engine.Set(wheelHelp, "_delayBetweenChange", 1f);
             Engine.Set(info, "_infoButton", Button<KK_FK_FixInfoButton>(lowerHalf, "FightKlubInfoButton", b =>
@@ -726,7 +726,7 @@ namespace Host.Scenes
         /// listener fills with one flying word a word of the message and the amount, the coin
         /// showers, and the collider that dismisses the presentation.
         /// </summary>
-        static void BigWins(KK_FreeSpinChanges freeSpins, GameObject coin, KK_BigWin_PresentationMessage presentation)
+        static void BigWins(KK_FreeSpinChanges freeSpins, KK_BigWin_PresentationMessage presentation)
         {
             GameObject bigWins = Root("BigWins");
             KK_BigWinListener listener = bigWins.AddComponent<KK_BigWinListener>();

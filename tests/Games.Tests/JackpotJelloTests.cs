@@ -16,13 +16,15 @@ namespace Games.Tests
     /// </summary>
     public class JackpotJelloTests
     {
-        /// <summary>The scene after the welcome box is closed, with no forced reels.</summary>
+        /// <summary>The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.</summary>
         static Session Start(params string[] commands)
         {
             Engine.ResetPlayerPrefs();
             Session session = new Session("JackpotJello");
             IG_ReelManager.ForceValue = -1;
             IG_ReelManager.ForceAmount = 5;
+            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(7));
+            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
             Run(session, "click MessageBox", "wait 1");
             Run(session, commands);
             return session;

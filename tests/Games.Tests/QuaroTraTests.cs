@@ -167,9 +167,9 @@ namespace Games.Tests
             {
                 byte move = Engine.Get<byte[]>(fight, "_visibleWheels")[0];
                 won += 500 * new[] { 2, 4, 6, 10, 15 }[move];
-                Run(session, "click Move" + (move + 1), "wait 1.5");
-                Assert.Equal("IDLE", Animation("Jerk"));
-                Run(session, "wait 4.5");
+                Run(session, "click Move" + (move + 1), "wait 1");
+                Assert.False(Active("SpeechBubble"));
+                Run(session, "wait 5");
             }
             Assert.Equal("YOU WIN!", Text("EndText"));
             Assert.Equal(IG_CreditManager.FormatCurrency(won, false), Text("EndWonAmount"));
