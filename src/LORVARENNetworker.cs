@@ -531,6 +531,7 @@ public class LORVARENNetworker : MonoBehaviour
 	private IEnumerator RequestParallel(bool isDummyRequest)
 	{
 	    int poolIndex = -1;
+	    int requestID = lastRequestID;	// a later request must not take this one's late answer
 	    
 	    if (isDummyRequest)
 	    {
@@ -573,7 +574,7 @@ public class LORVARENNetworker : MonoBehaviour
 					        {
 					        	FreeRequestPool(poolIndex);
 
-								if (bRequestMayContinue)
+								if (bRequestMayContinue && requestID == lastRequestID)
 								{
 					        		m_responseFunction(_responseCodes.RESP_NETWORK_ERROR);
 									busy = false;
@@ -598,7 +599,7 @@ public class LORVARENNetworker : MonoBehaviour
 
 							Debug.Log("Networker: server response code " + ServerResponseCode());
 
-							if (bRequestMayContinue)
+							if (bRequestMayContinue && requestID == lastRequestID)
 							{
 								m_responseFunction(_responseCodes.RESP_OK);
 								RaiseServerRespondedEvent();

@@ -683,7 +683,7 @@ namespace Host.Scenes
             Engine.Set(munch, "_foodParents", parents);
             Engine.Set(munch, "_foodItems", parents.Select(p => Child(p.gameObject, "Food").transform));
             Engine.Set(munch, "_bombItems", parents.Select(p => Child(p.gameObject, "Bomb").transform));
-            foreach (string text in new[] { "amountWonText", "totalMultiplierText", "betAmountText", "machineText" })
+            foreach (string text in new[] { "amountWonText", "totalMultiplierText", "betAmountText" })
             {
                 Engine.Set(munch, "_" + text, Text(screen, char.ToUpper(text[0]) + text.Substring(1, text.Length - 5), ""));
             }
@@ -699,6 +699,7 @@ namespace Host.Scenes
             Engine.Set(munch, "_winBackground", winBackground.AddComponent<SpriteRenderer>());
             winBackground.SetActive(false);
             GameObject machine = Child(screen, "Machine");
+            Engine.Set(munch, "_machineText", Text(machine, "Multiplier", ""));
             foreach (string part in new[] { "machineFood", "machineResult", "droppedFood" })
             {
                 Engine.Set(munch, "_" + part, Child(machine, char.ToUpper(part[0]) + part.Substring(1)).AddComponent<SpriteRenderer>());

@@ -21,6 +21,7 @@ namespace LordeLix.BirdsOnAWinline
         {        
             _flownIntoSpot = false;
             _readyToFly = false;
+            _isOffScreen = false;
 
             StartCoroutine(StartRoutine());
         }

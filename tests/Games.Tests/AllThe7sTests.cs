@@ -51,7 +51,7 @@ namespace Games.Tests
 
         static AudioClip Clip(string name)
         {
-            return Engine.Get<System.Collections.Generic.List<MixedAudioClip>>(Object.FindObjectOfType<IGB_SoundManager>(), "_audioClips").First(c => c.clip.name == name).clip;
+            return Engine.Get<System.Collections.Generic.List<MixedAudioClip>>(Object.FindObjectOfType<IGB_SoundManager>(), "_audioClips").First(c => c.clip != null && c.clip.name == name).clip;
         }
 
         [Fact]
@@ -81,11 +81,13 @@ namespace Games.Tests
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(Active(Buttons + "AutoSpin/Active"));
 
-            Run(session, "click " + Buttons + "AutoSpin", "click Spins10", "click LossUp", "click " + Buttons + "Spin", "wait 5");
-            Assert.True(IG_AutospinManager.AutospinActive);
-            Assert.Equal("x8", Text(Buttons + "AutospinCount"));
+            // Forced losses: no big win pauses the two spins.
+            Run(session, "click ForceResults", "click " + Buttons + "AutoSpin", "click Spins10", "click LossUp", "click " + Buttons + "Spin");
             // The state is read after the press: starting plays the stop clip (the two are swapped).
             Assert.True(IGB_SoundManager.IsSFXPlaying(Clip("StopAutoSpin")));
+            Run(session, "wait 5");
+            Assert.True(IG_AutospinManager.AutospinActive);
+            Assert.Equal("x8", Text(Buttons + "AutospinCount"));
 
             Run(session, "click " + Buttons + "Spin");
             Assert.False(IG_AutospinManager.AutospinActive);

@@ -199,20 +199,28 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void TheWatchdogTimesARequestOut()
+        public void TheWatchdogTimesARequestOutAndItsLateAnswerIsDropped()
         {
             Session session = Start();
+            List<string> answers = new List<string>();
+            LORVARENNetworker.ResponseHandler handler = c => answers.Add(c + (LORVARENNetworker.GetField("SlotMachinePaytable") != null ? " resume" : ""));
             LORVARENNetworker.ResetServerURL(_server.Url + "delay/6/");
-            List<LORVARENNetworker._responseCodes> codes = new List<LORVARENNetworker._responseCodes>();
+            LORVARENNetworker.SetFieldString("x-elvalia-request", "GameData");
             float start = Time.time;
-            LORVARENNetworker.Request(codes.Add, false, 0, 1f);    // 5 s at the least
-            while (codes.Count == 0)
+            LORVARENNetworker.Request(handler, false, 0, 1f);    // 5 s at the least
+            while (answers.Count == 0)
             {
                 Engine.Step();
             }
             Assert.InRange(Time.time - start, 5f, 5.1f);
-            session.Execute("wait 1.5", TextWriter.Null);    // the late reply is dropped
-            Assert.Equal(new[] { LORVARENNetworker._responseCodes.RESP_TIMEOUT }, codes);
+
+            // The next request, sent at once, gets its own answer and not the late one.
+            LORVARENNetworker.ResetServerURL(_server.Url + "delay/2/");
+            LORVARENNetworker.SetFieldString("x-elvalia-request", "Game");
+            LORVARENNetworker.SetFieldByte("SlotMachineActionID", 14);
+            LORVARENNetworker.Request(handler);
+            session.Execute("wait 3", TextWriter.Null);
+            Assert.Equal(new[] { "RESP_TIMEOUT", "RESP_OK resume" }, answers);
         }
 
         [Theory]

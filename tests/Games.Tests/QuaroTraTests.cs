@@ -148,6 +148,7 @@ namespace Games.Tests
 
             Run(session, "wait 3");
             Assert.Equal(500 * result, IGB_GameStageHandler.GetAmountWonOnFeature());
+            Assert.Equal(1000000 - 5000 + 500 * result, IG_CreditManager.Credit);
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(Active("Main"));
             Assert.False(Active("MiniGame1"));
@@ -177,6 +178,7 @@ namespace Games.Tests
 
             Run(session, "wait 4");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.Equal(1000000 - 5000 + won, IG_CreditManager.Credit);
             Assert.False(Active("MiniGame2"));
         }
 

@@ -98,11 +98,13 @@ namespace Games.Tests
             Assert.True(Active("Main/Buttons/Spin/StartAutoActive/Label"));
             Assert.True(Active("Main/Buttons/Autospin/Close"));
 
-            Run(session, "click Spins10", "click LossUp", "click StartAutospin", "wait 3");
+            Run(session, "click Spins10", "click LossUp", "click StartAutospin", "wait 0.5");
 
             Assert.Equal(GameState.AUTOPLAY, IG_MainGame.GetCurrentState());
             Assert.Equal("Main", Mix());
             Assert.True(Active("Main/Buttons/Spin/StopAutoActive/Label") || Active("Main/Buttons/Spin/StopAutoInactive/Label"));
+            Run(session, "wait 3");
+            Assert.True(IG_AutospinManager.AutospinActive);
             Assert.True(IG_CreditManager.Credit < 1000000);
         }
 

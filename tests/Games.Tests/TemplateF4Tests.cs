@@ -137,7 +137,8 @@ namespace Games.Tests
             Run(session, "click LossUp", "click StartAutospin", "wait 20");
             Assert.Equal(0, IG_CreditManager.Credit);
             Assert.False(IG_MainGame.IsStateActive(GameState.AUTOPLAY));
-            Run(session, "click PreventMinigames", "click DebugSpinsCancel");
+            Run(session, "click Autospin", "click DebugSpins", "click PreventMinigames", "click DebugSpinsCancel");
+            Assert.False(Shown("DebugSpinPanel"));
             Assert.False(Engine.Find("DebugSpinPanel/PreventMinigames").GetComponent<UnityEngine.UI.Toggle>().isOn);
             Assert.Equal("x99", Text("AutospinCount"));
         }
@@ -339,7 +340,7 @@ namespace Games.Tests
             Session session = Start();
             Run(session, "click GambleAmount", "click GambleNone");
             Force(session, force);
-            Run(session, "click Spin", "wait 4");
+            Run(session, "click Spin", "wait 3");
             Assert.True(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
             Assert.Equal(new[] { banner }, new[] { "AnyWin", "SmallWin", "MediumWin", "LargeWin" }.Where(b => Shown("BigWins/" + b)));
             Assert.Equal(IG_CreditManager.FormatCurrency(IG_LastWinData.totalWin), Text("BigWins/" + banner + "/Text"));
@@ -372,22 +373,27 @@ namespace Games.Tests
             EventHandler<IG_Event_RequestPlayBigWin> record = (sender, e) => requests.Add(e);
             IGB_BigWinsManager.RequestPlayBigWin += record;
             IG_LastWinData.totalBet = 5000;
-            foreach (int win in new[] { 7000, 7500, 50000, 52500 })
+            // Wins of 1.4, 1.5, 10 and 10.5 times the total bet, then a jackpot; each shown request is
+            // ended by its callback.
+            foreach (int win in new[] { 7000, 7500, 50000, 52500, 0 })
             {
                 IG_LastWinData.totalWin = win;
+                IG_LastWinData.jackpotWin = win == 0 ? 1 : 0;
+                int before = requests.Count;
                 Engine.SendMessage(manager.gameObject, "HandleAmountWonUpdated", null, new IG_Event_AmountWonUpdated(0));
+                Assert.Equal(requests.Count > before, IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
+                if (requests.Count > before)
+                {
+                    requests[before].callback();
+                    Assert.False(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
+                }
             }
-            IG_LastWinData.jackpotWin = 1;
-            Engine.SendMessage(manager.gameObject, "HandleAmountWonUpdated", null, new IG_Event_AmountWonUpdated(0));
             IG_LastWinData.jackpotWin = 0;
             IGB_BigWinsManager.RequestPlayBigWin -= record;
 
             Assert.Equal(new[] { 1, 3, 4, 0 }, requests.Select(r => r.id));
             Assert.Equal(new[] { true, true, true, false }, requests.Select(r => r.dismissable));
-            Assert.Equal("Mega Win!", requests[1].message);
-            Assert.True(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
-            requests[1].callback();
-            Assert.False(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
+            Assert.Equal(new[] { "Win!", "Mega Win!", "Super Win!", "Jackpot!" }, requests.Select(r => r.message));
         }
 
         [Fact]
@@ -406,13 +412,17 @@ namespace Games.Tests
             Assert.Contains("reels: [12 12 12] [1 1 1] [12 12 12]", Run(session, "state"));
             Assert.Equal(0, IGB_GameStageHandler.CurrentStage);
 
-            // Or a minigame started in autospin is left again after 8 seconds.
-            Run(session, "click PreventMinigames", "click Autospin", "click DebugSpins", "click AutoExitMinigames", "click Accept", "click LossUp", "click StartAutospin", "wait 4");
+            // Or a minigame started in autospin is left again after 8 seconds, and autospin goes on.
+            List<int> stages = new List<int>();
+            EventHandler<IG_Event_GameStageChanged> record = (sender, e) => stages.Add(e.gameStage);
+            IG_SlotNetworker.GameStageChanged += record;
+            Run(session, "click Autospin", "click DebugSpins", "click PreventMinigames", "click AutoExitMinigames", "click Accept", "click LossUp", "click StartAutospin", "wait 4");
             Assert.Equal(2, IGB_GameStageHandler.CurrentStage);
             Assert.NotNull(Engine.Find("PreventMinigames"));
             Run(session, "wait 8.5");
-            Assert.Equal(0, IGB_GameStageHandler.CurrentStage);
-            Assert.True(Shown("Main"));
+            IG_SlotNetworker.GameStageChanged -= record;
+            Assert.Equal(new[] { 2, 0, 2 }, stages);
+            Assert.Equal(99 * 5000 - 2 * 5000, IG_CreditManager.Credit);
         }
     }
 }
