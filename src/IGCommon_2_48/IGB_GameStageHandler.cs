@@ -332,9 +332,12 @@ namespace LordeLix.IGCommon_2_48
 			IG_MainGame.DeactivateState(GameState.MINI_GAME_SPINNING);
 			IG_MainGame.DeactivateState(GameState.MINI_GAME);
 
-			if (_instance._openQuickDepositOnReturn)
+			// The lobby asks for quick deposit on load (IG_MainGame.OpenQuickDepositOnLoadGame): it
+			// opens on the first return to the main game, the game's start, once.
+			if (_instance._openQuickDepositOnReturn || IG_MainGame.OpenQuickDepositOnLoadGame)
 			{
 				_instance._openQuickDepositOnReturn = false;
+				IG_MainGame.ResetOpenQuickDepositOnLoad();
 				IG_QuickDeposit.ShowPanel();
 			}
 

@@ -6,8 +6,9 @@ namespace LordeLix.IGCommon_2_48
     /// <summary>
     /// Responsible-gambling session limit. Initialize starts the session clock; once the player's
     /// limit (LobbyClient.player.sessionLimit, in minutes; -1 or 0 means none) has passed, the
-    /// panel opens and SessionLimitTimeExpired stays set, so autospin is not resumed. Closing the
-    /// panel raises OnPanelClosed.
+    /// panel opens with the objects coupled to the brand, the session time written in its text,
+    /// and play is held (in-game UI state, autospin paused). SessionLimitTimeExpired stays set, so
+    /// big wins do not resume autospin. Closing the panel ends the hold and raises OnPanelClosed.
     /// </summary>
     public class IGB_SessionLimit : MonoBehaviour
     {
@@ -21,6 +22,9 @@ namespace LordeLix.IGCommon_2_48
 
         [SerializeField]
         protected GameObject _panel = null;
+
+        [SerializeField]
+        protected IGB_SessionLimitCoupling[] _couplings;
 
         protected float _sessionStartTime = -1f;
 
@@ -50,6 +54,22 @@ namespace LordeLix.IGCommon_2_48
                 {
                     _panel.SetActive(true);
                 }
+                foreach (IGB_SessionLimitCoupling coupling in _couplings)
+                {
+                    bool brand = coupling.brand == LORVARENGameAttributes.brandID;
+                    coupling.limitStyleObject.SetActive(brand);
+                    coupling.historyObject.SetActive(brand);
+                    if (brand)
+                    {
+                        coupling.panelTextObject.text = TimeSpan.FromSeconds(Time.time - _sessionStartTime).ToString(@"hh\:mm\:ss");
+                    }
+                }
+
+                IG_MainGame.ActivateState(GameState.IN_GAME_UI);
+                if (IG_AutospinManager.AutospinActive && !IG_AutospinManager.AutospinPaused)
+                {
+                    IG_AutospinManager.PauseAutospin();
+                }
             }
         }
 
@@ -63,6 +83,7 @@ namespace LordeLix.IGCommon_2_48
             {
                 _panel.SetActive(false);
             }
+            IG_MainGame.DeactivateState(GameState.IN_GAME_UI);
 
             if (OnPanelClosed != null)
             {

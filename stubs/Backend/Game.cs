@@ -12,6 +12,8 @@ namespace Backend
     {
         public int Cash, LineBet, Lines, FreeSpins, Stage, ThresholdIndex, AutoGamble, GambleAvailable;
         public int AmountWon, Stake, BonusSymbol, BonusCount, MiniGame, MiniWon, MiniPicks;
+        /// <summary>A withdrawal (pence) waiting to be paid out, offered for reversal; and one the server reversed itself, told once.</summary>
+        public int Withdrawal, Reversed;
         public int[][] Reels;
         public Dictionary<string, byte[]> MiniFields = new Dictionary<string, byte[]>();
     }
@@ -25,6 +27,9 @@ namespace Backend
     {
         public const int JACKPOT_SEED = 100000;
         public int MinBet = 2, MaxBet = 500, DefaultBet = 100, StartingCredit = 1000000, JackpotValue = JACKPOT_SEED;
+        /// <summary>The deposit page pays in Deposit; a new player has PendingWithdrawal waiting, reversed by the next spin when AutoReverse.</summary>
+        public int Deposit = 10000, PendingWithdrawal;
+        public bool AutoReverse;
         public readonly Dictionary<string, Player> Players = new Dictionary<string, Player>();
         readonly SlotData _data;
         readonly Random _random;
@@ -43,12 +48,7 @@ namespace Backend
                 string type = Wire.Text(request, "x-elvalia-request");
                 if (type == "GameData") return GameData(request);
                 if (type != "Game") return Packet.Failed(12, "Request not implemented: " + type, false);
-                string session = Wire.Text(request, "x-elvalia-sessionid") ?? "";
-                if (!Players.TryGetValue(session, out Player p))
-                {
-                    Players[session] = p = new Player { Cash = StartingCredit, LineBet = DefaultBet, Lines = _data.WinLines.Count,
-                        ThresholdIndex = _data.DefaultThresholdIndex, AutoGamble = _data.TriggerDefault };
-                }
+                Player p = PlayerOf(Wire.Text(request, "x-elvalia-sessionid"));
                 switch (Wire.Byte(request, "SlotMachineActionID"))
                 {
                     case 14:    // the paytable goes as rows of five symbol ids and the value, as IG_ResumeHandler reads it
@@ -67,6 +67,33 @@ namespace Backend
             }
         }
 
+        Player PlayerOf(string session)
+        {
+            if (!Players.TryGetValue(session ?? "", out Player p))
+            {
+                Players[session ?? ""] = p = new Player { Cash = StartingCredit, LineBet = DefaultBet, Lines = _data.WinLines.Count,
+                    ThresholdIndex = _data.DefaultThresholdIndex, AutoGamble = _data.TriggerDefault, Withdrawal = PendingWithdrawal };
+            }
+            return p;
+        }
+
+        /// <summary>
+        /// The casino's deposit or withdrawal page for the game's web view: it names the messages its
+        /// script sends (uniwebview://...), the balance after paying in Deposit or reversing the
+        /// pending withdrawal, then the close.
+        /// </summary>
+        public string Page(bool deposit, string session)
+        {
+            lock (this)
+            {
+                Player p = PlayerOf(session);
+                p.Cash += deposit ? Deposit : p.Withdrawal;
+                if (!deposit) p.Withdrawal = 0;
+                return "<html><body>\n<a href=\"uniwebview://updateBookKeeping?cashCredit=" + p.Cash + "&bonusCredit=0\">Balance</a>\n<a href=\"uniwebview://"
+                    + (deposit ? "closeQuickDeposit" : "closeReverseWithdraw") + "\">Close</a>\n</body></html>\n";
+            }
+        }
+
         /// <summary>The state every "Game" reply carries; each reader takes the fields it needs.</summary>
         Packet State(Packet reply, Player p)
         {
@@ -78,6 +105,11 @@ namespace Backend
             string[] rows = { "GameState_TopLine", "GameState_MiddleLine", "GameState_BottomLine" };
             for (int row = 0; p.Reels != null && row < 3; row++) reply.Set(rows[row], p.Reels.Select(r => (byte)r[row]).ToArray());
             foreach (KeyValuePair<string, byte[]> field in p.MiniFields) reply.Set(field.Key, field.Value);
+            if (p.Withdrawal > 0) reply.Text("ReverseWithdrawalsNotification", "Your withdrawal of " + p.Withdrawal + "p is pending: reverse it to play on.")
+                .Byte("ShowReverseWithdrawal", 1).Int("ReverseWithdrawalAmount", p.Withdrawal);
+            if (p.Reversed > 0) reply.Text("AutoReverseWithdrawalsNotification", "Your pending withdrawal of " + p.Reversed + "p was reversed to your balance.")
+                .Int("ReverseWithdrawalAmount", p.Reversed);
+            p.Reversed = 0;
             return reply.Byte("GameState_Stage", p.Stage);
         }
 
@@ -99,6 +131,7 @@ namespace Backend
             if (free) p.FreeSpins--;
             else { p.Cash -= bet * lines; JackpotValue += bet * lines / 100; }
             p.LineBet = bet; p.Lines = lines;
+            if (AutoReverse && p.Withdrawal > 0) { p.Cash += p.Withdrawal; p.Reversed = p.Withdrawal; p.Withdrawal = 0; }
             p.ThresholdIndex = Wire.Byte(request, "BetInfo_GambleThreshold");
             p.AutoGamble = trigger ? Wire.Byte(request, "SlotMachineAutoGambleTrigger") : _data.TriggerDefault;
 

@@ -1,7 +1,7 @@
 // Stands in for the casino's game server, which is not part of this project: a plain HTTP server on
 // 127.0.0.1 that speaks LORVARENNetworker's packet protocol and plays the slot for each session.
 //
-//   dotnet run --project stubs/Backend -- PORT [--game NAME | --data PATH] [--seed N]
+//   dotnet run --project stubs/Backend -- PORT [--game NAME | --data PATH] [--seed N] [--withdrawal PENCE [--auto-reverse]]
 //
 // --data is the game's main YAML (or its Data folder); the minigame and extra (alpha) YAMLs are found
 // beside it. Without it src/<NAME>/Data is read (NAME defaults to IGCommon_2_48), else a small
@@ -9,6 +9,9 @@
 // utilities: answered "OK"); these path segments give the failure cases:
 //   maintenance       status 100             unauthenticated   status 10, logout 1
 //   delay/S           the reply after S s     fail/N            HTTP 500 to the first N requests on that path
+// A GET of a path with a `quickdeposit` or `reversewithdrawal` segment is the casino's page for the
+// game's web view (?session=ID): a deposit of Game.Deposit, or the reversal of the pending withdrawal
+// that --withdrawal PENCE gives each new player (--auto-reverse: the server reverses it at the next spin).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -38,17 +41,22 @@ namespace Backend
 
         public static int Main(string[] args)
         {
-            int port = 0, seed = -1;
+            int port = 0, seed = -1, withdrawal = 0;
+            bool autoReverse = false;
             string game = "IGCommon_2_48", data = null;
             for (int i = 0; i < args.Length; i++)
             {
                 if (args[i] == "--game" && i + 1 < args.Length) game = args[++i];
                 else if (args[i] == "--data" && i + 1 < args.Length) data = args[++i];
                 else if (args[i] == "--seed" && i + 1 < args.Length) seed = int.Parse(args[++i]);
+                else if (args[i] == "--withdrawal" && i + 1 < args.Length) withdrawal = int.Parse(args[++i]);
+                else if (args[i] == "--auto-reverse") autoReverse = true;
                 else int.TryParse(args[i], out port);
             }
-            if (port <= 0) { Console.WriteLine("usage: Backend PORT [--game NAME | --data PATH] [--seed N]"); return 1; }
+            if (port <= 0) { Console.WriteLine("usage: Backend PORT [--game NAME | --data PATH] [--seed N] [--withdrawal PENCE [--auto-reverse]]"); return 1; }
             Server server = Start(port, SlotData.Load(data ?? SlotData.FindDataFolder(game)), seed >= 0 ? seed : (int?)null);
+            server.Game.PendingWithdrawal = withdrawal;
+            server.Game.AutoReverse = autoReverse;
             Console.WriteLine("backend listening on " + server.Url);
             Thread.Sleep(Timeout.Infinite);
             return 0;
@@ -103,6 +111,14 @@ namespace Backend
                     lock (Calls) Calls.Add(call);
                     Console.WriteLine("backend: " + call);
                     context.Response.OutputStream.Write(Encoding.ASCII.GetBytes("OK"));
+                    context.Response.Close();
+                    return;
+                }
+                if (context.Request.HttpMethod == "GET" && (segments.Contains("quickdeposit") || segments.Contains("reversewithdrawal")))
+                {
+                    Console.WriteLine("backend: page " + context.Request.Url.PathAndQuery);
+                    context.Response.ContentType = "text/html";
+                    context.Response.OutputStream.Write(Encoding.UTF8.GetBytes(Game.Page(segments.Contains("quickdeposit"), context.Request.QueryString["session"])));
                     context.Response.Close();
                     return;
                 }
