@@ -41,6 +41,10 @@ namespace Host.Scenes
                     Engine.Step();
                 }
             }
+            // The lobby's web pages (deposit, reverse withdrawal) are on the server's address: live only.
+            string pages = session.Server == null ? null : session.Server.TrimEnd('/') + "/";
+            IG_LobbyWeb.LobbyAddress.quickDepositURL = pages == null ? string.Empty : pages + "quickdeposit?session=";
+            LORVARENDataStore.AddConfigData("PROTOCOL", new Dictionary<string, string> { { "reverseWithdrawalURL", pages + "reversewithdrawal?session=" } });
 
             new GameObject("Camera").AddComponent<Camera>();
             GameObject soundObject = new GameObject("SoundManager");
@@ -57,8 +61,12 @@ namespace Host.Scenes
             GameObject prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
+            SessionLimit(Child(canvasObjects, "SessionLimit"));
             Engine.AddResource("New Canvas Objects", canvasObjects);
+            // The quick deposit panel (resource "QuickDeposit"): its root and the page's web view.
+            GameObject quickDeposit = Child(prefabs, "QuickDepositPanel");
+            Engine.Set(quickDeposit.AddComponent<LordeLix.IGCommon_2_48.IG_QD.UIRoot>(), "webViewHandler", quickDeposit.AddComponent<IG_LobbyWeb.QuickDepositWebViewHandler>());
+            Engine.AddResource("QuickDeposit", quickDeposit);
             List<GameObject> symbols = new List<GameObject>();
             foreach (string name in SymbolNames)
             {
@@ -135,7 +143,12 @@ namespace Host.Scenes
                 Engine.Set(b, "SoundOff", Text(b.gameObject, "SoundOff", "Sound off").gameObject);
             }).gameObject;
             mute.SetActive(false);
-            Button<IGB_QuickDepositButton>(buttons, "QuickDeposit");
+            IGB_QuickDepositButton quickDepositButton = Button<IGB_QuickDepositButton>(buttons, "QuickDeposit");
+            Button<IGB_FlashDepositButton>(buttons, "FlashDeposit", b =>
+            {
+                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
+                Engine.Set(b, "_quickDepositButton", quickDepositButton);
+            });
             Button<IGB_ForceResults>(buttons, "ForceResults", b =>
             {
                 Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
@@ -162,6 +175,8 @@ namespace Host.Scenes
                 Engine.Set(bigWinMessages, "_" + stage + "WinObject", controller);
                 banner.SetActive(false);
             }
+
+            ReverseWithdrawal();
 
             // The stage handler.
             GameObject stageObject = new GameObject("StageHandler");
@@ -288,6 +303,46 @@ namespace Host.Scenes
             AnimatorSetup.Condition(animator, "SpinState", 2, "Spin", "Stop");
             AnimatorSetup.AfterEnd(animator, "Stop", "Idle");
             return animator;
+        }
+
+        /// <summary>
+        /// The session limit panel: the brand's coupled objects (the limit notice and the session
+        /// time) and the close button.
+        /// </summary>
+        static void SessionLimit(GameObject limitObject)
+        {
+            GameObject panel = Child(limitObject, "Panel");
+            panel.SetActive(false);
+            IGB_SessionLimitCoupling coupling = new IGB_SessionLimitCoupling { brand = LORVARENBrand._brand_ids.BRAND_ELVALIA };
+            coupling.limitStyleObject = Text(panel, "Limit", "Your session time limit has been reached.").gameObject;
+            coupling.historyObject = Child(panel, "History");
+            coupling.panelTextObject = Child(coupling.historyObject, "SessionTime").AddComponent<UnityEngine.UI.Text>();
+            Child(panel, "Close").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() => IGB_SessionLimit.instance.ClosePanel());
+            IGB_SessionLimit limit = limitObject.AddComponent<IGB_SessionLimit>();
+            Engine.Set(limit, "_panel", panel);
+            Engine.Set(limit, "_couplings", new[] { coupling });
+        }
+
+        /// <summary>
+        /// Reverse withdrawal: the loading sign and the panel, whose web view covers its screen area.
+        /// </summary>
+        static void ReverseWithdrawal()
+        {
+            GameObject withdrawal = new GameObject("ReverseWithdrawal");
+            withdrawal.SetActive(false);
+            GameObject loading = Text(withdrawal, "Loading", "Loading...").gameObject;
+            loading.SetActive(false);
+            GameObject panel = new GameObject("Panel", typeof(RectTransform));
+            panel.transform.SetParent(withdrawal.transform);
+            panel.SetActive(false);
+            IGB_ReverseWithdrawalWebViewHandler handler = panel.AddComponent<IGB_ReverseWithdrawalWebViewHandler>();
+            Engine.Set(handler, "webViewInsetsRect", panel.transform);
+            RW_UIRoot root = panel.AddComponent<RW_UIRoot>();
+            Engine.Set(root, "webViewHandler", handler);
+            IGB_WebReverseWithdrawal reverse = withdrawal.AddComponent<IGB_WebReverseWithdrawal>();
+            Engine.Set(reverse, "_reverseWithdrawalRoot", root);
+            Engine.Set(reverse, "_loadingObject", loading);
+            withdrawal.SetActive(true);
         }
 
         /// <summary>A data file of the Template game, as the TextAsset the inspector would hold.</summary>
@@ -608,6 +663,26 @@ namespace Host.Scenes
         public static void Build(Session session)
         {
             Template.BuildWith(session, Template.ProceduralReels, true);
+        }
+    }
+
+    /// <summary>The Template game for a player with a session time limit of 1 minute.</summary>
+    public static class TemplateSessionLimit
+    {
+        public static void Build(Session session)
+        {
+            Template.Build(session);
+            LobbyClient.player.sessionLimit = 1;
+        }
+    }
+
+    /// <summary>The Template game that the lobby asks to open quick deposit on load.</summary>
+    public static class TemplateQuickDepositOnLoad
+    {
+        public static void Build(Session session)
+        {
+            PlayerPrefs.SetInt("openQuickDeposit", 1);
+            Template.Build(session);
         }
     }
 
