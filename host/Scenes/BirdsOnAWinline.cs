@@ -130,6 +130,8 @@ namespace Host.Scenes
             Engine.Set(stageHandler, "_miniGameScreens", new[] { picker, lapper });
             Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
             stageObject.SetActive(true);
+            // Live play reads the lap layouts from the resume reply; demo reads them from the mini-game YAML.
+            new GameObject("WheelStructure").AddComponent<BOAW_LoadWheelStructureData>();
             PickerScreen(picker);
             LapperScreen(lapper);
 

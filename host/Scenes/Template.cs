@@ -61,8 +61,8 @@ namespace Host.Scenes
             GameObject prefabs = new GameObject("Prefabs");
             prefabs.SetActive(false);
             GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            SessionLimit(Child(canvasObjects, "SessionLimit"));
             Engine.AddResource("New Canvas Objects", canvasObjects);
+            SessionLimit(new GameObject("SessionLimit"));
             // The quick deposit panel (resource "QuickDeposit"): its root and the page's web view.
             GameObject quickDeposit = Child(prefabs, "QuickDepositPanel");
             Engine.Set(quickDeposit.AddComponent<LordeLix.IGCommon_2_48.IG_QD.UIRoot>(), "webViewHandler", quickDeposit.AddComponent<IG_LobbyWeb.QuickDepositWebViewHandler>());

@@ -373,11 +373,16 @@ namespace LordeLix.IGCommon_2_48
 
 		/// <summary>
 		/// Records the amount won on the current feature. The second value is the free spins the
-		/// feature gave or FeatureType.GAMBLE; the amount is kept the same way for both.
+		/// feature gave or FeatureType.GAMBLE; the amount is kept the same way for both. In demo
+		/// play the free spins are added here, where the server would add them.
 		/// </summary>
 		public static void UpdateAmountWonOnFeature(int amountWon, int freeSpinsOrFeature = 0)
 		{
 			_instance._amountWonOnFeature = amountWon;
+			if (IG_MainGame.DemoMode && freeSpinsOrFeature > 0)
+			{
+				IG_FreeSpinManager.AddDemoFreeSpins(freeSpinsOrFeature);
+			}
 		}
 
 		public static int GetAmountWonOnFeature()

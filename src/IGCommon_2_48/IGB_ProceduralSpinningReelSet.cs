@@ -167,6 +167,9 @@ namespace LordeLix.IGCommon_2_48
                 Modules[i].SpinStopping(evt.results);
             }
 
+            // Known before ReactToWins, for sets whose own ReactToWins asks CheckForWinOfType.
+            winDetails = IG_WinManager.CheckForWins<IG_WinResult>(evt.linesUsed, evt.results);
+
             IGB_SpinningReel.ReelCanUpdate -= HandleReelCanUpdate;
             IGB_SpinningReel.ReelCanUpdate += HandleReelCanUpdate;
         }

@@ -120,7 +120,8 @@ namespace LordeLix.IGCommon_2_48
         /// <summary>
         /// With fromUser, lines becomes the active line count (kept between 1 and the maximum) and
         /// all active lines are shown. Otherwise lines is the single line to show, and the count is
-        /// unchanged. Without showVisuals the lines are hidden again at once.
+        /// unchanged. Without showVisuals a new line count is not shown: the lines are hidden
+        /// again at once.
         /// </summary>
         public static void UpdateWinLines(bool fromUser, byte lines, bool raiseEvent = true, bool showVisuals = true)
         {
@@ -141,7 +142,7 @@ namespace LordeLix.IGCommon_2_48
                 WinLinesUpdated(null, args);
             }
 
-            if (!showVisuals)
+            if (!showVisuals && fromUser)
             {
                 HideWinLines();
             }

@@ -664,9 +664,9 @@ namespace LordeLix.RenreMex
 
 			while (!inCorrectSpinnerState)
 			{
-				// This polls once per frame. The stop is issued on the first frame the spinner is
-				// not in RequestWheelStop, which may be the very first frame.
-				if (_proceduralSpinner.spinState != ProceduralSpinner.SpinState.RequestWheelStop)
+				// This polls once per frame. The stop is issued once the spinner has started, which
+				// holds a stop requested during its speed-up.
+				if (_proceduralSpinner.spinState != SpinState.None)
 					inCorrectSpinnerState = true;
 
 				yield return null;

@@ -101,15 +101,21 @@ namespace Games.Tests
             Assert.False(Active("Main"));
             Assert.True(Active("PickerInfoPanel"));
 
-            Run(session, "click PickerInfoPanel", "click PickerForce", "click LeftBowl", "wait 3.5");
-            Assert.Equal(("X2", "X2", "£10"), (Text("Multiplier/MultiplierText"), Text("CurrentMultiplier"), Text("CurrentWin")));
+            Run(session, "click PickerInfoPanel", "click PickerForce", "click LeftBowl", "wait 1");
+            Assert.True(IGB_SoundManager.IsSFXPlaying("BOAW_MG1_BIRD_EAT_GULP"));
+            Run(session, "wait 2.5");
+            int won = IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls")[0];
+            Assert.Contains(won, new[] { 2, 3, 5, 10 });
+            string amount = IG_CreditManager.FormatCurrency(500 * won, false);
+            Assert.Equal(("X" + won, "X" + won, amount, amount), (Text("Multiplier/MultiplierText"), Text("CurrentMultiplier"), Text("CurrentWin"), Text("Collected")));
             Assert.True(Active("LeftBowl/Empty") && Active("MiddleBowl/Active") && Active("Collect/Active"));
 
             Run(session, "click Collect", "wait 0.5");
-            Assert.Equal(1000, IGB_GameStageHandler.GetAmountWonOnFeature());
+            Assert.Equal(500 * won, IGB_GameStageHandler.GetAmountWonOnFeature());
             Assert.True(Active("Main"));
             Run(session, "wait 1");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.Equal(1000000 - 5000 + 500 * won, IG_CreditManager.Credit);
             Assert.False(Active("BowlPicker"));
         }
 
@@ -121,8 +127,11 @@ namespace Games.Tests
             Assert.Equal(("X2", "X3", "Spin the dice to start!"), (Text("Space2/Prize/Text"), Text("Space7/Prize/Text"), Text("StartText/Start")));
 
             Run(session, "click LapperInfoPanel", "click LapperForce", "click LapSpin", "wait 5");
-            Assert.Equal(("1", "X1", "£5"), (Text("Dice/Number1"), Text("TotalMultiplier"), Text("TotalWin")));
+            Assert.True(Active("Dice/Number1"));
+            Assert.Equal(("X1", "£5"), (Text("TotalMultiplier"), Text("TotalWin")));
             Assert.Equal(Engine.Find("Space1").transform.position, Engine.Find("LapBird").transform.position);
+            Assert.Equal(1f, Engine.Find("Highlight1").GetComponent<SpriteRenderer>().color.a);
+            Assert.NotEqual(Vector3.zero, Engine.Find("Cloud1").transform.localPosition);
 
             Run(session, "click LapperForce", "click LapperForce", "click LapperForce", "click LapSpin", "wait 6.5");
             Assert.Equal(Vector3.zero, Engine.Find("Vulture").transform.localPosition);
@@ -132,6 +141,7 @@ namespace Games.Tests
             Run(session, "wait 3.5");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(Active("Main") && !Active("Lapper"));
+            Assert.Equal(1000000 - 5000 + 500, IG_CreditManager.Credit);
         }
 
         [Fact]
@@ -154,7 +164,13 @@ namespace Games.Tests
         public void IdleLineMarkersPulseWithoutTheirNumbersUntilTheNextSpin()
         {
             Session session = Start("wait 21");
-            Assert.True(Engine.Find("LeftLines/Line3").transform.localScale.x > 1.05f);
+            float largest = 0f;
+            for (int i = 0; i < 20; i++)
+            {
+                Run(session, "wait 0.05");
+                largest = Mathf.Max(largest, Engine.Find("LeftLines/Line3").transform.localScale.x);
+            }
+            Assert.True(largest > 1.2f);
             Assert.False(Active("LeftLines/Line3/Number") || Active("RightLines/Marker3/Number"));
 
             Run(session, "click Spin", "wait 0.1");
@@ -166,39 +182,42 @@ namespace Games.Tests
         public void AFirstPickLossEndsThePickerWithNothing()
         {
             Session session = Start(ForceAndSpin(13, "5"));
-            Run(session, "click PickerInfoPanel", "click PickerForce", "click PickerForce", "click RightBowl", "wait 2");
+            Run(session, "click PickerInfoPanel", "click PickerForce", "click PickerForce", "click RightBowl", "wait 1.2");
             int[] bowls = IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls");
             Assert.Equal(-1, IG_MiniGameClient.GetData<int>("BirdsOnAWinline_Picker_Current_Pick"));
             Assert.Equal(0, bowls[2]);
             Assert.All(bowls.Take(2), b => Assert.Contains(b, new[] { 2, 3, 5, 10 }));
             Assert.Equal("X" + bowls[0], Text("LeftBowl/Held"));
-            Assert.True(Active("Multiplier/LoseText"));
+            Assert.True(Active("Multiplier/LoseText") && Active("RightBowl/Empty"));
             Assert.Equal(0, IGB_GameStageHandler.GetAmountWonOnFeature());
 
-            Run(session, "wait 1.5");
+            Run(session, "wait 1");
             Assert.Equal("Better luck next time!", Text("Bar/AlphaMessage"));
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
         }
 
         [Fact]
-        public void ASecondPickAddsItsMultiplierAndACollectFillsOneOtherBowl()
+        public void ACollectFillsOneOtherBowlAndASecondPickAddsItsMultiplier()
         {
             Session session = Start(ForceAndSpin(13, "5"));
-            Run(session, "click PickerInfoPanel", "click PickerForce", "click LeftBowl", "wait 3.5", "click MiddleBowl", "wait 0.5");
-            int[] bowls = IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls");
-            Assert.Equal(new[] { 2, bowls[1], 0 }, bowls);
-            Assert.Equal(2 + bowls[1], IG_MiniGameClient.GetData<int>("BirdsOnAWinline_Picker_Current_Pick"));
-            Assert.Equal(500 * (2 + bowls[1]), IGB_GameStageHandler.GetAmountWonOnFeature());
-
+            Run(session, "click PickerInfoPanel", "click PickerForce", "click LeftBowl", "wait 3.5");
+            int first = IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls")[0];
             GameObject picker = Engine.Find("BowlPicker");
             for (int i = 0; i < 20; i++)
             {
-                Engine.Set(picker.GetComponent<BOAW_MiniGame1>(), "_bowlResults", new[] { 3, -1, -1 });
+                Engine.Set(picker.GetComponent<BOAW_MiniGame1>(), "_bowlResults", new[] { first, -1, -1 });
                 Engine.SendMessage(picker, "GenerateCollectResults");
                 int[] collected = IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls");
                 Assert.Equal(1, collected.Skip(1).Count(b => b > 0));
                 Assert.Equal(1, collected.Skip(1).Count(b => b == 0));
             }
+
+            Engine.Set(picker.GetComponent<BOAW_MiniGame1>(), "_bowlResults", new[] { first, -1, -1 });
+            Run(session, "click MiddleBowl", "wait 0.5");
+            int[] bowls = IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls");
+            Assert.Equal(new[] { first, bowls[1], 0 }, bowls);
+            Assert.Equal(first + bowls[1], IG_MiniGameClient.GetData<int>("BirdsOnAWinline_Picker_Current_Pick"));
+            Assert.Equal(500 * (first + bowls[1]), IGB_GameStageHandler.GetAmountWonOnFeature());
         }
 
         [Fact]

@@ -78,7 +78,7 @@ namespace Games.Tests
             Assert.Equal(480, IG_BetManager.CurrentBet);
 
             Run(session, "click Line1");
-            Assert.True(Active("Main/Buttons/Line1/Pressed"));
+            Assert.True(Active("Main/Buttons/Line1/Pressed") && Active("Main/Buttons/Line1/Line"));
             Run(session, "wait 2.5");
             Assert.True(Active("Main/Buttons/Line1/Active"));
 
@@ -119,6 +119,19 @@ namespace Games.Tests
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(Active("Main"));
             Assert.False(Active("TreePick"));
+        }
+
+        [Fact]
+        public void TreePickFreeSpinsAreAddedToTheDemoFreeSpins()
+        {
+            Session session = Start(ForceAndSpin(13));
+            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(1));
+            Run(session, "click Tree2", "click Tree2", "wait 10");
+            Assert.Equal(15, IG_FreeSpinManager.FreeSpins);
+
+            IG_ReelManager.ForceValue = -1;
+            Run(session, "click Spin", "wait 7");
+            Assert.Equal(14, IG_FreeSpinManager.FreeSpins);
         }
 
         [Fact]

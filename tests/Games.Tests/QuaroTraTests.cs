@@ -118,7 +118,9 @@ namespace Games.Tests
         public void FreeSpinsFlyTheKitesAndReddenTheSky()
         {
             Session session = Start(Force(8));
-            Run(session, "click Spin", "wait 3", "click DismissBigWin", "wait 1");
+            Run(session, "click Spin", "wait 2.2");
+            Assert.True(IGB_SoundManager.IsSFXPlaying(Engine.Get<AudioClip>(Engine.Find("Reels").GetComponent<KK_ProceduralReelSet>(), "_freeSpinLineWin")));
+            Run(session, "wait 0.8", "click DismissBigWin", "wait 1");
 
             // Five Scatters on each of the 10 lines: 10 x 20 free spins.
             Assert.Equal(200, IG_FreeSpinManager.FreeSpins);

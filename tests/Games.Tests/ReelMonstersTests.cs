@@ -26,6 +26,7 @@ namespace Games.Tests
             Session session = new Session("ReelMonsters");
             IG_ReelManager.ForceValue = -1;
             IG_ReelManager.ForceAmount = 5;
+            if (System.Environment.GetEnvironmentVariable("RMSEED") != null) { Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister((ulong)int.Parse(System.Environment.GetEnvironmentVariable("RMSEED")))); Engine.Set(typeof(IG_Random), "_hasInitialised", true); }
             Run(session, "click MessageBox");
             if (!gamble)
             {
