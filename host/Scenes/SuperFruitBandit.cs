@@ -103,7 +103,8 @@ namespace Host.Scenes
 
             GameObject buttons = Child(main, "Buttons");
             PSFB_SpinButtonSprites spin = SpinButton(buttons);
-            Engine.Set(Child(buttons, "MovingSpinButton").AddComponent<PSFB_MovingSpinButton>(), "_spinButton", spin.gameObject);
+            PSFB_MovingSpinButton moving = Child(buttons, "MovingSpinButton", false).AddComponent<PSFB_MovingSpinButton>();
+            Engine.Set(moving, "_spinButton", spin.gameObject);
             Button<PSFB_BetUpButton>(buttons, "BetUp", b => Engine.Set(b, "_canHoldDown", true));
             Button<PSFB_BetDownButton>(buttons, "BetDown", b => Engine.Set(b, "_canHoldDown", true));
             Button<PSFB_LinesUpButton>(buttons, "LinesUp", b => Engine.Set(b, "_canHoldDown", true));
@@ -164,6 +165,9 @@ namespace Host.Scenes
             {
                 root.SetActive(true);
             }
+
+            // The spin button moves in as the game starts (it runs on the main game's clock).
+            moving.gameObject.SetActive(true);
         }
 
         /// <summary>A data file of SuperFruitBandit, as the TextAsset the inspector would hold.</summary>
@@ -324,7 +328,7 @@ namespace Host.Scenes
                 PSFB_WinLine line = winLine.AddComponent<PSFB_WinLine>();
                 winLine.AddComponent<PSFB_AnimatedLineMarker>();
                 Engine.Set(line, "_winLineID", i);
-                Engine.Set(line, "_winLine", Child(winLine, "Line" + i, false));
+                Engine.Set(line, "_winLine", Text(winLine, "Line" + i, "line " + i).gameObject);
                 Engine.Set(line, "_winLineSymbol", Text(winLine, "Marker" + i, i.ToString()).gameObject);
                 winLine.SetActive(true);
             }
@@ -412,12 +416,8 @@ namespace Host.Scenes
         static PSFB_GambleManager GambleOptions(GameObject buttons)
         {
             IGB_GambleButton trigger = Button<IGB_GambleButton>(buttons, "GambleButton", Labelled);
-            PSFB_GambleManager manager = Button<PSFB_GambleManager>(buttons, "GambleOptions", b =>
-            {
-                Labelled(b);
-                Engine.Set(b, "_gambleButton", trigger);
-            });
-            manager.gameObject.SetActive(false);
+            PSFB_GambleManager manager = Child(buttons, "GambleOptions", false).AddComponent<PSFB_GambleManager>();
+            Engine.Set(manager, "_gambleButton", trigger);
             Engine.Set(manager, "_onButton", Button<PSFB_GambleButtons>(manager.gameObject, "GambleOn", b => Engine.Set(b, "_gambleManager", manager)));
             Engine.Set(manager, "_offButton", Button<PSFB_GambleButtons>(manager.gameObject, "GambleOff", b => Engine.Set(b, "_gambleManager", manager)));
             manager.gameObject.SetActive(true);

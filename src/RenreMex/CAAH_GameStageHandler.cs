@@ -180,9 +180,12 @@ namespace LordeLix.RenreMex
 
 		protected override void ChangeToMainGame (bool FromGamble, int MiniGameNumber)
 		{
-			// Only mini-game 1 has a return sequence; any other number does nothing here.
+			// Only mini-game 1 has a return sequence; any other number (the first stage shown at
+			// the start) completes the return at once.
 			if (MiniGameNumber == 1) {
 				StartCoroutine (WaitForMinigameReturn ());
+			} else {
+				ChangeToMainComplete (0f);
 			}
 		}
 		#endregion

@@ -113,6 +113,8 @@ namespace LordeLix.SuperFruitBandit {
             } else if(MiniGameNumber == 1) {
                 _changeFrom = Stage.MiniGame;
                 StartCoroutine(MiniGameTransition(false));
+            } else {
+                ChangeToMainComplete();
             }
         }
         /// <summary>

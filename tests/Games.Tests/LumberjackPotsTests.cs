@@ -116,7 +116,7 @@ namespace Games.Tests
             Assert.True(Active("TreePick"));
 
             Run(session, "wait 4");
-            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.True(IG_MainGame.IsStateActive(GameState.MAIN_GAME) && !IG_MainGame.IsStateActive(GameState.MINI_GAME));
             Assert.True(Active("Main"));
             Assert.False(Active("TreePick"));
         }

@@ -326,5 +326,28 @@ namespace Games.Tests
             Run(session, "wait 0.4");
             Assert.False(Active("BigWins/" + stage));
         }
+
+        [Fact]
+        public void ZZDiag()
+        {
+            Session session = Start();
+            Force(session, 14);
+            Run(session, "click Spin", "wait 10");
+            byte[] foods = IG_MiniGameClient.GetData<byte[]>("Reel_Monster_Slots_Spinner_Multipliers");
+            System.Console.Error.WriteLine("DIAG foods " + string.Join(",", foods) + " landed " + string.Join(",", IG_MiniGameClient.GetData<byte[]>("Reel_Monster_Slots_Spinner_Landed")));
+            Run(session, "click ForceFood", "click SpinWheel");
+            for (int t = 0; t < 120; t++) { Run(session, "wait 0.1"); }
+            System.Console.Error.WriteLine("DIAG after1 won " + IG_MiniGameClient.GetData<int>("MinigameState_AmountWon") + " idx " + IG_MiniGameClient.GetData<byte>("Reel_Monster_Slots_Spinner_CurrentPickIdx") + " landed " + string.Join(",", IG_MiniGameClient.GetData<byte[]>("Reel_Monster_Slots_Spinner_Landed")));
+            Run(session, Enumerable.Repeat("click ForceFood", 8).ToArray());
+            Run(session, "click SpinWheel");
+            bool prev = false; string st = "";
+            for (int t = 0; t < 200; t++)
+            {
+                Run(session, "wait 0.1");
+                bool a = Active("MiniGame2/WinMessage");
+                string s2 = IG_MainGame.GetCurrentState() + "/" + IGB_GameStageHandler.CurrentStage;
+                if (a != prev || s2 != st) { System.Console.Error.WriteLine("DIAG t=" + (t + 1) * 0.1 + " win " + a + " " + s2 + " idx " + IG_MiniGameClient.GetData<byte>("Reel_Monster_Slots_Spinner_CurrentPickIdx")); prev = a; st = s2; }
+            }
+        }
     }
 }

@@ -40,6 +40,7 @@ namespace Games.Tests
         public void Dispose()
         {
             _server.Stop();
+            IG_LobbyWeb.LobbyAddress.quickDepositURL = string.Empty;
             RemoveFiles();
         }
 
@@ -145,7 +146,9 @@ namespace Games.Tests
             Start(live: false, credit: credit);
             Engine.Set(typeof(IG_FreeSpinManager), "FreeSpins", freeSpins);
             IGB_QuickDepositButton.CheckHighlight();
-            Assert.Equal(flashing, Shown("Main/Buttons/QuickDeposit/Highlight"));
+            bool shown = Shown("Main/Buttons/QuickDeposit/Highlight");
+            Engine.Set(typeof(IG_FreeSpinManager), "FreeSpins", 0);
+            Assert.Equal(flashing, shown);
         }
 
         [Fact]
