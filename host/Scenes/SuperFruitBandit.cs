@@ -853,7 +853,7 @@ namespace Host.Scenes
             Engine.Set(lapper, "_currentAgent", agent);
 
             // The multipliers that fly from the wheel's centre to the win.
-            Transform target = Marker(screen, "CurrentWin", 0f, -5f);
+            Transform target = Marker(screen, "CurrentWinTarget", 0f, -5f);
             Engine.Set(lapper, "_flyingMultiplierTarget", target);
             foreach (string size in new[] { "small", "big", "hidden" })
             {

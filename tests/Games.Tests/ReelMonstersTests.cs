@@ -18,7 +18,7 @@ namespace Games.Tests
     {
         /// <summary>
         /// The scene after the welcome box is closed, with no forced reels and wins paid straight
-        /// to credit (gamble set to none) unless gamble is asked for.
+        /// to credit (gamble set to none) unless gamble is asked for, and a seeded IG_Random.
         /// </summary>
         static Session Start(bool gamble = false)
         {
@@ -26,7 +26,8 @@ namespace Games.Tests
             Session session = new Session("ReelMonsters");
             IG_ReelManager.ForceValue = -1;
             IG_ReelManager.ForceAmount = 5;
-            if (System.Environment.GetEnvironmentVariable("RMSEED") != null) { Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister((ulong)int.Parse(System.Environment.GetEnvironmentVariable("RMSEED")))); Engine.Set(typeof(IG_Random), "_hasInitialised", true); }
+            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(7));
+            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
             Run(session, "click MessageBox");
             if (!gamble)
             {
@@ -325,29 +326,6 @@ namespace Games.Tests
             Assert.True(Active("BigWins/" + stage));
             Run(session, "wait 0.4");
             Assert.False(Active("BigWins/" + stage));
-        }
-
-        [Fact]
-        public void ZZDiag()
-        {
-            Session session = Start();
-            Force(session, 14);
-            Run(session, "click Spin", "wait 10");
-            byte[] foods = IG_MiniGameClient.GetData<byte[]>("Reel_Monster_Slots_Spinner_Multipliers");
-            System.Console.Error.WriteLine("DIAG foods " + string.Join(",", foods) + " landed " + string.Join(",", IG_MiniGameClient.GetData<byte[]>("Reel_Monster_Slots_Spinner_Landed")));
-            Run(session, "click ForceFood", "click SpinWheel");
-            for (int t = 0; t < 120; t++) { Run(session, "wait 0.1"); }
-            System.Console.Error.WriteLine("DIAG after1 won " + IG_MiniGameClient.GetData<int>("MinigameState_AmountWon") + " idx " + IG_MiniGameClient.GetData<byte>("Reel_Monster_Slots_Spinner_CurrentPickIdx") + " landed " + string.Join(",", IG_MiniGameClient.GetData<byte[]>("Reel_Monster_Slots_Spinner_Landed")));
-            Run(session, Enumerable.Repeat("click ForceFood", 8).ToArray());
-            Run(session, "click SpinWheel");
-            bool prev = false; string st = "";
-            for (int t = 0; t < 200; t++)
-            {
-                Run(session, "wait 0.1");
-                bool a = Active("MiniGame2/WinMessage");
-                string s2 = IG_MainGame.GetCurrentState() + "/" + IGB_GameStageHandler.CurrentStage;
-                if (a != prev || s2 != st) { System.Console.Error.WriteLine("DIAG t=" + (t + 1) * 0.1 + " win " + a + " " + s2 + " idx " + IG_MiniGameClient.GetData<byte>("Reel_Monster_Slots_Spinner_CurrentPickIdx")); prev = a; st = s2; }
-            }
         }
     }
 }

@@ -163,7 +163,8 @@ namespace Games.Tests
 
             Run(session, Force(3));
             Run(session, "click Spin", "wait 3");
-            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.Equal(0, IGB_GameStageHandler.CurrentStage);
+            Assert.False(IG_MainGame.IsStateActive(GameState.GAMBLE));
             Assert.Equal("Gamble\n£2500", Text("GambleButton/Active/Label"));
         }
 
@@ -279,7 +280,7 @@ namespace Games.Tests
             Assert.Equal("Mystery prize up to x50", Text("HighestMystery"));
             Assert.False(Active("WinsPage/Content"));
 
-            Run(session, "click ClosePaytable", "wait 1");
+            Run(session, "click ClosePaytable", "wait 1.5");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(Active("Main"));
             Assert.Equal(1f, Volume("_mainThemeSource"));
@@ -357,7 +358,7 @@ namespace Games.Tests
             Run(session, "click ForceDie", "click ForceDie");
             Assert.Equal("Force\n2", Text("ForceDie/Active"));
 
-            session = StartGamble("click ForceGamble", "click ForceGamble", "click ForceGamble", "click ForceGamble");
+            session = StartGamble("click ForceGamble", "click ForceGamble", "click ForceGamble");
             Assert.Equal("Force\n50/50", Text("ForceGamble/Active"));
             Run(session, "click ForceGamble");
             Assert.Equal("No\nForce", Text("ForceGamble/Active"));

@@ -1,0 +1,670 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using LordeLix.GulliversReels;
+using LordeLix.GulliversReels.DevTools;
+using LordeLix.IGCommon_2_48;
+using UnityEngine;
+using UnityEngine.Audio;
+using UnityEngine.StandIn;
+using UnityEngine.UI;
+
+namespace Host.Scenes
+{
+    /// <summary>
+    /// Gulliver's Reels: IG_MainGame in demo and debug mode with the data of
+    /// src/GulliversReels/Data, the sound manager, GameStageHandler swapping the main screen and
+    /// the Splat-a-Guard screen behind the transition curtain, GulliversReelSet of 5 x 3 symbols
+    /// with a rope win line a line button, Gulliver's legs and line markers, the free-spins guard
+    /// and cart, the framework's bet and line buttons, the game's spin and autospin buttons and
+    /// panel, the exit panel, the big-win overlays of BigWinListener (with IGB_BigWinsManager), the
+    /// idle cosmetics, the splash and the dev tools (under Dev). Buttons and symbols show their
+    /// name as text; art is a blank placeholder.
+    /// </summary>
+    public static class GulliversReels
+    {
+        static readonly string[] SymbolNames = { "9", "10", "J", "Q", "K", "A", "Scatter", "Wild", "Gulliver", "Ship", "Jackpot", "Guard" };
+        static readonly string[] Guards = { "Soldier", "Knight", "Baron" };
+        /// <summary>The row of each reel a win line crosses, as the main YAML's winlines draw them.</summary>
+        static readonly int[][] LineRows =
+        {
+            new[] { 1, 1, 1, 1, 1 }, new[] { 0, 0, 0, 0, 0 }, new[] { 2, 2, 2, 2, 2 }, new[] { 0, 1, 2, 1, 0 }, new[] { 2, 1, 0, 1, 2 },
+            new[] { 0, 0, 1, 2, 2 }, new[] { 2, 2, 1, 0, 0 }, new[] { 1, 0, 0, 0, 1 }, new[] { 1, 2, 2, 2, 1 }, new[] { 0, 1, 1, 1, 0 },
+        };
+
+        static readonly List<MixedAudioClip> Clips = new List<MixedAudioClip>();
+
+        public static void Build(Session session)
+        {
+            Clips.Clear();
+            LORVARENGameAttributes.isTestingMode = true;
+            Engine.AddResource("game_build", new TextAsset("1"));
+            new GameObject("LobbyClient").AddComponent<LobbyClient>().Initialize();
+            LobbyClient.game.bDemo = session.Server == null;
+            LORVARENNetworker.Initialize("GulliversReels", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+
+            new GameObject("Camera").AddComponent<Camera>();
+            GameObject soundObject = Root("SoundManager");
+            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
+            AudioMixer mixer = new AudioMixer();
+            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
+            {
+                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
+            }
+            Splash();
+
+            // Prefabs live under an inactive root: they never wake, their copies do.
+            GameObject prefabs = Root("Prefabs");
+            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
+            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
+            Engine.AddResource("New Canvas Objects", canvasObjects);
+
+            GameObject messageBox = Root("MessageBox");
+            messageBox.AddComponent<BoxCollider2D>();
+            GameObject messagePanel = Child(messageBox, "Panel");
+            IGB_MessageBox box = messageBox.AddComponent<IGB_MessageBox>();
+            Engine.Set(box, "_messageBox", messagePanel);
+            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
+            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
+            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
+            messagePanel.SetActive(false);
+
+            GameObject main = Root("Main");
+            GameObject splatAGuard = Root("SplatAGuard");
+            List<GameObject> places;
+            GulliversReelSet reelSet = Reels(main, prefabs, out places);
+            WinLines(main, places);
+            Gulliver(main);
+
+            // The bar shown over every screen: credit, bet and the alpha messages.
+            GameObject bar = Root("Bar");
+            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
+            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
+            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
+            Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+
+            GameObject buttons = Child(main, "Buttons");
+            Button<SpinButton>(buttons, "Spin", b =>
+            {
+                Engine.Set(b, "SpinActive", b.transform.Find("Active").gameObject);
+                Engine.Set(b, "SpinPress", b.transform.Find("Pressed").gameObject);
+                Engine.Set(b, "SpinInactive", b.transform.Find("Inactive").gameObject);
+                Engine.Set(b, "StartAutoActive", Hidden(Text(b.gameObject, "StartAuto", "Start autospin")));
+                Engine.Set(b, "StopAutoActive", Hidden(Text(b.gameObject, "StopAuto", "Stop autospin")));
+                Engine.Set(b, "_soundReleased", Clip("SpinPress"));
+                Engine.Set(b, "_spinSounds", new[] { Clip("Spin1"), Clip("Spin2") });
+            });
+            Button<IGB_BetUpButton>(buttons, "BetUp", b => Engine.Set(b, "_canHoldDown", true));
+            Button<IGB_BetDownButton>(buttons, "BetDown", b => Engine.Set(b, "_canHoldDown", true));
+            Button<IGB_LinesUpButton>(buttons, "LinesUp", b => Engine.Set(b, "_canHoldDown", true));
+            Button<IGB_LinesDownButton>(buttons, "LinesDown", b => Engine.Set(b, "_canHoldDown", true));
+            Autospin(buttons);
+            GameObject exitPanel = Exit(buttons);
+            GameObject deposit = Child(buttons, "Deposit");
+            DepositButtonFlash flash = deposit.AddComponent<DepositButtonFlash>();
+            Engine.Set(flash, "_upState", Text(deposit, "Up", "Deposit"));
+            Engine.Set(flash, "_downState", Text(deposit, "Down", "Deposit (down)"));
+
+            GameObject bigWins = BigWins();
+            GameObject idle = Root("IdleManager");
+            idle.AddComponent<IGB_IdleManager>();
+
+            // The curtain covers both screen swaps, so it sits outside both screens.
+            GameObject curtainObject = Root("Curtain");
+            TransitionCurtain curtain = curtainObject.AddComponent<TransitionCurtain>();
+            GameObject clouds = Child(curtainObject, "Clouds");
+            List<Renderer> dust = new List<Renderer>();
+            for (int i = 0; i < 3; i++)
+            {
+                dust.Add(Child(clouds, "Cloud" + (i + 1)).AddComponent<SpriteRenderer>());
+            }
+            Engine.Set(curtain, "_container", clouds);
+            Engine.Set(curtain, "_dustParticles", dust);
+            Engine.Set(curtain, "_transitionOut", Clip("TransitionOut"));
+            clouds.SetActive(false);
+
+            SplatAGuard(splatAGuard, prefabs);
+
+            GameObject stageObject = Root("StageHandler");
+            GameStageHandler stageHandler = stageObject.AddComponent<GameStageHandler>();
+            Engine.Set(stageHandler, "_mainScreen", main);
+            Engine.Set(stageHandler, "_miniGameScreens", new[] { splatAGuard });
+            Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED });
+            Engine.Set(stageHandler, "_curtain", curtain);
+
+            // Every clip the scene gave out, so the sound manager plays and stops them by clip and name.
+            foreach (string name in new[] { "GR_MG_WHEEL_ROTATE_CLICK_LOOP", "GR_MG_WHEEL_ROTATE_CLICK_SLOW_DOWN" })
+            {
+                Clip(name);
+            }
+            Engine.Set(sound, "_audioClips", Clips);
+
+            foreach (GameObject root in new[] { soundObject, messageBox, main, bar, bigWins, idle, curtainObject, stageObject })
+            {
+                root.SetActive(true);
+            }
+
+            // The main game: its Start, on the first frame, reads everything above.
+            GameObject mainGameObject = Root("MainGame");
+            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
+            Engine.Set(mainGame, "_gameName", "Gulliver's Reels");
+            Engine.Set(mainGame, "_debugMode", true);
+            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
+            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
+            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
+            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
+            alphaValues.DataFile = Data("Extra.yaml");
+            alphaValues.DisplayWelcomeMessage = true;
+            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
+            Engine.Set(mainGame, "_mainReels", reelSet);
+            mainGameObject.SetActive(true);
+
+            // The dev tools ask the main game for its debug mode as they wake.
+            Dev(main);
+        }
+
+        /// <summary>The splash image, loaded from StreamingAssets/SplashScreen.jpg.</summary>
+        static void Splash()
+        {
+            GameObject root = new GameObject("SplashCanvas");
+            root.AddComponent<Canvas>();
+            Image image = Child(root, "SplashImage").AddComponent<Image>();
+            GameObject loader = Root("SplashLoader");
+            SplashLoader splash = loader.AddComponent<SplashLoader>();
+            Engine.Set(splash, "_splashImage", image);
+            Engine.Set(splash, "_rootObject", root);
+            loader.SetActive(true);
+        }
+
+        /// <summary>5 procedural reels of 3 symbol places, each place playing its symbol's win sound.</summary>
+        static GulliversReelSet Reels(GameObject main, GameObject prefabs, out List<GameObject> places)
+        {
+            GameObject reels = Child(main, "Reels");
+            reels.SetActive(false);
+            GulliversReelSet reelSet = reels.AddComponent<GulliversReelSet>();
+            List<GameObject> symbols = new List<GameObject>();
+            List<AudioClip> sounds = new List<AudioClip>();
+            foreach (string name in SymbolNames)
+            {
+                symbols.Add(Text(prefabs, "Symbol " + name, name).gameObject);
+                sounds.Add(Clip("Win " + name));
+            }
+            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
+            List<IGB_ReelSymbol> symbolPlaces = new List<IGB_ReelSymbol>();
+            places = new List<GameObject>();
+            for (int reel = 0; reel < 5; reel++)
+            {
+                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
+                reelObject.transform.localPosition = new Vector3(1.2f * (reel - 2), 0f, 0f);
+                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
+                Engine.Set(proceduralReel, "_reelIndex", reel);
+                reelList.Add(proceduralReel);
+                for (int row = 0; row < 3; row++)
+                {
+                    GameObject place = Child(reelObject, "Row" + (row + 1));
+                    place.transform.localPosition = new Vector3(0f, 1f - row, 0f);
+                    symbolPlaces.Add(place.AddComponent<ReelSymbol>());
+                    places.Add(place);
+                }
+            }
+            Engine.Set(reelSet, "_reels", reelList);
+            Engine.Set(reelSet, "_symbols", symbolPlaces);
+            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
+            Engine.Set(reelSet, "_winSymbolSounds", sounds);
+            reels.SetActive(true);
+            return reelSet;
+        }
+
+        /// <summary>
+        /// Ten win lines, one line button each beside the reels: the button's drawn line is a rope
+        /// run through the symbol places of the line.
+        /// </summary>
+        static void WinLines(GameObject main, List<GameObject> places)
+        {
+            GameObject lines = Child(main, "WinLines");
+            for (int line = 0; line < LineRows.Length; line++)
+            {
+                int id = line + 1;
+                int[] rows = LineRows[line];
+                Button<IGB_LineButton>(lines, "Line" + id, b =>
+                {
+                    b.transform.localPosition = new Vector3(-3.2f, 1f - rows[0], 0f);
+                    GameObject rope = Child(b.gameObject, "Rope");
+                    IGB_WinLine winLine = b.gameObject.AddComponent<IGB_WinLine>();
+                    Engine.Set(winLine, "_winLineID", id);
+                    Engine.Set(winLine, "_winLine", rope);
+                    DrawRopeWinline drawn = b.gameObject.AddComponent<DrawRopeWinline>();
+                    Engine.Set(drawn, "_lineRenderer", rope.AddComponent<LineRenderer>());
+                    GameObject[] through = new GameObject[5];
+                    for (int reel = 0; reel < 5; reel++)
+                    {
+                        through[reel] = places[reel * 3 + rows[reel]];
+                    }
+                    Engine.Set(drawn, "_linePositions", through);
+                });
+            }
+        }
+
+        /// <summary>
+        /// Gulliver over the reels: his legs (impact markers at the feet), the line markers they
+        /// swing, the rope in his hand; the guard who gets angry and cheers; the free-spins cart.
+        /// </summary>
+        static void Gulliver(GameObject main)
+        {
+            GameObject gulliver = Child(main, "Gulliver");
+            gulliver.SetActive(false);
+            GulliverProceduralAnimator animator = gulliver.AddComponent<GulliverProceduralAnimator>();
+            foreach (string side in new[] { "Left", "Right" })
+            {
+                GameObject leg = Child(gulliver, side + "Leg");
+                leg.transform.localPosition = new Vector3(side == "Left" ? -2.5f : 2.5f, 2f, 0f);
+                GameObject marker = Child(leg, "Impact");
+                marker.transform.localPosition = new Vector3(0f, -1f, 0f);
+                Engine.Set(animator, "_" + side.ToLower() + "Leg", leg.transform);
+                Engine.Set(animator, "_" + side.ToLower() + "ImpactMarker", marker.transform);
+                Engine.Set(animator, "_" + side.ToLower() + "Anim", Child(gulliver, side + "LineMarkers").AddComponent<Animator>());
+            }
+            Engine.Set(animator, "_swingCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+            Engine.Set(animator, "_stompSounds", new[] { Clip("Stomp1"), Clip("Stomp2") });
+            Engine.Set(animator, "_ropePull", Clip("RopePull"));
+            GameObject rope = Child(gulliver, "Rope");
+            DrawRope drawRope = rope.AddComponent<DrawRope>();
+            Engine.Set(drawRope, "_lineRenderer", rope.AddComponent<LineRenderer>());
+            Engine.Set(drawRope, "_endPoint", Child(gulliver, "RopeEnd").transform);
+            gulliver.SetActive(true);
+
+            Child(main, "FreeSpinsGuard").AddComponent<Animator>().gameObject.AddComponent<FreeSpinsGuard>();
+
+            GameObject cart = Child(main, "FreeSpinsCart");
+            cart.SetActive(false);
+            FreeSpinsMachine machine = cart.AddComponent<FreeSpinsMachine>();
+            Engine.Set(machine, "_traverser", cart.AddComponent<Traverser>());
+            GameObject wheel = Child(cart, "Wheel");
+            wheel.AddComponent<SpriteRenderer>().sprite = Square("CartWheel");
+            Engine.Set(machine, "_wheel", wheel.transform);
+            Engine.Set(machine, "_curve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+            TextScaler count = cart.AddComponent<TextScaler>();
+            Engine.Set(count, "_textMesh", Text(cart, "Count", ""));
+            Engine.Set(machine, "_freeSpinsIndicator", count);
+            cart.SetActive(true);
+        }
+
+        /// <summary>
+        /// The autospin panel: limits, spin counts (the game's amount buttons in its group) and
+        /// start on content that slides in over a fading backdrop; the game's panel button and the
+        /// indicator that swings in while autospin is chosen or running.
+        /// </summary>
+        static void Autospin(GameObject buttons)
+        {
+            GameObject panelObject = Child(buttons, "AutospinPanel");
+            panelObject.SetActive(false);
+            AutospinPanel panel = panelObject.AddComponent<AutospinPanel>();
+            GameObject content = Child(panelObject, "AutospinContent");
+            PanelMovement movement = content.AddComponent<PanelMovement>();
+            Engine.Set(movement, "_hiddenPosition", new Vector3(0f, -3f, 0f));
+            content.transform.localPosition = new Vector3(0f, -3f, 0f);
+            FadeImage fade = Child(panelObject, "Backdrop").AddComponent<FadeImage>();
+            Engine.Set(fade, "_renderer", fade.gameObject.AddComponent<SpriteRenderer>());
+            Engine.Set(panel, "_panelMovement", movement);
+            Engine.Set(panel, "_fadeImage", fade);
+            panel._lossLimitValue = Text(content, "LossLimit", "");
+            panel._maxWinValue = Text(content, "WinLimit", "");
+            panel._autospinCountText = Text(buttons, "AutospinCount", "");
+            Engine.Set(panel, "_autoPlayPanel", content);
+            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
+            {
+                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<IGB_AutospinLimitsButton>(content, limit, b =>
+                {
+                    b._autoPanelScript = panel;
+                    b._lossLimit = limit.StartsWith("Loss");
+                    b._increase = limit.EndsWith("Up");
+                }));
+            }
+            GameObject counts = Child(content, "SpinCounts");
+            GroupButtonParent group = counts.AddComponent<GroupButtonParent>();
+            List<AutospinAmountButton> selection = new List<AutospinAmountButton>();
+            foreach (int spins in new[] { 5, 10, 25, 50, 100 })
+            {
+                selection.Add(Button<AutospinAmountButton>(counts, "Spins" + spins, b =>
+                {
+                    b.spinsNumber = spins;
+                    Engine.Set(b, "_animationController", b.gameObject.AddComponent<Animator>());
+                }));
+            }
+            panel.countSelectionButtonGroup = group;
+            Engine.Set(panel, "_selectionButtons", selection);
+            Engine.Set(panel, "_buttonGameObjects", selection);
+            Engine.Set(panel, "_openSound", Clip("PanelOpen"));
+            Engine.Set(panel, "_closeSound", Clip("PanelClose"));
+            Button<IGB_StartAutospinButton>(content, "StartAutospin");
+            panelObject.SetActive(true);
+
+            Button<AutospinPanelButton>(buttons, "Autospin", b =>
+            {
+                Engine.Set(b, "_closeRenderer", b.transform.Find("Active").gameObject.AddComponent<SpriteRenderer>());
+                Engine.Set(b, "_closePressedRenderer", b.transform.Find("Pressed").gameObject.AddComponent<SpriteRenderer>());
+                Engine.Set(b, "_closeSprite", Square("Close"));
+                Engine.Set(b, "_closePressedSprite", Square("Close (pressed)"));
+                GameObject flashing = Child(b.gameObject, "Flash");
+                Engine.Set(flashing.AddComponent<FlashingButton>(), "_flashState", Hidden(Text(flashing, "FlashState", "Autospin!")));
+                Engine.Set(b, "_flashingButton", flashing.GetComponent<FlashingButton>());
+            });
+
+            GameObject indicator = Child(buttons, "AutospinIndicator");
+            indicator.SetActive(false);
+            Engine.Set(indicator.AddComponent<AutospinIndicator>(), "_traverser", indicator.AddComponent<Traverser>());
+            Engine.Set(indicator.GetComponent<AutospinIndicator>(), "_displayRotationEuler", new Vector3(0f, 0f, 30f));
+            indicator.SetActive(true);
+        }
+
+        /// <summary>
+        /// Exit: the framework's exit button opens the stay/leave panel, whose procedural animator
+        /// fades the overlay in, slides the hands in and bounces them now and then.
+        /// </summary>
+        static GameObject Exit(GameObject buttons)
+        {
+            GameObject panel = Child(buttons, "ExitPanel");
+            panel.SetActive(false);
+            ExitPanelProceduralAnimator animator = panel.AddComponent<ExitPanelProceduralAnimator>();
+            Engine.Set(animator, "_overlayRenderer", Child(panel, "Overlay").AddComponent<SpriteRenderer>());
+            GameObject exitHand = Child(panel, "ExitHand");
+            GameObject stayHand = Child(panel, "StayHand");
+            Engine.Set(animator, "_exitHand", exitHand.transform);
+            Engine.Set(animator, "_stayHand", stayHand.transform);
+            Engine.Set(animator, "_exitHandHiddenPosition", new Vector3(-5f, 0f, 0f));
+            Engine.Set(animator, "_exitHandDisplayPosition", new Vector3(-1f, 0f, 0f));
+            Engine.Set(animator, "_stayHandHiddenPosition", new Vector3(5f, 0f, 0f));
+            Engine.Set(animator, "_stayHandDisplayPosition", new Vector3(1f, 0f, 0f));
+            Engine.Set(animator, "_openAnimCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+            Engine.Set(animator, "_closeAnimCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
+            Engine.Set(animator, "_idle", new AnimationClip { name = "HandIdle", length = 1f });
+            Engine.Set(animator, "attract", new AnimationClip { name = "HandAttract", length = 1f });
+            Engine.Set(animator, "press", new AnimationClip { name = "HandPress", length = 0.5f });
+            Engine.Set(animator, "_anim", stayHand.AddComponent<Animator>());
+            Engine.Set(animator, "_bounceSound", Clip("Bounce"));
+            TextMesh text = Text(panel, "Text", "");
+            IGB_StayButton stay = Button<IGB_StayButton>(panel, "Stay");
+            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
+            Engine.Set(stay, "_leaveButton", leave);
+            Engine.Set(leave, "_stayButton", stay);
+            Button<IGB_ExitButton>(buttons, "Exit", b =>
+            {
+                Engine.Set(b, "_exitPanel", panel);
+                Engine.Set(b, "ExitText", text);
+            });
+            return panel;
+        }
+
+        /// <summary>
+        /// The big-win manager and the game's listener: one overlay an animation (jackpot, any,
+        /// small, medium, large) with its message and amount.
+        /// </summary>
+        static GameObject BigWins()
+        {
+            GameObject bigWins = Root("BigWins");
+            bigWins.AddComponent<IGB_BigWinsManager>();
+            BigWinListener listener = bigWins.AddComponent<BigWinListener>();
+            List<BigWinData> data = new List<BigWinData>();
+            foreach (string stage in new[] { "Jackpot", "Any", "Small", "Medium", "Large" })
+            {
+                GameObject overlay = Child(bigWins, stage + "Win");
+                data.Add(new BigWinData { name = stage, obj = overlay, topMessageTextMesh = Text(overlay, "Message", ""), amountTextMesh = Text(overlay, "Amount", "") });
+                overlay.SetActive(false);
+            }
+            Engine.Set(listener, "_bigWins", data);
+            Engine.Set(listener, "_lineWin", Clip("LineWin"));
+            return bigWins;
+        }
+
+        /// <summary>
+        /// The Splat-a-Guard screen: MFCore with the three guards (soldier, knight, baron: weak,
+        /// medium, strong) at their spawn points, each with its wheel of segments, pointer and
+        /// tooltip; Gulliver's foot over the display point, the fade overlay, the bet, the pick
+        /// tooltip and the win and loss messages.
+        /// </summary>
+        static void SplatAGuard(GameObject screen, GameObject prefabs)
+        {
+            GameObject segmentPrefab = Child(prefabs, "WheelSegment");
+            WheelSegment segment = segmentPrefab.AddComponent<WheelSegment>();
+            GameObject label = Child(segmentPrefab, "Multiplier");
+            label.transform.localPosition = new Vector3(0f, 1f, 0f);
+            Engine.Set(segment, "_multiplierTextMesh", label.AddComponent<TextMesh>());
+            Engine.Set(segment, "_multiplierTextRenderer", label.AddComponent<MeshRenderer>());
+            Engine.Set(segment, "_backgroundImageRenderer", Child(segmentPrefab, "Background").AddComponent<SpriteRenderer>());
+            Engine.Set(segment, "_tintedColor", Color.gray);
+            Engine.Set(segment, "_winSound", Clip("SegmentWin"));
+            Engine.Set(segment, "_lossSound", Clip("SegmentLoss"));
+            Type config = typeof(WheelSegment).GetNestedType("SegmentConfig", BindingFlags.NonPublic);
+            Array types = Array.CreateInstance(config, 3);
+            Color[] colours = { Color.red, Color.blue, new Color(1f, 0.5f, 0f) };
+            for (int i = 0; i < types.Length; i++)
+            {
+                object entry = Activator.CreateInstance(config);
+                config.GetField("scolour").SetValue(entry, colours[i]);
+                config.GetField("tcolour").SetValue(entry, Color.white);
+                types.SetValue(entry, i);
+            }
+            Engine.Set(segment, "_segments", types);
+
+            MFCore core = screen.AddComponent<MFCore>();
+            Type sessionType = typeof(MFCore).GetNestedType("SessonObject", BindingFlags.NonPublic);
+            Array sessions = Array.CreateInstance(sessionType, Guards.Length);
+            for (int i = 0; i < Guards.Length; i++)
+            {
+                Transform spawn = Child(screen, Guards[i] + "Spawn").transform;
+                spawn.localPosition = new Vector3(3f * (i - 1), -2f, 0f);
+                object entry = Activator.CreateInstance(sessionType);
+                sessionType.GetField("guard").SetValue(entry, Guard(screen, Guards[i], (byte)i, segmentPrefab));
+                sessionType.GetField("spawnPoint").SetValue(entry, spawn);
+                sessions.SetValue(entry, i);
+            }
+            Engine.Set(core, "_sessionObjects", sessions);
+            Engine.Set(core, "_betLabel", Text(screen, "Bet", ""));
+            Transform display = Child(screen, "DisplayPoint").transform;
+            display.localPosition = new Vector3(0f, -1f, 0f);
+            Transform kill = Child(screen, "KillPoint").transform;
+            kill.localPosition = new Vector3(8f, 5f, 0f);
+            Engine.Set(core, "_displayPoint", display);
+            Engine.Set(core, "_killPoint", kill);
+
+            GameObject overlay = Child(screen, "FadeOverlay");
+            Fader fader = overlay.AddComponent<Fader>();
+            Engine.Set(fader, "_renderer", overlay.AddComponent<SpriteRenderer>());
+            Engine.Set(core, "_fadeOverlay", fader);
+
+            GameObject tooltipObject = Child(screen, "PickTooltip");
+            MFTooltip tooltip = tooltipObject.AddComponent<MFTooltip>();
+            Engine.Set(tooltip, "_topText", Text(tooltipObject, "Top", "PICK A GUARD").gameObject);
+            Engine.Set(tooltip, "_bottomText", Text(tooltipObject, "Bottom", "FOR GULLIVER TO SPLAT").gameObject);
+            Engine.Set(core, "_tooltip", tooltip);
+            Engine.Set(core, "_winMessage", Message(screen, "WinMessage", "SPLAT!", 5f, true));
+            Engine.Set(core, "_lossMessage", Message(screen, "LossMessage", "THE GUARD ESCAPED", 1.4f, false));
+
+            // Gulliver's foot hovers high over the display point and stamps on the impact marker.
+            GameObject foot = Child(screen, "Foot");
+            foot.transform.localPosition = new Vector3(0f, 4f, 0f);
+            FootProceduralAnimator footAnimator = foot.AddComponent<FootProceduralAnimator>();
+            SpriteRenderer footRenderer = foot.AddComponent<SpriteRenderer>();
+            footRenderer.sprite = Square("Foot");
+            Engine.Set(footAnimator, "_renderer", footRenderer);
+            GameObject shadow = Child(prefabs, "Shadow");
+            shadow.AddComponent<SpriteRenderer>().sprite = Square("Shadow");
+            Engine.Set(footAnimator, "_shadowPrefab", shadow);
+            Engine.Set(footAnimator, "_particlePrefab", Child(prefabs, "SmashDust"));
+            Transform impact = Child(screen, "FootImpact").transform;
+            impact.localPosition = new Vector3(0f, -1f, 0f);
+            Engine.Set(footAnimator, "_impactMarker", impact);
+        }
+
+        /// <summary>A guard: clicked to be picked; its wheel pops up over it and spins.</summary>
+        static GuardController Guard(GameObject screen, string name, byte type, GameObject segmentPrefab)
+        {
+            GameObject guardObject = Child(screen, name);
+            guardObject.SetActive(false);
+            guardObject.AddComponent<BoxCollider2D>();
+            Text(guardObject, "Label", name);
+            GuardController guard = guardObject.AddComponent<GuardController>();
+            Engine.Set(guard, "_guardType", type);
+            Engine.Set(guard, "_animator", guardObject.AddComponent<Animator>());
+
+            GameObject wheelObject = Child(guardObject, "Wheel");
+            wheelObject.transform.localPosition = new Vector3(0f, 2f, 0f);
+            Wheel wheel = wheelObject.AddComponent<Wheel>();
+            GameObject spinnerObject = Child(wheelObject, "Spinner");
+            ProceduralSpinner spinner = spinnerObject.AddComponent<ProceduralSpinner>();
+            Engine.Set(spinner, "_anchors", Anchors(8));
+            Engine.Set(wheel, "_spinner", spinner);
+            Engine.Set(wheel, "_container", Child(spinnerObject, "Segments").transform);
+            Engine.Set(wheel, "_segmentPrefab", segmentPrefab);
+            Engine.Set(wheel, "_pointer", Child(wheelObject, "Pointer").AddComponent<WheelPointer>());
+            GameObject tip = Child(wheelObject, "Tooltip");
+            Engine.Set(wheel, "_toolTip", tip);
+            Engine.Set(wheel, "_toolTipTextMesh", Text(tip, "Text", ""));
+            Engine.Set(wheel, "_multiPopin", Clip("MultiPopIn"));
+            Engine.Set(guard, "_wheel", wheel);
+            return guard;
+        }
+
+        /// <summary>The end message: a click or its animation's length closes it.</summary>
+        static MFBigWin Message(GameObject screen, string name, string title, float length, bool amount)
+        {
+            GameObject messageObject = Child(screen, name);
+            MFBigWin message = messageObject.AddComponent<MFBigWin>();
+            GameObject container = Child(messageObject, "Container");
+            Text(container, "Title", title);
+            Engine.Set(message, "_container", container);
+            Engine.Set(message, "_collider", messageObject.AddComponent<BoxCollider2D>());
+            Engine.Set(message, "_animLength", length);
+            Engine.Set(message, "_messageSound", Clip(name));
+            if (amount)
+            {
+                Engine.Set(message, "_winText", Text(container, "Amount", ""));
+            }
+            container.SetActive(false);
+            return message;
+        }
+
+        /// <summary>
+        /// The dev tools (debug, demo and testing mode): the force big win menu (a button a big
+        /// win), the wheel result forcing and the spinner test.
+        /// </summary>
+        static void Dev(GameObject main)
+        {
+            GameObject dev = Child(main, "Dev");
+            dev.SetActive(false);
+            GameObject opened = Child(dev, "ForceBigWinsMenu");
+            ForceBigWins menu = Button<ForceBigWins>(dev, "ForceBigWins", b =>
+            {
+                Engine.Set(b, "_openedState", opened);
+                Engine.Set(b, "_closedState", Text(b.gameObject, "Closed", "Big wins").gameObject);
+            });
+            foreach (BigWinStage stage in Enum.GetValues(typeof(BigWinStage)))
+            {
+                string name = "Force" + stage.ToString().Substring(0, 1) + stage.ToString().Substring(1, stage.ToString().IndexOf('_') - 1).ToLower();
+                Button<ForceBigWinAnimation>(opened, name, b =>
+                {
+                    Engine.Set(b, "_forceBigWinsButton", menu);
+                    Engine.Set(b, "_forceState", stage);
+                });
+            }
+            opened.SetActive(false);
+            Button<ForceMFResult>(dev, "ForceWheel", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+
+            ProceduralSpinner testWheel = Child(dev, "TestWheel").AddComponent<ProceduralSpinner>();
+            Engine.Set(testWheel, "_anchors", Anchors(8));
+            Button<SpinnerButton>(dev, "SpinnerTest", b =>
+            {
+                Engine.Set(b, "_spinners", new[] { testWheel });
+                Engine.Set(b, "_debug", true);
+            });
+            dev.SetActive(true);
+        }
+
+        /// <summary>One stop a segment, segment i at i × 360 / count degrees, a few degrees either way.</summary>
+        static AnchorPoint[] Anchors(int count)
+        {
+            AnchorPoint[] anchors = new AnchorPoint[count];
+            for (int i = 0; i < count; i++)
+            {
+                anchors[i] = new AnchorPoint { rotation = i * 360f / count, deviance = 5f };
+            }
+            return anchors;
+        }
+
+        /// <summary>A data file of the game, as the TextAsset the inspector would hold.</summary>
+        static TextAsset Data(string file)
+        {
+            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
+            return new TextAsset(File.ReadAllText(Path.Combine(src, "GulliversReels", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
+        }
+
+        /// <summary>A silent clip of that name, registered with the sound manager at the end of the build.</summary>
+        static AudioClip Clip(string name)
+        {
+            AudioClip clip = new AudioClip { name = name, length = 1f };
+            Clips.Add(new MixedAudioClip { name = name, clip = clip, volume = 1f });
+            return clip;
+        }
+
+        /// <summary>A blank sprite one unit square.</summary>
+        static Sprite Square(string name)
+        {
+            Sprite sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
+            sprite.name = name;
+            return sprite;
+        }
+
+        static GameObject Root(string name)
+        {
+            GameObject root = new GameObject(name);
+            root.SetActive(false);
+            return root;
+        }
+
+        static GameObject Child(GameObject parent, string name)
+        {
+            GameObject child = new GameObject(name);
+            child.transform.SetParent(parent.transform, false);
+            return child;
+        }
+
+        static TextMesh Text(GameObject parent, string name, string text)
+        {
+            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
+            mesh.text = text;
+            return mesh;
+        }
+
+        static GameObject Hidden(TextMesh text)
+        {
+            text.gameObject.SetActive(false);
+            return text.gameObject;
+        }
+
+        /// <summary>
+        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
+        /// children whose text names the phase. Its fields are set while it sleeps.
+        /// </summary>
+        static T Button<T>(GameObject parent, string name, Action<T> setUp = null) where T : IGB_Button
+        {
+            GameObject button = Child(parent, name);
+            button.SetActive(false);
+            button.AddComponent<BoxCollider2D>();
+            T component = button.AddComponent<T>();
+            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
+            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
+            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
+            if (component is IGB_GroupButtonChild)
+            {
+                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
+            }
+            if (setUp != null)
+            {
+                setUp(component);
+            }
+            button.SetActive(true);
+            return component;
+        }
+    }
+}
