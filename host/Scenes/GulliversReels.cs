@@ -270,7 +270,9 @@ namespace Host.Scenes
             Engine.Set(animator, "_ropePull", Clip("RopePull"));
             GameObject rope = Child(gulliver, "Rope");
             DrawRope drawRope = rope.AddComponent<DrawRope>();
-            Engine.Set(drawRope, "_lineRenderer", rope.AddComponent<LineRenderer>());
+            LineRenderer ropeLine = rope.GetComponent<LineRenderer>();
+            ropeLine.SetVertexCount(2);
+            Engine.Set(drawRope, "_lineRenderer", ropeLine);
             Engine.Set(drawRope, "_endPoint", Child(gulliver, "RopeEnd").transform);
             gulliver.SetActive(true);
 
@@ -501,7 +503,6 @@ namespace Host.Scenes
         static GuardController Guard(GameObject screen, string name, byte type, GameObject segmentPrefab)
         {
             GameObject guardObject = Child(screen, name);
-            guardObject.SetActive(false);
             guardObject.AddComponent<BoxCollider2D>();
             Text(guardObject, "Label", name);
             GuardController guard = guardObject.AddComponent<GuardController>();
@@ -512,8 +513,7 @@ namespace Host.Scenes
             wheelObject.transform.localPosition = new Vector3(0f, 2f, 0f);
             Wheel wheel = wheelObject.AddComponent<Wheel>();
             GameObject spinnerObject = Child(wheelObject, "Spinner");
-            ProceduralSpinner spinner = spinnerObject.AddComponent<ProceduralSpinner>();
-            Engine.Set(spinner, "_anchors", Anchors(8));
+            ProceduralSpinner spinner = Spinner(spinnerObject);
             Engine.Set(wheel, "_spinner", spinner);
             Engine.Set(wheel, "_container", Child(spinnerObject, "Segments").transform);
             Engine.Set(wheel, "_segmentPrefab", segmentPrefab);
@@ -547,7 +547,7 @@ namespace Host.Scenes
 
         /// <summary>
         /// The dev tools (debug, demo and testing mode): the force big win menu (a button a big
-        /// win), the wheel result forcing and the spinner test.
+        /// win), the framework's reel forcing, the wheel result forcing and the spinner test.
         /// </summary>
         static void Dev(GameObject main)
         {
@@ -559,20 +559,21 @@ namespace Host.Scenes
                 Engine.Set(b, "_openedState", opened);
                 Engine.Set(b, "_closedState", Text(b.gameObject, "Closed", "Big wins").gameObject);
             });
-            foreach (BigWinStage stage in Enum.GetValues(typeof(BigWinStage)))
+            string[] stages = { "Jackpot", "Any", "Small", "Medium", "Large" };
+            for (int i = 0; i < stages.Length; i++)
             {
-                string name = "Force" + stage.ToString().Substring(0, 1) + stage.ToString().Substring(1, stage.ToString().IndexOf('_') - 1).ToLower();
-                Button<ForceBigWinAnimation>(opened, name, b =>
+                BigWinStage stage = (BigWinStage)i;
+                Button<ForceBigWinAnimation>(opened, "Force" + stages[i], b =>
                 {
                     Engine.Set(b, "_forceBigWinsButton", menu);
                     Engine.Set(b, "_forceState", stage);
                 });
             }
             opened.SetActive(false);
+            Button<IGB_ForceResults>(dev, "ForceReels", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
             Button<ForceMFResult>(dev, "ForceWheel", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
 
-            ProceduralSpinner testWheel = Child(dev, "TestWheel").AddComponent<ProceduralSpinner>();
-            Engine.Set(testWheel, "_anchors", Anchors(8));
+            ProceduralSpinner testWheel = Spinner(Child(dev, "TestWheel"));
             Button<SpinnerButton>(dev, "SpinnerTest", b =>
             {
                 Engine.Set(b, "_spinners", new[] { testWheel });
@@ -581,15 +582,21 @@ namespace Host.Scenes
             dev.SetActive(true);
         }
 
-        /// <summary>One stop a segment, segment i at i × 360 / count degrees, a few degrees either way.</summary>
-        static AnchorPoint[] Anchors(int count)
+        /// <summary>
+        /// A wheel spinner of 8 stops, segment i at i × 45 degrees (a few degrees either way), that
+        /// keeps a quarter of its speed until the last twentieth of the way.
+        /// </summary>
+        static ProceduralSpinner Spinner(GameObject spinnerObject)
         {
-            AnchorPoint[] anchors = new AnchorPoint[count];
-            for (int i = 0; i < count; i++)
+            ProceduralSpinner spinner = spinnerObject.AddComponent<ProceduralSpinner>();
+            AnchorPoint[] anchors = new AnchorPoint[8];
+            for (int i = 0; i < anchors.Length; i++)
             {
-                anchors[i] = new AnchorPoint { rotation = i * 360f / count, deviance = 5f };
+                anchors[i] = new AnchorPoint { rotation = i * 45f, deviance = 5f };
             }
-            return anchors;
+            Engine.Set(spinner, "_anchors", anchors);
+            Engine.Set(spinner, "_slowDownCurve", new AnimationCurve(new Keyframe(0f, 1f, 0f, -0.8f), new Keyframe(0.95f, 0.25f, -0.8f, -5f), new Keyframe(1f, 0f, -5f, 0f)));
+            return spinner;
         }
 
         /// <summary>A data file of the game, as the TextAsset the inspector would hold.</summary>

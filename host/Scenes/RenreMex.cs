@@ -231,7 +231,7 @@ namespace Host.Scenes
             }
         }
 
-        /// <summary>An Animator that plays "Start" once per trigger and rests in "Idle" between.</summary>
+        /// <summary>An Animator that plays the state once per trigger and rests in "Idle" between.</summary>
         static Animator OneShot(GameObject owner, string trigger, string state, float length)
         {
             Animator animator = owner.AddComponent<Animator>();

@@ -97,14 +97,15 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void BetAndLinesStepAndALineButtonPicksItsLineWithAFlash()
+        public void BetAndLinesStepAndALineButtonShowsItsLineWithAFlash()
         {
-            Session session = Start("click BetUp", "click BetUp", "click BetDown", "click LinesDown", "click Line3");
+            Session session = Start("click BetUp", "click BetUp", "click BetDown", "click LinesDown", "wait 3", "click Line3");
             Assert.Equal(600, IG_BetManager.CurrentBet);
-            Assert.Equal(3, IG_LineManager.GetActiveWinLines());
-            Assert.Equal("£18", Text("Bar/TotalBet"));
+            Assert.Equal(9, IG_LineManager.GetActiveWinLines());
+            Assert.Equal("£54", Text("Bar/TotalBet"));
+            Assert.True(Active("Line3/Drawn") && !Active("Line4/Drawn"));
             Assert.True(Active("Line3/Pressed"));
-            Assert.False(Active("Line4/Active"));
+            Assert.False(Active("Line10/Active"));
 
             Run(session, "wait 6");
             Assert.False(Active("Line3/Pressed"));

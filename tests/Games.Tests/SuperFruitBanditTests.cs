@@ -80,12 +80,13 @@ namespace Games.Tests
         [Fact]
         public void SpinPaysTheForcedLinesAndDimsTheSymbolsOffTheLineShown()
         {
-            Session session = Start(Force(3));
+            Session session = Start(Force(9));
             Run(session, "click Spin", "wait 4.5");
 
-            // 10 10 10 10 10 on all 10 lines: 10 x 50 line bets of 500.
-            Assert.Equal(250000, IG_LastWinData.totalWin);
-            Assert.Equal(1000000 - 5000 + 250000, IG_CreditManager.Credit);
+            // Five Wilds on all 10 lines: 10 x 1000 line bets of 500; the Wild reacts fullscreen.
+            Assert.Equal(5000000, IG_LastWinData.totalWin);
+            Assert.Equal(1000000 - 5000 + 5000000, IG_CreditManager.Credit);
+            Assert.True(Engine.Find("WildReactor").GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName("Win"));
             Assert.True(Active("WinLine1/Line1"));
             Assert.Equal(Color.grey, Engine.Find("Reel1/Row1").GetComponentInChildren<SpriteRenderer>().color);
             Assert.Equal(Color.white, Engine.Find("Reel1/Row2").GetComponentInChildren<SpriteRenderer>().color);
