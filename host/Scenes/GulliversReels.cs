@@ -328,11 +328,13 @@ namespace Host.Scenes
             List<AutospinAmountButton> selection = new List<AutospinAmountButton>();
             foreach (int spins in new[] { 5, 10, 25, 50, 100 })
             {
+                // An amount button shows its state through its Animator's "iState", not sprites.
                 selection.Add(Button<AutospinAmountButton>(counts, "Spins" + spins, b =>
                 {
                     b.spinsNumber = spins;
-                    Engine.Set(b, "_animationController", b.gameObject.AddComponent<Animator>());
-                }));
+                    Text(b.gameObject, "Label", spins.ToString());
+                    Engine.Set(b, "_animationController", b.GetComponent<Animator>());
+                }, false));
             }
             panel.countSelectionButtonGroup = group;
             Engine.Set(panel, "_selectionButtons", selection);
@@ -355,8 +357,9 @@ namespace Host.Scenes
 
             GameObject indicator = Child(buttons, "AutospinIndicator");
             indicator.SetActive(false);
-            Engine.Set(indicator.AddComponent<AutospinIndicator>(), "_traverser", indicator.AddComponent<Traverser>());
-            Engine.Set(indicator.GetComponent<AutospinIndicator>(), "_displayRotationEuler", new Vector3(0f, 0f, 30f));
+            AutospinIndicator swing = indicator.AddComponent<AutospinIndicator>();
+            Engine.Set(swing, "_traverser", indicator.GetComponent<Traverser>());
+            Engine.Set(swing, "_displayRotationEuler", new Vector3(0f, 0f, 30f));
             indicator.SetActive(true);
         }
 
@@ -650,21 +653,21 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase. Its fields are set while it sleeps.
+        /// A clickable button: a collider, the button component, and (unless sprites is false)
+        /// Active/Pressed/Inactive sprite children whose text names the phase. Its fields are set
+        /// while it sleeps.
         /// </summary>
-        static T Button<T>(GameObject parent, string name, Action<T> setUp = null) where T : IGB_Button
+        static T Button<T>(GameObject parent, string name, Action<T> setUp = null, bool sprites = true) where T : IGB_Button
         {
             GameObject button = Child(parent, name);
             button.SetActive(false);
             button.AddComponent<BoxCollider2D>();
             T component = button.AddComponent<T>();
-            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            if (component is IGB_GroupButtonChild)
+            if (sprites)
             {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
+                Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
+                Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
+                Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
             }
             if (setUp != null)
             {
