@@ -53,7 +53,7 @@ public class LORVARENNetworker : MonoBehaviour
 	public delegate void ResponseHandler(_responseCodes responseCode);
 
 	// Requests are always POSTed; the method only selects the Request overload below.
-	public enum _requestMethods { URL_GET, URL_POST }
+	public enum _requestMethods { URL_POST }
 	static ResponseHandler	m_responseFunction = null;
 
 	public delegate void TimeoutCallback(int watchDogID);

@@ -176,7 +176,6 @@ namespace Host.Scenes
                 Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
                 Engine.Set(b, "_howManyMinigames", 2);
             });
-            Button<LUPO_ForceBigWin>(buttons, "ForceBigWin");
             Button<LUPO_LineButton>(buttons, "Line1", b =>
             {
                 IGB_WinLine line = b.gameObject.AddComponent<IGB_WinLine>();
@@ -398,7 +397,6 @@ namespace Host.Scenes
             stars.SetActive(true);
             Engine.Set(controller, "_starsParticles", stars.GetComponent<LUPO_StarsParticlesManager>());
 
-            Button<LUPO_ForceMinigame2Move>(screen, "ForceMove", b => Engine.Set(b, "_textMesh", b.transform.Find("Active").GetComponent<TextMesh>()));
             return server;
         }
 

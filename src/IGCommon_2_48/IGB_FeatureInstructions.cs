@@ -12,7 +12,7 @@ namespace LordeLix.IGCommon_2_48
     {
         protected enum FeatureType
         {
-            MINIGAME, GAMBLE, MINI_GAME, PAY_TABLE, BONUS
+            MINIGAME, GAMBLE, MINI_GAME, PAY_TABLE
         }
 
         [SerializeField]

@@ -1,3 +1,5 @@
+// Part of the casino game server's stand-in (see Program.cs): the player sessions and the answers
+// to each request the game sends.
 using System;
 using System.Collections.Generic;
 using System.Linq;

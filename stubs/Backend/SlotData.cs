@@ -1,3 +1,5 @@
+// Part of the casino game server's stand-in (see Program.cs): the slot it plays, read from the
+// game's YAML.
 using System;
 using System.Collections.Generic;
 using System.IO;

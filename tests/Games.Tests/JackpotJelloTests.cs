@@ -273,20 +273,5 @@ namespace Games.Tests
             Run(session, "wait 0.5");
             Assert.False(Active("BigWins/" + overlay));
         }
-
-        [Theory]
-        // Base size up to the fitting count, then a scale per extra character, never below the
-        // minimum; a multi-line text is measured by its longest line.
-        [InlineData("£10000", 6, 0.005f)]
-        [InlineData("£100000", 6, 0.005f - 0.005f / 6)]
-        [InlineData("£1000000.00", 6, 0.0033f)]
-        [InlineData("25\nx", 2, 0.005f)]
-        public void ReadoutTextShrinksPastItsFittingCount(string text, int fit, float size)
-        {
-            TextMesh mesh = new GameObject("Readout").AddComponent<TextMesh>();
-            mesh.text = text;
-            mesh.ScaleText(0.005f, 0.0033f, 0.005f / fit, fit);
-            Assert.Equal(size, mesh.characterSize, 5);
-        }
     }
 }

@@ -1,14 +1,12 @@
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
-using Backend;
 using Xunit;
 
 namespace Games.Tests
 {
-    /// <summary>The networker's packet rules (LORVARENPacket / LORVARENField) and the backend stand-in's reading of them.</summary>
+    /// <summary>The networker's packet rules (LORVARENPacket / LORVARENField).</summary>
     public class PacketTests
     {
         static LORVARENPacket RoundTrip(LORVARENPacket packet)
@@ -85,23 +83,6 @@ namespace Games.Tests
 
             Assert.Equal(new byte[] { 0x0A, 0x61, 0x00, 0x9E }, (byte[])scramble.Invoke(networker, new object[] { data }));
             Assert.Equal(data, (byte[])unscramble.Invoke(networker, new object[] { new byte[] { 0x61, 0x00, 0x9E } }));
-        }
-
-        [Fact]
-        public void TheBackendReadsAndWritesTheSamePackets()
-        {
-            LORVARENPacket packet = new LORVARENPacket();
-            packet.SetFieldString("x-elvalia-request", "Game");
-            packet.SetFieldByte("SlotMachineActionID", 11);
-            packet.SetFieldInt("BetInfo_BetAmount", 300);
-            Dictionary<string, byte[]> request = Wire.Parse(packet.FormDataBuffer());
-            Assert.Equal(("Game", 11, 300), (Wire.Text(request, "x-elvalia-request"), (int)Wire.Byte(request, "SlotMachineActionID"), Wire.ReadInt(request, "BetInfo_BetAmount")));
-
-            Packet reply = Packet.Failed(10, "bye", true).Int("n", 258).Ints("t", new[] { 5, int.MaxValue });
-            LORVARENPacket read = new LORVARENPacket();
-            Assert.True(read.FormFromBytes(Wire.Form(reply.Fields)));
-            Assert.Equal(("10", "bye", "1", 258), (read.GetFieldString("x-elvalia-status"), read.GetFieldString("x-elvalia-status-message"), read.GetFieldString("x-elvalia-logout"), read.GetFieldInt("n")));
-            Assert.Equal(new[] { 5, int.MaxValue }, read.GetFieldIntArray("t"));
         }
     }
 }

@@ -241,6 +241,9 @@ namespace Games.Tests
                 Seed(seed);
                 bool win = IG_Random.RandomDouble() < (1 - 0.05) / 3;
                 Seed(seed);
+                // The demo gamble's delay is seeded too, so the alpha messages' draws of IG_Random
+                // fall at the same moments on every run.
+                UnityEngine.Random.InitState((int)seed);
                 int credit = IG_CreditManager.Credit;
                 IG_GambleManager.PickGambleMultiplier(3);
                 IG_GambleManager.RequestGambleSpin();
