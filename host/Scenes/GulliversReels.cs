@@ -16,10 +16,10 @@ namespace Host.Scenes
     /// Gulliver's Reels: IG_MainGame in demo and debug mode with the data of
     /// src/GulliversReels/Data, the sound manager, GameStageHandler swapping the main screen and
     /// the Splat-a-Guard screen behind the transition curtain, GulliversReelSet of 5 x 3 symbols
-    /// with a rope win line a line button, Gulliver's legs and line markers, the free-spins guard
-    /// and cart, the framework's bet and line buttons, the game's spin and autospin buttons and
-    /// panel, the exit panel, the big-win overlays of BigWinListener (with IGB_BigWinsManager), the
-    /// idle cosmetics, the splash and the dev tools (under Dev). Buttons and symbols show their
+    /// with a rope win line on each line button, Gulliver's legs and line markers, the free-spins
+    /// guard and cart, the framework's bet and line buttons, the game's spin and autospin buttons
+    /// and panel, the exit panel, the big-win overlays of BigWinListener (with IGB_BigWinsManager),
+    /// the idle cosmetics, the splash and the dev tools (under Dev). Buttons and symbols show their
     /// name as text; art is a blank placeholder.
     /// </summary>
     public static class GulliversReels
@@ -100,7 +100,7 @@ namespace Host.Scenes
             Button<IGB_LinesUpButton>(buttons, "LinesUp", b => Engine.Set(b, "_canHoldDown", true));
             Button<IGB_LinesDownButton>(buttons, "LinesDown", b => Engine.Set(b, "_canHoldDown", true));
             Autospin(buttons);
-            GameObject exitPanel = Exit(buttons);
+            Exit(buttons);
             GameObject deposit = Child(buttons, "Deposit");
             DepositButtonFlash flash = deposit.AddComponent<DepositButtonFlash>();
             Engine.Set(flash, "_upState", Text(deposit, "Up", "Deposit"));
@@ -271,7 +271,6 @@ namespace Host.Scenes
             GameObject rope = Child(gulliver, "Rope");
             DrawRope drawRope = rope.AddComponent<DrawRope>();
             LineRenderer ropeLine = rope.GetComponent<LineRenderer>();
-            ropeLine.SetVertexCount(2);
             Engine.Set(drawRope, "_lineRenderer", ropeLine);
             Engine.Set(drawRope, "_endPoint", Child(gulliver, "RopeEnd").transform);
             gulliver.SetActive(true);
@@ -301,8 +300,11 @@ namespace Host.Scenes
         {
             GameObject panelObject = Child(buttons, "AutospinPanel");
             panelObject.SetActive(false);
-            AutospinPanel panel = panelObject.AddComponent<AutospinPanel>();
             GameObject content = Child(panelObject, "AutospinContent");
+            // The count group starts before the panel, which selects the default count as it starts.
+            GameObject counts = Child(content, "SpinCounts");
+            GroupButtonParent group = counts.AddComponent<GroupButtonParent>();
+            AutospinPanel panel = panelObject.AddComponent<AutospinPanel>();
             PanelMovement movement = content.AddComponent<PanelMovement>();
             Engine.Set(movement, "_hiddenPosition", new Vector3(0f, -3f, 0f));
             content.transform.localPosition = new Vector3(0f, -3f, 0f);
@@ -323,8 +325,6 @@ namespace Host.Scenes
                     b._increase = limit.EndsWith("Up");
                 }));
             }
-            GameObject counts = Child(content, "SpinCounts");
-            GroupButtonParent group = counts.AddComponent<GroupButtonParent>();
             List<AutospinAmountButton> selection = new List<AutospinAmountButton>();
             foreach (int spins in new[] { 5, 10, 25, 50, 100 })
             {
@@ -364,19 +364,23 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// Exit: the framework's exit button opens the stay/leave panel, whose procedural animator
-        /// fades the overlay in, slides the hands in and bounces them now and then.
+        /// Exit: the framework's exit button opens the panel, whose procedural animator fades the
+        /// overlay in and slides in the two hands, the framework's leave and stay buttons, and
+        /// bounces them now and then.
         /// </summary>
-        static GameObject Exit(GameObject buttons)
+        static void Exit(GameObject buttons)
         {
             GameObject panel = Child(buttons, "ExitPanel");
             panel.SetActive(false);
             ExitPanelProceduralAnimator animator = panel.AddComponent<ExitPanelProceduralAnimator>();
             Engine.Set(animator, "_overlayRenderer", Child(panel, "Overlay").AddComponent<SpriteRenderer>());
-            GameObject exitHand = Child(panel, "ExitHand");
-            GameObject stayHand = Child(panel, "StayHand");
-            Engine.Set(animator, "_exitHand", exitHand.transform);
-            Engine.Set(animator, "_stayHand", stayHand.transform);
+            TextMesh text = Text(panel, "Text", "");
+            IGB_StayButton stay = Button<IGB_StayButton>(panel, "Stay");
+            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
+            Engine.Set(stay, "_leaveButton", leave);
+            Engine.Set(leave, "_stayButton", stay);
+            Engine.Set(animator, "_exitHand", leave.transform);
+            Engine.Set(animator, "_stayHand", stay.transform);
             Engine.Set(animator, "_exitHandHiddenPosition", new Vector3(-5f, 0f, 0f));
             Engine.Set(animator, "_exitHandDisplayPosition", new Vector3(-1f, 0f, 0f));
             Engine.Set(animator, "_stayHandHiddenPosition", new Vector3(5f, 0f, 0f));
@@ -386,19 +390,13 @@ namespace Host.Scenes
             Engine.Set(animator, "_idle", new AnimationClip { name = "HandIdle", length = 1f });
             Engine.Set(animator, "attract", new AnimationClip { name = "HandAttract", length = 1f });
             Engine.Set(animator, "press", new AnimationClip { name = "HandPress", length = 0.5f });
-            Engine.Set(animator, "_anim", stayHand.AddComponent<Animator>());
+            Engine.Set(animator, "_anim", panel.AddComponent<Animator>());
             Engine.Set(animator, "_bounceSound", Clip("Bounce"));
-            TextMesh text = Text(panel, "Text", "");
-            IGB_StayButton stay = Button<IGB_StayButton>(panel, "Stay");
-            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
-            Engine.Set(stay, "_leaveButton", leave);
-            Engine.Set(leave, "_stayButton", stay);
             Button<IGB_ExitButton>(buttons, "Exit", b =>
             {
                 Engine.Set(b, "_exitPanel", panel);
                 Engine.Set(b, "ExitText", text);
             });
-            return panel;
         }
 
         /// <summary>

@@ -9,6 +9,8 @@ using LordeLix.QuaroTra.Spine.Unity;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.StandIn;
+using AnchorPoint = LordeLix.GulliversReels.AnchorPoint;
+using ProceduralSpinner = LordeLix.GulliversReels.ProceduralSpinner;
 
 namespace Host.Scenes
 {

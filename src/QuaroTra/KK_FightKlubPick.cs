@@ -1,4 +1,5 @@
 using LordeLix.IGCommon_2_48;
+using LordeLix.GulliversReels;
 using UnityEngine;
 using System.Collections;
 

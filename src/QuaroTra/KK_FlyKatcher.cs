@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using LordeLix.IGCommon_2_48;
+using LordeLix.GulliversReels;
 
 namespace LordeLix.QuaroTra {
 

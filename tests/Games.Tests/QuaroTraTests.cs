@@ -7,6 +7,7 @@ using LordeLix.QuaroTra.Spine.Unity;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using ProceduralSpinner = LordeLix.GulliversReels.ProceduralSpinner;
 
 namespace Games.Tests
 {

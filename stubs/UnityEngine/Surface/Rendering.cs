@@ -214,7 +214,7 @@ namespace UnityEngine
 
     public class LineRenderer : Renderer
     {
-        readonly List<Vector3> _positions = new List<Vector3>();
+        readonly List<Vector3> _positions = new List<Vector3> { Vector3.zero, Vector3.forward }; // Unity starts with two
 
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
