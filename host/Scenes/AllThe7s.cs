@@ -1,11 +1,10 @@
-using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using LordeLix.AllThe7s;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.StandIn;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -21,10 +20,6 @@ namespace Host.Scenes
     public static class AllThe7s
     {
         static readonly string[] SymbolNames = { "Cherry", "Lemon", "Orange", "Plum", "Bell", "Bar", "Scatter", "Wild", "Red7", "Blue7", "Jackpot" };
-        static readonly string[] Stages = { "Jackpot", "Any", "Small", "Medium", "Large" };
-
-        /// <summary>Every clip made for the scene, registered with the sound manager before it wakes.</summary>
-        static readonly List<MixedAudioClip> Clips = new List<MixedAudioClip>();
 
         public static void Build(Session session)
         {
@@ -35,54 +30,14 @@ namespace Host.Scenes
         internal static void BuildWith(Session session, bool legacy)
         {
             Clips.Clear();
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            new GameObject("LobbyClient").AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("AllThe7s", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
-            if (session.Server != null)
-            {
-                new LORVARENGameDataHandler().RequestGameData();
-                while (LORVARENNetworker.busy)
-                {
-                    Engine.Step();
-                }
-            }
+            Platform(session, "AllThe7s", true);
             new GameObject("LobbySimulator").AddComponent<LobbySimulator>();
 
             new GameObject("Camera").AddComponent<Camera>();
-            GameObject soundObject = new GameObject("SoundManager");
-            soundObject.SetActive(false);
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
-
-            // Prefabs live under an inactive root: they never wake, their copies do.
-            GameObject prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", canvasObjects);
-            List<GameObject> symbols = new List<GameObject>();
-            List<AudioClip> symbolSounds = new List<AudioClip>();
-            foreach (string name in SymbolNames)
-            {
-                symbols.Add(Text(prefabs, "Symbol " + name, name).gameObject);
-                symbolSounds.Add(Clip("Win " + name, 3f));
-            }
-
-            GameObject messageBox = new GameObject("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            IGB_MessageBox box = messageBox.AddComponent<IGB_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            messagePanel.SetActive(false);
+            IGB_SoundManager sound = SoundManager(Child(null, "SoundManager", false), out _);
+            List<GameObject> symbols = Symbols(Prefabs(), SymbolNames);
+            List<AudioClip> symbolSounds = SymbolNames.Select(name => Clip("Win " + name, 3f)).ToList();
+            MessageBox<IGB_MessageBox>(new GameObject("MessageBox"));
 
             // The big wins first: the manager is looked for once, by the first that asks.
             if (legacy)
@@ -95,46 +50,13 @@ namespace Host.Scenes
             }
 
             GameObject main = new GameObject("Main");
-            GameObject reels = Child(main, "Reels");
-            reels.SetActive(false);
-            IGB_ProceduralSpinningReelSet reelSet = reels.AddComponent<IGB_ProceduralSpinningReelSet>();
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
-            for (int index = 0; index < 5; index++)
-            {
-                GameObject reelObject = Child(reels, "Reel" + (index + 1));
-                IGB_ProceduralReel reel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(reel, "_reelIndex", index);
-                reelList.Add(reel);
-                for (int row = 0; row < 3; row++)
-                {
-                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
-                }
-            }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", places);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
+            IGB_ProceduralSpinningReelSet reelSet = ProceduralReels<IGB_ProceduralSpinningReelSet>(main, symbols);
             Engine.Set(reelSet, "_winSymbolSounds", symbolSounds);
-            reels.SetActive(true);
+            reelSet.gameObject.SetActive(true);
 
             // The win lines, one AT7 button each: a click shows its line.
-            GameObject winLines = Child(main, "WinLines");
-            for (int line = 1; line <= 10; line++)
-            {
-                int id = line;
-                Button<AT7_LineButton>(winLines, "Line" + line, b =>
-                {
-                    IGB_WinLine winLine = b.gameObject.AddComponent<IGB_WinLine>();
-                    Engine.Set(winLine, "_winLineID", id);
-                    Engine.Set(winLine, "_winLine", Text(b.gameObject, "Drawn", "line " + id).gameObject);
-                });
-            }
-
-            GameObject bar = new GameObject("Bar");
-            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
-            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
-            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
-            Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+            LineButtons<AT7_LineButton>(main);
+            Bar(new GameObject("Bar"));
 
             GameObject buttons = Child(main, "Buttons");
             Button<AT7_SpinButton>(buttons, "Spin", b =>
@@ -164,11 +86,7 @@ namespace Host.Scenes
             // The dev tools, removed outside testing and demo mode.
             GameObject debug = new GameObject("DebugTool");
             debug.AddComponent<AT7_DebugTool>();
-            Button<IGB_ForceResults>(debug, "ForceResults", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_howManyMinigames", 0);
-            });
+            ForceResults(debug, 0);
             if (!legacy)
             {
                 GameObject holder = Child(debug, "ForceWins");
@@ -186,21 +104,12 @@ namespace Host.Scenes
             }
 
             Engine.Set(sound, "_audioClips", Clips);
-            soundObject.SetActive(true);
+            sound.gameObject.SetActive(true);
 
             // The main game last: its Start reads everything above.
-            GameObject mainGameObject = new GameObject("MainGame");
-            mainGameObject.SetActive(false);
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "All The 7s");
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
+            IG_MainGame mainGame = MainGame(Child(null, "MainGame", false), "AllThe7s", "All The 7s", false);
             Engine.Set(mainGame, "_mainReels", reelSet);
-            mainGameObject.SetActive(true);
+            mainGame.gameObject.SetActive(true);
 
             // The mute buttons read IG_MainGame.Mute when they wake, so after the main game has.
             Button<AT7_Mute>(buttons, "Mute", b =>
@@ -261,16 +170,7 @@ namespace Host.Scenes
             camera.enabled = false;
             Engine.Set(listener, "_bigWinCamera", camera);
             Engine.Set(listener, "_symbolAudio", symbolSounds);
-            foreach (string stage in Stages)
-            {
-                GameObject banner = Child(bigWins, stage + "Win");
-                banner.AddComponent<BoxCollider2D>();
-                AT7_BigWinAnimation animation = banner.AddComponent<AT7_BigWinAnimation>();
-                Engine.Set(animation, "_textMesh", Text(banner, "Text", ""));
-                Engine.Set(animation, "_winSound", Clip(stage + "Win", 4f));
-                Engine.Set(listener, "_" + char.ToLower(stage[0]) + stage.Substring(1) + "WinObject", animation);
-                banner.SetActive(false);
-            }
+            Banners<AT7_BigWinAnimation>(listener, bigWins, Stages, true, (animation, stage) => Engine.Set(animation, "_winSound", Clip(stage + "Win", 4f)));
             bigWins.SetActive(true);
         }
 
@@ -280,33 +180,9 @@ namespace Host.Scenes
         /// </summary>
         static void Autospin(GameObject buttons)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel");
-            panelObject.SetActive(false);
-            IGB_AutospinPanel panel = panelObject.AddComponent<IGB_AutospinPanel>();
-            GameObject content = Child(panelObject, "AutospinContent");
-            panel._lossLimitValue = Text(content, "LossLimit", "");
-            panel._maxWinValue = Text(content, "WinLimit", "");
-            panel._autospinCountText = Text(buttons, "AutospinCount", "");
-            Engine.Set(panel, "_autoPlayPanel", content);
-            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
-            {
-                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<IGB_AutospinLimitsButton>(content, limit, b =>
-                {
-                    b._autoPanelScript = panel;
-                    b._lossLimit = limit.StartsWith("Loss");
-                    b._increase = limit.EndsWith("Up");
-                }));
-            }
-            GameObject counts = Child(content, "SpinCounts");
-            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
-            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
-            foreach (int spins in new[] { 5, 10, 25, 50, 100 })
-            {
-                selection.Add(Button<IGB_AutospinSelectButton>(counts, "Spins" + spins, b => b.spinsNumber = spins));
-            }
-            panel.countSelectionButtonGroup = group;
-            Engine.Set(panel, "_selectionButtons", selection);
-            panelObject.SetActive(true);
+            IGB_AutospinPanel panel = Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton>(buttons, false, false);
+            GameObject content = Engine.Get<GameObject>(panel, "_autoPlayPanel");
+            panel.gameObject.SetActive(true);
             AT7_AutoSpinPanelButton close = Button<AT7_AutoSpinPanelButton>(content, "CloseAutoSpin", b => b._isOpenButton = false);
             AT7_AutoSpinPanelButton open = Button<AT7_AutoSpinPanelButton>(buttons, "AutoSpin", b =>
             {
@@ -356,70 +232,7 @@ namespace Host.Scenes
             Engine.Set(paytable, "_pages", new[] { page });
             Engine.Set(paytable, "_mainScreen", main);
             Button<AT7_ExitPayTable>(screen, "ClosePaytable", b => Engine.Set(b, "_payTableScreen", paytable));
-            Button<IGB_ShowPaytableButton>(buttons, "Paytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTable", screen);
-            });
-        }
-
-        /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase. Its fields are set while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, Action<T> setUp = null) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name);
-            button.SetActive(false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            if (component is IGB_GroupButtonChild)
-            {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
-            }
-            if (setUp != null)
-            {
-                setUp(component);
-            }
-            button.SetActive(true);
-            return component;
-        }
-
-        /// <summary>A data file of the game, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "AllThe7s", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        static AudioClip Clip(string name, float length = 1f)
-        {
-            AudioClip clip = new AudioClip { name = name, length = length };
-            Clips.Add(new MixedAudioClip { clip = clip, volume = 1f });
-            return clip;
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
-        }
-
-        static GameObject Hidden(Component component)
-        {
-            component.gameObject.SetActive(false);
-            return component.gameObject;
+            ShowPaytable<IGB_ShowPaytableButton>(buttons, main, screen);
         }
     }
 

@@ -1,10 +1,9 @@
 using System.Collections.Generic;
-using System.IO;
 using LordeLix.BirdsOnAWinline;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.StandIn;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -20,9 +19,6 @@ namespace Host.Scenes
     /// </summary>
     public static class BirdsOnAWinline
     {
-        static readonly string[] SymbolNames = { "9", "10", "J", "Q", "K", "A", "Scatter", "Wild", "S1", "S2", "Jackpot", "MG1", "MG2" };
-        static readonly string[] Stages = { "Jackpot", "Any", "Small", "Medium", "Large" };
-
         /// <summary>The sounds the game plays by name.</summary>
         static readonly string[] NamedSounds =
         {
@@ -34,25 +30,13 @@ namespace Host.Scenes
 
         const int LapLength = 14;
 
-        static readonly List<MixedAudioClip> Clips = new List<MixedAudioClip>();
-
         public static void Build(Session session)
         {
             Clips.Clear();
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            new GameObject("LobbyClient").AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("BirdsOnAWinline", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            Platform(session, "BirdsOnAWinline");
 
             new GameObject("Camera").AddComponent<Camera>();
-            GameObject soundObject = Child(null, "SoundManager", false);
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
+            IGB_SoundManager sound = SoundManager(Child(null, "SoundManager", false), out _);
             foreach (string name in NamedSounds)
             {
                 Clip(name);
@@ -60,10 +44,7 @@ namespace Host.Scenes
 
             // Prefabs live under an inactive root: they never wake, their copies do. A bird is a
             // sprite with its name and the animator its crush, flight and landing states drive.
-            GameObject prefabs = Child(null, "Prefabs", false);
-            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", canvasObjects);
+            GameObject prefabs = Prefabs();
             List<GameObject> symbols = new List<GameObject>();
             foreach (string name in SymbolNames)
             {
@@ -73,15 +54,7 @@ namespace Host.Scenes
                 symbols.Add(symbol);
             }
 
-            GameObject messageBox = new GameObject("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            IGB_MessageBox box = messageBox.AddComponent<IGB_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            messagePanel.SetActive(false);
+            MessageBox<IGB_MessageBox>(new GameObject("MessageBox"));
 
             GameObject main = new GameObject("Main");
             GameObject picker = Child(null, "BowlPicker", false);
@@ -89,11 +62,7 @@ namespace Host.Scenes
             IGB_ReelSet reelSet = Reels(main, symbols);
 
             // The bar shown over every screen: credit, bet and the alpha messages.
-            GameObject bar = new GameObject("Bar");
-            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
-            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
-            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
-            Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+            Bar(new GameObject("Bar"));
 
             // The buttons of the main game (BOAW has none of its own for these).
             GameObject buttons = Child(main, "Buttons");
@@ -102,12 +71,7 @@ namespace Host.Scenes
             Button<IGB_BetDownButton>(buttons, "BetDown");
             Button<IGB_LinesUpButton>(buttons, "LinesUp");
             Button<IGB_LinesDownButton>(buttons, "LinesDown");
-            Button<IGB_ForceResults>(buttons, "ForceResults", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_howManyMinigames", 2);
-                Engine.Set(b, "_forceAmount", 3);
-            });
+            ForceResults(buttons, 2, 3);
             // The force panel's buttons wake before the toggle hides the panel.
             GameObject forcePanel = Child(buttons, "ForcePanel");
             for (int stage = 0; stage < Stages.Length; stage++)
@@ -136,21 +100,12 @@ namespace Host.Scenes
             LapperScreen(lapper);
 
             Engine.Set(sound, "_audioClips", Clips);
-            soundObject.SetActive(true);
+            sound.gameObject.SetActive(true);
 
             // The main game last: its Start reads everything above.
-            GameObject mainGameObject = Child(null, "MainGame", false);
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "Birds on a Winline");
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
+            IG_MainGame mainGame = MainGame(Child(null, "MainGame", false), "BirdsOnAWinline", "Birds on a Winline");
             Engine.Set(mainGame, "_mainReels", reelSet);
-            mainGameObject.SetActive(true);
+            mainGame.gameObject.SetActive(true);
         }
 
         /// <summary>
@@ -328,7 +283,7 @@ namespace Host.Scenes
             Engine.Set(game, "_infoPanel", infoPanel);
             Engine.Set(game, "_infoButton", Button<BOAW_MiniGame1InfoButton>(screen, "PickerInfo", b => Engine.Set(b, "_panel", panel)));
 
-            Button<BOAW_MiniGame1ForceButton>(screen, "PickerForce", b => Engine.Set(b, "_texts", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<BOAW_MiniGame1ForceButton>(screen, "PickerForce", b => Engine.Set(b, "_texts", ActiveText(b)));
         }
 
         /// <summary>
@@ -486,7 +441,7 @@ namespace Host.Scenes
             Engine.Set(vulture, "_onScreenPosition", new Vector3(0f, 0f, 0f));
             Engine.Set(vulture, "_offScreenPosition", new Vector3(6f, 3f, 0f));
 
-            Button<BOAW_MiniGame2ForceButton>(screen, "LapperForce", b => Engine.Set(b, "_texts", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<BOAW_MiniGame2ForceButton>(screen, "LapperForce", b => Engine.Set(b, "_texts", ActiveText(b)));
 
             GameObject clouds = Child(screen, "Clouds");
             Engine.Set(clouds.AddComponent<BOAW_MiniGame2Cloud>(), "_clouds", new[] { Child(clouds, "Cloud1").transform, Child(clouds, "Cloud2").transform });
@@ -504,67 +459,6 @@ namespace Host.Scenes
             Engine.Set(pulse, "_text", text);
             Engine.Set(pulse, "_isMultiplier", multiplier);
             return pulse;
-        }
-
-        /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase. Its fields are set while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, System.Action<T> setUp = null) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name, false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            if (setUp != null)
-            {
-                setUp(component);
-            }
-            button.SetActive(true);
-            return component;
-        }
-
-        /// <summary>A data file of the game, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "BirdsOnAWinline", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        static AudioClip Clip(string name, float length = 1f)
-        {
-            AudioClip clip = new AudioClip { name = name, length = length };
-            Clips.Add(new MixedAudioClip { clip = clip, volume = 1f });
-            return clip;
-        }
-
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            GameObject child = new GameObject(name);
-            if (!active)
-            {
-                child.SetActive(false);
-            }
-            if (parent != null)
-            {
-                child.transform.SetParent(parent.transform);
-            }
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
-        }
-
-        static GameObject Hidden(Component component)
-        {
-            component.gameObject.SetActive(false);
-            return component.gameObject;
         }
     }
 }

@@ -1,13 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Reflection;
 using LordeLix.IGCommon_2_48;
 using LordeLix.JackpotJello;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -24,42 +23,22 @@ namespace Host.Scenes
         static readonly string[] SymbolNames = { "9", "10", "J", "Q", "K", "A", "Scatter", "Wild", "S1", "S2", "Jackpot", "MG1" };
         static readonly string[] SegmentColours = { "Pink", "Orange", "Green", "Yellow" };
 
-        /// <summary>Every clip made for the scene, registered with the sound manager before it wakes.</summary>
-        static readonly List<MixedAudioClip> Clips = new List<MixedAudioClip>();
-
         public static void Build(Session session)
         {
             Clips.Clear();
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            new GameObject("LobbyClient").AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("JackpotJello", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            Platform(session, "JackpotJello");
 
             GameObject camera = new GameObject("Camera");
             camera.AddComponent<Camera>();
             camera.AddComponent<JELL_Aspect>();
             IGB_SoundManager sound = Sound();
             JELL_MusicManager music = new GameObject("Music").AddComponent<JELL_MusicManager>();
-            Splash();
+            Splash<LordeLix.JackpotJello.SplashLoader>().gameObject.SetActive(true);
+            GameObject prefabs = Prefabs();
 
-            // Prefabs live under an inactive root: they never wake, their copies do.
-            GameObject prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            Child(Child(prefabs, "New Canvas Objects"), "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", prefabs.transform.Find("New Canvas Objects").gameObject);
-
-            GameObject messageBox = new GameObject("MessageBox");
-            messageBox.SetActive(false);
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            JELL_MessageBox box = messageBox.AddComponent<JELL_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
+            JELL_MessageBox box = MessageBox<JELL_MessageBox>(Child(null, "MessageBox", false));
             Engine.Set(box, "_pressSound", Clip("Press"));
-            messageBox.SetActive(true);
+            box.gameObject.SetActive(true);
 
             GameObject main = new GameObject("Main");
             GameObject wheel = new GameObject("JelloWheel");
@@ -118,19 +97,9 @@ namespace Host.Scenes
             sound.gameObject.SetActive(true);
 
             // The main game last: its Start reads everything above.
-            GameObject mainGameObject = new GameObject("MainGame");
-            mainGameObject.SetActive(false);
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "Jackpot Jello");
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
+            IG_MainGame mainGame = MainGame(Child(null, "MainGame", false), "JackpotJello", "Jackpot Jello");
             Engine.Set(mainGame, "_mainReels", reelSet);
-            mainGameObject.SetActive(true);
+            mainGame.gameObject.SetActive(true);
 
             // The mute button reads IG_MainGame.Mute when it wakes, so after the main game has.
             Button<JELL_MuteButton>(buttons, "Mute", b =>
@@ -143,33 +112,12 @@ namespace Host.Scenes
         /// <summary>The sound manager (still asleep), its mixer groups and the two themes the music manager picks.</summary>
         static IGB_SoundManager Sound()
         {
-            GameObject soundObject = new GameObject("SoundManager");
-            soundObject.SetActive(false);
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
+            IGB_SoundManager sound = SoundManager(Child(null, "SoundManager", false), out AudioMixer mixer);
             List<IGB_SoundManager.AudioMixerState> themes = Engine.Get<List<IGB_SoundManager.AudioMixerState>>(sound, "_mixerStates");
             themes.Add(new IGB_SoundManager.AudioMixerState { Name = "Main", ActiveGameState = GameState.MAIN_GAME, Snapshot = new AudioMixerSnapshot { audioMixer = mixer }, Loop = Clip("MainTheme", 60f) });
             themes.Add(new IGB_SoundManager.AudioMixerState { Name = "Menu", ActiveGameState = GameState.INTRO, Snapshot = new AudioMixerSnapshot { audioMixer = mixer }, Loop = Clip("MenuTheme", 60f) });
             sound._playOnStateChange = true;
             return sound;
-        }
-
-        /// <summary>The splash image, loaded from StreamingAssets/SplashScreen.jpg.</summary>
-        static void Splash()
-        {
-            GameObject root = new GameObject("SplashCanvas");
-            root.AddComponent<Canvas>();
-            Image image = Child(root, "SplashImage").AddComponent<Image>();
-            GameObject loader = new GameObject("SplashLoader");
-            loader.SetActive(false);
-            LordeLix.JackpotJello.SplashLoader splash = loader.AddComponent<LordeLix.JackpotJello.SplashLoader>();
-            Engine.Set(splash, "_splashImage", image);
-            Engine.Set(splash, "_rootObject", root);
-            loader.SetActive(true);
         }
 
         /// <summary>5 procedural reels of 3 darkening symbols; each symbol prefab is a sprite with its name.</summary>
@@ -234,64 +182,14 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase. Its fields are set while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, Action<T> setUp = null) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name);
-            button.SetActive(false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            if (component is IGB_GroupButtonChild)
-            {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
-            }
-            if (setUp != null)
-            {
-                setUp(component);
-            }
-            button.SetActive(true);
-            return component;
-        }
-
-        /// <summary>
         /// The autospin panel on an always-active object: limits, spin counts and start, the
         /// open/close arrows it swaps, and an animator whose Open and Close clips it waits for.
         /// </summary>
         static void Autospin(GameObject buttons)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel");
-            panelObject.SetActive(false);
-            JELL_AutoSpinPanel panel = panelObject.AddComponent<JELL_AutoSpinPanel>();
-            GameObject content = Child(panelObject, "AutospinContent");
-            content.SetActive(false);
-            panel._lossLimitValue = Text(content, "LossLimit", "");
-            panel._maxWinValue = Text(content, "WinLimit", "");
-            panel._autospinCountText = Text(buttons, "AutospinCount", "");
-            Engine.Set(panel, "_autoPlayPanel", content);
-            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
-            {
-                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<IGB_AutospinLimitsButton>(content, limit, b =>
-                {
-                    b._autoPanelScript = panel;
-                    b._lossLimit = limit.StartsWith("Loss");
-                    b._increase = limit.EndsWith("Up");
-                }));
-            }
-            GameObject counts = Child(content, "SpinCounts");
-            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
-            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
-            foreach (int spins in new[] { 5, 10, 25, 50, 100 })
-            {
-                selection.Add(Button<IGB_AutospinSelectButton>(counts, "Spins" + spins, b => b.spinsNumber = spins));
-            }
-            panel.countSelectionButtonGroup = group;
-            Engine.Set(panel, "_selectionButtons", selection);
-            Button<IGB_StartAutospinButton>(content, "StartAutospin");
+            JELL_AutoSpinPanel panel = Autospin<JELL_AutoSpinPanel, IGB_AutospinLimitsButton>(buttons, false);
+            GameObject panelObject = panel.gameObject;
+            Engine.Get<GameObject>(panel, "_autoPlayPanel").SetActive(false);
             Engine.Set(panel, "_autospinOpens", new[] { Text(panelObject, "OpenArrow", "^").gameObject });
             Engine.Set(panel, "_autoSpinClose", new[] { Text(panelObject, "CloseArrow", "v").gameObject });
             panelObject.transform.Find("CloseArrow").gameObject.SetActive(false);
@@ -381,24 +279,9 @@ namespace Host.Scenes
                 pages.Add(page);
             }
             Engine.Set(paytable, "_pages", pages);
-            Button<IGB_PaytableButton>(screen, "PreviousPage", b => Engine.Set(b, "_moveArrow", true));
-            Button<IGB_PaytableButton>(screen, "NextPage", b =>
-            {
-                Engine.Set(b, "_moveArrow", true);
-                Engine.Set(b, "_moveArrowNext", true);
-            });
-            Button<JELL_ExitPaytableButton>(screen, "ClosePaytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTableScreen", screen);
-                Engine.Set(b, "_music", music);
-            });
-            Button<JELL_PaytableButton>(buttons, "Paytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTable", screen);
-                Engine.Set(b, "_music", music);
-            });
+            PageButtons<IGB_PaytableButton>(screen);
+            ClosePaytable<JELL_ExitPaytableButton>(screen, main, b => Engine.Set(b, "_music", music));
+            ShowPaytable<JELL_PaytableButton>(buttons, main, screen, b => Engine.Set(b, "_music", music));
         }
 
         /// <summary>The dev tools: a button showing the group of force buttons.</summary>
@@ -406,8 +289,8 @@ namespace Host.Scenes
         {
             GameObject group = Child(buttons, "ForceButtons");
             group.SetActive(false);
-            Button<JELL_ForceReels>(group, "ForceReels", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
-            Button<JELL_ForceReelCount>(group, "ForceReelCount", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<JELL_ForceReels>(group, "ForceReels", b => Engine.Set(b, "_textMesh", ActiveText(b)));
+            Button<JELL_ForceReelCount>(group, "ForceReelCount", b => Engine.Set(b, "_textMesh", ActiveText(b)));
             Button<JELL_ForceBigWin>(group, "ForceBigWin");
             Button<JELL_ActivateForces>(buttons, "Forces", b => Engine.Set(b, "_buttonGroup", group));
         }
@@ -570,7 +453,7 @@ namespace Host.Scenes
             Engine.Set(Child(screen, "WheelUI").AddComponent<JELL_W_UI>(), "_text", Text(screen, "Stake", ""));
 
             JELL_W_Button_Spin spin = Button<JELL_W_Button_Spin>(screen, "SpinWheel", b => Engine.Set(b, "_attract", Text(b.gameObject, "Attract", "Spin the wheel!").gameObject));
-            Button<JELL_W_Button_ForceResults>(screen, "ForceWheel", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<JELL_W_Button_ForceResults>(screen, "ForceWheel", b => Engine.Set(b, "_textMesh", ActiveText(b)));
 
             GameObject bigWinObject = Child(screen, "WheelBigWinCamera");
             bigWinObject.SetActive(false);
@@ -590,37 +473,9 @@ namespace Host.Scenes
             Engine.Set(manager, "_spinButton", spin);
         }
 
-        /// <summary>A data file of the game, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "JackpotJello", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        static AudioClip Clip(string name, float length = 1f)
-        {
-            AudioClip clip = new AudioClip { name = name, length = length };
-            Clips.Add(new MixedAudioClip { clip = clip, volume = 1f });
-            return clip;
-        }
-
         static AnimationClip Anim(string name, float length)
         {
             return new AnimationClip { name = name, length = length };
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
         }
     }
 }

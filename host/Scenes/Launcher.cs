@@ -1,7 +1,5 @@
 using LordeLix.Launcher;
-using UnityEngine;
-using UnityEngine.StandIn;
-using UnityEngine.UI;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -13,18 +11,7 @@ namespace Host.Scenes
     {
         public static void Build(Session session)
         {
-            GameObject root = new GameObject("SplashCanvas");
-            root.AddComponent<Canvas>();
-            GameObject image = new GameObject("SplashImage");
-            image.transform.SetParent(root.transform);
-
-            // Awake reads the serialized fields, so they are set while the loader's object is inactive.
-            GameObject loader = new GameObject("SplashLoader");
-            loader.SetActive(false);
-            SplashLoader splash = loader.AddComponent<SplashLoader>();
-            Engine.Set(splash, "_splashImage", image.AddComponent<Image>());
-            Engine.Set(splash, "_rootObject", root);
-            loader.SetActive(true);
+            Splash<SplashLoader>().gameObject.SetActive(true);
         }
     }
 }

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
-using System.IO;
 using LordeLix.IGCommon_2_48;
 using LordeLix.LumberjackPots;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.StandIn;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -29,37 +29,17 @@ namespace Host.Scenes
         public static void Build(Session session)
         {
             Clips.Clear();
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            new GameObject("LobbyClient").AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("LumberjackPots", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            Platform(session, "LumberjackPots");
 
             // The main game wakes first, as its script order has it (LUPO's Awake methods start
             // coroutines through it); its Start, on the first frame, reads everything below.
-            GameObject mainGameObject = Child(null, "MainGame", false);
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "Lumberjack Pots");
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
-            mainGameObject.SetActive(true);
+            IG_MainGame mainGame = MainGame(Child(null, "MainGame", false), "LumberjackPots", "Lumberjack Pots");
+            mainGame.gameObject.SetActive(true);
 
             Camera camera = new GameObject("Camera").AddComponent<Camera>();
             camera.transform.localPosition = new Vector3(0, 0, -5);
-            GameObject soundObject = new GameObject("SoundManager");
-            soundObject.SetActive(false);
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
-            soundObject.SetActive(true);
+            IGB_SoundManager sound = SoundManager(Child(null, "SoundManager", false), out AudioMixer mixer);
+            sound.gameObject.SetActive(true);
             GameObject filter = Child(null, "FilterManager", false);
             LUPO_FilterManager filterManager = filter.AddComponent<LUPO_FilterManager>();
             Engine.Set(filterManager, "_normalSnapshot", new AudioMixerSnapshot { name = "Normal", audioMixer = mixer });
@@ -68,10 +48,7 @@ namespace Host.Scenes
 
             // Prefabs live under an inactive root: they never wake, their copies do. A symbol
             // darkens its sprite after a winning stop.
-            GameObject prefabs = Child(null, "Prefabs", false);
-            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", canvasObjects);
+            GameObject prefabs = Prefabs();
             List<GameObject> symbols = new List<GameObject>();
             foreach (string name in SymbolNames)
             {
@@ -82,22 +59,12 @@ namespace Host.Scenes
                 symbols.Add(symbol);
             }
 
-            GameObject messageBox = new GameObject("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            IGB_MessageBox box = messageBox.AddComponent<IGB_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            messagePanel.SetActive(false);
+            GameObject messagePanel = Engine.Get<GameObject>(MessageBox<IGB_MessageBox>(new GameObject("MessageBox")), "_messageBox");
 
             LUPO_MoveTransitionLogs logs = new GameObject("TransitionLogs").AddComponent<LUPO_MoveTransitionLogs>();
             GameObject main = new GameObject("Main");
             GameObject miniGame1 = Child(null, "TreePick", false);
             GameObject miniGame2 = Child(null, "TrapBoard", false);
-            miniGame1.transform.localPosition = new Vector3(10, 0, 0);
-            miniGame2.transform.localPosition = new Vector3(20, 0, 0);
 
             // Jack beside the reels; on a wide screen he swings before every spin.
             GameObject jackObject = Child(main, "Jack", false);
@@ -111,26 +78,9 @@ namespace Host.Scenes
             jackObject.SetActive(true);
 
             // The reels: 5 procedural reels of 3 symbol places.
-            GameObject reels = Child(main, "Reels", false);
-            LUPO_ReelSet reelSet = reels.AddComponent<LUPO_ReelSet>();
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
-            for (int reel = 0; reel < 5; reel++)
-            {
-                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
-                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(proceduralReel, "_reelIndex", reel);
-                reelList.Add(proceduralReel);
-                for (int row = 0; row < 3; row++)
-                {
-                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
-                }
-            }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", places);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
+            LUPO_ReelSet reelSet = ProceduralReels<LUPO_ReelSet>(main, symbols);
             Engine.Set(reelSet, "_jackCharacterManager", jack);
-            reels.SetActive(true);
+            reelSet.gameObject.SetActive(true);
 
             // Background tinted during free spins, the idle logo and beavers, the tappable beaver.
             GameObject background = Child(main, "Background", false);
@@ -155,11 +105,7 @@ namespace Host.Scenes
             beaverTap.SetActive(true);
 
             // The bar shown over every screen: credit, bet, last win and the alpha messages.
-            GameObject bar = new GameObject("Bar");
-            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
-            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
-            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
-            Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+            Bar(new GameObject("Bar"));
 
             // The buttons of the main game.
             GameObject buttons = Child(main, "Buttons");
@@ -171,11 +117,7 @@ namespace Host.Scenes
                 Engine.Set(b, "SoundOn", Text(b.gameObject, "SoundOn", "sound on").gameObject);
                 Engine.Set(b, "SoundOff", Text(b.gameObject, "SoundOff", "sound off").gameObject);
             });
-            Button<IGB_ForceResults>(buttons, "ForceResults", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_howManyMinigames", 2);
-            });
+            ForceResults(buttons, 2);
             Button<LUPO_LineButton>(buttons, "Line1", b =>
             {
                 IGB_WinLine line = b.gameObject.AddComponent<IGB_WinLine>();
@@ -191,19 +133,15 @@ namespace Host.Scenes
             LUPO_BigWinMessages bigWinMessages = bigWins.AddComponent<LUPO_BigWinMessages>();
             Engine.Set(bigWinMessages, "_bigWinCamera", Child(bigWins, "BigWinCamera").AddComponent<Camera>());
             Engine.Set(bigWinMessages, "_jackManager", jack);
-            foreach (string stage in new[] { "any", "small", "medium", "large", "jackpot" })
-            {
-                GameObject banner = Child(bigWins, char.ToUpper(stage[0]) + stage.Substring(1) + "Win");
-                banner.AddComponent<BoxCollider2D>();
-                LUPO_BigWinMessageController controller = banner.AddComponent<LUPO_BigWinMessageController>();
-                Engine.Set(controller, "_textMesh", Text(banner, "Text", ""));
-                Engine.Set(bigWinMessages, "_" + stage + "WinObject", controller);
-            }
+            Banners<LUPO_BigWinMessageController>(bigWinMessages, bigWins, new[] { "Any", "Small", "Medium", "Large", "Jackpot" }, false);
             bigWins.SetActive(true);
             new GameObject("IdleManager").AddComponent<IGB_IdleManager>();
 
             LUPO_Minigame1ServerCommunication treePick = TreePickScreen(miniGame1);
             LUPO_Minigame2ServerCommunication trapBoard = TrapBoardScreen(miniGame2);
+            // The screens move to their places with what is on them.
+            miniGame1.transform.localPosition = new Vector3(10, 0, 0);
+            miniGame2.transform.localPosition = new Vector3(20, 0, 0);
 
             // The stage handler.
             GameObject stageObject = Child(null, "StageHandler", false);
@@ -403,33 +341,7 @@ namespace Host.Scenes
         /// <summary>The autospin panel: limits, spin counts and start, opened by its button.</summary>
         static void Autospin(GameObject buttons)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel", false);
-            IGB_AutospinPanel panel = panelObject.AddComponent<IGB_AutospinPanel>();
-            GameObject content = Child(panelObject, "AutospinContent");
-            panel._lossLimitValue = Text(content, "LossLimit", "");
-            panel._maxWinValue = Text(content, "WinLimit", "");
-            panel._autospinCountText = Text(buttons, "AutospinCount", "");
-            Engine.Set(panel, "_autoPlayPanel", content);
-            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
-            {
-                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<IGB_AutospinLimitsButton>(content, limit, b =>
-                {
-                    b._autoPanelScript = panel;
-                    b._lossLimit = limit.StartsWith("Loss");
-                    b._increase = limit.EndsWith("Up");
-                }));
-            }
-            GameObject counts = Child(content, "SpinCounts");
-            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
-            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
-            foreach (int spins in new[] { 5, 10, 25 })
-            {
-                selection.Add(Button<IGB_AutospinSelectButton>(counts, "Spins" + spins, b => b.spinsNumber = spins));
-            }
-            panel.countSelectionButtonGroup = group;
-            Engine.Set(panel, "_selectionButtons", selection);
-            Button<IGB_StartAutospinButton>(content, "StartAutospin");
-            panelObject.SetActive(true);
+            Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton>(buttons, false, true, new[] { 5, 10, 25 }).gameObject.SetActive(true);
             Button<IGB_AutospinPanelButton>(buttons, "Autospin");
         }
 
@@ -442,15 +354,8 @@ namespace Host.Scenes
         {
             GameObject panel = Child(null, "ExitPanel", false);
             panel.transform.localPosition = Vector3.zero;
-            Text(panel, "Text", "");
-            IGB_StayButton stay = Button<IGB_StayButton>(panel, "Stay");
-            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
-            Engine.Set(stay, "_leaveButton", leave);
-            Engine.Set(leave, "_stayButton", stay);
-            Button<LUPO_ExitButton>(buttons, "Exit", b =>
+            Exit<IGB_StayButton, LUPO_ExitButton>(buttons, panel, null, b =>
             {
-                Engine.Set(b, "_exitPanel", panel);
-                Engine.Set(b, "ExitText", panel.transform.Find("Text").GetComponent<TextMesh>());
                 Engine.Set(b, "_exitPanelTransform", panel.transform);
                 Engine.Set(b, "_transitionLogs", logs);
             });
@@ -491,31 +396,9 @@ namespace Host.Scenes
             }
             Engine.Set(loader, "_minigamePaytables", minigames);
             Engine.Set(paytable, "_pages", pages);
-            Button<IGB_PaytableButton>(screen, "PreviousPage", b => Engine.Set(b, "_moveArrow", true));
-            Button<IGB_PaytableButton>(screen, "NextPage", b =>
-            {
-                Engine.Set(b, "_moveArrow", true);
-                Engine.Set(b, "_moveArrowNext", true);
-            });
-            Button<LUPO_ExitPayTable>(screen, "ClosePaytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTableScreen", screen);
-                Engine.Set(b, "_mainScreenCameraPosition", new Vector3(0, 0, -5));
-            });
-            Button<IGB_ShowPaytableButton>(buttons, "Paytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTable", screen);
-                Engine.Set(b, "_payTableCameraPosition", new Vector3(-40, 0, -5));
-            });
-        }
-
-        /// <summary>A data file of LumberjackPots, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "LumberjackPots", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
+            PageButtons<IGB_PaytableButton>(screen);
+            ClosePaytable<LUPO_ExitPayTable>(screen, main, b => Engine.Set(b, "_mainScreenCameraPosition", new Vector3(0, 0, -5)));
+            ShowPaytable<IGB_ShowPaytableButton>(buttons, main, screen, b => Engine.Set(b, "_payTableCameraPosition", new Vector3(-40, 0, -5)));
         }
 
         /// <summary>A silent clip of that name, registered with the sound manager at the end of the build.</summary>
@@ -524,24 +407,6 @@ namespace Host.Scenes
             AudioClip clip = new AudioClip { name = name, length = 1f };
             Clips.Add(new MixedAudioClip { name = name, clip = clip, volume = 1f });
             return clip;
-        }
-
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            GameObject child = new GameObject(name);
-            child.SetActive(active);
-            if (parent != null)
-            {
-                child.transform.SetParent(parent.transform, false);
-            }
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
         }
 
         /// <summary>A hidden text object as LUPO's TextGameObject bundles it, with an optional icon child.</summary>
@@ -554,34 +419,6 @@ namespace Host.Scenes
             }
             mesh.gameObject.SetActive(false);
             return new TextGameObject { _transformComponent = mesh.transform, _gameObjectComponent = mesh.gameObject, _textMeshComponent = mesh };
-        }
-
-        /// <summary>
-        /// A clickable button: a collider, the button component, and (unless sprites is false)
-        /// Active/Pressed/Inactive sprite children whose text names the phase. Its fields are set
-        /// while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, System.Action<T> setUp = null, bool sprites = true) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name, false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            if (sprites)
-            {
-                Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-                Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-                Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            }
-            if (component is IGB_GroupButtonChild)
-            {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
-            }
-            if (setUp != null)
-            {
-                setUp(component);
-            }
-            button.SetActive(true);
-            return component;
         }
     }
 }

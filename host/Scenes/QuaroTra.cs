@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using LordeLix.IGCommon_2_48;
 using LordeLix.QuaroTra;
 using LordeLix.QuaroTra.Spine.Unity;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.StandIn;
+using static Host.Scenes.SceneParts;
 using AnchorPoint = LordeLix.GulliversReels.AnchorPoint;
 using ProceduralSpinner = LordeLix.GulliversReels.ProceduralSpinner;
 
@@ -24,8 +23,6 @@ namespace Host.Scenes
     /// </summary>
     public static class QuaroTra
     {
-        static readonly string[] SymbolNames = { "9", "10", "J", "Q", "K", "A", "Scatter", "Wild", "S1", "S2", "Jackpot", "MG1", "MG2" };
-
         /// <summary>Segments of each Fight Klub move wheel: 0 lands a win, 1 a loss (as its help page shows them).</summary>
         static readonly int[][] MoveWheels =
         {
@@ -36,39 +33,22 @@ namespace Host.Scenes
             new[] { 0, 1, 1, 1, 1, 1, 0, 1, 1, 1, 1, 1 },
         };
 
-        static readonly List<GameObject> Roots = new List<GameObject>();
-
         public static void Build(Session session)
         {
             Roots.Clear();
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            GameObject lobby = new GameObject("LobbyClient");
-            lobby.AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("QuaroTra", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            Platform(session, "QuaroTra");
 
             // The kid and the jerk stand in the main game only on screens at least 1.7 wide.
             new GameObject("Camera").AddComponent<Camera>().aspect = 16f / 9f;
-            GameObject soundObject = Root("SoundManager");
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
+            IGB_SoundManager sound = SoundManager(Root("SoundManager"), out _);
             Root("BigWinsManager").AddComponent<IGB_BigWinsManager>();
             Root("IdleManager").AddComponent<IGB_IdleManager>();
             KAKA_IdleSounds idleSounds = Root("IdleSounds").AddComponent<KAKA_IdleSounds>();
             Engine.Set(idleSounds, "_animationType", IG_IdleEventType.IDLE_ANIMATION);
 
             // Prefabs live under an inactive root: they never wake, their copies do.
-            GameObject prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", canvasObjects);
-            List<GameObject> symbols = SymbolNames.Select(name => Text(prefabs, "Symbol " + name, name).gameObject).ToList();
+            GameObject prefabs = Prefabs();
+            List<GameObject> symbols = Symbols(prefabs, SymbolNames);
             GameObject coin = Child(prefabs, "Coin");
             coin.AddComponent<SpriteRenderer>();
             coin.AddComponent<KK_3D_SpinningCoin>();
@@ -77,22 +57,8 @@ namespace Host.Scenes
             Engine.Set(presentation, "_text", word.GetComponent<TextMesh>());
             Engine.Set(presentation, "_textGrowth", 50);
 
-            GameObject messageBox = Root("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            KAKA_MessageBox box = messageBox.AddComponent<KAKA_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            messagePanel.SetActive(false);
-
-            GameObject bar = Root("Bar");
-            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
-            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
-            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
-            TextMesh alpha = Text(bar, "AlphaMessage", "");
-            alpha.gameObject.AddComponent<IGB_AlphaMessage>();
+            MessageBox<KAKA_MessageBox>(Root("MessageBox"));
+            TextMesh alpha = Bar(Root("Bar")).transform.Find("AlphaMessage").GetComponent<TextMesh>();
 
             // The main screen: its upper half holds the sky, the reels and the lines, its lower
             // half the buttons; the stage handler wipes both halves off for a minigame.
@@ -166,99 +132,10 @@ namespace Host.Scenes
             Engine.Set(stage, "_jerkTimeScale", 1f);
 
             // The main game last: its Start reads everything above.
-            GameObject mainGameObject = Root("MainGame");
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "QuaroTra");
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
-            Engine.Set(mainGame, "_mainReels", reelSet);
+            Engine.Set(MainGame(Root("MainGame"), "QuaroTra", "QuaroTra"), "_mainReels", reelSet);
 
             Sounds(sound);
-            foreach (GameObject root in Roots)
-            {
-                root.SetActive(true);
-            }
-        }
-
-        /// <summary>A data file of QuaroTra, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "QuaroTra", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        /// <summary>
-        /// A root object, asleep until every field and sound is set; those made active wake in
-        /// the order made.
-        /// </summary>
-        static GameObject Root(string name, bool wake = true)
-        {
-            GameObject root = new GameObject(name);
-            root.SetActive(false);
-            if (wake)
-            {
-                Roots.Add(root);
-            }
-            return root;
-        }
-
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            child.SetActive(active);
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
-        }
-
-        static SpriteRenderer Sprite(GameObject parent, string name)
-        {
-            return Child(parent, name).AddComponent<SpriteRenderer>();
-        }
-
-        /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase. Its fields are set while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, Action<T> setUp = null) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name, false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            if (component is IGB_GroupButtonChild)
-            {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
-            }
-            setUp?.Invoke(component);
-            button.SetActive(true);
-            return component;
-        }
-
-        /// <summary>A one-page feature info panel; a click on it closes the page.</summary>
-        static T InfoPanel<T>(GameObject screen, string name, string text) where T : IGB_FeatureInstructions
-        {
-            GameObject panel = Child(screen, name);
-            panel.AddComponent<BoxCollider2D>();
-            T instructions = panel.AddComponent<T>();
-            GameObject page = Text(panel, "Page", text).gameObject;
-            page.SetActive(false);
-            Engine.Set(instructions, "_infoPanelPages", new[] { page });
-            Engine.Set(instructions, "_featureType", "MINIGAME");
-            return instructions;
+            WakeRoots();
         }
 
         /// <summary>The sky: two drifting cloud groups and a turning sun clipped to the upper half.</summary>
@@ -279,27 +156,11 @@ namespace Host.Scenes
         /// <summary>Five procedural reels of three symbol places, and the reel set that darkens them on wins.</summary>
         static KK_ProceduralReelSet Reels(GameObject upper, List<GameObject> symbols, Material staticSymbols)
         {
-            GameObject reels = Child(upper, "Reels");
-            KK_ProceduralReelSet reelSet = reels.AddComponent<KK_ProceduralReelSet>();
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
-            for (int reel = 0; reel < 5; reel++)
-            {
-                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
-                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(proceduralReel, "_reelIndex", reel);
-                reelList.Add(proceduralReel);
-                for (int row = 0; row < 3; row++)
-                {
-                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
-                }
-            }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", places);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
+            KK_ProceduralReelSet reelSet = ProceduralReels<KK_ProceduralReelSet>(upper, symbols);
             Engine.Set(reelSet, "_staticMaterial", staticSymbols);
             Engine.Set(reelSet, "_darkenedColour", Color.grey);
             Engine.Set(reelSet, "_delayForWinEvents", 0.2f);
+            reelSet.gameObject.SetActive(true);
             return reelSet;
         }
 
@@ -465,24 +326,9 @@ namespace Host.Scenes
             Engine.Set(flyKatcherPage, "_timerLimit", 1f);
             Engine.Set(flyKatcherPage, "_magnifyActive", 1f);
 
-            Button<KK_PaytableButton>(screen, "PreviousPage", b => Engine.Set(b, "_moveArrow", true));
-            Button<KK_PaytableButton>(screen, "NextPage", b =>
-            {
-                Engine.Set(b, "_moveArrow", true);
-                Engine.Set(b, "_moveArrowNext", true);
-            });
-            Button<KAKA_PaytableCloseButton>(screen, "ClosePaytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTableScreen", screen);
-                Engine.Set(b, "_changeSoundPaytable", paytable);
-            });
-            Button<KAKA_OpenPaytableButton>(buttons, "Paytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTable", screen);
-                Engine.Set(b, "_idleSounds", idleSounds);
-            });
+            PageButtons<KK_PaytableButton>(screen);
+            ClosePaytable<KAKA_PaytableCloseButton>(screen, main, b => Engine.Set(b, "_changeSoundPaytable", paytable));
+            ShowPaytable<KAKA_OpenPaytableButton>(buttons, main, screen, b => Engine.Set(b, "_idleSounds", idleSounds));
         }
 
         /// <summary>
@@ -513,7 +359,7 @@ namespace Host.Scenes
             GameObject magnifier = Child(upperHalf, "Magnifier");
             magnifier.transform.position = new Vector3(3f, 0f, 0f);
             ProceduralSpinner wheel = magnifier.AddComponent<ProceduralSpinner>();
-            Spinner(wheel, 6);
+            Spinner(wheel, 6, rotation => new AnchorPoint { rotation = rotation });
             Engine.Set(katcher, "_magnifySpinner", wheel);
             Engine.Set(katcher, "_spinnerMultipliersText", Enumerable.Range(1, 6).Select(i => Text(magnifier, "Multiplier" + i, "")).ToArray());
             Engine.Set(katcher, "_overlayForSpinner", Sprite(upperHalf, "SpinnerOverlay"));
@@ -662,7 +508,7 @@ namespace Host.Scenes
                 GameObject move = Child(upperHalf, "Move" + (i + 1), false);
                 GameObject spinnerObject = Child(move, "Wheel");
                 ProceduralSpinner spinner = spinnerObject.AddComponent<ProceduralSpinner>();
-                        Spinner(spinner, 12);
+                Spinner(spinner, 12, rotation => new AnchorPoint { rotation = rotation });
                 GameObject flash = Child(spinnerObject, "WinningFlash", false);
                 Engine.Set(flash.AddComponent<WinningFlash>(), "_flashingSprite", flash.AddComponent<SpriteRenderer>());
                 Engine.Set(flash.GetComponent<WinningFlash>(), "_speed", 2f);
@@ -758,11 +604,7 @@ namespace Host.Scenes
             GameObject dev = Root("Dev");
             GameObject tools = Child(dev, "DevTools");
             Button<ShowHideDevTools>(dev, "DevToolsButton", b => Engine.Set(b, "_devTools", tools));
-            Button<IGB_ForceResults>(tools, "ForceResults", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_howManyMinigames", 2);
-            });
+            ForceResults(tools, 2);
             Button<KK_FightKlub_Force>(tools, "ForceFightKlub", b => Engine.Set(b, "_textMesh", b.transform.Find("Active").GetComponent<TextMesh>()));
             GameObject menu = Text(tools, "ForceBigWin", "Force Big Win").gameObject;
             menu.AddComponent<BoxCollider2D>();
@@ -779,25 +621,6 @@ namespace Host.Scenes
             }
             Engine.Set(dropDown, "_forces", forces);
             dev.AddComponent<KAKA_AppPauseFix>();
-        }
-
-        /// <summary>
-        /// A wheel with its anchors evenly round the circle; it reaches full speed in half a
-        /// second and slows down over the stopping distance, crawling only over the last one.
-        /// </summary>
-        static void Spinner(ProceduralSpinner spinner, int anchors)
-        {
-            Engine.Set(spinner, "_anchors", Enumerable.Range(0, anchors).Select(i => new AnchorPoint { rotation = i * 360f / anchors }).ToArray());
-            Engine.Set(spinner, "_spinningSpeed", 1440f);
-            Engine.Set(spinner, "_speedUpCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f)));
-            Engine.Set(spinner, "_slowDownCurve", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.99f, 0.1f), new Keyframe(1f, 0f)));
-        }
-
-        static Transform Marker(GameObject parent, string name, float x, float y)
-        {
-            Transform marker = Child(parent, name).transform;
-            marker.position = new Vector3(x, y, 0f);
-            return marker;
         }
 
         /// <summary>

@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using LordeLix.IGCommon_2_48;
 using LordeLix.ReelMonsters;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.StandIn;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -30,38 +30,20 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            GameObject lobby = new GameObject("LobbyClient");
-            lobby.AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("ReelMonsters", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            Roots.Clear();
+            Platform(session, "ReelMonsters");
             new GameObject("Camera").AddComponent<Camera>().orthographicSize = 1f;
             new GameObject("LobbySimulator").AddComponent<LobbySimulator>();
 
             Sound();
 
-            GameObject prefabs = Root("Prefabs");
-            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", canvasObjects);
-            List<GameObject> symbols = SymbolNames.Select(name => Text(prefabs, "Symbol " + name, name).gameObject).ToList();
-
-            GameObject messageBox = Root("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            REMO_MessageBox box = messageBox.AddComponent<REMO_MessageBox>();
-            Engine.Set(box, "_mainSnapshot", _main);
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            messagePanel.SetActive(false);
+            List<GameObject> symbols = Symbols(Prefabs(), SymbolNames);
+            Engine.Set(MessageBox<REMO_MessageBox>(Root("MessageBox")), "_mainSnapshot", _main);
 
             GameObject main = Root("Main");
             GameObject gamble = Root("Gamble");
-            GameObject miniGame1 = Root("MiniGame1");
-            GameObject miniGame2 = Root("MiniGame2");
+            GameObject miniGame1 = Root("MiniGame1", false);
+            GameObject miniGame2 = Root("MiniGame2", false);
 
             // The reels: 5 procedural reels of 3 symbol places; the free-spins look over them.
             GameObject reels = Child(main, "Reels");
@@ -185,27 +167,14 @@ namespace Host.Scenes
             Engine.Set(stageHandler, "_miniGame2CamPos", new Vector3(0f, 20f, -10f));
             Engine.Set(stageHandler, "_miniGame1", SwampThang(miniGame1));
             Engine.Set(stageHandler, "_miniGame2", MonsterMunch(miniGame2, transitionCollider));
-            Engine.Set(GambleScreen(gamble), "_gambleThresholdButtons", thresholdButtons.GetRange(1, thresholdButtons.Count - 2));
-            Engine.Set(stageHandler, "_gambleInfoPanel", InfoPanel(gamble, "GambleInfo", "Gamble: pick a multiplier and spin, or collect.", "GAMBLE"));
-
-            foreach (GameObject root in new[] { prefabs, messageBox, main, gamble, bar, Engine.Find("Dev"), Engine.Find("BigWinsManager"), bigWins, Engine.Find("IdleManager"), stageObject })
-            {
-                root.SetActive(root != prefabs);
-            }
+            Engine.Set(GambleScreen(gamble, false), "_gambleThresholdButtons", thresholdButtons.GetRange(1, thresholdButtons.Count - 2));
+            Engine.Set(stageHandler, "_gambleInfoPanel", InfoPanel<IGB_FeatureInstructions>(gamble, "GambleInfo", "Gamble: pick a multiplier and spin, or collect.", "GAMBLE"));
+            WakeRoots();
 
             // The main game last: its Start reads everything above.
-            GameObject mainGameObject = Root("MainGame");
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
+            IG_MainGame mainGame = MainGame(Root("MainGame", false), "ReelMonsters", "Reel Monsters");
             Engine.Set(mainGame, "_mainReels", reelSet);
-            Engine.Set(mainGame, "_gameName", "Reel Monsters");
-            mainGameObject.SetActive(true);
+            mainGame.gameObject.SetActive(true);
         }
 
         /// <summary>
@@ -215,13 +184,7 @@ namespace Host.Scenes
         static void Sound()
         {
             _clips.Clear();
-            GameObject soundObject = Root("SoundManager");
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
+            IGB_SoundManager sound = SoundManager(Root("SoundManager", false), out AudioMixer mixer);
             _main = new AudioMixerSnapshot { name = "Main", audioMixer = mixer };
             _menu = new AudioMixerSnapshot { name = "Menu", audioMixer = mixer };
             string[] named =
@@ -242,7 +205,7 @@ namespace Host.Scenes
             List<MixedAudioClip> list = SymbolNames.Concat(named.Select(n => "RM_" + n)).Concat(new[] { "BigWin" })
                 .Select(name => new MixedAudioClip { name = name, clip = Clip(name), volume = 1f }).ToList();
             Engine.Set(sound, "_audioClips", list);
-            soundObject.SetActive(true);
+            sound.gameObject.SetActive(true);
         }
 
         static AudioClip Clip(string name)
@@ -344,80 +307,16 @@ namespace Host.Scenes
             });
         }
 
-        /// <summary>The auto-gamble menu: the button that opens it and the threshold buttons in it.</summary>
-        static List<IGB_SelectGambleThreshold> GambleMenu(GameObject buttons)
-        {
-            GameObject menu = Child(buttons, "GambleMenu");
-            menu.SetActive(false);
-            IGB_OpenCloseGambleMenu open = Button<IGB_OpenCloseGambleMenu>(buttons, "GambleAmount", b => Engine.Set(b, "_gambleMenu", menu));
-            GameObject thresholds = Child(menu, "Thresholds");
-            thresholds.SetActive(false);
-            Engine.Set(thresholds.AddComponent<IGB_GambleThresholdParent>(), "_autoAddButtonsToGamble", true);
-            string[] names = { "GambleAll", "GambleAbove1", "GambleAbove2", "GambleAbove3", "GambleNone" };
-            List<IGB_SelectGambleThreshold> list = new List<IGB_SelectGambleThreshold>();
-            for (int i = 0; i < names.Length; i++)
-            {
-                int index = i;
-                list.Add(Button<IGB_SelectGambleThreshold>(thresholds, names[i], b =>
-                {
-                    b.GambleAllButton = index == 0;
-                    b.GambleNoneButton = index == names.Length - 1;
-                    b._gambleThresholdIndex = index;
-                    Engine.Set(b, "_activeText", b.transform.Find("Active").GetComponent<TextMesh>());
-                    Engine.Set(b, "OpenCloseGambleMenuButton", open);
-                }));
-            }
-            thresholds.SetActive(true);
-            return list;
-        }
-
-        /// <summary>The gamble screen: the values, the multipliers, spin and collect.</summary>
-        static IGB_Gamble GambleScreen(GameObject screen)
-        {
-            IGB_Gamble gamble = screen.AddComponent<IGB_Gamble>();
-            foreach (string value in new[] { "AmountWon", "Stake", "SelectedMultiplier", "ProjectedWin" })
-            {
-                Engine.Set(gamble, "_" + char.ToLower(value[0]) + value.Substring(1) + "Text", Text(screen, value, ""));
-            }
-            Engine.Set(gamble, "_gambleScreen", screen);
-            GameObject confirmation = new GameObject("CollectConfirmation");
-            confirmation.SetActive(false);
-            Text(confirmation, "Text", "Collect the amount won?");
-            Button<IGB_GambleConfirmCollect>(confirmation, "ConfirmCollect");
-            Button<IGB_GambleCancelCollect>(confirmation, "CancelCollect");
-            Engine.Set(gamble, "_confirmationScreen", confirmation);
-            GameObject multipliers = Child(screen, "Multipliers");
-            multipliers.AddComponent<IGB_GambleSelectMultiplierParent>();
-            for (int i = 1; i <= 3; i++)
-            {
-                Button<IGB_GambleSelectMultiplierChild>(multipliers, "Multiplier" + i, b => Engine.Set(b, "ButtonText", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
-            }
-            Button<IGB_GambleSpin>(screen, "GambleSpin");
-            Button<IGB_GambleCollect>(screen, "Collect");
-            return gamble;
-        }
-
         /// <summary>Exit: REMO_ExitButton and the stay/leave panel it opens.</summary>
         static void Exit(GameObject buttons)
         {
-            GameObject panel = Child(buttons, "ExitPanel");
-            panel.SetActive(false);
-            Text(panel, "Text", "");
+            GameObject panel = Child(buttons, "ExitPanel", false);
             panel.AddComponent<REMO_ExitPanelAnimations>();
-            REMO_StayButton stay = Button<REMO_StayButton>(panel, "Stay", b =>
+            Exit<REMO_StayButton, REMO_ExitButton>(buttons, panel, b =>
             {
                 Engine.Set(b, "_menuSnapshot", _menu);
                 Engine.Set(b, "_mainSnapshot", _main);
-            });
-            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
-            Engine.Set(stay, "_leaveButton", leave);
-            Engine.Set(leave, "_stayButton", stay);
-            Button<REMO_ExitButton>(buttons, "Exit", b =>
-            {
-                Engine.Set(b, "_menuSnapshot", _menu);
-                Engine.Set(b, "_exitPanel", panel);
-                Engine.Set(b, "ExitText", panel.transform.Find("Text").GetComponent<TextMesh>());
-            });
+            }, b => Engine.Set(b, "_menuSnapshot", _menu));
         }
 
         /// <summary>
@@ -426,7 +325,7 @@ namespace Host.Scenes
         /// </summary>
         static void Paytable(GameObject buttons, GameObject main)
         {
-            GameObject screen = Root("PaytableScreen");
+            GameObject screen = Root("PaytableScreen", false);
             REMO_PT_MiscLogic paytable = screen.AddComponent<REMO_PT_MiscLogic>();
             screen.AddComponent<IGB_PaytableMinigamePageLoad>();
             REMO_PaytableDataLoader loader = screen.AddComponent<REMO_PaytableDataLoader>();
@@ -465,17 +364,8 @@ namespace Host.Scenes
             Engine.Set(paytable, "_menuSnapshot", _menu);
             Engine.Set(paytable, "_mainSnapshot", _main);
             Child(screen, "Swipe").AddComponent<BoxCollider2D>().gameObject.AddComponent<REMO_PaytableSwipe>();
-            Button<IGB_ExitPayTable>(screen, "ClosePaytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTableScreen", screen);
-            });
-            Button<REMO_ShowPaytableButton>(buttons, "Paytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTable", screen);
-                Engine.Set(b, "_paytableButtonUpdate", paytable);
-            });
+            ClosePaytable<IGB_ExitPayTable>(screen, main);
+            ShowPaytable<REMO_ShowPaytableButton>(buttons, main, screen, b => Engine.Set(b, "_paytableButtonUpdate", paytable));
         }
 
         /// <summary>
@@ -518,19 +408,15 @@ namespace Host.Scenes
         static void Dev(REMO_ReelSet reelSet)
         {
             GameObject dev = Root("Dev");
-            Button<IGB_ForceResults>(dev, "ForceResults", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_howManyMinigames", 2);
-            });
+            ForceResults(dev, 2);
             Button<REMO_ForceWin>(dev, "ForceWin", b => Engine.Set(b, "_bigWinStage", BigWinStage.LARGE_WIN));
             Button<REMO_ForceSpinDelay>(dev, "ForceSpinDelay", b =>
             {
                 Engine.Set(b, "_reelSet", reelSet);
                 Engine.Set(b, "_forceText", b.transform.Find("Active").GetComponent<TextMesh>());
             });
-            Button<REMO_MF1_ForceResult>(dev, "ForceDice", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
-            Button<REMO_MF2_ForceResult>(dev, "ForceFood", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<REMO_MF1_ForceResult>(dev, "ForceDice", b => Engine.Set(b, "_textMesh", ActiveText(b)));
+            Button<REMO_MF2_ForceResult>(dev, "ForceFood", b => Engine.Set(b, "_textMesh", ActiveText(b)));
         }
 
         /// <summary>
@@ -725,19 +611,6 @@ namespace Host.Scenes
             return munch;
         }
 
-        /// <summary>A one-page feature info panel; a click on it closes the page.</summary>
-        static IGB_FeatureInstructions InfoPanel(GameObject screen, string name, string text, string feature)
-        {
-            GameObject panel = Child(screen, name);
-            panel.AddComponent<BoxCollider2D>();
-            IGB_FeatureInstructions instructions = panel.AddComponent<IGB_FeatureInstructions>();
-            GameObject page = Text(panel, "Page", text).gameObject;
-            page.SetActive(false);
-            Engine.Set(instructions, "_infoPanelPages", new[] { page });
-            Engine.Set(instructions, "_featureType", feature);
-            return instructions;
-        }
-
         /// <summary>A controller of count clips; the listed clips get events at the given times.</summary>
         static RuntimeAnimatorController Controller(int count, params (int clip, float[] times)[] events)
         {
@@ -749,67 +622,9 @@ namespace Host.Scenes
             return new RuntimeAnimatorController { animationClips = clips };
         }
 
-        /// <summary>A data file of ReelMonsters, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "ReelMonsters", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        /// <summary>A root created inactive, so its components wake once their fields are set.</summary>
-        static GameObject Root(string name)
-        {
-            GameObject root = new GameObject(name);
-            root.SetActive(false);
-            return root;
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            return child;
-        }
-
         static T[] Many<T>(GameObject parent, string name, int count, Func<GameObject, T> make)
         {
             return Enumerable.Range(1, count).Select(i => make(Child(parent, name + i))).ToArray();
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
-        }
-
-        /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase (unless sprites is false). Its fields are set while
-        /// it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, Action<T> setUp = null, bool sprites = true) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name);
-            button.SetActive(false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            if (sprites)
-            {
-                Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-                Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-                Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            }
-            if (component is IGB_GroupButtonChild || component is IGB_QuickDepositButton)
-            {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
-            }
-            if (setUp != null)
-            {
-                setUp(component);
-            }
-            button.SetActive(true);
-            return component;
         }
 
         /// <summary>

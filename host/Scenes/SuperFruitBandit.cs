@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using LordeLix.IGCommon_2_48;
@@ -8,7 +7,7 @@ using LordeLix.SuperFruitBandit;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -23,8 +22,6 @@ namespace Host.Scenes
     /// </summary>
     public static class SuperFruitBandit
     {
-        static readonly string[] SymbolNames = { "9", "10", "J", "Q", "K", "A", "Scatter", "Wild", "S1", "S2", "Jackpot", "MG1", "MG2" };
-
         /// <summary>The gamble cards 1 to 12: three of each suit; 1 to 6 are red.</summary>
         static readonly string[] Cards = { "2D", "5D", "8D", "3H", "6H", "9H", "4S", "7S", "10S", "JC", "QC", "KC" };
 
@@ -33,39 +30,21 @@ namespace Host.Scenes
 
         /// <summary>The sound fields that play as loops.</summary>
         static readonly string[] Loops = { "_mainTheme", "_gambleTheme", "_miniGameTheme", "_bigWinTheme", "_bigWinFreeSpinsTheme", "_freeSpinsLoop", "_spinLoopingSFX" };
-
-        static readonly List<GameObject> Roots = new List<GameObject>();
         static readonly Dictionary<string, AudioClip> Clips = new Dictionary<string, AudioClip>();
 
         public static void Build(Session session)
         {
             Roots.Clear();
             Clips.Clear();
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            GameObject lobby = new GameObject("LobbyClient");
-            lobby.AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("SuperFruitBandit", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            Platform(session, "SuperFruitBandit");
 
             new GameObject("Camera").AddComponent<Camera>();
-            GameObject soundObject = Root("SoundManager");
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
+            IGB_SoundManager sound = SoundManager(Root("SoundManager"), out AudioMixer mixer);
             Root("BigWinsManager").AddComponent<IGB_BigWinsManager>();
             Root("IdleManager").AddComponent<IGB_IdleManager>();
-            Splash();
+            Roots.Add(Splash<SplashLoader>().gameObject);
 
-            // Prefabs live under an inactive root: they never wake, their copies do.
-            GameObject prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", canvasObjects);
+            GameObject prefabs = Prefabs();
             List<GameObject> symbols = SymbolNames.Select(name =>
             {
                 TextMesh symbol = Text(prefabs, "Symbol " + name, name);
@@ -73,20 +52,8 @@ namespace Host.Scenes
                 return symbol.gameObject;
             }).ToList();
 
-            GameObject messageBox = Root("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            IGB_MessageBox box = messageBox.AddComponent<IGB_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            messagePanel.SetActive(false);
-
-            GameObject bar = Root("Bar");
-            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
-            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
-            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
+            GameObject messageBox = MessageBox<IGB_MessageBox>(Root("MessageBox")).gameObject;
+            GameObject bar = Bar(Root("Bar"), false);
             TextMesh alphaShadow = Text(bar, "AlphaMessageShadow", "");
             Engine.Set(Text(bar, "AlphaMessage", "").gameObject.AddComponent<PSFB_AlphaMessage>(), "_shadowText", alphaShadow);
 
@@ -148,68 +115,13 @@ namespace Host.Scenes
             Roots.Add(themes.gameObject);
 
             // The main game last: its Start reads everything above.
-            GameObject mainGameObject = Root("MainGame");
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "Super Fruit Bandit");
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
-            Engine.Set(mainGame, "_mainReels", reelSet);
+            Engine.Set(MainGame(Root("MainGame"), "SuperFruitBandit", "Super Fruit Bandit"), "_mainReels", reelSet);
 
             Sounds(sound);
-            foreach (GameObject root in Roots)
-            {
-                root.SetActive(true);
-            }
+            WakeRoots();
 
             // The spin button moves in as the game starts (it runs on the main game's clock).
             moving.gameObject.SetActive(true);
-        }
-
-        /// <summary>A data file of SuperFruitBandit, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "SuperFruitBandit", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        /// <summary>
-        /// A root object, asleep until every field and sound is set; those made active wake in
-        /// the order made.
-        /// </summary>
-        static GameObject Root(string name, bool wake = true)
-        {
-            GameObject root = new GameObject(name);
-            root.SetActive(false);
-            if (wake)
-            {
-                Roots.Add(root);
-            }
-            return root;
-        }
-
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            child.SetActive(active);
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
-        }
-
-        static SpriteRenderer Sprite(GameObject parent, string name)
-        {
-            return Child(parent, name).AddComponent<SpriteRenderer>();
         }
 
         /// <summary>A blank sprite, the art's placeholder.</summary>
@@ -218,13 +130,6 @@ namespace Host.Scenes
             UnityEngine.Sprite art = UnityEngine.Sprite.Create(new Texture2D(1, 1), new Rect(0, 0, 1, 1), Vector2.zero);
             art.name = name;
             return art;
-        }
-
-        static Transform Marker(GameObject parent, string name, float x, float y)
-        {
-            Transform marker = Child(parent, name).transform;
-            marker.position = new Vector3(x, y, 0f);
-            return marker;
         }
 
         /// <summary>A clip of the art's animations, of the given length.</summary>
@@ -245,75 +150,17 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase. Its fields are set while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, Action<T> setUp = null) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name, false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            if (component is IGB_GroupButtonChild || component is IGB_QuickDepositButton)
-            {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
-            }
-            setUp?.Invoke(component);
-            button.SetActive(true);
-            return component;
-        }
-
-        /// <summary>A label under each phase sprite of a button that writes its own text there.</summary>
-        static void Labelled(IGB_Button button)
-        {
-            foreach (string phase in new[] { "Active", "Pressed", "Inactive" })
-            {
-                Text(button.transform.Find(phase).gameObject, "Label", "");
-            }
-        }
-
-        /// <summary>The splash image, loaded from StreamingAssets/SplashScreen.jpg.</summary>
-        static void Splash()
-        {
-            GameObject root = new GameObject("SplashCanvas");
-            root.AddComponent<Canvas>();
-            Image image = Child(root, "SplashImage").AddComponent<Image>();
-            SplashLoader splash = Root("SplashLoader").AddComponent<SplashLoader>();
-            Engine.Set(splash, "_splashImage", image);
-            Engine.Set(splash, "_rootObject", root);
-        }
-
-        /// <summary>
         /// Five procedural reels of three symbol places, the reel set that dims the symbols not in
         /// a win and its spin sounds.
         /// </summary>
         static PSFB_ReelSet Reels(GameObject main, List<GameObject> symbols, PSFB_ThemeManager themes)
         {
-            GameObject reels = Child(main, "Reels", false);
-            PSFB_ReelSet reelSet = reels.AddComponent<PSFB_ReelSet>();
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
-            for (int reel = 0; reel < 5; reel++)
-            {
-                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
-                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(proceduralReel, "_reelIndex", reel);
-                reelList.Add(proceduralReel);
-                for (int row = 0; row < 3; row++)
-                {
-                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
-                }
-            }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", places);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
+            PSFB_ReelSet reelSet = ProceduralReels<PSFB_ReelSet>(main, symbols);
             Engine.Set(reelSet, "_delayForWinEvents", 0.2f);
             Engine.Set(reelSet, "_dimmingTint", Color.grey);
             Engine.Set(reelSet, "_undimmedTint", Color.white);
             Engine.Set(reelSet, "_themeManager", themes);
-            reels.SetActive(true);
+            reelSet.gameObject.SetActive(true);
             return reelSet;
         }
 
@@ -369,38 +216,12 @@ namespace Host.Scenes
         /// </summary>
         static void Autospin(GameObject buttons)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel", false);
-            PSFB_AutospinPanel panel = panelObject.AddComponent<PSFB_AutospinPanel>();
-            GameObject content = Child(panelObject, "AutospinContent");
-            panel._lossLimitValue = Text(content, "LossLimit", "");
-            panel._maxWinValue = Text(content, "WinLimit", "");
-            panel._autospinCountText = Text(buttons, "AutospinCount", "");
+            PSFB_AutospinPanel panel = Autospin<PSFB_AutospinPanel, PSFB_AutospinLimitsButton>(buttons, true);
             Engine.Set(panel, "_autospinCountShadowText", Text(buttons, "AutospinCountShadow", ""));
-            Engine.Set(panel, "_autoPlayPanel", content);
-            Engine.Set(panel, "_panelAnimator", content.AddComponent<Animator>());
+            Engine.Set(panel, "_panelAnimator", Engine.Get<GameObject>(panel, "_autoPlayPanel").AddComponent<Animator>());
             Engine.Set(panel, "_closePanelAnimation", Clip(0.5f));
             Engine.Set(panel, "_autospinCountPanelAnimationCurve", new AnimationCurve(new Keyframe(0f, -1f), new Keyframe(1f, 0f)));
-            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
-            {
-                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<PSFB_AutospinLimitsButton>(content, limit, b =>
-                {
-                    b._autoPanelScript = panel;
-                    b._lossLimit = limit.StartsWith("Loss");
-                    b._increase = limit.EndsWith("Up");
-                    Engine.Set(b, "_canHoldDown", true);
-                }));
-            }
-            GameObject counts = Child(content, "SpinCounts");
-            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
-            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
-            foreach (int spins in new[] { 5, 10, 25, 50, 100 })
-            {
-                selection.Add(Button<IGB_AutospinSelectButton>(counts, "Spins" + spins, b => b.spinsNumber = spins));
-            }
-            panel.countSelectionButtonGroup = group;
-            Engine.Set(panel, "_selectionButtons", selection);
-            Button<IGB_StartAutospinButton>(content, "StartAutospin");
-            panelObject.SetActive(true);
+            panel.gameObject.SetActive(true);
             Button<PSFB_AutospinPanelButton>(buttons, "Autospin", b =>
             {
                 Engine.Set(b, "_openAutospinTextObjects", new[] { Text(b.gameObject, "AutoLabel", "AUTO").gameObject });
@@ -456,17 +277,7 @@ namespace Host.Scenes
             PSFB_ExitPanel exitPanel = panel.AddComponent<PSFB_ExitPanel>();
             Engine.Set(exitPanel, "_exitPanelAnimator", panel.AddComponent<Animator>());
             Engine.Set(exitPanel, "_panelCloseAnimation", Clip(0.5f));
-            TextMesh text = Text(panel, "Text", "");
-            PSFB_StayButton stay = Button<PSFB_StayButton>(panel, "Stay", b => Engine.Set(b, "_themeManager", themes));
-            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
-            Engine.Set(stay, "_leaveButton", leave);
-            Engine.Set(leave, "_stayButton", stay);
-            Button<PSFB_ExitButton>(buttons, "Exit", b =>
-            {
-                Engine.Set(b, "_exitPanel", panel);
-                Engine.Set(b, "ExitText", text);
-                Engine.Set(b, "_themeManager", themes);
-            });
+            Exit<PSFB_StayButton, PSFB_ExitButton>(buttons, panel, b => Engine.Set(b, "_themeManager", themes), b => Engine.Set(b, "_themeManager", themes));
         }
 
         /// <summary>
@@ -505,10 +316,8 @@ namespace Host.Scenes
                 pages.Add(page);
             }
             Engine.Set(paytable, "_pages", pages);
-            Engine.Set(paytable, "_exitButton", Button<PSFB_ExitPayTable>(screen, "ClosePaytable", b =>
+            Engine.Set(paytable, "_exitButton", ClosePaytable<PSFB_ExitPayTable>(screen, main, b =>
             {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTableScreen", screen);
                 Engine.Set(b, "_paytableAnimator", screen.AddComponent<Animator>());
                 Engine.Set(b, "_buttons", tabs);
                 Engine.Set(b, "_highlights", new GameObject[0]);
@@ -532,11 +341,7 @@ namespace Host.Scenes
             Engine.Set(loader, "_minigamePaytables", new List<MinigameFieldsList> { new MinigameFieldsList { _minigameName = "SFB_Multipliers", _minigameFieldsList = new List<MinigameField> { minigame } } });
             Engine.Set(loader, "_paytableMG1HighestMystery", Text(contents[1], "HighestMystery", "Mystery prize up to x%1"));
 
-            Button<IGB_ShowPaytableButton>(buttons, "Paytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTable", screen);
-            });
+            ShowPaytable<IGB_ShowPaytableButton>(buttons, main, screen);
         }
 
         /// <summary>
@@ -545,12 +350,7 @@ namespace Host.Scenes
         /// </summary>
         static void Deposit(GameObject buttons)
         {
-            IGB_QuickDepositButton quickDeposit = Button<IGB_QuickDepositButton>(buttons, "QuickDeposit");
-            Button<PSFB_FlashDepositButton>(buttons, "FlashDeposit", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_quickDepositButton", quickDeposit);
-            });
+            QuickDeposit<PSFB_FlashDepositButton>(buttons);
             GameObject crm = Child(buttons, "DepositCRM", false);
             Text(crm, "Text", "Top up your credit with a quick deposit!");
             crm.AddComponent<PSFB_DepositCRMManager>();
@@ -749,7 +549,7 @@ namespace Host.Scenes
             Button<PSFB_ForceGamble>(screen, "ForceGamble", b =>
             {
                 Engine.Set(b, "_gamble", gamble);
-                Engine.Set(b, "_texts", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
+                Engine.Set(b, "_texts", ActiveText(b));
             });
             Button<PSFB_GambleSpinnerButton>(screen, "TestWheels", b => Engine.Set(b, "_spinners", wheels));
             return gamble;
@@ -774,10 +574,7 @@ namespace Host.Scenes
         static PSFB_Spinner Spinner(GameObject wheel, int anchors)
         {
             PSFB_Spinner spinner = wheel.AddComponent<PSFB_Spinner>();
-            Engine.Set(spinner, "_anchors", Enumerable.Range(0, anchors).Select(i => new AnchorPoint { rotation = i * 360f / anchors }).ToArray());
-            Engine.Set(spinner, "_spinningSpeed", 1440f);
-            Engine.Set(spinner, "_speedUpCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f)));
-            Engine.Set(spinner, "_slowDownCurve", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.99f, 0.1f), new Keyframe(1f, 0f)));
+            SceneParts.Spinner(spinner, anchors, rotation => new AnchorPoint { rotation = rotation });
             wheel.SetActive(true);
             return spinner;
         }
@@ -818,10 +615,7 @@ namespace Host.Scenes
 
             GameObject die = Child(screen, "Die", false);
             PSFB_ProceduralSpinner dieSpinner = die.AddComponent<PSFB_ProceduralSpinner>();
-            Engine.Set(dieSpinner, "_anchors", Enumerable.Range(0, 6).Select(i => new AnchorPoint { rotation = i * 60f }).ToArray());
-            Engine.Set(dieSpinner, "_spinningSpeed", 1440f);
-            Engine.Set(dieSpinner, "_speedUpCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f)));
-            Engine.Set(dieSpinner, "_slowDownCurve", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.99f, 0.1f), new Keyframe(1f, 0f)));
+            SceneParts.Spinner(dieSpinner, 6, rotation => new AnchorPoint { rotation = rotation });
             die.SetActive(true);
             Engine.Set(lapper, "_spinner", dieSpinner);
             Engine.Set(lapper, "_centreGemAnimator", Child(screen, "CentreGem").AddComponent<Animator>());
@@ -890,7 +684,7 @@ namespace Host.Scenes
             {
                 Engine.Set(serverSim, "YAML_DATA_" + field.Split(':')[0], "SFB_" + field.Split(':')[1]);
             }
-            Engine.Set(serverSim, "_forceButton", Button<PSFB_BaseLapperForceButton>(screen, "ForceDie", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() })));
+            Engine.Set(serverSim, "_forceButton", Button<PSFB_BaseLapperForceButton>(screen, "ForceDie", b => Engine.Set(b, "_textMesh", ActiveText(b))));
             simulator.SetActive(true);
             Engine.Set(lapper, "_serverSim", serverSim);
             return lapper;
@@ -950,11 +744,7 @@ namespace Host.Scenes
                     new PSFB_DevTimescaleSwitcher.TimescaleAndDuration { timeScale = 1f, duration = -1f },
                 });
             });
-            Button<IGB_ForceResults>(tools, "ForceResults", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_howManyMinigames", 1);
-            });
+            ForceResults(tools, 1);
             Button<PSFB_ForceFreespinsButton>(tools, "ForceFreeSpin");
             GameObject menu = Child(tools, "ForceBigWinMenu");
             Button<PSFB_ForceBigWinsMenu>(tools, "ForceBigWins", b => Engine.Set(b, "_menu", menu));

@@ -1,9 +1,8 @@
 using System.Collections.Generic;
-using System.IO;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.StandIn;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -16,50 +15,25 @@ namespace Host.Scenes
     /// </summary>
     public static class Template
     {
-        static readonly string[] SymbolNames = { "9", "10", "J", "Q", "K", "A", "Scatter", "Wild", "S1", "S2", "Jackpot", "MG1", "MG2" };
-
         public static void Build(Session session)
         {
-            BuildWith(session, ProceduralReels);
+            BuildWith(session, ProceduralReels<IGB_ProceduralSpinningReelSet>);
         }
 
         /// <summary>The scene with the reel set that reels(main, symbol prefabs) puts under Main.</summary>
         internal static void BuildWith(Session session, System.Func<GameObject, List<GameObject>, IGB_ReelSet> reels, bool triggerGamble = false)
         {
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            GameObject lobby = new GameObject("LobbyClient");
-            lobby.AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("Template", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
-            if (session.Server != null)
-            {
-                // Live, the lobby's part first: the game's configuration, which the game's start then reads.
-                new LORVARENGameDataHandler().RequestGameData();
-                while (LORVARENNetworker.busy)
-                {
-                    Engine.Step();
-                }
-            }
+            Platform(session, "Template", true);
             // The lobby's web pages (deposit, reverse withdrawal) are on the server's address: live only.
             string pages = session.Server == null ? null : session.Server.TrimEnd('/') + "/";
             IG_LobbyWeb.LobbyAddress.quickDepositURL = pages == null ? string.Empty : pages + "quickdeposit?session=";
             LORVARENDataStore.AddConfigData("PROTOCOL", new Dictionary<string, string> { { "reverseWithdrawalURL", pages + "reversewithdrawal?session=" } });
 
             new GameObject("Camera").AddComponent<Camera>();
-            GameObject soundObject = new GameObject("SoundManager");
-            soundObject.SetActive(false);
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
-            soundObject.SetActive(true);
+            SoundManager(Child(null, "SoundManager", false), out _).gameObject.SetActive(true);
 
             // Prefabs live under an inactive root: they never wake, their copies do.
-            GameObject prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
+            GameObject prefabs = Child(null, "Prefabs", false);
             GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
             Engine.AddResource("New Canvas Objects", canvasObjects);
             SessionLimit(new GameObject("SessionLimit"));
@@ -67,21 +41,8 @@ namespace Host.Scenes
             GameObject quickDeposit = Child(prefabs, "QuickDepositPanel");
             Engine.Set(quickDeposit.AddComponent<LordeLix.IGCommon_2_48.IG_QD.UIRoot>(), "webViewHandler", quickDeposit.AddComponent<IG_LobbyWeb.QuickDepositWebViewHandler>());
             Engine.AddResource("QuickDeposit", quickDeposit);
-            List<GameObject> symbols = new List<GameObject>();
-            foreach (string name in SymbolNames)
-            {
-                symbols.Add(Text(prefabs, "Symbol " + name, name).gameObject);
-            }
-
-            GameObject messageBox = new GameObject("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            IGB_MessageBox box = messageBox.AddComponent<IGB_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            messagePanel.SetActive(false);
+            List<GameObject> symbols = Symbols(prefabs, SymbolNames);
+            MessageBox<IGB_MessageBox>(new GameObject("MessageBox"));
 
             // The screens. The gamble screen hides itself when IGB_Gamble wakes.
             GameObject main = new GameObject("Main");
@@ -92,26 +53,11 @@ namespace Host.Scenes
             miniGame2.SetActive(false);
 
             IGB_ReelSet reelSet = reels(main, symbols);
-
-            // The win lines, one button each: a click shows its line.
-            GameObject winLines = Child(main, "WinLines");
-            for (int line = 1; line <= 10; line++)
-            {
-                int id = line;
-                Button<IGB_LineButton>(winLines, "Line" + line, b =>
-                {
-                    IGB_WinLine winLine = b.gameObject.AddComponent<IGB_WinLine>();
-                    Engine.Set(winLine, "_winLineID", id);
-                    Engine.Set(winLine, "_winLine", Text(b.gameObject, "Drawn", "line " + id).gameObject);
-                });
-            }
+            reelSet.gameObject.SetActive(true);
+            LineButtons<IGB_LineButton>(main);
 
             // The bar shown over every screen: credit, bet and the alpha messages.
-            GameObject bar = new GameObject("Bar");
-            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
-            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
-            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
-            Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+            GameObject bar = Bar(new GameObject("Bar"));
             Text(bar, "Clock", "").gameObject.AddComponent<IG_TextMeshClock>();
             Child(bar, "ClockPro").AddComponent<TMPro.TextMeshPro>().gameObject.AddComponent<IG_TextMeshProClock>();
             Child(bar, "CanvasClock").AddComponent<UnityEngine.UI.Text>().gameObject.AddComponent<IG_CanvasClock>();
@@ -143,38 +89,21 @@ namespace Host.Scenes
                 Engine.Set(b, "SoundOff", Text(b.gameObject, "SoundOff", "Sound off").gameObject);
             }).gameObject;
             mute.SetActive(false);
-            IGB_QuickDepositButton quickDepositButton = Button<IGB_QuickDepositButton>(buttons, "QuickDeposit");
-            Button<IGB_FlashDepositButton>(buttons, "FlashDeposit", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_quickDepositButton", quickDepositButton);
-            });
-            Button<IGB_ForceResults>(buttons, "ForceResults", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_howManyMinigames", 2);
-                Engine.Set(b, "_forceAmount", 3);
-            });
+            QuickDeposit<IGB_FlashDepositButton>(buttons);
+            ForceResults(buttons, 2, 3);
             Button<IGB_ClearFreeSpins>(buttons, "ClearFreeSpins");
             MaxBet(buttons);
             Autospin(buttons);
             List<IGB_SelectGambleThreshold> thresholdButtons = GambleMenu(buttons);
-            Exit(buttons);
+            Text(buttons, "SelectedThreshold", "").gameObject.AddComponent<IGB_SelectedGambleThresholdDisplay>();
+            Exit<IGB_StayButton, IGB_ExitButton>(buttons, Child(buttons, "ExitPanel", false));
             Paytable(buttons, main);
 
             // Big wins: one banner a stage.
             GameObject bigWins = new GameObject("BigWins");
             Example_BigWinMessages bigWinMessages = bigWins.AddComponent<Example_BigWinMessages>();
             Engine.Set(bigWinMessages, "_bigWinCamera", Child(bigWins, "BigWinCamera").AddComponent<Camera>());
-            foreach (string stage in new[] { "any", "small", "medium", "large", "jackpot" })
-            {
-                GameObject banner = Child(bigWins, char.ToUpper(stage[0]) + stage.Substring(1) + "Win");
-                banner.AddComponent<BoxCollider2D>();
-                Example_BigWinMessageController controller = banner.AddComponent<Example_BigWinMessageController>();
-                Engine.Set(controller, "_textMesh", Text(banner, "Text", ""));
-                Engine.Set(bigWinMessages, "_" + stage + "WinObject", controller);
-                banner.SetActive(false);
-            }
+            Banners<Example_BigWinMessageController>(bigWinMessages, bigWins, new[] { "Any", "Small", "Medium", "Large", "Jackpot" }, true);
 
             ReverseWithdrawal();
 
@@ -185,33 +114,27 @@ namespace Host.Scenes
             Engine.Set(stageHandler, "_gambleScreen", gamble);
             Engine.Set(stageHandler, "_miniGameScreens", new[] { miniGame1, miniGame2 });
             Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
-            Engine.Set(GambleScreen(gamble), "_gambleThresholdButtons", thresholdButtons.GetRange(1, thresholdButtons.Count - 2));
-            IGB_FeatureInstructions gambleInfo = InfoPanel(gamble, "GambleInfo", "Gamble: pick a multiplier and spin, or collect.", "GAMBLE");
+            Engine.Set(GambleScreen(gamble, true), "_gambleThresholdButtons", thresholdButtons.GetRange(1, thresholdButtons.Count - 2));
+            Button<IGB_GambleForce>(gamble, "ForceWin", b => Engine.Set(b, "_forceWinButton", true));
+            Button<IGB_GambleForce>(gamble, "ForceLoss");
+            IGB_FeatureInstructions gambleInfo = InfoPanel<IGB_FeatureInstructions>(gamble, "GambleInfo", "Gamble: pick a multiplier and spin, or collect.", "GAMBLE");
             Engine.Set(stageHandler, "_gambleInfoPanel", gambleInfo);
             Button<IGB_FeatureInfoButton>(gamble, "GambleInfoButton", b => Engine.Set(b, "_instructionPanel", gambleInfo));
-            Engine.Set(stageHandler, "_trailMinigameInfoPanel", InfoPanel(miniGame1, "TrailInfo", "Trail: spin the wheel to move along the trail."));
+            Engine.Set(stageHandler, "_trailMinigameInfoPanel", InfoPanel<IGB_FeatureInstructions>(miniGame1, "TrailInfo", "Trail: spin the wheel to move along the trail."));
 
             TrailScreen(miniGame1);
             PickerScreen(miniGame2);
 
             // The main game last: its Start reads everything above.
-            GameObject mainGameObject = new GameObject("MainGame");
-            mainGameObject.SetActive(false);
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
+            GameObject mainGameObject = Child(null, "MainGame", false);
+            IG_MainGame mainGame = MainGame(mainGameObject, "IGCommon_2_48", null);
             Engine.Set(mainGame, "_mainReels", reelSet);
             if (triggerGamble)
             {
                 // A win over the threshold lights the gamble button, and its trigger button turns gamble
                 // on or off, in place of the auto-gamble menu's button.
                 Object.DestroyImmediate(Engine.Find("GambleAmount"));
-                Engine.Set(mainGame, "_winDataFile", new TextAsset(Data("Main.yaml").text.Replace("trigger-button: 0", "trigger-button: 1")));
+                Engine.Set(mainGame, "_winDataFile", new TextAsset(Data("IGCommon_2_48", "Main.yaml").text.Replace("trigger-button: 0", "trigger-button: 1")));
                 IGB_GambleButton gambleButton = Button<IGB_GambleButton>(buttons, "GambleButton", Labelled);
                 Button<IGB_TriggerGambleButton>(buttons, "TriggerGamble", b =>
                 {
@@ -225,44 +148,6 @@ namespace Host.Scenes
             // The max bet updaters start after the main game has read the max bet setting.
             Engine.Find("MaxBetPanel").AddComponent<IGB_MaxBet_BetUpdater>();
             Engine.Find("MaxBetPanel").AddComponent<IGB_MaxBet_LineUpdater>();
-        }
-
-        /// <summary>
-        /// 5 reels of 3 symbol places under Main/Reels: the set T, and reel(set, reel object, index)
-        /// for each reel, all set up before they wake.
-        /// </summary>
-        static T Reels<T>(GameObject main, List<GameObject> symbols, System.Action<T, GameObject, int> reel) where T : IGB_ReelSet
-        {
-            GameObject reels = Child(main, "Reels");
-            reels.SetActive(false);
-            T reelSet = reels.AddComponent<T>();
-            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
-            for (int index = 0; index < 5; index++)
-            {
-                GameObject reelObject = Child(reels, "Reel" + (index + 1));
-                reel(reelSet, reelObject, index);
-                for (int row = 0; row < 3; row++)
-                {
-                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
-                }
-            }
-            Engine.Set(reelSet, "_symbols", places);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
-            reels.SetActive(true);
-            return reelSet;
-        }
-
-        /// <summary>Procedural reels (IGB_ProceduralSpinningReelSet): moved by code.</summary>
-        internal static IGB_ReelSet ProceduralReels(GameObject main, List<GameObject> symbols)
-        {
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            return Reels<IGB_ProceduralSpinningReelSet>(main, symbols, (set, reelObject, index) =>
-            {
-                IGB_ProceduralReel reel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(reel, "_reelIndex", index);
-                reelList.Add(reel);
-                Engine.Set(set, "_reels", reelList);
-            });
         }
 
         /// <summary>IGB_SpinningReelSet: an Animator a reel, which can take its symbols while it spins.</summary>
@@ -345,58 +230,6 @@ namespace Host.Scenes
             withdrawal.SetActive(true);
         }
 
-        /// <summary>A data file of the Template game, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "IGCommon_2_48", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        static GameObject Hidden(Component component)
-        {
-            component.gameObject.SetActive(false);
-            return component.gameObject;
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
-        }
-
-        /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase. Its fields are set while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, System.Action<T> setUp = null) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name);
-            button.SetActive(false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            if (component is IGB_GroupButtonChild || component is IGB_QuickDepositButton)
-            {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
-            }
-            if (setUp != null)
-            {
-                setUp(component);
-            }
-            button.SetActive(true);
-            return component;
-        }
-
         /// <summary>Max bet: the button, its confirmation pop-up and the don't-show-again tick box.</summary>
         static void MaxBet(GameObject buttons)
         {
@@ -416,37 +249,10 @@ namespace Host.Scenes
         /// <summary>The autospin panel: limits, spin counts and start, opened by its button.</summary>
         static void Autospin(GameObject buttons)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel");
-            panelObject.SetActive(false);
-            IGB_AutospinPanel panel = panelObject.AddComponent<IGB_AutospinPanel>();
-            GameObject content = Child(panelObject, "AutospinContent");
-            panel._lossLimitValue = Text(content, "LossLimit", "");
-            panel._maxWinValue = Text(content, "WinLimit", "");
-            panel._autospinCountText = Text(buttons, "AutospinCount", "");
-            Engine.Set(panel, "_autoPlayPanel", content);
-            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
-            {
-                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<IGB_AutospinLimitsButton>(content, limit, b =>
-                {
-                    b._autoPanelScript = panel;
-                    b._lossLimit = limit.StartsWith("Loss");
-                    b._increase = limit.EndsWith("Up");
-                    Engine.Set(b, "_canHoldDown", true);
-                }));
-            }
-            GameObject counts = Child(content, "SpinCounts");
-            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
-            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
-            foreach (int spins in new[] { 5, 10, 25, 50, 100 })
-            {
-                selection.Add(Button<IGB_AutospinSelectButton>(counts, "Spins" + spins, b => b.spinsNumber = spins));
-            }
-            panel.countSelectionButtonGroup = group;
-            Engine.Set(panel, "_selectionButtons", selection);
-            Button<IGB_StartAutospinButton>(content, "StartAutospin");
+            IGB_AutospinPanel panel = Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton>(buttons, true);
             Button<IGB_StopAutospinButton>(buttons, "StopAutospin");
-            DebugSpins(counts, buttons);
-            panelObject.SetActive(true);
+            DebugSpins(panel.countSelectionButtonGroup.gameObject, buttons);
+            panel.gameObject.SetActive(true);
             Button<IGB_AutospinPanelButton>(buttons, "Autospin");
         }
 
@@ -471,61 +277,6 @@ namespace Host.Scenes
             Child(panel, "Accept").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(debug.AcceptSpin);
             Child(panel, "Cancel").AddComponent<UnityEngine.UI.Button>().onClick.AddListener(debug.CancelSpin);
             Button<IGB_DebugSpinsCancel>(buttons, "DebugSpinsCancel");
-        }
-
-        /// <summary>A label under each phase sprite of a button that writes its own text there.</summary>
-        static void Labelled(IGB_Button button)
-        {
-            foreach (string phase in new[] { "Active", "Pressed", "Inactive" })
-            {
-                Text(button.transform.Find(phase).gameObject, "Label", "");
-            }
-        }
-
-        /// <summary>The auto-gamble menu: the button that opens it and the threshold buttons in it.</summary>
-        static List<IGB_SelectGambleThreshold> GambleMenu(GameObject buttons)
-        {
-            GameObject menu = Child(buttons, "GambleMenu");
-            menu.SetActive(false);
-            IGB_OpenCloseGambleMenu open = Button<IGB_OpenCloseGambleMenu>(buttons, "GambleAmount", b => Engine.Set(b, "_gambleMenu", menu));
-            GameObject thresholds = Child(menu, "Thresholds");
-            thresholds.SetActive(false);
-            IGB_GambleThresholdParent parent = thresholds.AddComponent<IGB_GambleThresholdParent>();
-            Engine.Set(parent, "_autoAddButtonsToGamble", true);
-            string[] names = { "GambleAll", "GambleAbove1", "GambleAbove2", "GambleAbove3", "GambleNone" };
-            List<IGB_SelectGambleThreshold> list = new List<IGB_SelectGambleThreshold>();
-            for (int i = 0; i < names.Length; i++)
-            {
-                int index = i;
-                list.Add(Button<IGB_SelectGambleThreshold>(thresholds, names[i], b =>
-                {
-                    b.GambleAllButton = index == 0;
-                    b.GambleNoneButton = index == names.Length - 1;
-                    b._gambleThresholdIndex = index;
-                    Engine.Set(b, "_activeText", b.transform.Find("Active").GetComponent<TextMesh>());
-                    Engine.Set(b, "OpenCloseGambleMenuButton", open);
-                }));
-            }
-            thresholds.SetActive(true);
-            Text(buttons, "SelectedThreshold", "").gameObject.AddComponent<IGB_SelectedGambleThresholdDisplay>();
-            return list;
-        }
-
-        /// <summary>Exit: the button and the stay/leave panel it opens.</summary>
-        static void Exit(GameObject buttons)
-        {
-            GameObject panel = Child(buttons, "ExitPanel");
-            panel.SetActive(false);
-            Text(panel, "Text", "");
-            IGB_StayButton stay = Button<IGB_StayButton>(panel, "Stay");
-            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
-            Engine.Set(stay, "_leaveButton", leave);
-            Engine.Set(leave, "_stayButton", stay);
-            Button<IGB_ExitButton>(buttons, "Exit", b =>
-            {
-                Engine.Set(b, "_exitPanel", panel);
-                Engine.Set(b, "ExitText", panel.transform.Find("Text").GetComponent<TextMesh>());
-            });
         }
 
         /// <summary>The paytable screen with two pages, its page buttons and the way in and out.</summary>
@@ -560,50 +311,9 @@ namespace Host.Scenes
             }
             Engine.Set(loader, "_paytableSymbolWins", symbolWins);
             Engine.Set(loader, "_freeSpinsRewardsText", new[] { Text(contents[1], "FreeSpins3", ""), Text(contents[1], "FreeSpins4", ""), Text(contents[1], "FreeSpins5", "") });
-            Button<IGB_PaytableButton>(screen, "PreviousPage", b => Engine.Set(b, "_moveArrow", true));
-            Button<IGB_PaytableButton>(screen, "NextPage", b =>
-            {
-                Engine.Set(b, "_moveArrow", true);
-                Engine.Set(b, "_moveArrowNext", true);
-            });
-            Button<IGB_ExitPayTable>(screen, "ClosePaytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTableScreen", screen);
-            });
-            Button<IGB_ShowPaytableButton>(buttons, "Paytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTable", screen);
-            });
-        }
-
-        /// <summary>The gamble screen: the values, the multipliers, spin and collect.</summary>
-        static IGB_Gamble GambleScreen(GameObject screen)
-        {
-            IGB_Gamble gamble = screen.AddComponent<IGB_Gamble>();
-            foreach (string value in new[] { "AmountWon", "Stake", "SelectedMultiplier", "ProjectedWin" })
-            {
-                Engine.Set(gamble, "_" + char.ToLower(value[0]) + value.Substring(1) + "Text", Text(screen, value, ""));
-            }
-            Engine.Set(gamble, "_gambleScreen", screen);
-            GameObject confirmation = new GameObject("CollectConfirmation");
-            confirmation.SetActive(false);
-            Text(confirmation, "Text", "Collect the amount won?");
-            Button<IGB_GambleConfirmCollect>(confirmation, "ConfirmCollect");
-            Button<IGB_GambleCancelCollect>(confirmation, "CancelCollect");
-            Engine.Set(gamble, "_confirmationScreen", confirmation);
-            GameObject multipliers = Child(screen, "Multipliers");
-            multipliers.AddComponent<IGB_GambleSelectMultiplierParent>();
-            for (int i = 1; i <= 3; i++)
-            {
-                Button<IGB_GambleSelectMultiplierChild>(multipliers, "Multiplier" + i, b => Engine.Set(b, "ButtonText", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
-            }
-            Button<IGB_GambleSpin>(screen, "GambleSpin");
-            Button<IGB_GambleCollect>(screen, "Collect", b => Engine.Set(b, "_displayConfirmation", true));
-            Button<IGB_GambleForce>(screen, "ForceWin", b => Engine.Set(b, "_forceWinButton", true));
-            Button<IGB_GambleForce>(screen, "ForceLoss");
-            return gamble;
+            PageButtons<IGB_PaytableButton>(screen);
+            ClosePaytable<IGB_ExitPayTable>(screen, main);
+            ShowPaytable<IGB_ShowPaytableButton>(buttons, main, screen);
         }
 
         /// <summary>Minigame 1, the trail: position, win and wheel texts, and the spin button.</summary>
@@ -642,19 +352,6 @@ namespace Host.Scenes
             Engine.Set(picker, "_pickerMultipliersText", multipliers);
             Engine.Set(picker, "_pickerBasketValuesTextHolder", baskets);
         }
-
-        /// <summary>A one-page feature info panel; a click on it closes the page.</summary>
-        static IGB_FeatureInstructions InfoPanel(GameObject screen, string name, string text, string feature = "MINIGAME")
-        {
-            GameObject panel = Child(screen, name);
-            panel.AddComponent<BoxCollider2D>();
-            IGB_FeatureInstructions instructions = panel.AddComponent<IGB_FeatureInstructions>();
-            GameObject page = Text(panel, "Page", text).gameObject;
-            page.SetActive(false);
-            Engine.Set(instructions, "_infoPanelPages", new[] { page });
-            Engine.Set(instructions, "_featureType", feature);
-            return instructions;
-        }
     }
 
     /// <summary>The Template game with the trigger gamble (trigger-button: 1).</summary>
@@ -662,7 +359,7 @@ namespace Host.Scenes
     {
         public static void Build(Session session)
         {
-            Template.BuildWith(session, Template.ProceduralReels, true);
+            Template.BuildWith(session, ProceduralReels<IGB_ProceduralSpinningReelSet>, true);
         }
     }
 

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Host;
 using LordeLix.AllThe7s;
@@ -6,6 +5,7 @@ using LordeLix.IGCommon_2_48;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -17,37 +17,8 @@ namespace Games.Tests
     {
         const string Buttons = "Main/Buttons/";
 
-        /// <summary>The scene after the welcome box is closed, with no forced reels.</summary>
-        static Session Start(string scene = "AllThe7s", params string[] commands)
-        {
-            Engine.ResetPlayerPrefs();
-            Session session = new Session(scene);
-            IG_ReelManager.ForceValue = -1;
-            Run(session, "click MessageBox", "wait 1");
-            Run(session, commands);
-            return session;
-        }
-
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
-        }
-
         /// <summary>Lemon (ForceResults' third label, "10") on all 15 places, then a spin: 10 lines of 5 Lemons.</summary>
         static readonly string[] LemonSpin = { "click ForceResults", "click ForceResults", "click ForceResults", "click " + Buttons + "Spin", "wait 2.5" };
-
-        static bool Active(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
 
         static AudioClip Clip(string name)
         {
@@ -204,7 +175,7 @@ namespace Games.Tests
         [Fact]
         public void DevToolsRemoveThemselvesOutsideTestingMode()
         {
-            Start();
+            Start("AllThe7s");
             LORVARENGameAttributes.isTestingMode = false;
             GameObject debug = new GameObject("Debug");
             debug.AddComponent<AT7_DebugTool>();
@@ -227,7 +198,7 @@ namespace Games.Tests
         [InlineData(BigWinStage.ANY_WIN, 2f, true)]
         public void BigWinStaysUpForItsStageTimeUnlessDismissed(BigWinStage stage, float seconds, bool dismissable)
         {
-            Session session = Start();
+            Session session = Start("AllThe7s");
             string overlay = "BigWins/" + new[] { "Jackpot", "Any", "Small", "Medium", "Large" }[(int)stage] + "Win";
             BigWinListener.ForceBigWin(stage);
             Run(session, "wait " + (seconds - 0.2f).ToString(System.Globalization.CultureInfo.InvariantCulture));

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Host;
 using LordeLix.BirdsOnAWinline;
@@ -6,6 +5,7 @@ using LordeLix.IGCommon_2_48;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -18,37 +18,13 @@ namespace Games.Tests
         /// <summary>The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.</summary>
         static Session Start(params string[] commands)
         {
-            Session session = new Session("BirdsOnAWinline");
-            IG_ReelManager.ForceValue = -1;
-            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(7));
-            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
-            Run(session, "click MessageBox", "wait 1");
-            Run(session, commands);
-            return session;
-        }
-
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
+            return ScenePlay.Start("BirdsOnAWinline", commands);
         }
 
         /// <summary>Clicks ForceResults count times (2 five 9s, 13 the bowl picker, 14 the lap), spins and waits.</summary>
         static string[] ForceAndSpin(int count, string seconds = "4")
         {
             return Enumerable.Repeat("click ForceResults", count).Concat(new[] { "click Spin", "wait " + seconds }).ToArray();
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
-
-        static bool Active(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
         }
 
         static float Y(string path)

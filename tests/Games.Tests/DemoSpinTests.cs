@@ -2,6 +2,7 @@ using System.IO;
 using Host;
 using LordeLix.IGCommon_2_48;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -20,7 +21,7 @@ namespace Games.Tests
         [InlineData(11, 3, 0, 12, 3)]
         public void ForcedSpinIsEvaluatedOnTheActiveLines(int forceValue, int forceAmount, int amountWon, int bonusSymbol, int bonusCount)
         {
-            Session session = new Session("Template");
+            Session session = Build("Template");
             session.Execute("wait 1", TextWriter.Null);
             // The MAX threshold: no win goes to gamble, so a win is paid at once.
             IG_GambleManager.ThresholdIndex = (byte)(IG_GambleManager.GambleThresholds.Length - 1);

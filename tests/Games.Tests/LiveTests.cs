@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Backend;
 using Host;
 using LordeLix.IGCommon_2_48;
@@ -11,6 +9,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
 using YamlDotNet.RepresentationModel;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -29,31 +28,19 @@ namespace Games.Tests
         {
             Application.productName = "Template";
             _files = Application.persistentDataPath;
-            RemoveFiles();
+            RemoveDownloads();
             Engine.ResetPlayerPrefs();
             LORVARENNetworker.busy = false;
             IG_SlotNetworker.ShouldLogOut = false;
             IG_SlotNetworker.RequestFailed += Failed;
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            _server = Server.Start(port, _data, 1);
+            _server = Server.Start(FreePort(), _data, 1);
         }
 
         public void Dispose()
         {
             _server.Stop();
             IG_SlotNetworker.RequestFailed -= Failed;
-            RemoveFiles();
-        }
-
-        void RemoveFiles()
-        {
-            foreach (string file in new[] { "NewYAML.yaml", "NewYAMLExtra.yaml", "Multipliers.yaml" })
-            {
-                File.Delete(Path.Combine(_files, file));
-            }
+            RemoveDownloads();
         }
 
         void Failed(object sender, IG_Event_RequestFailed e)
@@ -66,17 +53,10 @@ namespace Games.Tests
         /// <summary>The scene started live, the resume answered and its message boxes closed.</summary>
         Session Start(params string[] commands)
         {
-            Session session = new Session("Template", _server.Url);
-            foreach (string command in new[] { "wait 1", "click MessageBox", "click MessageBox" }.Concat(commands))
-            {
-                session.Execute(command, TextWriter.Null);
-            }
+            Session session = Build("Template", _server.Url);
+            Run(session, "wait 1", "click MessageBox", "click MessageBox");
+            Run(session, commands);
             return session;
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
         }
 
         [Fact]

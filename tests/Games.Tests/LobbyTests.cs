@@ -1,13 +1,12 @@
 using System;
 using System.IO;
-using System.Net;
-using System.Net.Sockets;
 using System.Threading;
 using Backend;
 using Host;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -18,11 +17,7 @@ namespace Games.Tests
         /// <summary>Plays the Lobby scene against the server stand-in on a free loopback port; returns what it printed.</summary>
         string Run()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
-            _server = Server.Start(port, SlotData.Load(null));
+            _server = Server.Start(FreePort(), SlotData.Load(null));
             Engine.ResetPlayerPrefs();
             TextWriter console = Console.Out;
             StringWriter output = new StringWriter();

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Host;
 using LordeLix.IGCommon_2_48;
@@ -6,6 +5,7 @@ using LordeLix.LumberjackPots;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -18,23 +18,7 @@ namespace Games.Tests
         /// <summary>The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.</summary>
         static Session Start(params string[] commands)
         {
-            Engine.ResetPlayerPrefs();
-            Session session = new Session("LumberjackPots");
-            IG_ReelManager.ForceValue = -1;
-            IG_ReelManager.ForceAmount = 5;
-            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(7));
-            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
-            Run(session, "click MessageBox", "wait 1");
-            Run(session, commands);
-            return session;
-        }
-
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
+            return ScenePlay.Start("LumberjackPots", commands);
         }
 
         /// <summary>
@@ -44,16 +28,6 @@ namespace Games.Tests
         static string[] ForceAndSpin(int count, string seconds = "7")
         {
             return Enumerable.Repeat("click ForceResults", count).Concat(new[] { "click Spin", "wait " + seconds }).ToArray();
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
-
-        static bool Active(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
         }
 
         [Fact]
@@ -125,7 +99,7 @@ namespace Games.Tests
         public void TreePickFreeSpinsAreAddedToTheDemoFreeSpins()
         {
             Session session = Start(ForceAndSpin(13));
-            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(1));
+            Seed(1);
             Run(session, "click Tree2", "click Tree2", "wait 10");
             Assert.Equal(15, IG_FreeSpinManager.FreeSpins);
 

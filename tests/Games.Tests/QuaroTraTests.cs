@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Host;
 using LordeLix.IGCommon_2_48;
@@ -7,6 +6,7 @@ using LordeLix.QuaroTra.Spine.Unity;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 using ProceduralSpinner = LordeLix.GulliversReels.ProceduralSpinner;
 
 namespace Games.Tests
@@ -17,41 +17,21 @@ namespace Games.Tests
     /// </summary>
     public class QuaroTraTests
     {
-        /// <summary>The scene after the welcome box is closed, with nothing forced.</summary>
+        /// <summary>The scene after the welcome box is closed, with nothing forced and a seeded IG_Random.</summary>
         static Session Start(params string[] commands)
         {
             Engine.ResetPlayerPrefs();
-            Session session = new Session("QuaroTra");
-            IG_ReelManager.ForceValue = -1;
-            IG_ReelManager.ForceAmount = 5;
+            Session session = Build("QuaroTra");
             KK_FightKlub.ForceValue = -1;
             Run(session, "wait 1", "click MessageBox");
             Run(session, commands);
             return session;
         }
 
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
-        }
-
         /// <summary>ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1, M 2.</summary>
         static string[] Force(int clicks)
         {
-            return Enumerable.Repeat("click ForceResults", clicks).ToArray();
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
-
-        static bool Active(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
+            return Clicks("ForceResults", clicks);
         }
 
         static string Animation(string character)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Host;
 using LordeLix.IGCommon_2_48;
@@ -7,6 +6,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -23,11 +23,7 @@ namespace Games.Tests
         static Session Start(bool gamble = false)
         {
             Engine.ResetPlayerPrefs();
-            Session session = new Session("ReelMonsters");
-            IG_ReelManager.ForceValue = -1;
-            IG_ReelManager.ForceAmount = 5;
-            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(7));
-            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
+            Session session = Build("ReelMonsters");
             Run(session, "click MessageBox");
             if (!gamble)
             {
@@ -36,23 +32,10 @@ namespace Games.Tests
             return session;
         }
 
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
-        }
-
         /// <summary>Clicks the reel force: its labels run None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1, M 2.</summary>
         static void Force(Session session, int clicks)
         {
-            Run(session, Enumerable.Repeat("click ForceResults", clicks).ToArray());
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
+            Run(session, Clicks("ForceResults", clicks));
         }
 
         static bool Active(string path)

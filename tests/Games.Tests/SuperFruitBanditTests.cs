@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using Host;
 using LordeLix.IGCommon_2_48;
@@ -6,6 +5,7 @@ using LordeLix.SuperFruitBandit;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -20,38 +20,16 @@ namespace Games.Tests
         static Session Start(params string[] commands)
         {
             Engine.ResetPlayerPrefs();
-            Session session = new Session("SuperFruitBandit");
-            IG_ReelManager.ForceValue = -1;
-            IG_ReelManager.ForceAmount = 5;
-            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(7));
-            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
+            Session session = Build("SuperFruitBandit");
             Run(session, "wait 1", "click MessageBox");
             Run(session, commands);
             return session;
         }
 
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
-        }
-
         /// <summary>ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1.</summary>
         static string[] Force(int clicks)
         {
-            return Enumerable.Repeat("click ForceResults", clicks).ToArray();
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
-
-        static bool Active(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
+            return Clicks("ForceResults", clicks);
         }
 
         static float Volume(string source)

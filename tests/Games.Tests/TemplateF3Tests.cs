@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Host;
 using LordeLix.IGCommon_2_48;
@@ -8,6 +7,7 @@ using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -17,41 +17,10 @@ namespace Games.Tests
     /// </summary>
     public class TemplateF3Tests
     {
-        /// <summary>The scene after its start, the welcome message dismissed.</summary>
-        static Session Start(string scene = "Template", int credit = 1000000)
-        {
-            Engine.ResetPlayerPrefs();
-            PlayerPrefs.SetInt("Config_Demo_Starting_Credit", credit);
-            IG_ReelManager.ForceValue = -1;
-            Session session = new Session(scene);
-            Run(session, "wait 3", "click MessageBox");
-            return session;
-        }
-
-        static string Run(Session session, params string[] commands)
-        {
-            StringWriter output = new StringWriter();
-            foreach (string command in commands)
-            {
-                session.Execute(command, output);
-            }
-            return output.ToString();
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
-
-        static bool Shown(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
-        }
-
         [Fact]
         public void SpinTakesTheBetAndPaysTheWinOfTheLinesItShows()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             List<int> shown = new List<int>();
             EventHandler<IG_Event_WinLinesUpdatedEventArgs> record = (sender, e) => { if (!e.DisplayAllLines) shown.Add(e.LineNumber); };
             IG_LineManager.WinLinesUpdated += record;
@@ -70,7 +39,7 @@ namespace Games.Tests
         [Fact]
         public void SpinAndBetUpAreRefusedWhenTheCreditIsShort()
         {
-            Session session = Start(credit: 5000);
+            Session session = StartTemplate(credit: 5000);
             Run(session, "click BetUp");
             Assert.Equal("You do not have enough credit for this bet.", Text("MessageBox/Panel/Message"));
 
@@ -86,7 +55,7 @@ namespace Games.Tests
         [InlineData("TemplateAnimated")]
         public void AnimatedReelSetsStopOnTheDemoResultAndPayIt(string scene)
         {
-            Session session = Start(scene);
+            Session session = StartTemplate(scene);
             // Reels 1-3 forced to "9": ten lines of 2 x 500.
             string state = Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click ForceResults", "click Spin", "wait 4", "state");
 
@@ -97,10 +66,10 @@ namespace Games.Tests
         [Fact]
         public void SpinButtonVariantsNameTheAutospinStart()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click Autospin");
 
-            Assert.True(Shown("SpinSprites/StartAuto"));
+            Assert.True(Active("SpinSprites/StartAuto"));
             Assert.Equal("Start\nAuto Spin", Text("SpinText/Active"));
             Assert.Equal("Start\nAuto Spin", Engine.Find("SpinTextPro/Label").GetComponent<TMPro.TextMeshPro>().text);
         }
@@ -108,25 +77,25 @@ namespace Games.Tests
         [Fact]
         public void BetButtonsStepTheBetAndStopAtItsLimits()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click BetUp");
             Assert.Equal("£6", Text("Bar/Bet"));
             Assert.Equal("£60", Text("Bar/TotalBet"));
 
             Run(session, "hold BetDown 20", "click BetDown");
             Assert.Equal(2, IG_BetManager.CurrentBet);
-            Assert.True(Shown("BetDown/Inactive"));
+            Assert.True(Active("BetDown/Inactive"));
             Assert.Equal("Minimum bet limit", Text("Bar/AlphaMessage"));
 
             Run(session, "hold BetUp 40");
             Assert.Equal(9500, IG_BetManager.CurrentBet);
-            Assert.True(Shown("BetUp/Inactive"));
+            Assert.True(Active("BetUp/Inactive"));
         }
 
         [Fact]
         public void BetStepsFollowTheirBands()
         {
-            Start();
+            StartTemplate();
             int[] up = { 9, 10, 37, 100, 500 };
             int[] down = { 10, 37, 100, 130, 600 };
             Assert.Equal(new[] { 10, 20, 40, 120, 600 }, up.Select(bet => Step(bet, IG_BetManager.IncreaseBet)));
@@ -143,21 +112,21 @@ namespace Games.Tests
         [Fact]
         public void LineButtonsChangeTheLinesPlayedAndShowOneLine()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click LinesDown", "wait 1.1");
             Assert.Equal(9, IG_LineManager.GetActiveWinLines());
             Assert.Equal(4500, IG_BetManager.TotalBet);
-            Assert.True(Shown("Line10/Inactive"));
+            Assert.True(Active("Line10/Inactive"));
 
             Run(session, "click Line3");
-            Assert.True(Shown("Line3/Drawn"));
-            Assert.False(Shown("Line2/Drawn"));
+            Assert.True(Active("Line3/Drawn"));
+            Assert.False(Active("Line2/Drawn"));
         }
 
         [Fact]
         public void WinsAreFoundOnlyOnTheLinesPlayed()
         {
-            Start();
+            StartTemplate();
             // Line 1 (middle row): A, Wild, A, 9, 10. Line 2 (top row): five K.
             int[][] reels = { new[] { 5, 6, 4 }, new[] { 5, 8, 4 }, new[] { 5, 6, 3 }, new[] { 5, 1, 3 }, new[] { 5, 2, 3 } };
 
@@ -172,7 +141,7 @@ namespace Games.Tests
         [Fact]
         public void ButtonsAreDeadWhileTheReelsSpin()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click ForceResults", "click Spin", "click BetUp", "click LinesDown", "click Paytable", "click Exit");
 
             Assert.Equal(GameState.SPINNING_REELS, IG_MainGame.GetCurrentState());
@@ -184,7 +153,7 @@ namespace Games.Tests
         [Fact]
         public void MaxBetSpinsOnceAtTheMaximumThenRestoresTheLastBetAndLines()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             // Gamble off and forced losses, so every spin ends on the main game.
             Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click LinesDown", "click BetDown", "click Spin", "wait 4", "click MaxBet");
             Assert.True(IG_MainGame.IsStateActive(GameState.IN_GAME_CONFIRMATION));
@@ -204,10 +173,10 @@ namespace Games.Tests
         [Fact]
         public void PaytableOpensWithItsValuesTurnsPagesAndCloses()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click Paytable", "wait 0.1");
             Assert.Equal(GameState.PAYTABLE, IG_MainGame.GetCurrentState());
-            Assert.False(Shown("Main"));
+            Assert.False(Active("Main"));
             Assert.Equal("x5 pays x200\nx4 pays x50\nx3 pays x10", Text("WinsPage/Content/A"));
 
             Run(session, "click NextPage");
@@ -218,17 +187,17 @@ namespace Games.Tests
             Engine.Press(screen);
             Engine.Set(typeof(Input), "mousePosition", new Vector3(1000f, 0f, 0f));
             Engine.Release(screen);
-            Assert.True(Shown("WinsPage/Content"));
+            Assert.True(Active("WinsPage/Content"));
 
             Run(session, "click ClosePaytable");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
-            Assert.True(Shown("Main"));
+            Assert.True(Active("Main"));
         }
 
         [Fact]
         public void MessagesQueueAndGoOnATouchWhileHintsCycle()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             IG_MessageBoxManager.NewMessageBox("First", "One", "First message");
             IG_MessageBoxManager.NewPresetMessageBox("NotEnoughCreditMessageLines");
             Assert.Equal("First message", Text("MessageBox/Panel/Message"));
@@ -236,7 +205,7 @@ namespace Games.Tests
             Run(session, "click MessageBox");
             Assert.Equal("You do not have enough credit to play more lines.", Text("MessageBox/Panel/Message"));
             Run(session, "click MessageBox");
-            Assert.False(Shown("MessageBox/Panel"));
+            Assert.False(Active("MessageBox/Panel"));
 
             HashSet<string> hints = new HashSet<string>();
             for (int i = 0; i < 30; i++)
@@ -251,7 +220,7 @@ namespace Games.Tests
         [Fact]
         public void ExitAsksThenStaysOrLeavesForTheLobby()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click Exit");
             Assert.Equal(GameState.EXIT_GAME, IG_MainGame.GetCurrentState());
             Assert.Equal("Are you sure you want to leave?", Text("ExitPanel/Text"));
@@ -267,14 +236,14 @@ namespace Games.Tests
         [Fact]
         public void MuteTogglesTheSettingAndTheMasterVolume()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             AudioMixer mixer = Engine.Get<AudioMixerGroup>(IGB_SoundManager.instance, "_masterChannel").audioMixer;
             float volume;
 
             Run(session, "click Mute");
             Assert.Equal(1, PlayerPrefs.GetInt("soundMuted"));
             Assert.True(mixer.GetFloat("Volume", out volume) && volume == -80f);
-            Assert.True(Shown("Mute/SoundOff"));
+            Assert.True(Active("Mute/SoundOff"));
 
             Run(session, "click Mute");
             Assert.False(IG_MainGame.Mute);
@@ -285,7 +254,7 @@ namespace Games.Tests
         public void ClocksShowTheTimeAndCreditsTheCurrencySign()
         {
             DateTime before = DateTime.Now;
-            Start();
+            StartTemplate();
             string[] times = { before.ToString("HH:mm"), DateTime.Now.ToString("HH:mm") };
 
             Assert.Contains(Text("Bar/Clock"), times);
@@ -298,24 +267,24 @@ namespace Games.Tests
         [Fact]
         public void FeatureInfoShowsOnTheButtonAndHidesOnATouch()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             // A forced win of 30 x the line bet starts the gamble, which shows its instructions once.
             Run(session, "click ForceResults", "click ForceResults", "click ForceResults", "click Spin", "wait 4", "click GambleInfo");
-            Assert.False(Shown("GambleInfo/Page"));
+            Assert.False(Active("GambleInfo/Page"));
 
             Run(session, "click GambleInfoButton");
-            Assert.True(Shown("GambleInfo/Page"));
+            Assert.True(Active("GambleInfo/Page"));
             Assert.True(IG_MainGame.IsStateActive(GameState.GAMBLE_SPINNING));
 
             Run(session, "click GambleInfo");
-            Assert.False(Shown("GambleInfo/Page"));
+            Assert.False(Active("GambleInfo/Page"));
             Assert.False(IG_MainGame.IsStateActive(GameState.GAMBLE_SPINNING));
         }
 
         [Fact]
         public void IdleAnimationsStartAfterTheIdleTimeAndStopOnInput()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Animator idle = Engine.Find("IdleCharacter").GetComponent<Animator>();
 
             Assert.Contains("idle: SPIN_FLASH, BUTTON_FLASH", Run(session, "wait 16", "state"));

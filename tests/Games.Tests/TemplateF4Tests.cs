@@ -7,6 +7,7 @@ using LordeLix.IGCommon_2_48;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -18,63 +19,26 @@ namespace Games.Tests
     /// </summary>
     public class TemplateF4Tests
     {
-        /// <summary>The scene after its start, the welcome message dismissed.</summary>
-        static Session Start(string scene = "Template", int credit = 1000000)
-        {
-            Engine.ResetPlayerPrefs();
-            PlayerPrefs.SetInt("Config_Demo_Starting_Credit", credit);
-            IG_ReelManager.ForceValue = -1;
-            Session session = new Session(scene);
-            Run(session, "wait 3", "click MessageBox");
-            return session;
-        }
-
-        static string Run(Session session, params string[] commands)
-        {
-            StringWriter output = new StringWriter();
-            foreach (string command in commands)
-            {
-                session.Execute(command, output);
-            }
-            return output.ToString();
-        }
-
         static string Force(Session session, int clicks)
         {
-            return Run(session, Enumerable.Repeat("click ForceResults", clicks).ToArray());
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
-
-        static bool Shown(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
-        }
-
-        static void Seed(ulong seed)
-        {
-            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(seed));
-            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
+            return Run(session, Clicks("ForceResults", clicks));
         }
 
         [Fact]
         public void AutospinPanelStartsCountsDownAndStops()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Force(session, 1);
             Run(session, "click Autospin");
             Assert.True(IG_MainGame.IsStateActive(GameState.AUTOPLAY_PANEL));
-            Assert.True(Shown("AutospinContent"));
+            Assert.True(Active("AutospinContent"));
             Run(session, "click StartAutospin");
             Assert.Equal("Please set your Auto Spin limits before starting Auto Spin.", Text("MessageBox/Panel/Message"));
 
             // Five forced losses, then autospin ends by itself.
             Run(session, "click MessageBox", "click LossUp", "click Spins5", "click StartAutospin");
             Assert.True(IG_MainGame.IsStateActive(GameState.AUTOPLAY));
-            Assert.False(Shown("AutospinContent"));
+            Assert.False(Active("AutospinContent"));
             Run(session, "wait 30");
             Assert.False(IG_MainGame.IsStateActive(GameState.AUTOPLAY));
             Assert.Equal(1000000 - 5 * 5000, IG_CreditManager.Credit);
@@ -99,7 +63,7 @@ namespace Games.Tests
         [InlineData(12000, 1, "", "Auto Spin has stopped: not enough credit for the next spin.", 2000)]
         public void AutospinStopsAtItsLimits(int credit, int force, string limit, string message, int creditLeft)
         {
-            Session session = Start(credit: credit);
+            Session session = StartTemplate(credit: credit);
             Force(session, force);
             Run(session, "click GambleAmount", "click GambleNone", "click Autospin", "click LossUp", "click Spins10");
             if (limit == "WinDown")
@@ -125,10 +89,10 @@ namespace Games.Tests
         [Fact]
         public void DebugSpinCountGivesCreditForExactlyItsSpinsAndCancelResetsIt()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Force(session, 1);
             Run(session, "click Autospin", "click DebugSpins");
-            Assert.True(Shown("DebugSpinPanel"));
+            Assert.True(Active("DebugSpinPanel"));
             Engine.Find("DebugSpinPanel/SpinCount").GetComponent<UnityEngine.UI.InputField>().text = "3";
             Run(session, "click Accept");
             Assert.Equal(15000, IG_CreditManager.Credit);
@@ -138,7 +102,7 @@ namespace Games.Tests
             Assert.Equal(0, IG_CreditManager.Credit);
             Assert.False(IG_MainGame.IsStateActive(GameState.AUTOPLAY));
             Run(session, "click Autospin", "click DebugSpins", "click PreventMinigames", "click DebugSpinsCancel");
-            Assert.False(Shown("DebugSpinPanel"));
+            Assert.False(Active("DebugSpinPanel"));
             Assert.False(Engine.Find("DebugSpinPanel/PreventMinigames").GetComponent<UnityEngine.UI.Toggle>().isOn);
             Assert.Equal("x99", Text("AutospinCount"));
         }
@@ -146,7 +110,7 @@ namespace Games.Tests
         [Fact]
         public void FreeSpinsArePlayedWithoutTheBetAndCleared()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             // Three scatters on each of the 10 lines: 5 free spins and 2 x the line bet a line.
             Run(session, "click GambleAmount", "click GambleNone");
             Force(session, 8);
@@ -154,7 +118,7 @@ namespace Games.Tests
             Assert.Contains("states: MAIN_GAME, FREE_SPIN (current FREE_SPIN)", state);
             Assert.Contains("free spins: 50", state);
             Assert.Contains("credit: " + (1000000 - 5000 + 10000), state);
-            Assert.True(Shown("ClearFreeSpins"));
+            Assert.True(Active("ClearFreeSpins"));
             Assert.Equal("None", Text("SelectedThreshold"));
 
             Force(session, 8);
@@ -165,7 +129,7 @@ namespace Games.Tests
             Run(session, "click ClearFreeSpins");
             Assert.False(IG_MainGame.IsStateActive(GameState.FREE_SPIN));
             Assert.Equal(0, IG_FreeSpinManager.FreeSpins);
-            Assert.False(Shown("ClearFreeSpins"));
+            Assert.False(Active("ClearFreeSpins"));
             Run(session, "click Spin", "wait 4");
             Assert.Equal(1000000, IG_CreditManager.Credit);
         }
@@ -173,7 +137,7 @@ namespace Games.Tests
         [Fact]
         public void FreeSpinsCountDownToTheMainGameAndAreCappedAt255()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Force(session, 1);
             List<int> counts = new List<int>();
             EventHandler<IG_Event_FreeSpinChangedArgs> record = (sender, e) => counts.Add(e.FreeSpins);
@@ -196,11 +160,11 @@ namespace Games.Tests
         [Fact]
         public void WinOverTheThresholdIsGambledOrCollected()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click GambleAmount");
-            Assert.True(Shown("GambleMenu"));
+            Assert.True(Active("GambleMenu"));
             Run(session, "click GambleAbove2");
-            Assert.False(Shown("GambleMenu"));
+            Assert.False(Active("GambleMenu"));
             Assert.Equal(IG_CreditManager.FormatCurrency(10 * 500), Text("SelectedThreshold"));
 
             // "A" on reels 1-3 pays 10 x the line bet on each of the 10 lines: a stake of 50000.
@@ -208,21 +172,21 @@ namespace Games.Tests
             string state = Run(session, "click Spin", "wait 4", "click GambleInfo", "state");
             Assert.Contains("states: MAIN_GAME, GAMBLE (current GAMBLE)", state);
             Assert.Contains("credit: 995000", state);
-            Assert.True(Shown("Gamble") && !Shown("Main"));
+            Assert.True(Active("Gamble") && !Active("Main"));
             Assert.Equal("Stake: " + IG_CreditManager.FormatCurrency(50000), Text("Gamble/Stake"));
 
             Run(session, "click Multiplier1", "click ForceWin", "wait 1.6");
             Assert.Equal("Projected Win: " + IG_CreditManager.FormatCurrency(100000), Text("Gamble/ProjectedWin"));
             Assert.Equal(1095000, IG_CreditManager.Credit);
             Run(session, "wait 2.5");
-            Assert.True(Shown("Main") && !Shown("Gamble"));
+            Assert.True(Active("Main") && !Active("Gamble"));
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
 
             Run(session, "click Spin", "wait 4", "click GambleInfo", "click Multiplier3", "click ForceLoss", "wait 4");
             Assert.Equal(1090000, IG_CreditManager.Credit);
 
             Run(session, "click Spin", "wait 4", "click GambleInfo", "click Collect");
-            Assert.True(Shown("CollectConfirmation") && !Shown("Gamble"));
+            Assert.True(Active("CollectConfirmation") && !Active("Gamble"));
             Run(session, "click CancelCollect", "click Collect", "click ConfirmCollect", "wait 1.6");
             Assert.Equal(1090000 - 5000 + 50000, IG_CreditManager.Credit);
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
@@ -231,7 +195,7 @@ namespace Games.Tests
         [Fact]
         public void GambleSpinWinsWithTheManagersOddsAndPaysTheStakeTimesTheMultiplier()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Force(session, 7);
             Run(session, "click Spin", "wait 4", "click GambleInfo");
             Assert.Equal(5f, IG_GambleManager.GambleHouseEdge);
@@ -257,16 +221,16 @@ namespace Games.Tests
         [Fact]
         public void TriggerGambleLightsTheGambleButtonOrPaysTheStakeOnTheNextSpin()
         {
-            Session session = Start("TemplateTriggerGamble");
+            Session session = StartTemplate("TemplateTriggerGamble");
             Force(session, 7);
             Run(session, "click Spin", "wait 4");
-            Assert.True(Shown("GambleButton"));
+            Assert.True(Active("GambleButton"));
             Assert.Equal("Gamble\n" + IG_CreditManager.FormatCurrency(50000), Text("GambleButton/Active/Label"));
             Assert.Equal(995000, IG_CreditManager.Credit);
 
             Run(session, "click GambleButton", "wait 0.1", "click GambleInfo");
             Assert.Equal(1, IGB_GameStageHandler.CurrentStage);
-            Assert.False(Shown("GambleButton"));
+            Assert.False(Active("GambleButton"));
             Run(session, "click Collect", "click ConfirmCollect", "wait 1.6");
             Assert.Equal(1045000, IG_CreditManager.Credit);
 
@@ -285,11 +249,11 @@ namespace Games.Tests
         [InlineData(14, 2, "", "Basket")]
         public void MinigamePlaysToItsEndAndItsWinIsCredited(int force, int number, string info, string button)
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Force(session, force);
             Run(session, "click Spin", "wait 4");
             Assert.Equal(number + 1, IGB_GameStageHandler.CurrentStage);
-            Assert.True(Shown("MiniGame" + number) && !Shown("Main"));
+            Assert.True(Active("MiniGame" + number) && !Active("Main"));
             if (info != "")
             {
                 Run(session, "click " + info);
@@ -303,14 +267,14 @@ namespace Games.Tests
             int won = IGB_GameStageHandler.GetAmountWonOnFeature();
             Assert.True(won > 0);
             Assert.Equal(995000 + won, IG_CreditManager.Credit);
-            Assert.True(Shown("Main") && !Shown("MiniGame" + number));
+            Assert.True(Active("Main") && !Active("MiniGame" + number));
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
         }
 
         [Fact]
         public void MinigameDataIsWrittenAndReadThroughTheMinigameClient()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Force(session, 13);
             Run(session, "click Spin", "wait 4", "click TrailInfo");
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 0, -1, -2 }, IG_MiniGameClient.GetData<int[]>("GameTemplate_Trail_Multipliers"));
@@ -340,27 +304,27 @@ namespace Games.Tests
         [InlineData(10, "LargeWin")]
         public void BigWinBannerFollowsTheWinAsAMultipleOfTheTotalBet(int force, string banner)
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click GambleAmount", "click GambleNone");
             Force(session, force);
             Run(session, "click Spin", "wait 3");
             Assert.True(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
-            Assert.Equal(new[] { banner }, new[] { "AnyWin", "SmallWin", "MediumWin", "LargeWin" }.Where(b => Shown("BigWins/" + b)));
+            Assert.Equal(new[] { banner }, new[] { "AnyWin", "SmallWin", "MediumWin", "LargeWin" }.Where(b => Active("BigWins/" + b)));
             Assert.Equal(IG_CreditManager.FormatCurrency(IG_LastWinData.totalWin), Text("BigWins/" + banner + "/Text"));
         }
 
         [Fact]
         public void BigWinPausesAutospinUntilDismissed()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Run(session, "click GambleAmount", "click GambleNone");
             Force(session, 7);
             Run(session, "click Autospin", "click LossUp", "click Spins5", "click StartAutospin", "wait 3");
-            Assert.True(Shown("BigWins/MediumWin"));
+            Assert.True(Active("BigWins/MediumWin"));
             Assert.True(IG_AutospinManager.AutospinPaused);
 
             Run(session, "click MediumWin", "wait 1.1");
-            Assert.False(Shown("BigWins/MediumWin"));
+            Assert.False(Active("BigWins/MediumWin"));
             Assert.False(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
             Assert.False(IG_AutospinManager.AutospinPaused);
             Assert.True(IG_MainGame.IsStateActive(GameState.SPINNING_REELS));
@@ -369,7 +333,7 @@ namespace Games.Tests
         [Fact]
         public void BigWinsManagerRequestsTheHighestTierReachedAndResumesOnItsCallback()
         {
-            Start();
+            StartTemplate();
             IGB_BigWinsManager manager = new GameObject("BigWinsManager").AddComponent<IGB_BigWinsManager>();
             manager.Initialize(File.ReadAllText(Path.Combine(Path.GetDirectoryName(Application.streamingAssetsPath), "IGCommon_2_48", "Data", "Main.yaml")));
             List<IG_Event_RequestPlayBigWin> requests = new List<IG_Event_RequestPlayBigWin>();
@@ -402,7 +366,7 @@ namespace Games.Tests
         [Fact]
         public void ForceResultsAndPreventMinigamesShapeTheDemoReels()
         {
-            Session session = Start();
+            Session session = StartTemplate();
             Force(session, 1);
             Assert.Equal("Force\nLoss", Text("ForceResults/Active"));
             Assert.Contains("last win: 0", Run(session, "click Spin", "wait 4", "state"));

@@ -1,15 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using Backend;
 using Host;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -26,30 +24,18 @@ namespace Games.Tests
         public TemplateF5Tests()
         {
             Application.productName = "Template";
-            RemoveFiles();
+            RemoveDownloads();
             Engine.ResetPlayerPrefs();
             LORVARENNetworker.busy = false;
             IG_ReelManager.ForceValue = -1;
-            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
-            _server = Server.Start(port, _data, 1);
+            _server = Server.Start(FreePort(), _data, 1);
         }
 
         public void Dispose()
         {
             _server.Stop();
             IG_LobbyWeb.LobbyAddress.quickDepositURL = string.Empty;
-            RemoveFiles();
-        }
-
-        static void RemoveFiles()
-        {
-            foreach (string file in new[] { "NewYAML.yaml", "NewYAMLExtra.yaml", "Multipliers.yaml" })
-            {
-                File.Delete(Path.Combine(Application.persistentDataPath, file));
-            }
+            RemoveDownloads();
         }
 
         Player Player { get { return _server.Game.Players[""]; } }
@@ -58,17 +44,9 @@ namespace Games.Tests
         Session Start(string scene = "Template", bool live = true, int credit = 1000000)
         {
             PlayerPrefs.SetInt("Config_Demo_Starting_Credit", credit);
-            Session session = new Session(scene, live ? _server.Url : null);
+            Session session = Build(scene, live ? _server.Url : null);
             Run(session, live ? new[] { "wait 1", "click MessageBox", "click MessageBox" } : new[] { "wait 3", "click MessageBox" });
             return session;
-        }
-
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
         }
 
         static bool Shown(string path)

@@ -1,0 +1,105 @@
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Host;
+using LordeLix.IGCommon_2_48;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Games.Tests
+{
+    /// <summary>
+    /// What the scene tests share: a scene as the host builds it, with nothing forced and a seeded
+    /// IG_Random, the host's commands, and the texts and objects the tests read.
+    /// </summary>
+    static class ScenePlay
+    {
+        /// <summary>
+        /// Builds the scene (live with a server) with nothing forced: a force button's start sets
+        /// its own reel count. IG_Random is seeded after the build, since the main game's start
+        /// seeds it from the clock.
+        /// </summary>
+        public static Session Build(string scene, string server = null)
+        {
+            IG_ReelManager.ForceAmount = 5;
+            Session session = new Session(scene, server);
+            IG_ReelManager.ForceValue = -1;
+            Seed(7);
+            return session;
+        }
+
+        /// <summary>The scene built with fresh PlayerPrefs, after the welcome box is closed, then the commands.</summary>
+        public static Session Start(string scene, params string[] commands)
+        {
+            Engine.ResetPlayerPrefs();
+            Session session = Build(scene);
+            Run(session, "click MessageBox", "wait 1");
+            Run(session, commands);
+            return session;
+        }
+
+        /// <summary>A Template scene after its start with the demo's starting credit, the welcome message dismissed.</summary>
+        public static Session StartTemplate(string scene = "Template", int credit = 1000000)
+        {
+            Engine.ResetPlayerPrefs();
+            PlayerPrefs.SetInt("Config_Demo_Starting_Credit", credit);
+            Session session = Build(scene);
+            Run(session, "wait 3", "click MessageBox");
+            return session;
+        }
+
+        /// <summary>IG_Random from the seed: the same seed, the same outcomes.</summary>
+        public static void Seed(ulong seed)
+        {
+            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(seed));
+            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
+        }
+
+        /// <summary>Carries out the commands; returns what they printed.</summary>
+        public static string Run(Session session, params string[] commands)
+        {
+            StringWriter output = new StringWriter();
+            foreach (string command in commands)
+            {
+                session.Execute(command, output);
+            }
+            return output.ToString();
+        }
+
+        /// <summary>The command that clicks the object, count times.</summary>
+        public static string[] Clicks(string path, int count)
+        {
+            return Enumerable.Repeat("click " + path, count).ToArray();
+        }
+
+        public static string Text(string path)
+        {
+            return Engine.Find(path).GetComponent<TextMesh>().text;
+        }
+
+        public static bool Active(string path)
+        {
+            return Engine.Find(path).activeInHierarchy;
+        }
+
+        /// <summary>Removes the files a live game downloads (its YAML and multipliers).</summary>
+        public static void RemoveDownloads()
+        {
+            foreach (string file in new[] { "NewYAML.yaml", "NewYAMLExtra.yaml", "Multipliers.yaml" })
+            {
+                File.Delete(Path.Combine(Application.persistentDataPath, file));
+            }
+        }
+
+        /// <summary>A free loopback port for the backend stand-in.</summary>
+        public static int FreePort()
+        {
+            TcpListener free = new TcpListener(IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
+        }
+    }
+}
