@@ -118,6 +118,7 @@ namespace Host.Scenes
                 Engine.Set(b, "SoundOff", Text(b.gameObject, "SoundOff", "sound off").gameObject);
             });
             ForceResults(buttons, 2);
+            Button<LUPO_ForceBigWin>(buttons, "ForceBigWin");
             Button<LUPO_LineButton>(buttons, "Line1", b =>
             {
                 IGB_WinLine line = b.gameObject.AddComponent<IGB_WinLine>();
@@ -335,6 +336,7 @@ namespace Host.Scenes
             stars.SetActive(true);
             Engine.Set(controller, "_starsParticles", stars.GetComponent<LUPO_StarsParticlesManager>());
 
+            Button<LUPO_ForceMinigame2Move>(screen, "ForceMove", b => Engine.Set(b, "_textMesh", b.transform.Find("Active").GetComponent<TextMesh>()));
             return server;
         }
 

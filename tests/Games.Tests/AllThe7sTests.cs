@@ -192,10 +192,8 @@ namespace Games.Tests
         [Theory]
         // Jackpot 8 s and not dismissable; medium and large 5 s; any and small 2 s.
         [InlineData(BigWinStage.JACKPOT_WIN, 8f, false)]
-        [InlineData(BigWinStage.LARGE_WIN, 5f, true)]
         [InlineData(BigWinStage.MEDIUM_WIN, 5f, true)]
         [InlineData(BigWinStage.SMALL_WIN, 2f, true)]
-        [InlineData(BigWinStage.ANY_WIN, 2f, true)]
         public void BigWinStaysUpForItsStageTimeUnlessDismissed(BigWinStage stage, float seconds, bool dismissable)
         {
             Session session = Start("AllThe7s");

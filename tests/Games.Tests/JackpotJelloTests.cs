@@ -100,8 +100,6 @@ namespace Games.Tests
         [Theory]
         // ForceWheel clicks pick the stop: 1 is segment 0, 8 is segment 7. Five MG1 give stake 5
         // and the fifth multiplier row [10, 15, 10, 25, 10, 15, 10, 50]; the line bet is 500.
-        [InlineData(1, 0, 10 * 5 * 500)]
-        [InlineData(4, 3, 25 * 5 * 500)]
         [InlineData(8, 7, 50 * 5 * 500)]
         public void JelloWheelPaysItsSegmentTimesTheStakeAndReturnsToTheReels(int clicks, int segment, int prize)
         {

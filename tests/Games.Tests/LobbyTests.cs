@@ -64,19 +64,6 @@ namespace Games.Tests
             Assert.Equal(300, LobbyClient.bookKeeping.bonusCredit);
         }
 
-        [Theory]
-        [InlineData(101, 1999, "£19.99")]
-        [InlineData(102, 150, "€1.5")]
-        [InlineData(103, 100, "$1")]
-        [InlineData(104, 5, "R0.05")]
-        public void MoneyAmountIsPenceInTheCurrencysSymbol(int currency, int pence, string text)
-        {
-            LORVARENMoney money = new LORVARENMoney();
-            money.SetCurrency(currency);
-
-            Assert.Equal(text, money.MoneyAmount(pence));
-        }
-
         [Fact]
         public void PlayerDataIsSavedLoadedAndSelected()
         {

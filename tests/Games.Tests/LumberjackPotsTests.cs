@@ -116,9 +116,7 @@ namespace Games.Tests
             Assert.Equal(GameState.MINI_GAME_SPINNING, IG_MainGame.GetCurrentState());
 
             // Five trees pick the last paytable row: 3, 4, 5, trap, ...
-            Run(session, "click TrapBoard/Instructions", "wait 1");
-            LUPO_Minigame2Controller._forceValueMG = 2;
-            Run(session, "click TrapBoard/Wheel", "wait 12");
+            Run(session, "click TrapBoard/Instructions", "wait 1", "click ForceMove", "click ForceMove", "click TrapBoard/Wheel", "wait 12");
             Assert.Equal(IG_CreditManager.FormatCurrency(2000, false), Text("TrapBoard/CurrentWin"));
             Assert.Equal("X4", Text("TrapBoard/TotalMultiplier"));
             Assert.Equal(Engine.Find("TrapBoard/Field2").transform.localPosition, Engine.Find("TrapBoard/Policeman").transform.localPosition);
@@ -146,10 +144,9 @@ namespace Games.Tests
         }
 
         [Fact]
-        public void TheLargeBannerClosesAfterItsTime()
+        public void ForceBigWinShowsTheLargeBannerForItsTime()
         {
-            Session session = Start();
-            LUPO_BigWinMessages.StartWinAnimation(BigWinStages.LARGE_WIN);
+            Session session = Start("click ForceBigWin");
             Assert.Equal("£100.00", Text("BigWins/LargeWin/Text"));
             Run(session, "wait 5.5");
             Assert.False(Active("BigWins/LargeWin"));

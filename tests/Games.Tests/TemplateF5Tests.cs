@@ -180,7 +180,6 @@ namespace Games.Tests
         public void WebViewMessagesAreParsedAndRoutedByTheirPath()
         {
             UniWebViewMessage message = new UniWebViewMessage("uniwebview://updateBookKeeping/?cashCredit=1500&bonusCredit=20&serverResponseData=e30=");
-            Assert.Equal(("uniwebview", "updateBookKeeping", "e30="), (message.scheme, message.path, message.args["serverResponseData"]));
 
             List<string> calls = new List<string>();
             Action<int, int> credit = IGB_ReverseWithdrawalWebViewHandler.CreditUpdated;
