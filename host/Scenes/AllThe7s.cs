@@ -78,8 +78,7 @@ namespace Host.Scenes
             Paytable(buttons, main);
 
             // All The 7s has no stage handler of its own: the framework's shows the main screen.
-            GameObject stageObject = new GameObject("StageHandler");
-            stageObject.SetActive(false);
+            GameObject stageObject = Child(null, "StageHandler", false);
             Engine.Set(stageObject.AddComponent<Example_GameStageHandler>(), "_mainScreen", main);
             stageObject.SetActive(true);
 
@@ -89,8 +88,7 @@ namespace Host.Scenes
             ForceResults(debug, 0);
             if (!legacy)
             {
-                GameObject holder = Child(debug, "ForceWins");
-                holder.SetActive(false);
+                GameObject holder = Child(debug, "ForceWins", false);
                 for (int stage = 0; stage < Stages.Length; stage++)
                 {
                     BigWinStage value = (BigWinStage)stage;
@@ -163,8 +161,7 @@ namespace Host.Scenes
         /// </summary>
         static void LegacyBigWins(List<AudioClip> symbolSounds)
         {
-            GameObject bigWins = new GameObject("BigWins");
-            bigWins.SetActive(false);
+            GameObject bigWins = Child(null, "BigWins", false);
             AT7_BigWinListener listener = bigWins.AddComponent<AT7_BigWinListener>();
             Camera camera = Child(bigWins, "BigWinCamera").AddComponent<Camera>();
             camera.enabled = false;
@@ -180,7 +177,7 @@ namespace Host.Scenes
         /// </summary>
         static void Autospin(GameObject buttons)
         {
-            IGB_AutospinPanel panel = Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton>(buttons, false, false);
+            IGB_AutospinPanel panel = Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton, IGB_AutospinSelectButton>(buttons, false, false);
             GameObject content = Engine.Get<GameObject>(panel, "_autoPlayPanel");
             panel.gameObject.SetActive(true);
             AT7_AutoSpinPanelButton close = Button<AT7_AutoSpinPanelButton>(content, "CloseAutoSpin", b => b._isOpenButton = false);
@@ -195,8 +192,7 @@ namespace Host.Scenes
         /// <summary>Exit: the button and the bouncing stay/leave panel it opens.</summary>
         static void Exit(GameObject buttons)
         {
-            GameObject panel = Child(buttons, "ExitPanel");
-            panel.SetActive(false);
+            GameObject panel = Child(buttons, "ExitPanel", false);
             Animator bounce = panel.AddComponent<Animator>();
             AnimatorSetup.State(bounce, "Idle", 1f);
             AnimatorSetup.State(bounce, "PanelBounce", 0.5f);
@@ -222,8 +218,7 @@ namespace Host.Scenes
         /// <summary>The paytable screen (AT7_PayTable, one page), the way in and the AT7 way out.</summary>
         static void Paytable(GameObject buttons, GameObject main)
         {
-            GameObject screen = new GameObject("PaytableScreen");
-            screen.SetActive(false);
+            GameObject screen = Child(null, "PaytableScreen", false);
             AT7_PayTable paytable = screen.AddComponent<AT7_PayTable>();
             GameObject pageObject = Child(screen, "WinsPage");
             IGB_Page page = pageObject.AddComponent<IGB_Page>();

@@ -45,13 +45,11 @@ namespace Host.Scenes
             // Prefabs live under an inactive root: they never wake, their copies do. A bird is a
             // sprite with its name and the animator its crush, flight and landing states drive.
             GameObject prefabs = Prefabs();
-            List<GameObject> symbols = new List<GameObject>();
-            foreach (string name in SymbolNames)
+            List<GameObject> symbols = Symbols(prefabs, SymbolNames);
+            foreach (GameObject symbol in symbols)
             {
-                GameObject symbol = Text(prefabs, "Symbol " + name, name).gameObject;
                 symbol.AddComponent<SpriteRenderer>();
                 Engine.Set(symbol.AddComponent<BOAW_Symbol>(), "_symbolAnimator", symbol.AddComponent<Animator>());
-                symbols.Add(symbol);
             }
 
             MessageBox<IGB_MessageBox>(new GameObject("MessageBox"));
@@ -90,9 +88,7 @@ namespace Host.Scenes
 
             GameObject stageObject = Child(null, "StageHandler", false);
             BOAW_GameStageHandler stageHandler = stageObject.AddComponent<BOAW_GameStageHandler>();
-            Engine.Set(stageHandler, "_mainScreen", main);
-            Engine.Set(stageHandler, "_miniGameScreens", new[] { picker, lapper });
-            Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
+            Screens(stageHandler, main, picker, lapper);
             stageObject.SetActive(true);
             // Live play reads the lap layouts from the resume reply; demo reads them from the mini-game YAML.
             new GameObject("WheelStructure").AddComponent<BOAW_LoadWheelStructureData>();
@@ -342,12 +338,12 @@ namespace Host.Scenes
                 GameObject icon = Child(space, "Icon");
                 active.Add(icon.AddComponent<SpriteRenderer>());
                 pulses.Add(icon.AddComponent<Animator>());
-                win.Add(Child(space, "WinIcon").AddComponent<SpriteRenderer>());
+                win.Add(Sprite(space, "WinIcon"));
                 GameObject prize = Child(space, "Prize");
                 Text(prize, "Text", "");
                 prize.AddComponent<BOAW_MiniGame2SpotPrize>();
-                Child(colours, "Segment" + i).AddComponent<SpriteRenderer>();
-                Child(highlights, "Highlight" + i).AddComponent<SpriteRenderer>();
+                Sprite(colours, "Segment" + i);
+                Sprite(highlights, "Highlight" + i);
             }
             BOAW_MiniGame2Lap lapComponent = lap.AddComponent<BOAW_MiniGame2Lap>();
             Engine.Set(lapComponent, "_activeSprites", active);

@@ -1,14 +1,13 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
+using System.Linq;
 using System.Reflection;
 using LordeLix.GulliversReels;
 using LordeLix.GulliversReels.DevTools;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
-using UnityEngine.Audio;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -33,56 +32,25 @@ namespace Host.Scenes
             new[] { 0, 0, 1, 2, 2 }, new[] { 2, 2, 1, 0, 0 }, new[] { 1, 0, 0, 0, 1 }, new[] { 1, 2, 2, 2, 1 }, new[] { 0, 1, 1, 1, 0 },
         };
 
-        static readonly List<MixedAudioClip> Clips = new List<MixedAudioClip>();
-
         public static void Build(Session session)
         {
+            Roots.Clear();
             Clips.Clear();
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            new GameObject("LobbyClient").AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("GulliversReels", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            Platform(session, "GulliversReels");
 
             new GameObject("Camera").AddComponent<Camera>();
-            GameObject soundObject = Root("SoundManager");
-            IGB_SoundManager sound = soundObject.AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
-            Splash();
-
-            // Prefabs live under an inactive root: they never wake, their copies do.
-            GameObject prefabs = Root("Prefabs");
-            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", canvasObjects);
-
-            GameObject messageBox = Root("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            IGB_MessageBox box = messageBox.AddComponent<IGB_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            messagePanel.SetActive(false);
+            IGB_SoundManager sound = SoundManager(Root("SoundManager"), out _);
+            Splash<SplashLoader>().gameObject.SetActive(true);
+            GameObject prefabs = Prefabs();
+            MessageBox<IGB_MessageBox>(Root("MessageBox"));
 
             GameObject main = Root("Main");
-            GameObject splatAGuard = Root("SplatAGuard");
-            List<GameObject> places;
-            GulliversReelSet reelSet = Reels(main, prefabs, out places);
+            GameObject splatAGuard = Root("SplatAGuard", false);
+            List<GameObject> places = new List<GameObject>();
+            GulliversReelSet reelSet = Reels(main, prefabs, places);
             WinLines(main, places);
             Gulliver(main);
-
-            // The bar shown over every screen: credit, bet and the alpha messages.
-            GameObject bar = Root("Bar");
-            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
-            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
-            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
-            Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+            Bar(Root("Bar"));
 
             GameObject buttons = Child(main, "Buttons");
             Button<SpinButton>(buttons, "Spin", b =>
@@ -106,9 +74,8 @@ namespace Host.Scenes
             Engine.Set(flash, "_upState", Text(deposit, "Up", "Deposit"));
             Engine.Set(flash, "_downState", Text(deposit, "Down", "Deposit (down)"));
 
-            GameObject bigWins = BigWins();
-            GameObject idle = Root("IdleManager");
-            idle.AddComponent<IGB_IdleManager>();
+            BigWins();
+            Root("IdleManager").AddComponent<IGB_IdleManager>();
 
             // The curtain covers both screen swaps, so it sits outside both screens.
             GameObject curtainObject = Root("Curtain");
@@ -117,7 +84,7 @@ namespace Host.Scenes
             List<Renderer> dust = new List<Renderer>();
             for (int i = 0; i < 3; i++)
             {
-                dust.Add(Child(clouds, "Cloud" + (i + 1)).AddComponent<SpriteRenderer>());
+                dust.Add(Sprite(clouds, "Cloud" + (i + 1)));
             }
             Engine.Set(curtain, "_container", clouds);
             Engine.Set(curtain, "_dustParticles", dust);
@@ -126,11 +93,8 @@ namespace Host.Scenes
 
             SplatAGuard(splatAGuard, prefabs);
 
-            GameObject stageObject = Root("StageHandler");
-            GameStageHandler stageHandler = stageObject.AddComponent<GameStageHandler>();
-            Engine.Set(stageHandler, "_mainScreen", main);
-            Engine.Set(stageHandler, "_miniGameScreens", new[] { splatAGuard });
-            Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED });
+            GameStageHandler stageHandler = Root("StageHandler").AddComponent<GameStageHandler>();
+            Screens(stageHandler, main, splatAGuard);
             Engine.Set(stageHandler, "_curtain", curtain);
 
             // Every clip the scene gave out, so the sound manager plays and stops them by clip and name.
@@ -139,80 +103,34 @@ namespace Host.Scenes
                 Clip(name);
             }
             Engine.Set(sound, "_audioClips", Clips);
-
-            foreach (GameObject root in new[] { soundObject, messageBox, main, bar, bigWins, idle, curtainObject, stageObject })
-            {
-                root.SetActive(true);
-            }
+            WakeRoots();
 
             // The main game: its Start, on the first frame, reads everything above.
-            GameObject mainGameObject = Root("MainGame");
-            IG_MainGame mainGame = mainGameObject.AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "Gulliver's Reels");
+            IG_MainGame mainGame = MainGame(Root("MainGame", false), "GulliversReels", "Gulliver's Reels");
             Engine.Set(mainGame, "_debugMode", true);
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
             Engine.Set(mainGame, "_mainReels", reelSet);
-            mainGameObject.SetActive(true);
+            mainGame.gameObject.SetActive(true);
 
             // The dev tools ask the main game for its debug mode as they wake.
             Dev(main);
         }
 
-        /// <summary>The splash image, loaded from StreamingAssets/SplashScreen.jpg.</summary>
-        static void Splash()
+        /// <summary>5 procedural reels of 3 symbol places (put in places), each place playing its symbol's win sound.</summary>
+        static GulliversReelSet Reels(GameObject main, GameObject prefabs, List<GameObject> places)
         {
-            GameObject root = new GameObject("SplashCanvas");
-            root.AddComponent<Canvas>();
-            Image image = Child(root, "SplashImage").AddComponent<Image>();
-            GameObject loader = Root("SplashLoader");
-            SplashLoader splash = loader.AddComponent<SplashLoader>();
-            Engine.Set(splash, "_splashImage", image);
-            Engine.Set(splash, "_rootObject", root);
-            loader.SetActive(true);
-        }
-
-        /// <summary>5 procedural reels of 3 symbol places, each place playing its symbol's win sound.</summary>
-        static GulliversReelSet Reels(GameObject main, GameObject prefabs, out List<GameObject> places)
-        {
-            GameObject reels = Child(main, "Reels");
-            reels.SetActive(false);
-            GulliversReelSet reelSet = reels.AddComponent<GulliversReelSet>();
-            List<GameObject> symbols = new List<GameObject>();
-            List<AudioClip> sounds = new List<AudioClip>();
-            foreach (string name in SymbolNames)
+            GulliversReelSet reelSet = ProceduralReels<GulliversReelSet>(main, Symbols(prefabs, SymbolNames), (place, row) =>
             {
-                symbols.Add(Text(prefabs, "Symbol " + name, name).gameObject);
-                sounds.Add(Clip("Win " + name));
-            }
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<IGB_ReelSymbol> symbolPlaces = new List<IGB_ReelSymbol>();
-            places = new List<GameObject>();
+                place.transform.localPosition = new Vector3(0f, 1f - row, 0f);
+                places.Add(place);
+                return place.AddComponent<ReelSymbol>();
+            });
+            // Moved last, as a child keeps its world position when made: the places move with it.
             for (int reel = 0; reel < 5; reel++)
             {
-                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
-                reelObject.transform.localPosition = new Vector3(1.2f * (reel - 2), 0f, 0f);
-                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(proceduralReel, "_reelIndex", reel);
-                reelList.Add(proceduralReel);
-                for (int row = 0; row < 3; row++)
-                {
-                    GameObject place = Child(reelObject, "Row" + (row + 1));
-                    place.transform.localPosition = new Vector3(0f, 1f - row, 0f);
-                    symbolPlaces.Add(place.AddComponent<ReelSymbol>());
-                    places.Add(place);
-                }
+                reelSet.transform.GetChild(reel).localPosition = new Vector3(1.2f * (reel - 2), 0f, 0f);
             }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", symbolPlaces);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
-            Engine.Set(reelSet, "_winSymbolSounds", sounds);
-            reels.SetActive(true);
+            Engine.Set(reelSet, "_winSymbolSounds", SymbolNames.Select(name => Clip("Win " + name)).ToList());
+            reelSet.gameObject.SetActive(true);
             return reelSet;
         }
 
@@ -229,7 +147,6 @@ namespace Host.Scenes
                 int[] rows = LineRows[line];
                 Button<IGB_LineButton>(lines, "Line" + id, b =>
                 {
-                    b.transform.localPosition = new Vector3(-3.2f, 1f - rows[0], 0f);
                     GameObject rope = Child(b.gameObject, "Rope");
                     IGB_WinLine winLine = b.gameObject.AddComponent<IGB_WinLine>();
                     Engine.Set(winLine, "_winLineID", id);
@@ -242,6 +159,8 @@ namespace Host.Scenes
                         through[reel] = places[reel * 3 + rows[reel]];
                     }
                     Engine.Set(drawn, "_linePositions", through);
+                    // Moved last, so that the rope moves with it.
+                    b.transform.localPosition = new Vector3(-3.2f, 1f - rows[0], 0f);
                 });
             }
         }
@@ -252,8 +171,7 @@ namespace Host.Scenes
         /// </summary>
         static void Gulliver(GameObject main)
         {
-            GameObject gulliver = Child(main, "Gulliver");
-            gulliver.SetActive(false);
+            GameObject gulliver = Child(main, "Gulliver", false);
             GulliverProceduralAnimator animator = gulliver.AddComponent<GulliverProceduralAnimator>();
             foreach (string side in new[] { "Left", "Right" })
             {
@@ -277,8 +195,7 @@ namespace Host.Scenes
 
             Child(main, "FreeSpinsGuard").AddComponent<Animator>().gameObject.AddComponent<FreeSpinsGuard>();
 
-            GameObject cart = Child(main, "FreeSpinsCart");
-            cart.SetActive(false);
+            GameObject cart = Child(main, "FreeSpinsCart", false);
             FreeSpinsMachine machine = cart.AddComponent<FreeSpinsMachine>();
             Engine.Set(machine, "_traverser", cart.AddComponent<Traverser>());
             GameObject wheel = Child(cart, "Wheel");
@@ -298,8 +215,7 @@ namespace Host.Scenes
         /// </summary>
         static void Autospin(GameObject buttons)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel");
-            panelObject.SetActive(false);
+            GameObject panelObject = Child(buttons, "AutospinPanel", false);
             GameObject content = Child(panelObject, "AutospinContent");
             // The count group starts before the panel, which selects the default count as it starts.
             GameObject counts = Child(content, "SpinCounts");
@@ -307,24 +223,11 @@ namespace Host.Scenes
             AutospinPanel panel = panelObject.AddComponent<AutospinPanel>();
             PanelMovement movement = content.AddComponent<PanelMovement>();
             Engine.Set(movement, "_hiddenPosition", new Vector3(0f, -3f, 0f));
-            content.transform.localPosition = new Vector3(0f, -3f, 0f);
             FadeImage fade = Child(panelObject, "Backdrop").AddComponent<FadeImage>();
             Engine.Set(fade, "_renderer", fade.gameObject.AddComponent<SpriteRenderer>());
             Engine.Set(panel, "_panelMovement", movement);
             Engine.Set(panel, "_fadeImage", fade);
-            panel._lossLimitValue = Text(content, "LossLimit", "");
-            panel._maxWinValue = Text(content, "WinLimit", "");
-            panel._autospinCountText = Text(buttons, "AutospinCount", "");
-            Engine.Set(panel, "_autoPlayPanel", content);
-            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
-            {
-                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<IGB_AutospinLimitsButton>(content, limit, b =>
-                {
-                    b._autoPanelScript = panel;
-                    b._lossLimit = limit.StartsWith("Loss");
-                    b._increase = limit.EndsWith("Up");
-                }));
-            }
+            AutospinLimits<IGB_AutospinLimitsButton>(panel, buttons, content, false);
             List<AutospinAmountButton> selection = new List<AutospinAmountButton>();
             foreach (int spins in new[] { 5, 10, 25, 50, 100 })
             {
@@ -342,6 +245,8 @@ namespace Host.Scenes
             Engine.Set(panel, "_openSound", Clip("PanelOpen"));
             Engine.Set(panel, "_closeSound", Clip("PanelClose"));
             Button<IGB_StartAutospinButton>(content, "StartAutospin");
+            // Moved last, so that its children move with it.
+            content.transform.localPosition = new Vector3(0f, -3f, 0f);
             panelObject.SetActive(true);
 
             Button<AutospinPanelButton>(buttons, "Autospin", b =>
@@ -355,8 +260,7 @@ namespace Host.Scenes
                 Engine.Set(b, "_flashingButton", flashing.GetComponent<FlashingButton>());
             });
 
-            GameObject indicator = Child(buttons, "AutospinIndicator");
-            indicator.SetActive(false);
+            GameObject indicator = Child(buttons, "AutospinIndicator", false);
             AutospinIndicator swing = indicator.AddComponent<AutospinIndicator>();
             Engine.Set(swing, "_traverser", indicator.GetComponent<Traverser>());
             Engine.Set(swing, "_displayRotationEuler", new Vector3(0f, 0f, 30f));
@@ -370,17 +274,12 @@ namespace Host.Scenes
         /// </summary>
         static void Exit(GameObject buttons)
         {
-            GameObject panel = Child(buttons, "ExitPanel");
-            panel.SetActive(false);
+            GameObject panel = Child(buttons, "ExitPanel", false);
             ExitPanelProceduralAnimator animator = panel.AddComponent<ExitPanelProceduralAnimator>();
-            Engine.Set(animator, "_overlayRenderer", Child(panel, "Overlay").AddComponent<SpriteRenderer>());
-            TextMesh text = Text(panel, "Text", "");
-            IGB_StayButton stay = Button<IGB_StayButton>(panel, "Stay");
-            IGB_LeaveButton leave = Button<IGB_LeaveButton>(panel, "Leave");
-            Engine.Set(stay, "_leaveButton", leave);
-            Engine.Set(leave, "_stayButton", stay);
-            Engine.Set(animator, "_exitHand", leave.transform);
-            Engine.Set(animator, "_stayHand", stay.transform);
+            Engine.Set(animator, "_overlayRenderer", Sprite(panel, "Overlay"));
+            Exit<IGB_StayButton, IGB_ExitButton>(buttons, panel);
+            Engine.Set(animator, "_exitHand", panel.transform.Find("Leave"));
+            Engine.Set(animator, "_stayHand", panel.transform.Find("Stay"));
             Engine.Set(animator, "_exitHandHiddenPosition", new Vector3(-5f, 0f, 0f));
             Engine.Set(animator, "_exitHandDisplayPosition", new Vector3(-1f, 0f, 0f));
             Engine.Set(animator, "_stayHandHiddenPosition", new Vector3(5f, 0f, 0f));
@@ -392,24 +291,19 @@ namespace Host.Scenes
             Engine.Set(animator, "press", new AnimationClip { name = "HandPress", length = 0.5f });
             Engine.Set(animator, "_anim", panel.AddComponent<Animator>());
             Engine.Set(animator, "_bounceSound", Clip("Bounce"));
-            Button<IGB_ExitButton>(buttons, "Exit", b =>
-            {
-                Engine.Set(b, "_exitPanel", panel);
-                Engine.Set(b, "ExitText", text);
-            });
         }
 
         /// <summary>
         /// The big-win manager and the game's listener: one overlay an animation (jackpot, any,
         /// small, medium, large) with its message and amount.
         /// </summary>
-        static GameObject BigWins()
+        static void BigWins()
         {
             GameObject bigWins = Root("BigWins");
             bigWins.AddComponent<IGB_BigWinsManager>();
             BigWinListener listener = bigWins.AddComponent<BigWinListener>();
             List<BigWinData> data = new List<BigWinData>();
-            foreach (string stage in new[] { "Jackpot", "Any", "Small", "Medium", "Large" })
+            foreach (string stage in Stages)
             {
                 GameObject overlay = Child(bigWins, stage + "Win");
                 data.Add(new BigWinData { name = stage, obj = overlay, topMessageTextMesh = Text(overlay, "Message", ""), amountTextMesh = Text(overlay, "Amount", "") });
@@ -417,7 +311,6 @@ namespace Host.Scenes
             }
             Engine.Set(listener, "_bigWins", data);
             Engine.Set(listener, "_lineWin", Clip("LineWin"));
-            return bigWins;
         }
 
         /// <summary>
@@ -434,7 +327,7 @@ namespace Host.Scenes
             label.transform.localPosition = new Vector3(0f, 1f, 0f);
             Engine.Set(segment, "_multiplierTextMesh", label.AddComponent<TextMesh>());
             Engine.Set(segment, "_multiplierTextRenderer", label.AddComponent<MeshRenderer>());
-            Engine.Set(segment, "_backgroundImageRenderer", Child(segmentPrefab, "Background").AddComponent<SpriteRenderer>());
+            Engine.Set(segment, "_backgroundImageRenderer", Sprite(segmentPrefab, "Background"));
             Engine.Set(segment, "_tintedColor", Color.gray);
             Engine.Set(segment, "_winSound", Clip("SegmentWin"));
             Engine.Set(segment, "_lossSound", Clip("SegmentLoss"));
@@ -455,8 +348,7 @@ namespace Host.Scenes
             Array sessions = Array.CreateInstance(sessionType, Guards.Length);
             for (int i = 0; i < Guards.Length; i++)
             {
-                Transform spawn = Child(screen, Guards[i] + "Spawn").transform;
-                spawn.localPosition = new Vector3(3f * (i - 1), -2f, 0f);
+                Transform spawn = Marker(screen, Guards[i] + "Spawn", 3f * (i - 1), -2f);
                 object entry = Activator.CreateInstance(sessionType);
                 sessionType.GetField("guard").SetValue(entry, Guard(screen, Guards[i], (byte)i, segmentPrefab));
                 sessionType.GetField("spawnPoint").SetValue(entry, spawn);
@@ -464,12 +356,8 @@ namespace Host.Scenes
             }
             Engine.Set(core, "_sessionObjects", sessions);
             Engine.Set(core, "_betLabel", Text(screen, "Bet", ""));
-            Transform display = Child(screen, "DisplayPoint").transform;
-            display.localPosition = new Vector3(0f, -1f, 0f);
-            Transform kill = Child(screen, "KillPoint").transform;
-            kill.localPosition = new Vector3(8f, 5f, 0f);
-            Engine.Set(core, "_displayPoint", display);
-            Engine.Set(core, "_killPoint", kill);
+            Engine.Set(core, "_displayPoint", Marker(screen, "DisplayPoint", 0f, -1f));
+            Engine.Set(core, "_killPoint", Marker(screen, "KillPoint", 8f, 5f));
 
             GameObject overlay = Child(screen, "FadeOverlay");
             Fader fader = overlay.AddComponent<Fader>();
@@ -495,9 +383,7 @@ namespace Host.Scenes
             shadow.AddComponent<SpriteRenderer>().sprite = Square("Shadow");
             Engine.Set(footAnimator, "_shadowPrefab", shadow);
             Engine.Set(footAnimator, "_particlePrefab", Child(prefabs, "SmashDust"));
-            Transform impact = Child(screen, "FootImpact").transform;
-            impact.localPosition = new Vector3(0f, -1f, 0f);
-            Engine.Set(footAnimator, "_impactMarker", impact);
+            Engine.Set(footAnimator, "_impactMarker", Marker(screen, "FootImpact", 0f, -1f));
         }
 
         /// <summary>A guard: clicked to be picked; its wheel pops up over it and spins.</summary>
@@ -511,7 +397,6 @@ namespace Host.Scenes
             Engine.Set(guard, "_animator", guardObject.AddComponent<Animator>());
 
             GameObject wheelObject = Child(guardObject, "Wheel");
-            wheelObject.transform.localPosition = new Vector3(0f, 2f, 0f);
             Wheel wheel = wheelObject.AddComponent<Wheel>();
             GameObject spinnerObject = Child(wheelObject, "Spinner");
             ProceduralSpinner spinner = Spinner(spinnerObject);
@@ -524,6 +409,8 @@ namespace Host.Scenes
             Engine.Set(wheel, "_toolTipTextMesh", Text(tip, "Text", ""));
             Engine.Set(wheel, "_multiPopin", Clip("MultiPopIn"));
             Engine.Set(guard, "_wheel", wheel);
+            // Moved last, so that its children move with it.
+            wheelObject.transform.localPosition = new Vector3(0f, 2f, 0f);
             return guard;
         }
 
@@ -552,27 +439,25 @@ namespace Host.Scenes
         /// </summary>
         static void Dev(GameObject main)
         {
-            GameObject dev = Child(main, "Dev");
-            dev.SetActive(false);
+            GameObject dev = Child(main, "Dev", false);
             GameObject opened = Child(dev, "ForceBigWinsMenu");
             ForceBigWins menu = Button<ForceBigWins>(dev, "ForceBigWins", b =>
             {
                 Engine.Set(b, "_openedState", opened);
                 Engine.Set(b, "_closedState", Text(b.gameObject, "Closed", "Big wins").gameObject);
             });
-            string[] stages = { "Jackpot", "Any", "Small", "Medium", "Large" };
-            for (int i = 0; i < stages.Length; i++)
+            for (int i = 0; i < Stages.Length; i++)
             {
                 BigWinStage stage = (BigWinStage)i;
-                Button<ForceBigWinAnimation>(opened, "Force" + stages[i], b =>
+                Button<ForceBigWinAnimation>(opened, "Force" + Stages[i], b =>
                 {
                     Engine.Set(b, "_forceBigWinsButton", menu);
                     Engine.Set(b, "_forceState", stage);
                 });
             }
             opened.SetActive(false);
-            Button<IGB_ForceResults>(dev, "ForceReels", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
-            Button<ForceMFResult>(dev, "ForceWheel", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<IGB_ForceResults>(dev, "ForceReels", b => Engine.Set(b, "_textMesh", ActiveText(b)));
+            Button<ForceMFResult>(dev, "ForceWheel", b => Engine.Set(b, "_textMesh", ActiveText(b)));
 
             ProceduralSpinner testWheel = Spinner(Child(dev, "TestWheel"));
             Button<SpinnerButton>(dev, "SpinnerTest", b =>
@@ -600,79 +485,12 @@ namespace Host.Scenes
             return spinner;
         }
 
-        /// <summary>A data file of the game, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "GulliversReels", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        /// <summary>A silent clip of that name, registered with the sound manager at the end of the build.</summary>
-        static AudioClip Clip(string name)
-        {
-            AudioClip clip = new AudioClip { name = name, length = 1f };
-            Clips.Add(new MixedAudioClip { name = name, clip = clip, volume = 1f });
-            return clip;
-        }
-
         /// <summary>A blank sprite one unit square.</summary>
-        static Sprite Square(string name)
+        static UnityEngine.Sprite Square(string name)
         {
-            Sprite sprite = Sprite.Create(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
+            UnityEngine.Sprite sprite = UnityEngine.Sprite.Create(new Texture2D(100, 100), new Rect(0f, 0f, 100f, 100f), new Vector2(0.5f, 0.5f));
             sprite.name = name;
             return sprite;
-        }
-
-        static GameObject Root(string name)
-        {
-            GameObject root = new GameObject(name);
-            root.SetActive(false);
-            return root;
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform, false);
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text)
-        {
-            TextMesh mesh = Child(parent, name).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
-        }
-
-        static GameObject Hidden(TextMesh text)
-        {
-            text.gameObject.SetActive(false);
-            return text.gameObject;
-        }
-
-        /// <summary>
-        /// A clickable button: a collider, the button component, and (unless sprites is false)
-        /// Active/Pressed/Inactive sprite children whose text names the phase. Its fields are set
-        /// while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, Action<T> setUp = null, bool sprites = true) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name);
-            button.SetActive(false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            if (sprites)
-            {
-                Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-                Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-                Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            }
-            if (setUp != null)
-            {
-                setUp(component);
-            }
-            button.SetActive(true);
-            return component;
         }
     }
 }

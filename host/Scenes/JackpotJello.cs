@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using LordeLix.IGCommon_2_48;
 using LordeLix.JackpotJello;
@@ -41,8 +42,7 @@ namespace Host.Scenes
             box.gameObject.SetActive(true);
 
             GameObject main = new GameObject("Main");
-            GameObject wheel = new GameObject("JelloWheel");
-            wheel.SetActive(false);
+            GameObject wheel = Child(null, "JelloWheel", false);
             JELL_Reels reelSet = Reels(main, prefabs);
             WinLines(main);
 
@@ -83,12 +83,9 @@ namespace Host.Scenes
             BigWins(prefabs);
             Scenery();
 
-            GameObject stageObject = new GameObject("StageHandler");
-            stageObject.SetActive(false);
+            GameObject stageObject = Child(null, "StageHandler", false);
             JELL_GameStageHandler stageHandler = stageObject.AddComponent<JELL_GameStageHandler>();
-            Engine.Set(stageHandler, "_mainScreen", main);
-            Engine.Set(stageHandler, "_miniGameScreens", new[] { wheel });
-            Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED });
+            Screens(stageHandler, main, wheel);
             Engine.Set(stageHandler, "_transition", Clip("Transition"));
             stageObject.SetActive(true);
             Wheel(wheel, prefabs);
@@ -123,41 +120,19 @@ namespace Host.Scenes
         /// <summary>5 procedural reels of 3 darkening symbols; each symbol prefab is a sprite with its name.</summary>
         static JELL_Reels Reels(GameObject main, GameObject prefabs)
         {
-            GameObject reels = Child(main, "Reels");
-            reels.SetActive(false);
-            JELL_Reels reelSet = reels.AddComponent<JELL_Reels>();
-            List<GameObject> symbols = new List<GameObject>();
-            List<AudioClip> sounds = new List<AudioClip>();
-            foreach (string name in SymbolNames)
+            List<GameObject> symbols = Symbols(prefabs, SymbolNames);
+            symbols.ForEach(symbol => symbol.AddComponent<SpriteRenderer>());
+            JELL_Reels reelSet = ProceduralReels<JELL_Reels>(main, symbols, (placeObject, row) =>
             {
-                TextMesh symbol = Text(prefabs, "Symbol " + name, name);
-                symbol.gameObject.AddComponent<SpriteRenderer>();
-                symbols.Add(symbol.gameObject);
-                sounds.Add(Clip("Win " + name));
-            }
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<JELL_SymbolDropping> places = new List<JELL_SymbolDropping>();
-            for (int reel = 0; reel < 5; reel++)
-            {
-                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
-                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(proceduralReel, "_reelIndex", reel);
-                reelList.Add(proceduralReel);
-                for (int row = 0; row < 3; row++)
-                {
-                    JELL_SymbolDropping place = Child(reelObject, "Row" + (row + 1)).AddComponent<JELL_SymbolDropping>();
-                    Engine.Set(place, "_colourBright", Color.white);
-                    Engine.Set(place, "_colourDark", new Color(0.4f, 0.4f, 0.4f, 1f));
-                    places.Add(place);
-                }
-            }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", places);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
-            Engine.Set(reelSet, "_winSymbolSounds", sounds);
+                JELL_SymbolDropping place = placeObject.AddComponent<JELL_SymbolDropping>();
+                Engine.Set(place, "_colourBright", Color.white);
+                Engine.Set(place, "_colourDark", new Color(0.4f, 0.4f, 0.4f, 1f));
+                return place;
+            });
+            Engine.Set(reelSet, "_winSymbolSounds", SymbolNames.Select(name => Clip("Win " + name)).ToList());
             Engine.Set(reelSet, "_spinLoop", Clip("SpinLoop", 5f));
             Engine.Set(reelSet, "_stopSounds", new[] { Clip("Stop") });
-            reels.SetActive(true);
+            reelSet.gameObject.SetActive(true);
             return reelSet;
         }
 
@@ -167,15 +142,14 @@ namespace Host.Scenes
             GameObject lines = Child(main, "WinLines");
             for (int id = 1; id <= 10; id++)
             {
-                GameObject lineObject = Child(lines, "Line" + id);
-                lineObject.SetActive(false);
+                GameObject lineObject = Child(lines, "Line" + id, false);
                 JELL_WinLineRenderer line = lineObject.AddComponent<JELL_WinLineRenderer>();
                 GameObject drawn = Child(lineObject, "Line");
                 drawn.AddComponent<LayerNameAndOrder>().orderInLayer = id;
                 Engine.Set(line, "_winLineID", id);
                 Engine.Set(line, "_winLine", drawn);
                 Engine.Set(line, "_lineRenderer", drawn.AddComponent<LineRenderer>());
-                Engine.Set(line, "_highlight", Child(lineObject, "Highlight").AddComponent<SpriteRenderer>());
+                Engine.Set(line, "_highlight", Sprite(lineObject, "Highlight"));
                 Engine.Set(line, "_inactiveMarker", Text(lineObject, "Marker", id.ToString()).gameObject);
                 lineObject.SetActive(true);
             }
@@ -187,7 +161,7 @@ namespace Host.Scenes
         /// </summary>
         static void Autospin(GameObject buttons)
         {
-            JELL_AutoSpinPanel panel = Autospin<JELL_AutoSpinPanel, IGB_AutospinLimitsButton>(buttons, false);
+            JELL_AutoSpinPanel panel = Autospin<JELL_AutoSpinPanel, IGB_AutospinLimitsButton, IGB_AutospinSelectButton>(buttons, false);
             GameObject panelObject = panel.gameObject;
             Engine.Get<GameObject>(panel, "_autoPlayPanel").SetActive(false);
             Engine.Set(panel, "_autospinOpens", new[] { Text(panelObject, "OpenArrow", "^").gameObject });
@@ -218,8 +192,7 @@ namespace Host.Scenes
         /// <summary>Home: the button and the stay/leave panel it opens.</summary>
         static void Exit(GameObject buttons, JELL_MusicManager music)
         {
-            GameObject panel = Child(buttons, "ExitPanel");
-            panel.SetActive(false);
+            GameObject panel = Child(buttons, "ExitPanel", false);
             TextMesh text = Text(panel, "Text", "");
             JELL_StayButton stay = Button<JELL_StayButton>(panel, "Stay", b => Engine.Set(b, "_music", music));
             JELL_LeaveButton leave = Button<JELL_LeaveButton>(panel, "Leave");
@@ -239,8 +212,7 @@ namespace Host.Scenes
         /// </summary>
         static void Paytable(GameObject buttons, GameObject main, JELL_MusicManager music)
         {
-            GameObject screen = new GameObject("PaytableScreen");
-            screen.SetActive(false);
+            GameObject screen = Child(null, "PaytableScreen", false);
             IGB_Paytable paytable = screen.AddComponent<IGB_Paytable>();
             JELL_PT_PaytableLoader loader = screen.AddComponent<JELL_PT_PaytableLoader>();
             screen.AddComponent<IGB_PaytableMinigamePageLoad>();
@@ -287,8 +259,7 @@ namespace Host.Scenes
         /// <summary>The dev tools: a button showing the group of force buttons.</summary>
         static void Forces(GameObject buttons)
         {
-            GameObject group = Child(buttons, "ForceButtons");
-            group.SetActive(false);
+            GameObject group = Child(buttons, "ForceButtons", false);
             Button<JELL_ForceReels>(group, "ForceReels", b => Engine.Set(b, "_textMesh", ActiveText(b)));
             Button<JELL_ForceReelCount>(group, "ForceReelCount", b => Engine.Set(b, "_textMesh", ActiveText(b)));
             Button<JELL_ForceBigWin>(group, "ForceBigWin");
@@ -308,16 +279,14 @@ namespace Host.Scenes
             Engine.Set(letterComponent, "_textComponent", letterText);
             Engine.Set(letterComponent, "_moveAnimationCurve", AnimationCurve.Linear(0f, 0f, 1f, 1f));
 
-            GameObject bigWins = new GameObject("BigWins");
-            bigWins.SetActive(false);
+            GameObject bigWins = Child(null, "BigWins", false);
             bigWins.AddComponent<IGB_BigWinsManager>();
             BigWinListener listener = bigWins.AddComponent<BigWinListener>();
             Engine.Set(listener, "_bigWinsCamera", Child(bigWins, "BigWinsCamera").AddComponent<Camera>());
             List<BigWinData> data = new List<BigWinData>();
             foreach (string stage in new[] { "Jackpot", "Any", "Small", "Medium", "Large" })
             {
-                GameObject overlay = Child(bigWins, stage + "Win");
-                overlay.SetActive(false);
+                GameObject overlay = Child(bigWins, stage + "Win", false);
                 overlay.AddComponent<BoxCollider2D>();
                 DismissBigWin dismiss = overlay.AddComponent<DismissBigWin>();
                 Engine.Set(dismiss, "_isJackpot", stage == "Jackpot");
@@ -336,8 +305,7 @@ namespace Host.Scenes
         /// </summary>
         static void Scenery()
         {
-            GameObject scenery = new GameObject("Scenery");
-            scenery.SetActive(false);
+            GameObject scenery = Child(null, "Scenery", false);
             scenery.AddComponent<IGB_IdleManager>();
             scenery.AddComponent<JELL_FreeSpinManager>();
 
@@ -455,8 +423,7 @@ namespace Host.Scenes
             JELL_W_Button_Spin spin = Button<JELL_W_Button_Spin>(screen, "SpinWheel", b => Engine.Set(b, "_attract", Text(b.gameObject, "Attract", "Spin the wheel!").gameObject));
             Button<JELL_W_Button_ForceResults>(screen, "ForceWheel", b => Engine.Set(b, "_textMesh", ActiveText(b)));
 
-            GameObject bigWinObject = Child(screen, "WheelBigWinCamera");
-            bigWinObject.SetActive(false);
+            GameObject bigWinObject = Child(screen, "WheelBigWinCamera", false);
             Camera bigWinCamera = bigWinObject.AddComponent<Camera>();
             JELL_W_BigWin bigWin = bigWinObject.AddComponent<JELL_W_BigWin>();
             GameObject banner = Child(bigWinObject, "WheelBigWin");

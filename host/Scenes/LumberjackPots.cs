@@ -49,14 +49,12 @@ namespace Host.Scenes
             // Prefabs live under an inactive root: they never wake, their copies do. A symbol
             // darkens its sprite after a winning stop.
             GameObject prefabs = Prefabs();
-            List<GameObject> symbols = new List<GameObject>();
-            foreach (string name in SymbolNames)
+            List<GameObject> symbols = Symbols(prefabs, SymbolNames);
+            foreach (GameObject symbol in symbols)
             {
-                GameObject symbol = Text(prefabs, "Symbol " + name, name).gameObject;
                 LUPO_DarkenSymbol darken = symbol.AddComponent<LUPO_DarkenSymbol>();
                 Engine.Set(darken, "_symbolElements", new[] { symbol.AddComponent<SpriteRenderer>() });
                 Engine.Set(darken, "_darkenColor", Color.gray);
-                symbols.Add(symbol);
             }
 
             GameObject messagePanel = Engine.Get<GameObject>(MessageBox<IGB_MessageBox>(new GameObject("MessageBox")), "_messageBox");
@@ -147,9 +145,7 @@ namespace Host.Scenes
             // The stage handler.
             GameObject stageObject = Child(null, "StageHandler", false);
             LUPO_GameStageHandler stageHandler = stageObject.AddComponent<LUPO_GameStageHandler>();
-            Engine.Set(stageHandler, "_mainScreen", main);
-            Engine.Set(stageHandler, "_miniGameScreens", new[] { miniGame1, miniGame2 });
-            Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
+            Screens(stageHandler, main, miniGame1, miniGame2);
             Engine.Set(stageHandler, "_transitionLogs", logs);
             Engine.Set(stageHandler, "_minigame1", treePick);
             Engine.Set(stageHandler, "_minigame2", trapBoard);
@@ -186,8 +182,7 @@ namespace Host.Scenes
             Engine.Set(controller, "_betText", Text(screen, "Bet", ""));
             Engine.Set(controller, "_winText", TextObject(screen, "Win"));
             Engine.Set(controller, "_instructionText", TextObject(screen, "Instruction"));
-            GameObject freeSpinsLabel = Text(screen, "FreeSpinsLabel", "FREE SPINS").gameObject;
-            freeSpinsLabel.SetActive(false);
+            GameObject freeSpinsLabel = Hidden(Text(screen, "FreeSpinsLabel", "FREE SPINS"));
             Engine.Set(controller, "_freeSpinWinText", freeSpinsLabel);
             Engine.Set(controller, "_lumberpeterAnimator", Child(screen, "Lumberpeter").AddComponent<Animator>());
             Engine.Set(controller, "_squirrel", Child(screen, "Squirrel").AddComponent<Animator>());
@@ -343,7 +338,7 @@ namespace Host.Scenes
         /// <summary>The autospin panel: limits, spin counts and start, opened by its button.</summary>
         static void Autospin(GameObject buttons)
         {
-            Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton>(buttons, false, true, new[] { 5, 10, 25 }).gameObject.SetActive(true);
+            Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton, IGB_AutospinSelectButton>(buttons, false, true, new[] { 5, 10, 25 }).gameObject.SetActive(true);
             Button<IGB_AutospinPanelButton>(buttons, "Autospin");
         }
 

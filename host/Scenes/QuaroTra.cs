@@ -97,9 +97,7 @@ namespace Host.Scenes
             // The stage handler: the wipe between the screens and the fight's entrance.
             GameObject stageObject = Root("StageHandler");
             KK_GameStageHandler stage = stageObject.AddComponent<KK_GameStageHandler>();
-            Engine.Set(stage, "_mainScreen", main);
-            Engine.Set(stage, "_miniGameScreens", new[] { miniGame1, miniGame2 });
-            Engine.Set(stage, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
+            Screens(stage, main, miniGame1, miniGame2);
             Engine.Set(stage, "_minigame1InfoPanel", flyInfo);
             Engine.Set(stage, "_minigame2InfoPanel", fightInfo);
             Engine.Set(stage, "_staticSymbolsMat", staticSymbols);

@@ -46,35 +46,24 @@ namespace Host.Scenes
             GameObject miniGame2 = Root("MiniGame2", false);
 
             // The reels: 5 procedural reels of 3 symbol places; the free-spins look over them.
-            GameObject reels = Child(main, "Reels");
-            REMO_ReelSet reelSet = reels.AddComponent<REMO_ReelSet>();
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
+            REMO_ReelSet reelSet = ProceduralReels<REMO_ReelSet>(main, symbols, (place, row) =>
+            {
+                place.transform.localPosition = new Vector3(0f, 0.3f - 0.3f * row, 0f);
+                return place.AddComponent<REMO_ReelSymbol>();
+            });
+            GameObject reels = reelSet.gameObject;
             for (int reel = 0; reel < 5; reel++)
             {
-                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
-                reelObject.transform.localPosition = new Vector3(0.3f * reel - 0.6f, 0f, 0f);
-                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(proceduralReel, "_reelIndex", reel);
-                reelList.Add(proceduralReel);
-                for (int row = 0; row < 3; row++)
-                {
-                    GameObject place = Child(reelObject, "Row" + (row + 1));
-                    place.transform.localPosition = new Vector3(0f, 0.3f - 0.3f * row, 0f);
-                    places.Add(place.AddComponent<REMO_ReelSymbol>());
-                }
+                reels.transform.GetChild(reel).localPosition = new Vector3(0.3f * reel - 0.6f, 0f, 0f);
             }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", places);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
+            reels.SetActive(true);
             Engine.Set(reelSet, "_winSymbolSounds", SymbolNames.Select(name => _clips[name]));
             Engine.Set(reelSet, "_winSymbolMaterial", new Material(Shader.Find("Sprites/Default")));
             Engine.Set(reelSet, "_dimmingTint", Color.grey);
             Engine.Set(reelSet, "_undimmedTint", Color.white);
-            GameObject freeSpins = Child(reels, "FreeSpins");
-            freeSpins.SetActive(false);
+            GameObject freeSpins = Child(reels, "FreeSpins", false);
             Engine.Set(reelSet, "_freeSpinGameObject", freeSpins);
-            Engine.Set(reelSet, "_freeSpinsBackgroundSpriteRenderer", Child(reels, "Background").AddComponent<SpriteRenderer>());
+            Engine.Set(reelSet, "_freeSpinsBackgroundSpriteRenderer", Sprite(reels, "Background"));
             Engine.Set(reelSet, "_freeSpinsColour", new Color(0.6f, 0.8f, 1f));
             Engine.Set(reelSet, "_freeSpinsBackgroundColour", new Color(0.4f, 0.6f, 1f));
             TextMesh freeSpinsLeft = Text(freeSpins, "FreeSpinsLeft", "");
@@ -152,13 +141,11 @@ namespace Host.Scenes
             AnimatorSetup.Behaviour(transition, "Begin", ScriptableObject.CreateInstance<REMO_Transition_BeginEnd>());
             AnimatorSetup.Behaviour(transition, "Ending", ScriptableObject.CreateInstance<REMO_Transition_EndingEnd>());
             Engine.Set(stageHandler, "_animator", transition);
-            Engine.Set(stageHandler, "_mainScreen", main);
+            Screens(stageHandler, main, miniGame1, miniGame2);
             Engine.Set(stageHandler, "_gambleScreen", gamble);
-            Engine.Set(stageHandler, "_miniGameScreens", new[] { miniGame1, miniGame2 });
-            Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
             Engine.Set(stageHandler, "_lastMiniGameWinSymbol", reelSet);
             Engine.Set(stageHandler, "_transitionCollider", transitionCollider);
-            Engine.Set(stageHandler, "_cameraEffectRenderer", Child(stageObject, "CameraEffect").AddComponent<SpriteRenderer>());
+            Engine.Set(stageHandler, "_cameraEffectRenderer", Sprite(stageObject, "CameraEffect"));
             Engine.Set(stageHandler, "_pillarboxObject", Child(stageObject, "Pillarbox").transform);
             Engine.Set(stageHandler, "_fadeToColor", Color.black);
             Engine.Set(stageHandler, "_fadeFromColor", new Color(0f, 0f, 0f, 0f));
@@ -232,8 +219,7 @@ namespace Host.Scenes
                 {
                     foreach (string phase in new[] { "Active", "Inactive", "Press" })
                     {
-                        GameObject sprite = Text(b.gameObject, skin + phase, skin + (phase == "Active" ? "" : " (" + phase.ToLower() + ")")).gameObject;
-                        sprite.SetActive(false);
+                        GameObject sprite = Hidden(Text(b.gameObject, skin + phase, skin + (phase == "Active" ? "" : " (" + phase.ToLower() + ")")));
                         Engine.Set(b, skin + phase, sprite);
                         string text = phase == "Press" ? "Pressed" : phase;
                         if (skin == "StartAuto" || skin == "StopAuto")
@@ -263,25 +249,10 @@ namespace Host.Scenes
         /// </summary>
         static REMO_OpenAutoplayPanel Autospin(GameObject buttons)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel");
-            panelObject.SetActive(false);
+            GameObject panelObject = Child(buttons, "AutospinPanel", false);
             IGB_AutospinPanel panel = panelObject.AddComponent<IGB_AutospinPanel>();
             GameObject content = Child(panelObject, "AutospinContent");
-            panel._lossLimitValue = Text(content, "LossLimit", "");
-            panel._maxWinValue = Text(content, "WinLimit", "");
-            panel._autospinCountText = Text(buttons, "AutospinCount", "");
-            Engine.Set(panel, "_autoPlayPanel", content);
-            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
-            {
-                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<REMO_LossLimitButtons>(content, limit, b =>
-                {
-                    b._autoPanelScript = panel;
-                    b._lossLimit = limit.StartsWith("Loss");
-                    b._increase = limit.EndsWith("Up");
-                    Engine.Set(b, "_canHoldDown", true);
-                    Engine.Set(b, "_startScale", Vector3.one);
-                }));
-            }
+            AutospinLimits<REMO_LossLimitButtons>(panel, buttons, content, true, b => Engine.Set(b, "_startScale", Vector3.one));
             GameObject counts = Child(content, "SpinCounts");
             IGB_GroupButtonParent group = counts.AddComponent<REMO_GroupButtonParent>();
             List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
@@ -353,7 +324,7 @@ namespace Host.Scenes
             GameObject wins = screen.transform.Find("WinsPage/Content").gameObject;
             Engine.Set(loader, "_paytableSymbolWins", new[] { new Symbols("Any") }.Concat(SymbolNames.Take(11).Select(name => new Symbols(name) { _symbolText = Text(wins, name, "") })));
             REMO_PTWinLines lines = wins.AddComponent<REMO_PTWinLines>();
-            Engine.Set(lines, "_counters", Enumerable.Range(1, 3).Select(i => Child(wins, "Counter" + i).AddComponent<SpriteRenderer>().transform));
+            Engine.Set(lines, "_counters", Enumerable.Range(1, 3).Select(i => Sprite(wins, "Counter" + i).transform));
             Engine.Set(loader, "_minigamePaytables", minigames);
             Engine.Set(loader, "_minigame1MysteryPrize", Text(screen.transform.Find("SwampThangPage/Content").gameObject, "MysteryPrize", ""));
             Engine.Set(loader, "_minigame1MysteryPrizeTextFormat", "Mystery prize up to x%1");
@@ -374,8 +345,7 @@ namespace Host.Scenes
         /// </summary>
         static void Idle(GameObject main, REMO_QuickDepostButton deposit)
         {
-            GameObject idle = Child(main, "Idle");
-            idle.SetActive(false);
+            GameObject idle = Child(main, "Idle", false);
             REMO_IdleButtons idleButtons = idle.AddComponent<REMO_IdleButtons>();
             Engine.Set(idleButtons, "_idleAnim", Child(idle, "ButtonsIdle").AddComponent<Animator>());
             Engine.Set(idleButtons, "_idleAnimName", "Buttons idle");
@@ -384,8 +354,7 @@ namespace Host.Scenes
             foreach (Type type in new[] { typeof(REMO_IdleCharacter), typeof(REMO_IdleCharacterFourByThree) })
             {
                 IGB_IdleAnimationResponder character = (IGB_IdleAnimationResponder)idle.AddComponent(type);
-                GameObject monster = Child(idle, type.Name.Substring(5));
-                monster.SetActive(false);
+                GameObject monster = Child(idle, type.Name.Substring(5), false);
                 monster.AddComponent<REMO_AnimationEventCheck>();
                 Animator slide = monster.AddComponent<Animator>();
                 AnimatorSetup.State(slide, "Slide in", 1.5f, (0.5f, "SetFirst"), (1f, "SetSecond"), (1.5f, "SetThird"));
@@ -437,8 +406,8 @@ namespace Host.Scenes
                 GameObject pad = Child(trail, "Pad" + (i + 1));
                 pad.transform.localPosition = new Vector3(0.2f * i - 1.7f, 0f, 0f);
                 Text(pad, "Multiplier", "").gameObject.AddComponent<MeshRenderer>();
-                Child(pad, "Cake").AddComponent<SpriteRenderer>().gameObject.SetActive(false);
-                Child(pad, "Cross").AddComponent<SpriteRenderer>().gameObject.SetActive(false);
+                Hidden(Sprite(pad, "Cake"));
+                Hidden(Sprite(pad, "Cross"));
                 waypoints.Add(pad.transform);
                 GameObject lillypad = Child(pond, "Lillypad" + (i + 1));
                 lillypad.transform.localPosition = pad.transform.localPosition;
@@ -485,7 +454,7 @@ namespace Host.Scenes
             thangAnimator.runtimeAnimatorController = Controller(1, (0, new[] { 0.3f, 0.6f, 0.9f }));
             Engine.Set(lapper, "_monsterThangAnimator", thangAnimator);
             Engine.Set(lapper, "_monsterThangBody", thang.AddComponent<SpriteRenderer>());
-            Engine.Set(lapper, "_monsterThangMouth", Child(thang, "Mouth").AddComponent<SpriteRenderer>());
+            Engine.Set(lapper, "_monsterThangMouth", Sprite(thang, "Mouth"));
             Engine.Set(lapper, "_splashAnimator", Child(screen, "Splash").AddComponent<Animator>());
             Engine.Set(lapper, "_splashEmitter", Child(screen, "SplashEmitter").AddComponent<ParticleSystem>());
             GameObject subEmitter = Child(screen, "SplashSubEmitter");
@@ -501,7 +470,7 @@ namespace Host.Scenes
             }
             GameObject cakeWin = Child(screen, "CakeWin");
             Engine.Set(lapper, "_cakeWinTransform", cakeWin.transform);
-            Engine.Set(lapper, "_cakeWinSpriteRenderer", Child(cakeWin, "Cake").AddComponent<SpriteRenderer>());
+            Engine.Set(lapper, "_cakeWinSpriteRenderer", Sprite(cakeWin, "Cake"));
             TextMesh cakeMultiplier = Text(cakeWin, "Multiplier", "");
             Engine.Set(lapper, "_cakeAnimatedMultiplier", cakeMultiplier);
             Engine.Set(lapper, "_cakeAnimatedMultiplierRenderer", cakeMultiplier.gameObject.AddComponent<MeshRenderer>());
@@ -546,8 +515,7 @@ namespace Host.Scenes
             REMO_MF2_MonsterMunch munch = screen.AddComponent<REMO_MF2_MonsterMunch>();
             Sprite[] foods = Foods.Select(name => new Sprite { name = name }).ToArray();
             Sprite bomb = new Sprite { name = "Bomb" };
-            GameObject wheel = Child(screen, "Wheel");
-            wheel.SetActive(false);
+            GameObject wheel = Child(screen, "Wheel", false);
             REMO_MF2_ProceduralSpinner spinner = wheel.AddComponent<REMO_MF2_ProceduralSpinner>();
             Engine.Set(spinner, "_slowDownCurve", AnimationCurve.Linear(0f, 1f, 1f, 0.1f));
             Engine.Set(spinner, "_anchors", Enumerable.Range(0, 8).Select(i => new REMO_MF2_AnchorPoint { rotation = 45f * i }));
@@ -602,7 +570,7 @@ namespace Host.Scenes
                 GameObject character = Child(screen, char.ToUpper(person[0]) + person.Substring(1));
                 Engine.Set(munch, "_" + person, character.transform);
                 Engine.Set(munch, "_" + person + "Animator", character.AddComponent<Animator>());
-                Engine.Set(munch, "_" + person + "FaceRenderer", Child(character, "Face").AddComponent<SpriteRenderer>());
+                Engine.Set(munch, "_" + person + "FaceRenderer", Sprite(character, "Face"));
                 Engine.Set(munch, "_" + person + "Faces", new[] { "normal", "worried", "happy" }.Select(face => new Sprite { name = person + " " + face }));
                 Engine.Set(munch, "_" + person + "Waypoints", new[] { new Vector3(-1f, -0.5f, 0f), new Vector3(1f, -0.5f, 0f) });
             }

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using LordeLix.IGCommon_2_48;
@@ -8,7 +7,7 @@ using LordeLix.RenreMex;
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.StandIn;
-using UnityEngine.UI;
+using static Host.Scenes.SceneParts;
 
 namespace Host.Scenes
 {
@@ -27,28 +26,16 @@ namespace Host.Scenes
     {
         static readonly string[] SymbolNames = { "9", "10", "J", "Q", "K", "A", "Scatter", "Wild", "S1", "S2", "Jackpot", "MG1" };
 
-        static readonly List<GameObject> Roots = new List<GameObject>();
-
         public static void Build(Session session)
         {
             Roots.Clear();
-            LORVARENGameAttributes.isTestingMode = true;
-            Engine.AddResource("game_build", new TextAsset("1"));
-            GameObject lobby = new GameObject("LobbyClient");
-            lobby.AddComponent<LobbyClient>().Initialize();
-            LobbyClient.game.bDemo = session.Server == null;
-            LORVARENNetworker.Initialize("RenreMex", "1", "elvaLia", string.Empty, session.Server ?? "http://127.0.0.1/");
+            Platform(session, "RenreMex");
 
             // The camera pans between the paytable, the main screen and Cash Catch by triggers.
             GameObject cameraObject = new GameObject("Camera");
             cameraObject.AddComponent<Camera>();
             Animator cameraAnimator = cameraObject.AddComponent<Animator>();
-            IGB_SoundManager sound = Root("SoundManager").AddComponent<IGB_SoundManager>();
-            AudioMixer mixer = new AudioMixer();
-            foreach (string group in new[] { "_masterChannel", "_globalMusicMixerGroup", "_globalSFXMixerGroup", "_duckingMixingGroup" })
-            {
-                Engine.Set(sound, group, new AudioMixerGroup { audioMixer = mixer });
-            }
+            IGB_SoundManager sound = SoundManager(Root("SoundManager"), out AudioMixer mixer);
             List<IGB_SoundManager.AudioMixerState> themes = Engine.Get<List<IGB_SoundManager.AudioMixerState>>(sound, "_mixerStates");
             foreach (string theme in new[] { "MainGame", "MiniGameMusic" })
             {
@@ -63,32 +50,12 @@ namespace Host.Scenes
             Engine.Set(references, "_mainCameraAnimator", cameraAnimator);
             Root("BigWinsManager").AddComponent<CAAH_BigWinsManager>();
             Root("IdleManager").AddComponent<IGB_IdleManager>();
-            Splash();
+            Roots.Add(Splash<SplashLoader>().gameObject);
+            List<GameObject> symbols = Symbols(Prefabs(), SymbolNames);
 
-            // Prefabs live under an inactive root: they never wake, their copies do.
-            GameObject prefabs = new GameObject("Prefabs");
-            prefabs.SetActive(false);
-            GameObject canvasObjects = Child(prefabs, "New Canvas Objects");
-            Child(canvasObjects, "SessionLimit").AddComponent<IGB_SessionLimit>();
-            Engine.AddResource("New Canvas Objects", canvasObjects);
-            List<GameObject> symbols = SymbolNames.Select(name => Text(prefabs, "Symbol " + name, name).gameObject).ToList();
-
-            GameObject messageBox = Root("MessageBox");
-            messageBox.AddComponent<BoxCollider2D>();
-            GameObject messagePanel = Child(messageBox, "Panel");
-            CAAH_MessageBox box = messageBox.AddComponent<CAAH_MessageBox>();
-            Engine.Set(box, "_messageBox", messagePanel);
-            Engine.Set(box, "_titleText", Text(messagePanel, "Title", ""));
-            Engine.Set(box, "_messageText", Text(messagePanel, "Message", ""));
-            Engine.Set(box, "_instructionText", Text(messagePanel, "Instruction", ""));
-            Engine.Set(box, "_outtro", Child(messageBox, "MessageBoxOuttro"));
-            messagePanel.SetActive(false);
-
-            GameObject bar = Root("Bar");
-            Text(bar, "Credit", "").gameObject.AddComponent<IGB_CreditLabel>();
-            Text(bar, "Bet", "").gameObject.AddComponent<IGB_CurrentBetLabel>();
-            Text(bar, "TotalBet", "").gameObject.AddComponent<IGB_TotalBetLabel>();
-            Text(bar, "AlphaMessage", "").gameObject.AddComponent<IGB_AlphaMessage>();
+            CAAH_MessageBox box = MessageBox<CAAH_MessageBox>(Root("MessageBox"));
+            Engine.Set(box, "_outtro", Child(box.gameObject, "MessageBoxOuttro"));
+            Bar(Root("Bar"));
 
             // The main screen; its Animator hides it behind the exit panel and brings it back.
             GameObject main = Root("Main");
@@ -133,93 +100,15 @@ namespace Host.Scenes
 
             GameObject stageObject = Root("StageHandler");
             CAAH_GameStageHandler stage = stageObject.AddComponent<CAAH_GameStageHandler>();
-            Engine.Set(stage, "_mainScreen", main);
-            Engine.Set(stage, "_miniGameScreens", new[] { miniGame1 });
-            Engine.Set(stage, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED });
+            Screens(stage, main, miniGame1);
             Engine.Set(stage, "_trailMinigameInfoPanel", info);
             Engine.Set(stage, "_fadeOutMat", fadeOut);
 
             // The main game last: its Start reads everything above.
-            IG_MainGame mainGame = Root("MainGame").AddComponent<IG_MainGame>();
-            Engine.Set(mainGame, "_gameName", "RenreMex");
-            Engine.Set(mainGame, "_winDataFile", Data("Main.yaml"));
-            Engine.Set(mainGame, "_messagesDataFile", Data("Messages.yaml"));
-            Engine.Set(mainGame, "_miniGamesDataFile", Data("MiniGames.yaml"));
-            AlphaManagerValues alphaValues = Engine.Get<AlphaManagerValues>(mainGame, "_alphaManagerValues");
-            alphaValues.DataFile = Data("Extra.yaml");
-            alphaValues.DisplayWelcomeMessage = true;
-            Engine.Set(mainGame, "_alphaManagerValues", alphaValues);
-            Engine.Set(mainGame, "_mainReels", reelSet);
+            Engine.Set(MainGame(Root("MainGame"), "RenreMex", "RenreMex"), "_mainReels", reelSet);
 
             Sounds(sound);
-            foreach (GameObject root in Roots)
-            {
-                root.SetActive(true);
-            }
-        }
-
-        /// <summary>A data file of RenreMex, as the TextAsset the inspector would hold.</summary>
-        static TextAsset Data(string file)
-        {
-            string src = Path.GetDirectoryName(Application.streamingAssetsPath);
-            return new TextAsset(File.ReadAllText(Path.Combine(src, "RenreMex", "Data", file))) { name = Path.GetFileNameWithoutExtension(file) };
-        }
-
-        /// <summary>
-        /// A root object, asleep until every field and sound is set; those made active wake in
-        /// the order made.
-        /// </summary>
-        static GameObject Root(string name, bool wake = true)
-        {
-            GameObject root = new GameObject(name);
-            root.SetActive(false);
-            if (wake)
-            {
-                Roots.Add(root);
-            }
-            return root;
-        }
-
-        static GameObject Child(GameObject parent, string name, bool active = true)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            child.SetActive(active);
-            return child;
-        }
-
-        static TextMesh Text(GameObject parent, string name, string text, bool active = true)
-        {
-            TextMesh mesh = Child(parent, name, active).AddComponent<TextMesh>();
-            mesh.text = text;
-            return mesh;
-        }
-
-        static GameObject Hidden(Component component)
-        {
-            component.gameObject.SetActive(false);
-            return component.gameObject;
-        }
-
-        /// <summary>
-        /// A clickable button: a collider, the button component, and Active/Pressed/Inactive sprite
-        /// children whose text names the phase. Its fields are set while it sleeps.
-        /// </summary>
-        static T Button<T>(GameObject parent, string name, Action<T> setUp = null) where T : IGB_Button
-        {
-            GameObject button = Child(parent, name, false);
-            button.AddComponent<BoxCollider2D>();
-            T component = button.AddComponent<T>();
-            Engine.Set(component, "_spriteActive", Text(button, "Active", name).gameObject);
-            Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
-            Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
-            if (component is IGB_GroupButtonChild || component is CAAH_PaytableButton)
-            {
-                Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
-            }
-            setUp?.Invoke(component);
-            button.SetActive(true);
-            return component;
+            WakeRoots();
         }
 
         /// <summary>CAAH_StateEvents on each named state: their enter and exit go to CAAH_StateEventsLogic.</summary>
@@ -256,48 +145,21 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// The splash image, loaded from StreamingAssets/SplashScreen.jpg into the loading icon.
-        /// </summary>
-        static void Splash()
-        {
-            GameObject root = new GameObject("SplashCanvas");
-            root.AddComponent<Canvas>();
-            Image image = Child(root, "SplashImage").AddComponent<Image>();
-            GameObject loader = Root("SplashLoader");
-            SplashLoader splash = loader.AddComponent<SplashLoader>();
-            Engine.Set(splash, "_splashImage", image);
-            Engine.Set(splash, "_rootObject", root);
-        }
-
-        /// <summary>
         /// Five procedural reels of three symbol places, a place above each reel shown only while
         /// it spins, and the material the wins tint.
         /// </summary>
         static CAAH_ProceduralSpinningReelSet Reels(GameObject main, List<GameObject> symbols, Material fadeOut)
         {
-            GameObject reels = Child(main, "Reels");
-            CAAH_ProceduralSpinningReelSet reelSet = reels.AddComponent<CAAH_ProceduralSpinningReelSet>();
-            List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
-            List<IGB_ReelSymbol> places = new List<IGB_ReelSymbol>();
+            CAAH_ProceduralSpinningReelSet reelSet = ProceduralReels<CAAH_ProceduralSpinningReelSet>(main, symbols);
             List<IGB_ReelSymbol> extras = new List<IGB_ReelSymbol>();
-            for (int reel = 0; reel < 5; reel++)
+            foreach (Transform reel in reelSet.transform)
             {
-                GameObject reelObject = Child(reels, "Reel" + (reel + 1));
-                IGB_ProceduralReel proceduralReel = reelObject.AddComponent<IGB_ProceduralReel>();
-                Engine.Set(proceduralReel, "_reelIndex", reel);
-                reelList.Add(proceduralReel);
-                for (int row = 0; row < 3; row++)
-                {
-                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
-                }
-                extras.Add(Child(reelObject, "Extra").AddComponent<IGB_ReelSymbol>());
+                extras.Add(Child(reel.gameObject, "Extra").AddComponent<IGB_ReelSymbol>());
             }
-            Engine.Set(reelSet, "_reels", reelList);
-            Engine.Set(reelSet, "_symbols", places);
             Engine.Set(reelSet, "_extraSymbols", extras);
-            Engine.Set(reelSet, "_staticSymbolPrefabs", symbols);
             Engine.Set(reelSet, "_fadeoutmat", fadeOut);
             Engine.Set(reelSet, "_delayForWinEvents", 0.2f);
+            reelSet.gameObject.SetActive(true);
             return reelSet;
         }
 
@@ -315,11 +177,11 @@ namespace Host.Scenes
                 {
                     IGB_WinLine winLine = b.gameObject.AddComponent<IGB_WinLine>();
                     Engine.Set(winLine, "_winLineID", id);
-                    Engine.Set(winLine, "_winLine", Text(b.gameObject, "Drawn", "line " + id, false).gameObject);
+                    Engine.Set(winLine, "_winLine", Hidden(Text(b.gameObject, "Drawn", "line " + id)));
                     Engine.Set(b, "_line", winLine);
                     GameObject pressed = b.transform.Find("Pressed").gameObject;
                     pressed.SetActive(false);
-                    Child(pressed, "Flash").AddComponent<SpriteRenderer>();
+                    Sprite(pressed, "Flash");
                     pressed.AddComponent<CAAH_LineButtonPressedEffect>();
                 });
             }
@@ -330,8 +192,8 @@ namespace Host.Scenes
         {
             GameObject freeSpins = Child(main, "FreeSpins");
             Engine.Set(references, "_freeSpinAnimator", FreeSpinBackdrop(freeSpins));
-            GameObject banner = Text(freeSpins, "FreeSpinsBanner", "FREE SPINS", false).gameObject;
-            GameObject ghost = Text(freeSpins, "FreeSpinGhost", "free-spin ghost", false).gameObject;
+            GameObject banner = Hidden(Text(freeSpins, "FreeSpinsBanner", "FREE SPINS"));
+            GameObject ghost = Hidden(Text(freeSpins, "FreeSpinGhost", "free-spin ghost"));
             Engine.Set(references, "_freeSpinGhost", ghost);
             CAAH_FreeSpinManager manager = freeSpins.AddComponent<CAAH_FreeSpinManager>();
             Engine.Set(manager, "_freeSpinsOBjectsToTurnOn", new[] { banner, ghost });
@@ -344,36 +206,10 @@ namespace Host.Scenes
         /// </summary>
         static void Autospin(GameObject buttons)
         {
-            GameObject panelObject = Child(buttons, "AutospinPanel", false);
-            CAAH_AutoSpinPanel panel = panelObject.AddComponent<CAAH_AutoSpinPanel>();
-            GameObject content = Child(panelObject, "AutospinContent");
-            panel._lossLimitValue = Text(content, "LossLimit", "");
-            panel._maxWinValue = Text(content, "WinLimit", "");
-            panel._autospinCountText = Text(buttons, "AutospinCount", "");
-            Engine.Set(panel, "_autoPlayPanel", content);
+            CAAH_AutoSpinPanel panel = Autospin<CAAH_AutoSpinPanel, CAAH_AutospinLimitButton, CAAH_AutoSpinButton>(buttons, true, true, new[] { 10, 20, 50, 100 });
             Engine.Set(panel, "_outtro", Child(buttons, "AutospinOuttro"));
-            foreach (string limit in new[] { "LossUp", "LossDown", "WinUp", "WinDown" })
-            {
-                Engine.Set(panel, "_" + char.ToLower(limit[0]) + limit.Substring(1), Button<CAAH_AutospinLimitButton>(content, limit, b =>
-                {
-                    b._autoPanelScript = panel;
-                    b._lossLimit = limit.StartsWith("Loss");
-                    b._increase = limit.EndsWith("Up");
-                    Engine.Set(b, "_canHoldDown", true);
-                }));
-            }
-            GameObject counts = Child(content, "SpinCounts");
-            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
-            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
-            foreach (int spins in new[] { 10, 20, 50, 100 })
-            {
-                selection.Add(Button<CAAH_AutoSpinButton>(counts, "Spins" + spins, b => b.spinsNumber = spins));
-            }
-            panel.countSelectionButtonGroup = group;
-            Engine.Set(panel, "_selectionButtons", selection);
             Engine.Set(panel, "_defaultSelectedButtonID", 0);
-            Button<IGB_StartAutospinButton>(content, "StartAutospin");
-            panelObject.SetActive(true);
+            panel.gameObject.SetActive(true);
             Button<IGB_AutospinPanelButton>(buttons, "Autospin");
         }
 
@@ -482,19 +318,10 @@ namespace Host.Scenes
             };
             Engine.Set(loader, "_minigamePaytables", new List<MinigameFieldsList> { new MinigameFieldsList { _minigameName = "Cash Catch", _minigameFieldsList = new List<MinigameField> { cashCatch } } });
 
-            Button<CAAH_PaytableButton>(screen, "PreviousPage", b => Engine.Set(b, "_moveArrow", true));
-            Button<CAAH_PaytableButton>(screen, "NextPage", b =>
-            {
-                Engine.Set(b, "_moveArrow", true);
-                Engine.Set(b, "_moveArrowNext", true);
-            });
+            PageButtons<CAAH_PaytableButton>(screen);
             Button<CAAH_PaytableOctopus>(contents[2], "PaytableOctopus", b => Engine.Set(b, "_octopusAnimator", OneShot(b.gameObject, "StartAnimation", "PaytableOctopusWokenAnimation", 2f)));
             Button<CAAH_LeavePaytableButton>(screen, "ClosePaytable");
-            Button<CAAH_ShowPaytableButton>(buttons, "Paytable", b =>
-            {
-                Engine.Set(b, "_mainScreen", main);
-                Engine.Set(b, "_payTable", screen);
-            });
+            ShowPaytable<CAAH_ShowPaytableButton>(buttons, main, screen);
         }
 
         /// <summary>
@@ -515,10 +342,7 @@ namespace Host.Scenes
 
             GameObject wheel = Child(screen, "Wheel");
             ProceduralSpinner spinner = wheel.AddComponent<ProceduralSpinner>();
-            Engine.Set(spinner, "_anchors", Enumerable.Range(0, 8).Select(i => new AnchorPoint { rotation = i * 45f }).ToArray());
-            Engine.Set(spinner, "_spinningSpeed", 1440f);
-            Engine.Set(spinner, "_speedUpCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f)));
-            Engine.Set(spinner, "_slowDownCurve", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.99f, 0.1f), new Keyframe(1f, 0f)));
+            Spinner(spinner, 8, rotation => new AnchorPoint { rotation = rotation });
             Engine.Set(cashCatch, "_proceduralSpinner", spinner);
             List<CAAH_FishProperties> fish = new List<CAAH_FishProperties>();
             List<TextMesh> fishTexts = new List<TextMesh>();
@@ -527,7 +351,7 @@ namespace Host.Scenes
                 GameObject fishObject = Child(wheel, "Fish" + i);
                 CAAH_FishProperties properties = fishObject.AddComponent<CAAH_FishProperties>();
                 Engine.Set(properties, "_aliveFish", Text(fishObject, "AliveFish", "fish").gameObject);
-                Engine.Set(properties, "_deadFish", Text(fishObject, "DeadFish", "caught", false).gameObject);
+                Engine.Set(properties, "_deadFish", Hidden(Text(fishObject, "DeadFish", "caught")));
                 fishTexts.Add(Text(fishObject, "FishMultiplier", ""));
                 fish.Add(properties);
             }
@@ -578,7 +402,7 @@ namespace Host.Scenes
             Animator popUpAnimator = OneShot(popUp, "StartAnimation", "MultiplierAnimation", 0.5f);
             StateEvents(popUpAnimator, "MultiplierAnimation");
             Engine.Set(references, "_multiplierAnimator", popUpAnimator);
-            Engine.Set(references, "_finalMutliplierTextAmount", Text(popUp, "FinalMultiplier", "", false));
+            Engine.Set(references, "_finalMutliplierTextAmount", Hidden(Text(popUp, "FinalMultiplier", "")).GetComponent<TextMesh>());
 
             GameObject octopus = Child(screen, "Octopus");
             Engine.Set(references, "_octopusAnimator", octopus.AddComponent<Animator>());
@@ -615,8 +439,8 @@ namespace Host.Scenes
             CAAH_CashCatchInstructions info = infoObject.AddComponent<CAAH_CashCatchInstructions>();
             Engine.Set(info, "_infoPanelPages", new[]
             {
-                Text(infoObject, "Page1", "Spin the wheel: every live fish caught adds its multiplier.", false).gameObject,
-                Text(infoObject, "Page2", "Catch 2, 4, 6 or 8 fish to unlock the bar multipliers. A dead fish ends the game.", false).gameObject,
+                Hidden(Text(infoObject, "Page1", "Spin the wheel: every live fish caught adds its multiplier.")),
+                Hidden(Text(infoObject, "Page2", "Catch 2, 4, 6 or 8 fish to unlock the bar multipliers. A dead fish ends the game.")),
             });
             Engine.Set(info, "_featureType", "MINI_GAME");
             Engine.Set(info, "_outtroSoundEffect", Child(screen, "InstructionsOuttro"));
@@ -626,7 +450,7 @@ namespace Host.Scenes
             infoObject.SetActive(true);
 
             // The dev tool that forces the next wheel result (demo and testing mode only).
-            Button<CAAH_CashCatchForceButton>(screen, "CashCatchForce", b => Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<CAAH_CashCatchForceButton>(screen, "CashCatchForce", b => Engine.Set(b, "_textMesh", ActiveText(b)));
             return info;
         }
 
@@ -672,18 +496,13 @@ namespace Host.Scenes
         {
             GameObject dev = Root("Dev");
             dev.AddComponent<CAAH_AppPauseFix>();
-            Button<IGB_ForceResults>(dev, "ForceResults", b =>
-            {
-                Engine.Set(b, "_textMesh", new[] { b.transform.Find("Active").GetComponent<TextMesh>() });
-                Engine.Set(b, "_howManyMinigames", 1);
-            });
+            ForceResults(dev, 1);
             GameObject dropDown = Child(dev, "WinsDropDown", false);
             Button<CAAH_BigWinsForceButton>(dev, "BigWinsForce", b => Engine.Set(b, "_winsDropDown", dropDown));
-            string[] names = { "Jackpot", "Any", "Small", "Medium", "Large" };
-            for (int id = 0; id < names.Length; id++)
+            for (int id = 0; id < Stages.Length; id++)
             {
                 int bigWin = id;
-                Button<CAAH_ForceBigWinsAnimationButton>(dropDown, "Force" + names[id], b => Engine.Set(b, "_bigWinID", bigWin));
+                Button<CAAH_ForceBigWinsAnimationButton>(dropDown, "Force" + Stages[id], b => Engine.Set(b, "_bigWinID", bigWin));
             }
         }
 

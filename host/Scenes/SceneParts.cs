@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
 using UnityEngine.Audio;
@@ -188,8 +189,8 @@ namespace Host.Scenes
 
         /// <summary>
         /// A clickable button: a collider, the button component, and (unless sprites is false)
-        /// Active/Pressed/Inactive sprite children whose text names the phase; a group child or a
-        /// quick deposit button also its highlight. Its fields are set while it sleeps.
+        /// Active/Pressed/Inactive sprite children whose text names the phase, and its highlight
+        /// where the button has one. Its fields are set while it sleeps.
         /// </summary>
         public static T Button<T>(GameObject parent, string name, Action<T> setUp = null, bool sprites = true) where T : IGB_Button
         {
@@ -202,7 +203,7 @@ namespace Host.Scenes
                 Engine.Set(component, "_spritePressed", Text(button, "Pressed", name + " (pressed)").gameObject);
                 Engine.Set(component, "_spriteInactive", Text(button, "Inactive", name + " (off)").gameObject);
             }
-            if (component is IGB_GroupButtonChild || component is IGB_QuickDepositButton)
+            if (sprites && typeof(T).GetField("_spriteHighlight", BindingFlags.Instance | BindingFlags.NonPublic) != null)
             {
                 Engine.Set(component, "_spriteHighlight", Text(button, "Highlight", name + " (selected)").gameObject);
             }
@@ -277,9 +278,10 @@ namespace Host.Scenes
 
         /// <summary>
         /// 5 reels of 3 symbol places under parent/Reels, asleep for the caller to wake: the set T,
-        /// and reel(set, reel object, index) for each reel before its places.
+        /// reel(set, reel object, index) for each reel before its places, and place(place object,
+        /// row) the symbol of each place (an IGB_ReelSymbol unless given).
         /// </summary>
-        public static T Reels<T>(GameObject parent, List<GameObject> symbols, Action<T, GameObject, int> reel) where T : IGB_ReelSet
+        public static T Reels<T>(GameObject parent, List<GameObject> symbols, Action<T, GameObject, int> reel, Func<GameObject, int, IGB_ReelSymbol> place = null) where T : IGB_ReelSet
         {
             GameObject reels = Child(parent, "Reels", false);
             T reelSet = reels.AddComponent<T>();
@@ -290,7 +292,8 @@ namespace Host.Scenes
                 reel(reelSet, reelObject, index);
                 for (int row = 0; row < 3; row++)
                 {
-                    places.Add(Child(reelObject, "Row" + (row + 1)).AddComponent<IGB_ReelSymbol>());
+                    GameObject placeObject = Child(reelObject, "Row" + (row + 1));
+                    places.Add(place != null ? place(placeObject, row) : placeObject.AddComponent<IGB_ReelSymbol>());
                 }
             }
             Engine.Set(reelSet, "_symbols", places);
@@ -301,6 +304,12 @@ namespace Host.Scenes
         /// <summary>Procedural reels (an IGB_ProceduralReel a reel): moved by code.</summary>
         public static T ProceduralReels<T>(GameObject parent, List<GameObject> symbols) where T : IGB_ReelSet
         {
+            return ProceduralReels<T>(parent, symbols, null);
+        }
+
+        /// <summary>Procedural reels whose places' symbols place makes, as for Reels.</summary>
+        public static T ProceduralReels<T>(GameObject parent, List<GameObject> symbols, Func<GameObject, int, IGB_ReelSymbol> place) where T : IGB_ReelSet
+        {
             List<IGB_ProceduralReel> reelList = new List<IGB_ProceduralReel>();
             return Reels<T>(parent, symbols, (set, reelObject, index) =>
             {
@@ -308,7 +317,7 @@ namespace Host.Scenes
                 Engine.Set(reel, "_reelIndex", index);
                 reelList.Add(reel);
                 Engine.Set(set, "_reels", reelList);
-            });
+            }, place);
         }
 
         /// <summary>The win lines, one button T each: a click shows its line.</summary>
@@ -329,14 +338,38 @@ namespace Host.Scenes
 
         /// <summary>
         /// The autospin panel P (asleep, for the caller to wake): the loss and win limits L (held
-        /// down with canHoldDown), the spin counts (5, 10, 25, 50, 100 unless given) and (unless
-        /// start is false) the start button.
+        /// down with canHoldDown), the spin count buttons C (5, 10, 25, 50, 100 unless given) and
+        /// (unless start is false) the start button.
         /// </summary>
-        public static P Autospin<P, L>(GameObject buttons, bool canHoldDown, bool start = true, int[] spinCounts = null) where P : IGB_AutospinPanel where L : IGB_AutospinLimitsButton
+        public static P Autospin<P, L, C>(GameObject buttons, bool canHoldDown, bool start = true, int[] spinCounts = null) where P : IGB_AutospinPanel where L : IGB_AutospinLimitsButton where C : IGB_AutospinSelectButton
         {
             GameObject panelObject = Child(buttons, "AutospinPanel", false);
             P panel = panelObject.AddComponent<P>();
             GameObject content = Child(panelObject, "AutospinContent");
+            AutospinLimits<L>(panel, buttons, content, canHoldDown);
+            GameObject counts = Child(content, "SpinCounts");
+            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
+            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
+            foreach (int spins in spinCounts ?? new[] { 5, 10, 25, 50, 100 })
+            {
+                selection.Add(Button<C>(counts, "Spins" + spins, b => b.spinsNumber = spins));
+            }
+            panel.countSelectionButtonGroup = group;
+            Engine.Set(panel, "_selectionButtons", selection);
+            if (start)
+            {
+                Button<IGB_StartAutospinButton>(content, "StartAutospin");
+            }
+            return panel;
+        }
+
+        /// <summary>
+        /// The autospin panel's content (shown while it is open) with the loss and win limit texts,
+        /// the spin count's text on buttons, and the loss and win limit buttons L (held down with
+        /// canHoldDown) with the fields setUp sets of their own.
+        /// </summary>
+        public static void AutospinLimits<L>(IGB_AutospinPanel panel, GameObject buttons, GameObject content, bool canHoldDown, Action<L> setUp = null) where L : IGB_AutospinLimitsButton
+        {
             panel._lossLimitValue = Text(content, "LossLimit", "");
             panel._maxWinValue = Text(content, "WinLimit", "");
             panel._autospinCountText = Text(buttons, "AutospinCount", "");
@@ -352,22 +385,12 @@ namespace Host.Scenes
                     {
                         Engine.Set(b, "_canHoldDown", true);
                     }
+                    if (setUp != null)
+                    {
+                        setUp(b);
+                    }
                 }));
             }
-            GameObject counts = Child(content, "SpinCounts");
-            IGB_GroupButtonParent group = counts.AddComponent<IGB_GroupButtonParent>();
-            List<IGB_AutospinSelectButton> selection = new List<IGB_AutospinSelectButton>();
-            foreach (int spins in spinCounts ?? new[] { 5, 10, 25, 50, 100 })
-            {
-                selection.Add(Button<IGB_AutospinSelectButton>(counts, "Spins" + spins, b => b.spinsNumber = spins));
-            }
-            panel.countSelectionButtonGroup = group;
-            Engine.Set(panel, "_selectionButtons", selection);
-            if (start)
-            {
-                Button<IGB_StartAutospinButton>(content, "StartAutospin");
-            }
-            return panel;
         }
 
         /// <summary>The auto-gamble menu: the button that opens it and the threshold buttons in it.</summary>
@@ -435,8 +458,7 @@ namespace Host.Scenes
             GameObject panel = Child(screen, name);
             panel.AddComponent<BoxCollider2D>();
             T instructions = panel.AddComponent<T>();
-            GameObject page = Text(panel, "Page", text).gameObject;
-            page.SetActive(false);
+            GameObject page = Hidden(Text(panel, "Page", text));
             Engine.Set(instructions, "_infoPanelPages", new[] { page });
             Engine.Set(instructions, "_featureType", feature);
             return instructions;
@@ -550,6 +572,14 @@ namespace Host.Scenes
             Engine.Set(spinner, "_spinningSpeed", 1440f);
             Engine.Set(spinner, "_speedUpCurve", new AnimationCurve(new Keyframe(0f, 0f), new Keyframe(0.5f, 1f)));
             Engine.Set(spinner, "_slowDownCurve", new AnimationCurve(new Keyframe(0f, 1f), new Keyframe(0.99f, 0.1f), new Keyframe(1f, 0f)));
+        }
+
+        /// <summary>The stage handler's screens: the main one, and the minigames' it changes to once a spin has ended.</summary>
+        public static void Screens(IGB_GameStageHandler stageHandler, GameObject main, params GameObject[] miniGames)
+        {
+            Engine.Set(stageHandler, "_mainScreen", main);
+            Engine.Set(stageHandler, "_miniGameScreens", miniGames);
+            Engine.Set(stageHandler, "_miniGameChangeDelay", miniGames.Select(screen => StageChangeDelay.SPIN_ENDED).ToArray());
         }
 
         /// <summary>

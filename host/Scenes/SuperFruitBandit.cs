@@ -45,12 +45,8 @@ namespace Host.Scenes
             Roots.Add(Splash<SplashLoader>().gameObject);
 
             GameObject prefabs = Prefabs();
-            List<GameObject> symbols = SymbolNames.Select(name =>
-            {
-                TextMesh symbol = Text(prefabs, "Symbol " + name, name);
-                symbol.gameObject.AddComponent<SpriteRenderer>();
-                return symbol.gameObject;
-            }).ToList();
+            List<GameObject> symbols = Symbols(prefabs, SymbolNames);
+            symbols.ForEach(symbol => symbol.AddComponent<SpriteRenderer>());
 
             GameObject messageBox = MessageBox<IGB_MessageBox>(Root("MessageBox")).gameObject;
             GameObject bar = Bar(Root("Bar"), false);
@@ -94,10 +90,8 @@ namespace Host.Scenes
             // behind curtains, and the camera moves to it.
             GameObject stageObject = Root("StageHandler");
             PSFB_GameStageHandler stage = stageObject.AddComponent<PSFB_GameStageHandler>();
-            Engine.Set(stage, "_mainScreen", main);
+            Screens(stage, main, miniGame1);
             Engine.Set(stage, "_gambleScreen", gamble);
-            Engine.Set(stage, "_miniGameScreens", new[] { miniGame1 });
-            Engine.Set(stage, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED });
             Engine.Set(stage, "_miniGameCurtains", Child(stageObject, "Curtains", false));
             Engine.Set(stage, "_messageBox", messageBox);
             Engine.Set(stage, "_messageBoxMainLayer", "MessageBox");
@@ -216,7 +210,7 @@ namespace Host.Scenes
         /// </summary>
         static void Autospin(GameObject buttons)
         {
-            PSFB_AutospinPanel panel = Autospin<PSFB_AutospinPanel, PSFB_AutospinLimitsButton>(buttons, true);
+            PSFB_AutospinPanel panel = Autospin<PSFB_AutospinPanel, PSFB_AutospinLimitsButton, IGB_AutospinSelectButton>(buttons, true);
             Engine.Set(panel, "_autospinCountShadowText", Text(buttons, "AutospinCountShadow", ""));
             Engine.Set(panel, "_panelAnimator", Engine.Get<GameObject>(panel, "_autoPlayPanel").AddComponent<Animator>());
             Engine.Set(panel, "_closePanelAnimation", Clip(0.5f));

@@ -110,10 +110,8 @@ namespace Host.Scenes
             // The stage handler.
             GameObject stageObject = new GameObject("StageHandler");
             Example_GameStageHandler stageHandler = stageObject.AddComponent<Example_GameStageHandler>();
-            Engine.Set(stageHandler, "_mainScreen", main);
+            Screens(stageHandler, main, miniGame1, miniGame2);
             Engine.Set(stageHandler, "_gambleScreen", gamble);
-            Engine.Set(stageHandler, "_miniGameScreens", new[] { miniGame1, miniGame2 });
-            Engine.Set(stageHandler, "_miniGameChangeDelay", new[] { StageChangeDelay.SPIN_ENDED, StageChangeDelay.SPIN_ENDED });
             Engine.Set(GambleScreen(gamble, true), "_gambleThresholdButtons", thresholdButtons.GetRange(1, thresholdButtons.Count - 2));
             Button<IGB_GambleForce>(gamble, "ForceWin", b => Engine.Set(b, "_forceWinButton", true));
             Button<IGB_GambleForce>(gamble, "ForceLoss");
@@ -196,8 +194,7 @@ namespace Host.Scenes
         /// </summary>
         static void SessionLimit(GameObject limitObject)
         {
-            GameObject panel = Child(limitObject, "Panel");
-            panel.SetActive(false);
+            GameObject panel = Child(limitObject, "Panel", false);
             IGB_SessionLimitCoupling coupling = new IGB_SessionLimitCoupling { brand = LORVARENBrand._brand_ids.BRAND_ELVALIA };
             coupling.limitStyleObject = Text(panel, "Limit", "Your session time limit has been reached.").gameObject;
             coupling.historyObject = Child(panel, "History");
@@ -213,10 +210,8 @@ namespace Host.Scenes
         /// </summary>
         static void ReverseWithdrawal()
         {
-            GameObject withdrawal = new GameObject("ReverseWithdrawal");
-            withdrawal.SetActive(false);
-            GameObject loading = Text(withdrawal, "Loading", "Loading...").gameObject;
-            loading.SetActive(false);
+            GameObject withdrawal = Child(null, "ReverseWithdrawal", false);
+            GameObject loading = Hidden(Text(withdrawal, "Loading", "Loading..."));
             GameObject panel = new GameObject("Panel", typeof(RectTransform));
             panel.transform.SetParent(withdrawal.transform);
             panel.SetActive(false);
@@ -233,8 +228,7 @@ namespace Host.Scenes
         /// <summary>Max bet: the button, its confirmation pop-up and the don't-show-again tick box.</summary>
         static void MaxBet(GameObject buttons)
         {
-            GameObject maxBet = Child(buttons, "MaxBetPanel");
-            maxBet.SetActive(false);
+            GameObject maxBet = Child(buttons, "MaxBetPanel", false);
             IGB_MaxBet_Manager manager = maxBet.AddComponent<IGB_MaxBet_Manager>();
             GameObject popUp = Child(maxBet, "MaxBetPopUp");
             Text(popUp, "Text", "Play at the maximum bet?");
@@ -249,7 +243,7 @@ namespace Host.Scenes
         /// <summary>The autospin panel: limits, spin counts and start, opened by its button.</summary>
         static void Autospin(GameObject buttons)
         {
-            IGB_AutospinPanel panel = Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton>(buttons, true);
+            IGB_AutospinPanel panel = Autospin<IGB_AutospinPanel, IGB_AutospinLimitsButton, IGB_AutospinSelectButton>(buttons, true);
             Button<IGB_StopAutospinButton>(buttons, "StopAutospin");
             DebugSpins(panel.countSelectionButtonGroup.gameObject, buttons);
             panel.gameObject.SetActive(true);
@@ -262,8 +256,7 @@ namespace Host.Scenes
         /// </summary>
         static void DebugSpins(GameObject counts, GameObject buttons)
         {
-            GameObject panel = Child(buttons, "DebugSpinPanel");
-            panel.SetActive(false);
+            GameObject panel = Child(buttons, "DebugSpinPanel", false);
             IGB_DebugAutospinSelectButton debug = Button<IGB_DebugAutospinSelectButton>(counts, "DebugSpins", b =>
             {
                 Engine.Set(b, "_spinCountInputObject", panel);
@@ -282,8 +275,7 @@ namespace Host.Scenes
         /// <summary>The paytable screen with two pages, its page buttons and the way in and out.</summary>
         static void Paytable(GameObject buttons, GameObject main)
         {
-            GameObject screen = new GameObject("PaytableScreen");
-            screen.SetActive(false);
+            GameObject screen = Child(null, "PaytableScreen", false);
             IGB_Paytable paytable = screen.AddComponent<IGB_Paytable>();
             List<IGB_Page> pages = new List<IGB_Page>();
             List<GameObject> contents = new List<GameObject>();

@@ -1,6 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
-using System.Linq;
 using Host;
 using LordeLix.GulliversReels;
 using LordeLix.IGCommon_2_48;
@@ -8,6 +6,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -17,42 +16,13 @@ namespace Games.Tests
     /// </summary>
     public class GulliversReelsTests
     {
-        /// <summary>The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.</summary>
+        /// <summary>
+        /// The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.
+        /// ForceReels labels run None, Loss, 9, 10, J, Q, K, A, Free, ..., M 1; ForceWheel None, 1..8.
+        /// </summary>
         static Session Start(params string[] commands)
         {
-            Engine.ResetPlayerPrefs();
-            Session session = new Session("GulliversReels");
-            IG_ReelManager.ForceValue = -1;
-            IG_ReelManager.ForceAmount = 5;
-            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(7));
-            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
-            Run(session, "click MessageBox", "wait 1");
-            Run(session, commands);
-            return session;
-        }
-
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
-        }
-
-        /// <summary>Clicks the button count times: ForceReels labels run None, Loss, 9, 10, J, Q, K, A, Free, ..., M 1; ForceWheel None, 1..8.</summary>
-        static string[] Clicks(string path, int count)
-        {
-            return Enumerable.Repeat("click " + path, count).ToArray();
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
-
-        static bool Active(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
+            return ScenePlay.Start("GulliversReels", commands);
         }
 
         static bool Triggered(string path, string trigger)

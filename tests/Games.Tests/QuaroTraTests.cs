@@ -17,21 +17,14 @@ namespace Games.Tests
     /// </summary>
     public class QuaroTraTests
     {
-        /// <summary>The scene after the welcome box is closed, with nothing forced and a seeded IG_Random.</summary>
+        /// <summary>
+        /// The scene after the welcome box is closed, with nothing forced and a seeded IG_Random.
+        /// ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1, M 2.
+        /// </summary>
         static Session Start(params string[] commands)
         {
-            Engine.ResetPlayerPrefs();
-            Session session = Build("QuaroTra");
             KK_FightKlub.ForceValue = -1;
-            Run(session, "wait 1", "click MessageBox");
-            Run(session, commands);
-            return session;
-        }
-
-        /// <summary>ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1, M 2.</summary>
-        static string[] Force(int clicks)
-        {
-            return Clicks("ForceResults", clicks);
+            return StartAfterASecond("QuaroTra", commands);
         }
 
         static string Animation(string character)

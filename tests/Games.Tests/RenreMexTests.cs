@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using Host;
@@ -8,6 +7,7 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using UnityEngine.UI;
 using Xunit;
+using static Games.Tests.ScenePlay;
 
 namespace Games.Tests
 {
@@ -18,32 +18,13 @@ namespace Games.Tests
     /// </summary>
     public class RenreMexTests
     {
-        /// <summary>The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.</summary>
+        /// <summary>
+        /// The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.
+        /// ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1.
+        /// </summary>
         static Session Start(params string[] commands)
         {
-            Engine.ResetPlayerPrefs();
-            Session session = new Session("RenreMex");
-            IG_ReelManager.ForceValue = -1;
-            IG_ReelManager.ForceAmount = 5;
-            Engine.Set(typeof(IG_Random), "_randomNumberGenerator", new MersenneTwister(7));
-            Engine.Set(typeof(IG_Random), "_hasInitialised", true);
-            Run(session, "wait 1", "click MessageBox");
-            Run(session, commands);
-            return session;
-        }
-
-        static void Run(Session session, params string[] commands)
-        {
-            foreach (string command in commands)
-            {
-                session.Execute(command, TextWriter.Null);
-            }
-        }
-
-        /// <summary>Clicks ForceResults count times (None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1).</summary>
-        static string[] Force(int count)
-        {
-            return Enumerable.Repeat("click ForceResults", count).ToArray();
+            return StartAfterASecond("RenreMex", commands);
         }
 
         /// <summary>Cash Catch on screen after a spin of bonus symbols, its instructions read.</summary>
@@ -64,16 +45,6 @@ namespace Games.Tests
                 Run(session, "click CashCatchSpin", "wait 7");
             }
             Run(session, "click CashCatchForce", "click CashCatchSpin", "wait 14");
-        }
-
-        static string Text(string path)
-        {
-            return Engine.Find(path).GetComponent<TextMesh>().text;
-        }
-
-        static bool Active(string path)
-        {
-            return Engine.Find(path).activeInHierarchy;
         }
 
         static bool InState(string path, string state)

@@ -32,9 +32,21 @@ namespace Games.Tests
         /// <summary>The scene built with fresh PlayerPrefs, after the welcome box is closed, then the commands.</summary>
         public static Session Start(string scene, params string[] commands)
         {
+            return Start(scene, new[] { "click MessageBox", "wait 1" }, commands);
+        }
+
+        /// <summary>As Start, for a scene whose welcome box shows a second on.</summary>
+        public static Session StartAfterASecond(string scene, params string[] commands)
+        {
+            return Start(scene, new[] { "wait 1", "click MessageBox" }, commands);
+        }
+
+        /// <summary>The scene built with fresh PlayerPrefs, after the welcome commands, then the commands.</summary>
+        static Session Start(string scene, string[] welcome, string[] commands)
+        {
             Engine.ResetPlayerPrefs();
             Session session = Build(scene);
-            Run(session, "click MessageBox", "wait 1");
+            Run(session, welcome);
             Run(session, commands);
             return session;
         }
@@ -65,6 +77,12 @@ namespace Games.Tests
                 session.Execute(command, output);
             }
             return output.ToString();
+        }
+
+        /// <summary>The commands that click ForceResults, count times.</summary>
+        public static string[] Force(int count)
+        {
+            return Clicks("ForceResults", count);
         }
 
         /// <summary>The command that clicks the object, count times.</summary>

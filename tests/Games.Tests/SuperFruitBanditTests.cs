@@ -16,20 +16,13 @@ namespace Games.Tests
     /// </summary>
     public class SuperFruitBanditTests
     {
-        /// <summary>The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.</summary>
+        /// <summary>
+        /// The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.
+        /// ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1.
+        /// </summary>
         static Session Start(params string[] commands)
         {
-            Engine.ResetPlayerPrefs();
-            Session session = Build("SuperFruitBandit");
-            Run(session, "wait 1", "click MessageBox");
-            Run(session, commands);
-            return session;
-        }
-
-        /// <summary>ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1.</summary>
-        static string[] Force(int clicks)
-        {
-            return Clicks("ForceResults", clicks);
+            return StartAfterASecond("SuperFruitBandit", commands);
         }
 
         static float Volume(string source)
