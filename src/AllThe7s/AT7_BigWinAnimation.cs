@@ -7,29 +7,15 @@ namespace LordeLix.AllThe7s
     /// One big-win banner of the legacy AT7_BigWinListener path. It shows the win text and plays
     /// its sound, and a tap dismisses it unless it is a jackpot.
     /// </summary>
-    public class AT7_BigWinAnimation : MonoBehaviour
+    public class AT7_BigWinAnimation : Example_BigWinMessageController
     {
-        [Tooltip("Info text.")]
-        [Header(" -- References -- ")]
-        [SerializeField]
-        protected TextMesh _textMesh;
-
         [SerializeField]
         protected AudioClip _winSound;
 
-        protected bool _isJackpot;
-
-        public void ActivateWinAnimation(string totalWinText, bool isJackpot = false)
+        public override void ActivateWinAnimation(string totalWinText, bool isJackpot = false)
         {
-            _isJackpot = isJackpot;
-            gameObject.SetActive(true);
-            _textMesh.text = totalWinText;
+            base.ActivateWinAnimation(totalWinText, isJackpot);
             IGB_SoundManager.DuckAndPlaySFX(_winSound);
-        }
-
-        public void DeactivateWinAnimation()
-        {
-            gameObject.SetActive(false);
         }
 
         /// <summary>
@@ -43,7 +29,7 @@ namespace LordeLix.AllThe7s
             }
         }
 
-        protected virtual void OnMouseDown()
+        protected override void OnMouseDown()
         {
             // The listener stops this banner's audio and deactivates it.
             if (_isJackpot == false)

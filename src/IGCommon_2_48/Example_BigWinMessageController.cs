@@ -14,7 +14,7 @@ namespace LordeLix.IGCommon_2_48
 
         protected bool _isJackpot;
 
-        public void ActivateWinAnimation(string totalWinText, bool isJackpot = false)
+        public virtual void ActivateWinAnimation(string totalWinText, bool isJackpot = false)
         {
             _isJackpot = isJackpot;
             gameObject.SetActive(true);
