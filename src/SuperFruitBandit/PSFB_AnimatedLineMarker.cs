@@ -1,5 +1,4 @@
 using UnityEngine;
-using LordeLix.IGCommon_2_48;
 
 namespace LordeLix.SuperFruitBandit
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using LordeLix.IGCommon_2_48;
 
 namespace LordeLix.SuperFruitBandit
 {
@@ -7,7 +6,7 @@ namespace LordeLix.SuperFruitBandit
     public class PSFB_IdleCRMManager : MonoBehaviour
     {
         /// <summary>The PSFB Idle CRM Manager instance</summary>
-        public static PSFB_IdleCRMManager _instance;
+        private static PSFB_IdleCRMManager _instance;
 
         /// <summary>The deposit CRM pop-up; enabling it raises PSFB_DepositCRMManager.DepositCRMChanged.</summary>
         [SerializeField] protected GameObject _depositCRM;

@@ -116,14 +116,12 @@ public class UniWebViewEdgeInsets
 public struct UniWebViewMessage
 {
     public string rawMessage { get; private set; }
-    public string scheme { get; private set; }
     public string path { get; private set; }
     public Dictionary<string, string> args { get; private set; }
 
     public UniWebViewMessage(string rawMessage)
     {
         this.rawMessage = rawMessage;
-        scheme = string.Empty;
         path = string.Empty;
         args = new Dictionary<string, string>();
 
@@ -133,7 +131,6 @@ public struct UniWebViewMessage
             Debug.LogError("UniWebViewMessage: no scheme in " + rawMessage);
             return;
         }
-        scheme = rawMessage.Substring(0, schemeEnd);
 
         string rest = rawMessage.Substring(schemeEnd + 3);
         int queryStart = rest.IndexOf('?');
