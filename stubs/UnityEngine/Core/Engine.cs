@@ -483,6 +483,7 @@ namespace UnityEngine.StandIn
                 if (!(kv.Key is Component c) || c is Transform) continue;
                 CopyFields(c, kv.Value, map, 0);
                 if (c is Behaviour b) ((Behaviour)kv.Value)._enabled = b._enabled;
+                if (kv.Value is Animator a && a._setup != null) AnimatorSetup._cloned.Add(a);
             }
             root._activeSelf = src._activeSelf;
             if (root.activeInHierarchy) Activate(root);

@@ -93,9 +93,6 @@ namespace UnityEngine
         public void SetFloat(string name, float value) { SetFloat(StringToHash(name), value); }
         public void SetFloat(int id, float value) { _parameters[id] = value; }
 
-        /// True while a trigger is set and not yet used by a transition.
-        internal bool IsTriggerSet(string name) { return _triggers.Contains(StringToHash(name)); }
-
         public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
         public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
         public void Play(int stateNameHash) { Play(NameOf(stateNameHash), -1, float.NegativeInfinity); }
@@ -206,10 +203,10 @@ namespace UnityEngine
                 _lastTime = now;
                 for (int guard = 0; guard < 1000; guard++)
                 {
-                    AnimatorSetup.Transition tr = _setup.transitions.Find(t => (t.trigger != null ? _triggers.Contains(StringToHash(t.trigger)) : GetInteger(t.parameter) == t.value && t.toState != _state) && (t.fromState == null || t.fromState == _state));
+                    AnimatorSetup.Transition tr = _setup.transitions.Find(t => (t.trigger ? _triggers.Contains(t.parameter) : GetInteger(t.parameter) == t.value && t.toState != _state) && (t.fromState == null || t.fromState == _state));
                     if (tr != null)
                     {
-                        if (tr.trigger != null) _triggers.Remove(StringToHash(tr.trigger));
+                        if (tr.trigger) _triggers.Remove(tr.parameter);
                         Enter(tr.toState);
                         continue;
                     }
@@ -299,8 +296,8 @@ namespace UnityEngine.StandIn
 
         internal class Transition
         {
-            internal string trigger;
-            internal string parameter;
+            internal bool trigger;      // else the integer parameter equal to value
+            internal int parameter;
             internal int value;
             internal string fromState;
             internal string toState;
@@ -316,6 +313,8 @@ namespace UnityEngine.StandIn
         }
 
         static readonly List<Animator> _described = new List<Animator>();
+        /// Clones of described animators (Engine.Clone), ticked once active.
+        internal static readonly List<Animator> _cloned = new List<Animator>();
 
         static Description Of(Animator a)
         {
@@ -341,13 +340,13 @@ namespace UnityEngine.StandIn
         /// Setting trigger moves fromState (null = any state) to toState.
         public static void Trigger(Animator a, string trigger, string fromState, string toState)
         {
-            Of(a).transitions.Add(new Transition { trigger = trigger, fromState = fromState, toState = toState });
+            Of(a).transitions.Add(new Transition { trigger = true, parameter = Animator.StringToHash(trigger), fromState = fromState, toState = toState });
         }
 
         /// The integer parameter set to value moves fromState (null = any other state) to toState.
         public static void Condition(Animator a, string parameter, int value, string fromState, string toState)
         {
-            Of(a).transitions.Add(new Transition { parameter = parameter, value = value, fromState = fromState, toState = toState });
+            Of(a).transitions.Add(new Transition { parameter = Animator.StringToHash(parameter), value = value, fromState = fromState, toState = toState });
         }
 
         /// The entry state.
@@ -368,8 +367,12 @@ namespace UnityEngine.StandIn
         /// (GetCurrentAnimatorStateInfo, SetTrigger, Play); the frame loop may call it once a frame.
         internal static void Tick()
         {
-            foreach (Animator a in Object.FindObjectsOfType<Animator>())
-                if (a._setup != null && !_described.Contains(a)) _described.Add(a);   // clones
+            _cloned.RemoveAll(a => a._destroyed);
+            foreach (Animator a in _cloned.FindAll(c => c.gameObject.activeInHierarchy))
+            {
+                _cloned.Remove(a);
+                if (!_described.Contains(a)) _described.Add(a);
+            }
             _described.RemoveAll(a => a._destroyed);
             foreach (Animator a in _described.ToArray()) a.Advance();
         }
