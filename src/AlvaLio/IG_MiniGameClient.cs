@@ -713,9 +713,7 @@ namespace LordeLix.IGCommon_2_48 {
 		public static void EndMiniGame() {
 			if(IG_MainGame.DemoMode) {
 				// The feature's win goes into demo credit first, as the server's bookkeeping reports it.
-				IG_DemoClient.bonusCredit += IGB_GameStageHandler.GetAmountWonOnFeature();
-				ITGNetworker.SetDummyInt("BookKeeping_BonusCredit", IG_DemoClient.bonusCredit);
-				IG_SlotNetworker.ZZ_RaiseCreditUpdatedEvent(IG_DemoClient.cashCredit, IG_DemoClient.bonusCredit);
+				IG_GambleFabricator.PayDemoCredit(IGB_GameStageHandler.GetAmountWonOnFeature());
 				// The stage byte is set before CheckStage so that the stage handler sees stage 0
 				// when it runs.
 				ITGNetworker.SetDummyByte("GameState_Stage", 0);

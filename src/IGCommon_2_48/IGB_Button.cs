@@ -326,49 +326,34 @@ namespace LordeLix.IGCommon_2_48
 
 		public virtual void SpriteChangeActive()
 		{
-			if (_spritePressed != null)
-			{
-				_spritePressed.SetActive(false);
-			}
-			if (_spriteInactive != null)
-			{
-				_spriteInactive.SetActive(false);
-			}
-			if (_spriteActive != null)
-			{
-				_spriteActive.SetActive(true);
-			}
+			ShowOnlySprite(_spriteActive);
 		}
 
 		public virtual void SpriteChangeInactive()
 		{
-			if (_spriteActive != null)
-			{
-				_spriteActive.SetActive(false);
-			}
-			if (_spritePressed != null)
-			{
-				_spritePressed.SetActive(false);
-			}
-			if (_spriteInactive != null)
-			{
-				_spriteInactive.SetActive(true);
-			}
+			ShowOnlySprite(_spriteInactive);
 		}
 
 		public virtual void SpriteChangePressed()
 		{
-			if (_spriteActive != null)
+			ShowOnlySprite(_spritePressed);
+		}
+
+		/// <summary>
+		/// Hides the other sprite objects, then shows this one.
+		/// </summary>
+		void ShowOnlySprite(GameObject shown)
+		{
+			foreach (GameObject sprite in new GameObject[] { _spriteActive, _spritePressed, _spriteInactive })
 			{
-				_spriteActive.SetActive(false);
+				if (sprite != null && sprite != shown)
+				{
+					sprite.SetActive(false);
+				}
 			}
-			if (_spriteInactive != null)
+			if (shown != null)
 			{
-				_spriteInactive.SetActive(false);
-			}
-			if (_spritePressed != null)
-			{
-				_spritePressed.SetActive(true);
+				shown.SetActive(true);
 			}
 		}
 

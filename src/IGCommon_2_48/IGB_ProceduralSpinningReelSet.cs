@@ -189,13 +189,7 @@ namespace LordeLix.IGCommon_2_48
                 int resultsIndex = 0;
                 for (int i = startIndex; i < startIndex + ReelHeight; i++)
                 {
-                    int symbolIndex = _reelResults[reelIndex][resultsIndex] - 1;
-                    _symbols[i].Initialize(symbolIndex,
-                                           GetSymbol(ReelSymbolState.Static, symbolIndex),
-                                           GetSymbol(ReelSymbolState.Idle, symbolIndex),
-                                           GetSymbol(ReelSymbolState.Win, symbolIndex),
-                                           GetWinSound(symbolIndex), 1, GetWinAnimationTime());
-                    _symbols[i].SetState(ReelSymbolState.Idle, true);
+                    ApplySymbol(i, _reelResults[reelIndex][resultsIndex], ReelSymbolState.Idle);
                     CheckCoupling(i);
 
                     resultsIndex++;

@@ -277,15 +277,23 @@ namespace LordeLix.IGCommon_2_48
                         continue;
                     }
 
-                    int symbolIndex = results[reel][row] - 1;
-                    _symbols[place].Initialize(symbolIndex,
-                                               GetSymbol(ReelSymbolState.Static, symbolIndex),
-                                               GetSymbol(ReelSymbolState.Idle, symbolIndex),
-                                               GetSymbol(ReelSymbolState.Win, symbolIndex),
-                                               GetWinSound(symbolIndex), 1, GetWinAnimationTime());
-                    _symbols[place].SetState(state, true);
+                    ApplySymbol(place, results[reel][row], state);
                 }
             }
+        }
+
+        /// <summary>
+        /// Puts the symbol of a result value into one symbol place and sets it to state.
+        /// </summary>
+        protected void ApplySymbol(int place, int result, ReelSymbolState state)
+        {
+            int symbolIndex = result - 1;
+            _symbols[place].Initialize(symbolIndex,
+                                       GetSymbol(ReelSymbolState.Static, symbolIndex),
+                                       GetSymbol(ReelSymbolState.Idle, symbolIndex),
+                                       GetSymbol(ReelSymbolState.Win, symbolIndex),
+                                       GetWinSound(symbolIndex), 1, GetWinAnimationTime());
+            _symbols[place].SetState(state, true);
         }
 
         /// <summary>

@@ -42,10 +42,10 @@ namespace LordeLix.IGCommon_2_48 {
         }
 
         /// <summary>
-        /// The gambled or collected amount goes into bonus credit, which is then reported as the
-        /// server's bookkeeping would be, between the gamble event and the stage change.
+        /// The gambled or collected amount (or a minigame's win) goes into bonus credit, which is
+        /// then reported as the server's bookkeeping would be, before the stage change.
         /// </summary>
-        protected virtual void PayDemoCredit(int amountWon) {
+        internal static void PayDemoCredit(int amountWon) {
             IG_DemoClient.bonusCredit += amountWon;
             ITGNetworker.SetDummyInt("BookKeeping_BonusCredit", IG_DemoClient.bonusCredit);
             IG_SlotNetworker.ZZ_RaiseCreditUpdatedEvent(IG_DemoClient.cashCredit, IG_DemoClient.bonusCredit);

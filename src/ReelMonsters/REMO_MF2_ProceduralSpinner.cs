@@ -87,7 +87,6 @@ namespace LordeLix.ReelMonsters
         public REMO_MF2_AnchorPoint[] anchors
         {
             get { return _anchors; }
-            set { _anchors = value; }
         }
 
         /// <summary>
