@@ -8,18 +8,7 @@ namespace SimpleJSON
 {
     public class JSONNode
     {
-        public virtual JSONNode this[string aKey] { get { return null; } }
-        public virtual JSONNode this[int aIndex] { get { return null; } }
         public virtual string Value { get { return string.Empty; } }
-        public virtual int Count { get { return 0; } }
-
-        public static JSONNode Parse(string aJSON)
-        {
-            using (JsonDocument document = JsonDocument.Parse(aJSON))
-            {
-                return FromElement(document.RootElement);
-            }
-        }
 
         /// <summary>
         /// The modified copy's second argument is not explained by any caller; it changes nothing
@@ -27,7 +16,10 @@ namespace SimpleJSON
         /// </summary>
         public static JSONNode Parse(string aJSON, bool aFlag)
         {
-            return Parse(aJSON);
+            using (JsonDocument document = JsonDocument.Parse(aJSON))
+            {
+                return FromElement(document.RootElement);
+            }
         }
 
         private static JSONNode FromElement(JsonElement element)
@@ -64,17 +56,6 @@ namespace SimpleJSON
     {
         internal Dictionary<string, JSONNode> m_Dict = new Dictionary<string, JSONNode>();
 
-        public override JSONNode this[string aKey]
-        {
-            get
-            {
-                JSONNode node;
-                return m_Dict.TryGetValue(aKey, out node) ? node : null;
-            }
-        }
-
-        public override int Count { get { return m_Dict.Count; } }
-
         public IEnumerator GetEnumerator()
         {
             foreach (KeyValuePair<string, JSONNode> pair in m_Dict)
@@ -94,21 +75,9 @@ namespace SimpleJSON
         }
     }
 
-    public class JSONArray : JSONNode, IEnumerable
+    public class JSONArray : JSONNode
     {
         internal List<JSONNode> m_List = new List<JSONNode>();
-
-        public override JSONNode this[int aIndex]
-        {
-            get { return aIndex >= 0 && aIndex < m_List.Count ? m_List[aIndex] : null; }
-        }
-
-        public override int Count { get { return m_List.Count; } }
-
-        public IEnumerator GetEnumerator()
-        {
-            return m_List.GetEnumerator();
-        }
 
         public override string ToString()
         {

@@ -1,7 +1,7 @@
 // Stands in for the skeletal-animation runtime whose namespace the project renamed to
 // LordeLix.QuaroTra.Spine (src/QuaroTra/Spine holds the few runtime files that came with the game).
 // Only AnimationState plays: one entry per track, queued entries begin when the current one has
-// run its duration (from Durations, 1 s by default) plus its delay, scaled by TimeScale. The other
+// run its duration (1 s for every animation) plus its delay, scaled by TimeScale. The other
 // types are named by the kept interfaces and are never used.
 using System.Collections.Generic;
 
@@ -36,7 +36,6 @@ namespace LordeLix.QuaroTra.Spine
         internal float delay;
 
         public Animation Animation { get; internal set; }
-        public bool Loop { get; internal set; }
         /// <summary>
         /// Seconds this entry has played, already scaled by TimeScale.
         /// </summary>
@@ -52,11 +51,6 @@ namespace LordeLix.QuaroTra.Spine
         /// </summary>
         public event StartEndDelegate Start;
 
-        /// <summary>
-        /// Animation lengths in seconds by name; a name not listed lasts 1 s.
-        /// </summary>
-        public static Dictionary<string, float> Durations = new Dictionary<string, float>();
-
         private readonly List<TrackEntry> _tracks = new List<TrackEntry>();
         private float _lastTime = UnityEngine.Time.time;
 
@@ -65,7 +59,7 @@ namespace LordeLix.QuaroTra.Spine
         public TrackEntry SetAnimation(int trackIndex, string animationName, bool loop)
         {
             Advance();
-            TrackEntry entry = NewEntry(animationName, loop, 0f);
+            TrackEntry entry = NewEntry(animationName, 0f);
             SetCurrent(trackIndex, entry);
             return entry;
         }
@@ -76,7 +70,7 @@ namespace LordeLix.QuaroTra.Spine
         public TrackEntry AddAnimation(int trackIndex, string animationName, bool loop, float delay)
         {
             Advance();
-            TrackEntry entry = NewEntry(animationName, loop, delay);
+            TrackEntry entry = NewEntry(animationName, delay);
             TrackEntry last = GetCurrent(trackIndex);
             if (last == null)
             {
@@ -106,14 +100,9 @@ namespace LordeLix.QuaroTra.Spine
             Advance();
         }
 
-        private TrackEntry NewEntry(string animationName, bool loop, float delay)
+        private TrackEntry NewEntry(string animationName, float delay)
         {
-            float duration;
-            if (!Durations.TryGetValue(animationName, out duration))
-            {
-                duration = 1f;
-            }
-            return new TrackEntry { Animation = new Animation(animationName, duration), Loop = loop, delay = delay };
+            return new TrackEntry { Animation = new Animation(animationName, 1f), delay = delay };
         }
 
         private void SetCurrent(int trackIndex, TrackEntry entry)

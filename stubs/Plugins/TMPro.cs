@@ -1,4 +1,4 @@
-// Stands in for the TMPro text package: the text components and the alignment enum the
+// Stands in for the TMPro text package: the text component and the alignment enum the
 // code names. Text is only stored; nothing is rendered.
 using UnityEngine;
 
@@ -10,27 +10,17 @@ namespace TMPro
     public enum TextAlignmentOptions
     {
         TopLeft = 257,
-        Top = 258,
-        TopRight = 260,
         Left = 513,
-        Center = 514,
-        Right = 516,
-        BottomLeft = 1025,
-        Bottom = 1026,
-        BottomRight = 1028
-    }
-
-    public abstract class TMP_Text : MonoBehaviour
-    {
-        public string text { get; set; } = string.Empty;
-
-        public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
+        Center = 514
     }
 
     /// <summary>
     /// The world-space text component.
     /// </summary>
-    public class TextMeshPro : TMP_Text
+    public class TextMeshPro : MonoBehaviour
     {
+        public string text { get; set; } = string.Empty;
+
+        public TextAlignmentOptions alignment { get; set; } = TextAlignmentOptions.TopLeft;
     }
 }
