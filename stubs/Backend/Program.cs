@@ -67,7 +67,7 @@ namespace Backend
             Server server = new Server { Game = new Game(data, seed), Url = "http://127.0.0.1:" + port + "/" };
             server._listener.Prefixes.Add(server.Url);
             server._listener.Start();
-            Task.Run(server.Loop);
+            new Thread(server.Loop) { IsBackground = true }.Start();
             return server;
         }
 
@@ -77,7 +77,7 @@ namespace Backend
         {
             while (_listener.IsListening)
             {
-                try { HttpListenerContext context = _listener.GetContext(); Task.Run(() => Handle(context)); }
+                try { HttpListenerContext context = _listener.GetContext(); new Thread(() => Handle(context)) { IsBackground = true }.Start(); }
                 catch (Exception) { return; }
             }
         }
