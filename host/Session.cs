@@ -36,6 +36,8 @@ namespace Host
             SceneName = builder.Name;
             Server = server;
             Engine.Reset();
+            Scenes.SceneParts.Clips.Clear();
+            Scenes.SceneParts.Roots.Clear();
             UnityEngine.Application.productName = builder.Name;
             builder.GetMethod("Build").Invoke(null, new object[] { this });
             Engine.Step();
@@ -126,9 +128,10 @@ namespace Host
                         return true;
                     }
                     IEnumerable<GameObject> tops = from != null ? new[] { from } : Engine.Roots;
+                    int fromDepth = from != null ? PathOf(from).Count(ch => ch == '/') : 0;
                     foreach (GameObject go in Active(tops))
                     {
-                        int depth = PathOf(go).Count(ch => ch == '/') - (from != null ? PathOf(from).Count(ch => ch == '/') : 0);
+                        int depth = PathOf(go).Count(ch => ch == '/') - fromDepth;
                         IEnumerable<string> names = go.GetComponents<Component>().Where(c => c != null && c.GetType() != typeof(Transform)).Select(c => c.GetType().Name);
                         output.WriteLine(new string(' ', 2 * depth) + go.name + " [" + string.Join(", ", names) + "]");
                     }

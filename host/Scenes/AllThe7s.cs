@@ -29,7 +29,6 @@ namespace Host.Scenes
         /// <summary>The scene; legacy: the big wins of AT7_BigWinListener instead of the manager's.</summary>
         internal static void BuildWith(Session session, bool legacy)
         {
-            Clips.Clear();
             Platform(session, "AllThe7s", true);
             new GameObject("LobbySimulator").AddComponent<LobbySimulator>();
 

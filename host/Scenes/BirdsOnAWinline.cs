@@ -32,7 +32,6 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
-            Clips.Clear();
             Platform(session, "BirdsOnAWinline");
 
             new GameObject("Camera").AddComponent<Camera>();

@@ -34,8 +34,6 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
-            Roots.Clear();
-            Clips.Clear();
             Platform(session, "GulliversReels");
 
             new GameObject("Camera").AddComponent<Camera>();

@@ -26,7 +26,6 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
-            Clips.Clear();
             Platform(session, "JackpotJello");
 
             GameObject camera = new GameObject("Camera");

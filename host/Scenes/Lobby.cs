@@ -248,11 +248,11 @@ namespace Host.Scenes
             string[] options = { "10p", "20p", "50p", "£1", "£2" };
             for (int i = 0; i < options.Length; i++)
             {
-                Child(content, "Option" + i).transform.position = new Vector3(0, -i, 0);
+                SceneParts.Child(content, "Option" + i).transform.position = new Vector3(0, -i, 0);
             }
-            Engine.Set(snap, "_selectorCover", Child(list, "Cover"));
-            Engine.Set(snap, "_selectorOverlay", Child(list, "Overlay"));
-            Engine.Set(snap, "_selectorText", Child(list, "Label").AddComponent<Text>());
+            Engine.Set(snap, "_selectorCover", SceneParts.Child(list, "Cover"));
+            Engine.Set(snap, "_selectorOverlay", SceneParts.Child(list, "Overlay"));
+            Engine.Set(snap, "_selectorText", SceneParts.Child(list, "Label").AddComponent<Text>());
             list.SetActive(true);
             bool? changed = null;
             snap.OnSelectionMade += c => changed = c;
@@ -267,13 +267,6 @@ namespace Host.Scenes
             return "refreshed at " + shown + "; dragged to 0.3 and released: at " + scroll.verticalNormalizedPosition.ToString("0.##") + ", selected " + snap.selected
                 + " \"" + Engine.Find("BetList/Label").GetComponent<Text>().text + "\", OnSelectionMade(" + changed + "), overlay at y " + Engine.Find("BetList/Overlay").transform.position.y
                 + "; quad " + sized + " for size 5, " + quad.transform.localScale + " for size 3";
-        }
-
-        static GameObject Child(GameObject parent, string name)
-        {
-            GameObject child = new GameObject(name);
-            child.transform.SetParent(parent.transform);
-            return child;
         }
 
         static byte[] BigEndian(params int[] values)

@@ -24,11 +24,8 @@ namespace Host.Scenes
         const int Fields = 17;
         const int TreeCount = 5;
 
-        static readonly List<MixedAudioClip> Clips = new List<MixedAudioClip>();
-
         public static void Build(Session session)
         {
-            Clips.Clear();
             Platform(session, "LumberjackPots");
 
             // The main game wakes first, as its script order has it (LUPO's Awake methods start
@@ -396,14 +393,6 @@ namespace Host.Scenes
             PageButtons<IGB_PaytableButton>(screen);
             ClosePaytable<LUPO_ExitPayTable>(screen, main, b => Engine.Set(b, "_mainScreenCameraPosition", new Vector3(0, 0, -5)));
             ShowPaytable<IGB_ShowPaytableButton>(buttons, main, screen, b => Engine.Set(b, "_payTableCameraPosition", new Vector3(-40, 0, -5)));
-        }
-
-        /// <summary>A silent clip of that name, registered with the sound manager at the end of the build.</summary>
-        static AudioClip Clip(string name)
-        {
-            AudioClip clip = new AudioClip { name = name, length = 1f };
-            Clips.Add(new MixedAudioClip { name = name, clip = clip, volume = 1f });
-            return clip;
         }
 
         /// <summary>A hidden text object as LUPO's TextGameObject bundles it, with an optional icon child.</summary>

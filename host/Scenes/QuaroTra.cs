@@ -35,7 +35,6 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
-            Roots.Clear();
             Platform(session, "QuaroTra");
 
             // The kid and the jerk stand in the main game only on screens at least 1.7 wide.

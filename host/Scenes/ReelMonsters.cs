@@ -30,7 +30,6 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
-            Roots.Clear();
             Platform(session, "ReelMonsters");
             new GameObject("Camera").AddComponent<Camera>().orthographicSize = 1f;
             new GameObject("LobbySimulator").AddComponent<LobbySimulator>();

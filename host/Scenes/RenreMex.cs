@@ -28,7 +28,6 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
-            Roots.Clear();
             Platform(session, "RenreMex");
 
             // The camera pans between the paytable, the main screen and Cash Catch by triggers.

@@ -24,10 +24,10 @@ namespace Host.Scenes
         /// <summary>The big-win stages in BigWinStage's order.</summary>
         public static readonly string[] Stages = { "Jackpot", "Any", "Small", "Medium", "Large" };
 
-        /// <summary>Every clip made with Clip, registered with the sound manager before it wakes.</summary>
+        /// <summary>Every clip made with Clip in this session, registered with the sound manager before it wakes.</summary>
         public static readonly List<MixedAudioClip> Clips = new List<MixedAudioClip>();
 
-        /// <summary>The roots made with Root to wake: WakeRoots wakes them in the order made.</summary>
+        /// <summary>The roots made with Root in this session to wake: WakeRoots wakes them in the order made.</summary>
         public static readonly List<GameObject> Roots = new List<GameObject>();
 
         /// <summary>

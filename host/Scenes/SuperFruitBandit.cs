@@ -34,7 +34,6 @@ namespace Host.Scenes
 
         public static void Build(Session session)
         {
-            Roots.Clear();
             Clips.Clear();
             Platform(session, "SuperFruitBandit");
 

@@ -76,7 +76,7 @@ namespace Host.Scenes
                 Engine.Set(b, "StartAutoActive", Hidden(Text(b.gameObject, "StartAuto", "Start Auto Spin")));
                 Engine.Set(b, "StopAutoActive", Hidden(Text(b.gameObject, "StopAuto", "Stop Auto Spin")));
             });
-            Button<IGB_SpinButtonTextMesh>(buttons, "SpinText", b => Engine.Set(b, "_buttonText", new[] { b.transform.Find("Active").GetComponent<TextMesh>() }));
+            Button<IGB_SpinButtonTextMesh>(buttons, "SpinText", b => Engine.Set(b, "_buttonText", ActiveText(b)));
             Button<IGB_SpinButtonTextMeshPro>(buttons, "SpinTextPro", b => Engine.Set(b, "_buttonText", new[] { Child(b.gameObject, "Label").AddComponent<TMPro.TextMeshPro>() }));
             Button<IGB_BetUpButton>(buttons, "BetUp", b => Engine.Set(b, "_canHoldDown", true));
             Button<IGB_BetDownButton>(buttons, "BetDown", b => Engine.Set(b, "_canHoldDown", true));
