@@ -199,7 +199,7 @@ namespace Games.Tests
             Session session = Start("AllThe7s");
             string overlay = "BigWins/" + new[] { "Jackpot", "Any", "Small", "Medium", "Large" }[(int)stage] + "Win";
             BigWinListener.ForceBigWin(stage);
-            Run(session, "wait " + (seconds - 0.2f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Run(session, Wait(seconds - 0.2f));
             Assert.True(Active(overlay));
             Run(session, "click " + overlay, "wait 0.1");
             Assert.Equal(!dismissable, Active(overlay));

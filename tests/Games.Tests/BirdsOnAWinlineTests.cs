@@ -15,16 +15,13 @@ namespace Games.Tests
     /// </summary>
     public class BirdsOnAWinlineTests
     {
-        /// <summary>The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.</summary>
+        /// <summary>
+        /// The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.
+        /// ForceResults clicks: 2 give five 9s, 13 the bowl picker, 14 the lap.
+        /// </summary>
         static Session Start(params string[] commands)
         {
             return ScenePlay.Start("BirdsOnAWinline", commands);
-        }
-
-        /// <summary>Clicks ForceResults count times (2 five 9s, 13 the bowl picker, 14 the lap), spins and waits.</summary>
-        static string[] ForceAndSpin(int count, string seconds = "4")
-        {
-            return Enumerable.Repeat("click ForceResults", count).Concat(new[] { "click Spin", "wait " + seconds }).ToArray();
         }
 
         static float Y(string path)
@@ -35,7 +32,7 @@ namespace Games.Tests
         [Fact]
         public void SpinCrushesTheBirdsFliesThemBackAndDarkensAWin()
         {
-            Session session = Start(ForceAndSpin(2));
+            Session session = Start(ForceAndSpin(2, 4));
             Assert.Equal(10000, IG_LastWinData.totalWin);
             Assert.Equal(1000000 - 5000 + 10000, IG_CreditManager.Credit);
             Assert.Equal("9", Text("Main/Reels/Reel1/Row1/Symbol 9(Clone)"));
@@ -60,7 +57,7 @@ namespace Games.Tests
         [Fact]
         public void BigWinShowsItsOverlayUntilTapped()
         {
-            Session session = Start(ForceAndSpin(2, "1"));
+            Session session = Start(ForceAndSpin(2, 1));
             Assert.Equal(GameState.BIG_WIN_ANIMATION, IG_MainGame.GetCurrentState());
             Assert.Equal(("Win!", "£100"), (Text("BigWins/AnyWin/Message"), Text("BigWins/AnyWin/Amount")));
 
@@ -72,7 +69,7 @@ namespace Games.Tests
         [Fact]
         public void BowlPickerWinsAMultiplierThenCollects()
         {
-            Session session = Start(ForceAndSpin(13, "5"));
+            Session session = Start(ForceAndSpin(13, 5));
             Assert.Equal(GameState.MINI_GAME, IG_MainGame.GetCurrentState());
             Assert.False(Active("Main"));
             Assert.True(Active("PickerInfoPanel"));
@@ -98,7 +95,7 @@ namespace Games.Tests
         [Fact]
         public void LapMovesTheBirdUpATrailThenTheVultureEndsIt()
         {
-            Session session = Start(ForceAndSpin(14, "6"));
+            Session session = Start(ForceAndSpin(14, 6));
             Assert.Equal(GameState.MINI_GAME, IG_MainGame.GetCurrentState());
             Assert.Equal(("X2", "X3", "Spin the dice to start!"), (Text("Space2/Prize/Text"), Text("Space7/Prize/Text"), Text("StartText/Start")));
 
@@ -131,7 +128,7 @@ namespace Games.Tests
 
             Run(session, "click LargeWin", "wait 0.1");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
-            Run(session, ForceAndSpin(13, "5"));
+            Run(session, ForceAndSpin(13, 5));
             Run(session, "click PickerForce", "click PickerForce");
             Assert.Equal("Force\nLose", Text("PickerForce/Active"));
         }
@@ -157,7 +154,7 @@ namespace Games.Tests
         [Fact]
         public void AFirstPickLossEndsThePickerWithNothing()
         {
-            Session session = Start(ForceAndSpin(13, "5"));
+            Session session = Start(ForceAndSpin(13, 5));
             Run(session, "click PickerInfoPanel", "click PickerForce", "click PickerForce", "click RightBowl", "wait 1.2");
             int[] bowls = IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls");
             Assert.Equal(-1, IG_MiniGameClient.GetData<int>("BirdsOnAWinline_Picker_Current_Pick"));
@@ -175,7 +172,7 @@ namespace Games.Tests
         [Fact]
         public void ACollectFillsOneOtherBowlAndASecondPickAddsItsMultiplier()
         {
-            Session session = Start(ForceAndSpin(13, "5"));
+            Session session = Start(ForceAndSpin(13, 5));
             Run(session, "click PickerInfoPanel", "click PickerForce", "click LeftBowl", "wait 3.5");
             int first = IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls")[0];
             GameObject picker = Engine.Find("BowlPicker");
@@ -199,7 +196,7 @@ namespace Games.Tests
         [Fact]
         public void TheFirstDiceRollNeverHitsGameOverAndASpotPrizeAddsItsMultiplier()
         {
-            Session session = Start(ForceAndSpin(14, "6"));
+            Session session = Start(ForceAndSpin(14, 6));
             GameObject dice = Engine.Find("Lapper/Dice");
             for (int i = 0; i < 30; i++)
             {

@@ -1,4 +1,3 @@
-using System.IO;
 using Host;
 using LordeLix.IGCommon_2_48;
 using Xunit;
@@ -22,7 +21,7 @@ namespace Games.Tests
         public void ForcedSpinIsEvaluatedOnTheActiveLines(int forceValue, int forceAmount, int amountWon, int bonusSymbol, int bonusCount)
         {
             Session session = Build("Template");
-            session.Execute("wait 1", TextWriter.Null);
+            Run(session, "wait 1");
             // The MAX threshold: no win goes to gamble, so a win is paid at once.
             IG_GambleManager.ThresholdIndex = (byte)(IG_GambleManager.GambleThresholds.Length - 1);
             int credit = IG_CreditManager.Credit;
@@ -31,7 +30,7 @@ namespace Games.Tests
             IG_ReelManager.ForceValue = forceValue;
             IG_ReelManager.ForceAmount = forceAmount;
             IG_ReelManager.Spin(false, false);
-            session.Execute("wait 4", TextWriter.Null);
+            Run(session, "wait 4");
             IG_ReelManager.ForceValue = -1;
 
             Assert.Equal(10, IG_LineManager.GetActiveWinLines());

@@ -237,7 +237,7 @@ namespace Games.Tests
         [InlineData("Large", 5f)]
         public void ABigWinStaysForItsAnimationsTime(string stage, float seconds)
         {
-            Session session = Start("click ForceBigWins", "click Force" + stage, "wait " + (seconds - 0.3f));
+            Session session = Start("click ForceBigWins", "click Force" + stage, Wait(seconds - 0.3f));
             Assert.True(Active("BigWins/" + stage + "Win"));
 
             Run(session, "wait 0.5");

@@ -229,7 +229,7 @@ namespace Games.Tests
         {
             Session session = Start("click Forces");
             Engine.Find("ForceBigWin").GetComponent<JELL_ForceBigWin>()._forceStage = stage;
-            Run(session, "click ForceBigWin", "wait " + (seconds - 0.3f));
+            Run(session, "click ForceBigWin", Wait(seconds - 0.3f));
             if (stage == BigWinStage.JACKPOT_WIN)
             {
                 Run(session, "click " + overlay);

@@ -26,14 +26,10 @@ namespace Games.Tests
 
         public LiveTests()
         {
-            Application.productName = "Template";
+            _server = StartServer(_data);
             _files = Application.persistentDataPath;
-            RemoveDownloads();
-            Engine.ResetPlayerPrefs();
-            LORVARENNetworker.busy = false;
             IG_SlotNetworker.ShouldLogOut = false;
             IG_SlotNetworker.RequestFailed += Failed;
-            _server = Server.Start(FreePort(), _data, 1);
         }
 
         public void Dispose()
@@ -53,8 +49,7 @@ namespace Games.Tests
         /// <summary>The scene started live, the resume answered and its message boxes closed.</summary>
         Session Start(params string[] commands)
         {
-            Session session = Build("Template", _server.Url);
-            Run(session, "wait 1", "click MessageBox", "click MessageBox");
+            Session session = StartLive("Template", _server);
             Run(session, commands);
             return session;
         }
@@ -74,13 +69,10 @@ namespace Games.Tests
             Assert.Equal(new[] { 5, 10, 20, int.MaxValue }, IG_GambleManager.GambleThresholds);
             Assert.Equal(2, IG_GambleManager.ThresholdIndex);
 
-            session.Execute("click Spin", TextWriter.Null);
-            session.Execute("wait 6", TextWriter.Null);
-            StringWriter state = new StringWriter();
-            session.Execute("state", state);
+            string state = Run(session, "click Spin", "wait 6", "state");
 
             Assert.Equal((20, 7, 1), (Player.LineBet, Player.Lines, Player.FreeSpins));
-            Assert.Contains("reels: " + string.Join(" ", Player.Reels.Select(r => "[" + string.Join(" ", r) + "]")), state.ToString());
+            Assert.Contains("reels: " + string.Join(" ", Player.Reels.Select(r => "[" + string.Join(" ", r) + "]")), state);
             Assert.Equal(Player.Cash, IG_CreditManager.Credit);
             Assert.Equal(Player.AmountWon, IG_LastWinData.totalWin);
         }
@@ -106,14 +98,13 @@ namespace Games.Tests
             Session session = Start();
             Assert.True(IG_MainGame.IsStateActive(GameState.MINI_GAME));
 
-            session.Execute("click SpinWheel", TextWriter.Null);
-            session.Execute("wait 1", TextWriter.Null);
+            Run(session, "click SpinWheel", "wait 1");
             int won = Player.MiniWon;
             Assert.Equal("Amount Won: " + IG_CreditManager.FormatCurrency(won, false), Text("MiniGame1/AmountWon"));
             Assert.Equal(2, Player.Stage);
 
             IG_MiniGameClient.RequestCollect();
-            session.Execute("wait 3", TextWriter.Null);
+            Run(session, "wait 3");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.Equal(50000 + won, IG_CreditManager.Credit);
         }
@@ -125,24 +116,14 @@ namespace Games.Tests
             int at = _data.MiniGames[0].FindIndex(f => f.Item1 == "GameTemplate_Trail_Multipliers");
             _data.MiniGames[0][at] = Tuple.Create(_data.MiniGames[0][at].Item1, "int[]", (YamlNode)new YamlSequenceNode(
                 new[] { 9, 8, 7, 6, 5, 0, -1, -2 }.Select(n => new YamlScalarNode(n.ToString()))));
-            StringWriter log = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(log);
-            try
-            {
-                new Session("Template", _server.Url);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            string log = Printed(() => new Session("Template", _server.Url));
 
             Assert.Equal(_data.MainBody, File.ReadAllText(Path.Combine(_files, "NewYAML.yaml")));
             Assert.Equal(_data.ExtraBody, File.ReadAllText(Path.Combine(_files, "NewYAMLExtra.yaml")));
             Assert.StartsWith("GameTemplate_Trail_Multipliers,GameTemplate_Picker_Multipliers\n#Minigames multipliers\n", File.ReadAllText(Path.Combine(_files, "Multipliers.yaml")));
             Assert.Equal((2, 500, 100, 1000000), (PlayerPrefs.GetInt("Config_Demo_Min_Bet"), PlayerPrefs.GetInt("Config_Demo_Max_Bet"), PlayerPrefs.GetInt("Config_Demo_Default_Bet"), PlayerPrefs.GetInt("Config_Demo_Starting_Credit")));
-            Assert.Contains("Using downloaded main YAML", log.ToString());
-            Assert.Contains("Using downloaded minigame YAML", log.ToString());
+            Assert.Contains("Using downloaded main YAML", log);
+            Assert.Contains("Using downloaded minigame YAML", log);
             Assert.Contains("DefaultValue: [9, 8, 7, 6, 5, 0, -1, -2]", Engine.Get<string>(UnityEngine.Object.FindObjectOfType<IG_MainGame>(), "_minigameDataFileText"));
         }
     
@@ -152,7 +133,7 @@ namespace Games.Tests
             Session session = Start();
             LORVARENNetworker.ResetServerURL(_server.Url + "fail/2/");
             IG_SlotNetworker.RequestResume();
-            session.Execute("wait 3", TextWriter.Null);
+            Run(session, "wait 3");
             Assert.Equal(2, Engine.Get<int>(LORVARENNetworker.the, "crtAttempt"));    // the third attempt is answered
             Assert.Empty(_failures);
 
@@ -173,7 +154,7 @@ namespace Games.Tests
             IG_SlotNetworker.ResumeResponded += resume;
             LORVARENNetworker.ResetServerURL(_server.Url);
             IG_SlotNetworker.RequestResume();
-            session.Execute("wait 2", TextWriter.Null);
+            Run(session, "wait 2");
             IG_SlotNetworker.ResumeResponded -= resume;
             Assert.Equal(1, resumed);
         }
@@ -199,7 +180,7 @@ namespace Games.Tests
             LORVARENNetworker.SetFieldString("x-elvalia-request", "Game");
             LORVARENNetworker.SetFieldByte("SlotMachineActionID", 14);
             LORVARENNetworker.Request(handler);
-            session.Execute("wait 3", TextWriter.Null);
+            Run(session, "wait 3");
             Assert.Equal(new[] { "RESP_TIMEOUT", "RESP_OK resume" }, answers);
         }
 
@@ -211,7 +192,7 @@ namespace Games.Tests
             Session session = Start();
             LORVARENNetworker.ResetServerURL(_server.Url + path);
             IG_SlotNetworker.RequestResume();
-            session.Execute("wait 1", TextWriter.Null);
+            Run(session, "wait 1");
 
             Assert.Equal((message, logout), (_failures.Single().message, _failures.Single().bKick));
             Assert.Equal(title, Text("MessageBox/Panel/Title"));
@@ -232,7 +213,7 @@ namespace Games.Tests
             EventHandler<IG_Event_GambleCollected> collect = (s, e) => collected++;
             IG_SlotNetworker.GambleCollected += collect;
             IG_SlotNetworker.RequestGambleCollect();    // the slot handlers drop it
-            session.Execute("wait 1", TextWriter.Null);
+            Run(session, "wait 1");
             IG_SlotNetworker.GambleCollected -= collect;
             Assert.Equal(0, collected);
             Assert.Empty(_failures);

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Threading;
 using Backend;
 using Host;
@@ -19,18 +18,7 @@ namespace Games.Tests
         {
             _server = Server.Start(FreePort(), SlotData.Load(null));
             Engine.ResetPlayerPrefs();
-            TextWriter console = Console.Out;
-            StringWriter output = new StringWriter();
-            Console.SetOut(TextWriter.Synchronized(output));
-            try
-            {
-                new Session("Lobby", _server.Url);
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-            return output.ToString();
+            return Printed(() => new Session("Lobby", _server.Url));
         }
 
         public void Dispose()

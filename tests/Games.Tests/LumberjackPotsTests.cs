@@ -15,25 +15,20 @@ namespace Games.Tests
     /// </summary>
     public class LumberjackPotsTests
     {
-        /// <summary>The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.</summary>
+        /// <summary>
+        /// The scene after the welcome box is closed, with no forced reels and a seeded IG_Random.
+        /// ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, ..., M 1, M 2: 2 clicks give five
+        /// 9s, 8 five scatters, 13 the tree pick, 14 the trap board.
+        /// </summary>
         static Session Start(params string[] commands)
         {
             return ScenePlay.Start("LumberjackPots", commands);
         }
 
-        /// <summary>
-        /// Clicks ForceResults count times (None, Loss, 9, 10, J, Q, K, A, Free, ..., M 1, M 2) and
-        /// spins and waits: 2 gives five 9s, 8 five scatters, 13 the tree pick, 14 the trap board.
-        /// </summary>
-        static string[] ForceAndSpin(int count, string seconds = "7")
-        {
-            return Enumerable.Repeat("click ForceResults", count).Concat(new[] { "click Spin", "wait " + seconds }).ToArray();
-        }
-
         [Fact]
         public void SpinPaysTheLinesAndDarkensTheSymbolsUntilTheNextSpin()
         {
-            Session session = Start(ForceAndSpin(2));
+            Session session = Start(ForceAndSpin(2, 7));
 
             Assert.Equal(200000, IG_LastWinData.totalWin);
             Assert.Equal(1000000 - 5000 + 200000, IG_CreditManager.Credit);
@@ -66,7 +61,7 @@ namespace Games.Tests
         [Fact]
         public void FreeSpinsTintTheBackground()
         {
-            Start(ForceAndSpin(8));
+            Start(ForceAndSpin(8, 7));
 
             Assert.True(IG_FreeSpinManager.FreeSpins > 0);
             Assert.Equal(new Color(0.5f, 0.6f, 1f), Engine.Find("Main/Background").GetComponent<SpriteRenderer>().material.color);
@@ -75,7 +70,7 @@ namespace Games.Tests
         [Fact]
         public void TreePickPaysThePickedTreeThenReturnsThroughTheLogs()
         {
-            Session session = Start(ForceAndSpin(13));
+            Session session = Start(ForceAndSpin(13, 7));
             Assert.Equal(2, IGB_GameStageHandler.CurrentStage);
             Assert.True(Active("TreePick"));
             Assert.False(Active("Main"));
@@ -98,7 +93,7 @@ namespace Games.Tests
         [Fact]
         public void TreePickFreeSpinsAreAddedToTheDemoFreeSpins()
         {
-            Session session = Start(ForceAndSpin(13));
+            Session session = Start(ForceAndSpin(13, 7));
             Seed(1);
             Run(session, "click Tree2", "click Tree2", "wait 10");
             Assert.Equal(15, IG_FreeSpinManager.FreeSpins);
@@ -111,7 +106,7 @@ namespace Games.Tests
         [Fact]
         public void TrapBoardCollectsAFieldThenATrapEndsTheRound()
         {
-            Session session = Start(ForceAndSpin(14));
+            Session session = Start(ForceAndSpin(14, 7));
             Assert.True(Active("TrapBoard/Instructions/Page"));
             Assert.Equal(GameState.MINI_GAME_SPINNING, IG_MainGame.GetCurrentState());
 
@@ -132,7 +127,7 @@ namespace Games.Tests
         [Fact]
         public void BigWinShowsItsBannerUntilTapped()
         {
-            Session session = Start(ForceAndSpin(2, "5"));
+            Session session = Start(ForceAndSpin(2, 5));
             Assert.Equal(GameState.BIG_WIN_ANIMATION, IG_MainGame.GetCurrentState());
             Assert.Equal(IG_CreditManager.FormatCurrency(200000, false), Text("BigWins/LargeWin/Text"));
             Assert.True(Engine.Find("BigWinCamera").GetComponent<Camera>().enabled);
@@ -190,7 +185,7 @@ namespace Games.Tests
         [Fact]
         public void TreePickShowsDistinctMultipliersOfItsRowAndPaysBetTimesThePick()
         {
-            Start(ForceAndSpin(13));
+            Start(ForceAndSpin(13, 7));
             GameObject screen = Engine.Find("TreePick");
             LUPO_Minigame1ServerCommunication server = screen.GetComponent<LUPO_Minigame1ServerCommunication>();
             for (int i = 0; i < 50; i++)
@@ -213,7 +208,7 @@ namespace Games.Tests
         [Fact]
         public void TrapBoardMovesStopAtTheLastFieldAndTrapsEndTheRound()
         {
-            Start(ForceAndSpin(14));
+            Start(ForceAndSpin(14, 7));
             GameObject screen = Engine.Find("TrapBoard");
             LUPO_Minigame2ServerCommunication server = screen.GetComponent<LUPO_Minigame2ServerCommunication>();
             LUPO_Minigame2Controller controller = screen.GetComponent<LUPO_Minigame2Controller>();

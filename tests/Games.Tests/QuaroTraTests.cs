@@ -272,7 +272,7 @@ namespace Games.Tests
             Session session = Start("click ForceBigWin", "click " + force, "wait 1.5");
             Assert.Equal(showers, Enumerable.Range(1, 3).Count(i => Active("BigWinCoins" + i)));
 
-            Run(session, "wait " + (seconds - 1.7f));
+            Run(session, Wait(seconds - 1.7f));
             Assert.True(Active(banner));
             Run(session, "wait 0.4");
             Assert.False(Active(banner));

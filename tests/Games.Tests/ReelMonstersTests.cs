@@ -19,6 +19,7 @@ namespace Games.Tests
         /// <summary>
         /// The scene after the welcome box is closed, with no forced reels and wins paid straight
         /// to credit (gamble set to none) unless gamble is asked for, and a seeded IG_Random.
+        /// ForceResults runs None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1, M 2.
         /// </summary>
         static Session Start(bool gamble = false)
         {
@@ -30,18 +31,6 @@ namespace Games.Tests
                 Run(session, "click GambleAmount", "click GambleNone");
             }
             return session;
-        }
-
-        /// <summary>Clicks the reel force: its labels run None, Loss, 9, 10, J, Q, K, A, Free, Wild, S 1, S 2, JP, M 1, M 2.</summary>
-        static void Force(Session session, int clicks)
-        {
-            Run(session, Clicks("ForceResults", clicks));
-        }
-
-        static bool Active(string path)
-        {
-            GameObject go = Engine.Find(path);
-            return go != null && go.activeInHierarchy;
         }
 
         /// <summary>The mixer snapshot the game last moved to ("Main" or "Menu").</summary>
@@ -60,7 +49,7 @@ namespace Games.Tests
         public void SpinPaysTheForcedLinesAndDimsTheSymbols()
         {
             Session session = Start();
-            Force(session, 2);
+            Run(session, Force(2));
             Run(session, "click Spin", "wait 5");
 
             // 9 9 9 9 9 on all 10 lines: 10 x 40 line bets of 500.
@@ -97,7 +86,7 @@ namespace Games.Tests
         public void FreeSpinsShowTheCounterTheColoursAndTheFreeSpinButton()
         {
             Session session = Start();
-            Force(session, 8);
+            Run(session, Force(8));
             Run(session, "click Spin", "wait 10");
 
             // Five scatters on each of the 10 lines: 20 free spins a line.
@@ -112,7 +101,7 @@ namespace Games.Tests
         public void SwampThangHopsOverThePadsPaysThemAndEndsOnABlankPad()
         {
             Session session = Start();
-            Force(session, 13);
+            Run(session, Force(13));
             Run(session, "click Spin", "wait 10");
 
             Assert.Equal(2, IGB_GameStageHandler.CurrentStage);
@@ -126,7 +115,7 @@ namespace Games.Tests
             while (position != trap)
             {
                 int step = Enumerable.Range(1, 6).Reverse().First(s => position + s <= trap && (position + s == trap || types[position + s] != 0));
-                Run(session, Enumerable.Repeat("click ForceDice", (step - face + 7) % 7).ToArray());
+                Run(session, Clicks("ForceDice", (step - face + 7) % 7));
                 face = step;
                 Run(session, "click RollDice", "wait 12");
                 position += step;
@@ -145,7 +134,7 @@ namespace Games.Tests
         public void MonsterMunchPaysTheFoodAndEndsOnABomb()
         {
             Session session = Start();
-            Force(session, 14);
+            Run(session, Force(14));
             Run(session, "click Spin", "wait 10");
 
             Assert.Equal(3, IGB_GameStageHandler.CurrentStage);
@@ -158,7 +147,7 @@ namespace Games.Tests
             Assert.Equal(IG_CreditManager.FormatCurrency(500 * foods.Min()), Text("MiniGame2/AmountWon"));
             Assert.Equal("x" + foods.Min(), Text("MiniGame2/TotalMultiplier"));
 
-            Run(session, Enumerable.Repeat("click ForceFood", 8).ToArray());
+            Run(session, Clicks("ForceFood", 8));
             Run(session, "click SpinWheel", "wait 9.5");
             Assert.Equal(500 * foods.Min(), IG_MiniGameClient.GetData<int>("MinigameState_AmountWon"));
             Assert.True(Active("MiniGame2/WinMessage"));
@@ -171,7 +160,7 @@ namespace Games.Tests
         public void ReturnFromGambleRunsTheTransitionAnimatorBackToTheReels()
         {
             Session session = Start(true);
-            Force(session, 3);
+            Run(session, Force(3));
             Run(session, "click Spin", "wait 6");
             Assert.Equal(GameState.GAMBLE, IG_MainGame.GetCurrentState());
 
@@ -190,7 +179,7 @@ namespace Games.Tests
         public void BigWinShowsItsBannerUntilClicked()
         {
             Session session = Start();
-            Force(session, 2);
+            Run(session, Force(2));
             Run(session, "click Spin", "wait 4.5");
 
             // 40 times the total bet is a large win: "Monster Win!".
@@ -273,7 +262,7 @@ namespace Games.Tests
         public void TrailHasFourApartTrapsTwoBigWinsAndACakeAndPaysTheRewardsOfTheSymbolsWon()
         {
             Session session = Start();
-            Force(session, 13);
+            Run(session, Force(13));
             Run(session, "click Spin", "wait 10");
 
             byte[] types = IG_MiniGameClient.GetData<byte[]>("Reel_Monster_Slots_Trail_Fields_Types");
@@ -305,7 +294,7 @@ namespace Games.Tests
         {
             Session session = Start();
             BigWinListener.ForceBigWin(stage);
-            Run(session, "wait " + (seconds - 0.2f).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Run(session, Wait(seconds - 0.2f));
             Assert.True(Active("BigWins/" + stage));
             Run(session, "wait 0.4");
             Assert.False(Active("BigWins/" + stage));

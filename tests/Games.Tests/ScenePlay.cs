@@ -1,7 +1,10 @@
+using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using Backend;
 using Host;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
@@ -61,6 +64,27 @@ namespace Games.Tests
             return session;
         }
 
+        /// <summary>
+        /// The backend stand-in for the live Template game on a free loopback port, with the game's
+        /// downloads removed, fresh PlayerPrefs and the networker free.
+        /// </summary>
+        public static Server StartServer(SlotData data)
+        {
+            Application.productName = "Template";
+            RemoveDownloads();
+            Engine.ResetPlayerPrefs();
+            LORVARENNetworker.busy = false;
+            return Server.Start(FreePort(), data, 1);
+        }
+
+        /// <summary>The scene started live against the server, the resume answered and its message boxes closed.</summary>
+        public static Session StartLive(string scene, Server server)
+        {
+            Session session = Build(scene, server.Url);
+            Run(session, "wait 1", "click MessageBox", "click MessageBox");
+            return session;
+        }
+
         /// <summary>IG_Random from the seed: the same seed, the same outcomes.</summary>
         public static void Seed(ulong seed)
         {
@@ -85,10 +109,39 @@ namespace Games.Tests
             return Clicks("ForceResults", count);
         }
 
+        /// <summary>The commands that click ForceResults count times, spin and wait the seconds.</summary>
+        public static string[] ForceAndSpin(int count, float seconds)
+        {
+            return Force(count).Concat(new[] { "click Spin", Wait(seconds) }).ToArray();
+        }
+
+        /// <summary>The command that waits the seconds.</summary>
+        public static string Wait(float seconds)
+        {
+            return "wait " + seconds.ToString(CultureInfo.InvariantCulture);
+        }
+
         /// <summary>The command that clicks the object, count times.</summary>
         public static string[] Clicks(string path, int count)
         {
             return Enumerable.Repeat("click " + path, count).ToArray();
+        }
+
+        /// <summary>What the action printed to the console.</summary>
+        public static string Printed(Action action)
+        {
+            TextWriter console = Console.Out;
+            StringWriter output = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(output));
+            try
+            {
+                action();
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            return output.ToString();
         }
 
         public static string Text(string path)

@@ -148,7 +148,7 @@ namespace Games.Tests
         public void GambleWheelPaysByItsOutcome(int forceClicks, int credit)
         {
             Session session = StartGamble("click Card5D");
-            Run(session, Enumerable.Repeat("click ForceGamble", forceClicks).ToArray());
+            Run(session, Clicks("ForceGamble", forceClicks));
             Run(session, "click GambleSpin", "wait 8");
             if (forceClicks == 3)
             {
@@ -230,7 +230,7 @@ namespace Games.Tests
         [InlineData("ForceLargeWin", "LargeWin", 5f)]
         public void BigWinBannerStaysForItsStagesTime(string force, string banner, float seconds)
         {
-            Session session = Start("click ForceBigWins", "click " + force, "wait " + (seconds - 0.2f));
+            Session session = Start("click ForceBigWins", "click " + force, Wait(seconds - 0.2f));
             Run(session, "click DismissBigWin", "wait 0.05");
             Assert.Equal(banner == "JackpotWin", Active(banner));
             Run(session, "wait 0.3");

@@ -19,16 +19,11 @@ namespace Games.Tests
     /// </summary>
     public class TemplateF4Tests
     {
-        static string Force(Session session, int clicks)
-        {
-            return Run(session, Clicks("ForceResults", clicks));
-        }
-
         [Fact]
         public void AutospinPanelStartsCountsDownAndStops()
         {
             Session session = StartTemplate();
-            Force(session, 1);
+            Run(session, Force(1));
             Run(session, "click Autospin");
             Assert.True(IG_MainGame.IsStateActive(GameState.AUTOPLAY_PANEL));
             Assert.True(Active("AutospinContent"));
@@ -64,11 +59,11 @@ namespace Games.Tests
         public void AutospinStopsAtItsLimits(int credit, int force, string limit, string message, int creditLeft)
         {
             Session session = StartTemplate(credit: credit);
-            Force(session, force);
+            Run(session, Force(force));
             Run(session, "click GambleAmount", "click GambleNone", "click Autospin", "click LossUp", "click Spins10");
             if (limit == "WinDown")
             {
-                Run(session, Enumerable.Repeat("click WinDown", 7).ToArray());
+                Run(session, Clicks("WinDown", 7));
             }
             else if (limit != "")
             {
@@ -90,7 +85,7 @@ namespace Games.Tests
         public void DebugSpinCountGivesCreditForExactlyItsSpinsAndCancelResetsIt()
         {
             Session session = StartTemplate();
-            Force(session, 1);
+            Run(session, Force(1));
             Run(session, "click Autospin", "click DebugSpins");
             Assert.True(Active("DebugSpinPanel"));
             Engine.Find("DebugSpinPanel/SpinCount").GetComponent<UnityEngine.UI.InputField>().text = "3";
@@ -113,7 +108,7 @@ namespace Games.Tests
             Session session = StartTemplate();
             // Three scatters on each of the 10 lines: 5 free spins and 2 x the line bet a line.
             Run(session, "click GambleAmount", "click GambleNone");
-            Force(session, 8);
+            Run(session, Force(8));
             string state = Run(session, "click Spin", "wait 4", "state");
             Assert.Contains("states: MAIN_GAME, FREE_SPIN (current FREE_SPIN)", state);
             Assert.Contains("free spins: 50", state);
@@ -121,7 +116,7 @@ namespace Games.Tests
             Assert.True(Active("ClearFreeSpins"));
             Assert.Equal("None", Text("SelectedThreshold"));
 
-            Force(session, 8);
+            Run(session, Force(8));
             state = Run(session, "click Spin", "wait 4", "state");
             Assert.Contains("free spins: 49", state);
             Assert.Contains("credit: 1005000", state);
@@ -138,7 +133,7 @@ namespace Games.Tests
         public void FreeSpinsCountDownToTheMainGameAndAreCappedAt255()
         {
             Session session = StartTemplate();
-            Force(session, 1);
+            Run(session, Force(1));
             List<int> counts = new List<int>();
             EventHandler<IG_Event_FreeSpinChangedArgs> record = (sender, e) => counts.Add(e.FreeSpins);
             IG_FreeSpinManager.AddDemoFreeSpins(2);
@@ -168,7 +163,7 @@ namespace Games.Tests
             Assert.Equal(IG_CreditManager.FormatCurrency(10 * 500), Text("SelectedThreshold"));
 
             // "A" on reels 1-3 pays 10 x the line bet on each of the 10 lines: a stake of 50000.
-            Force(session, 7);
+            Run(session, Force(7));
             string state = Run(session, "click Spin", "wait 4", "click GambleInfo", "state");
             Assert.Contains("states: MAIN_GAME, GAMBLE (current GAMBLE)", state);
             Assert.Contains("credit: 995000", state);
@@ -196,7 +191,7 @@ namespace Games.Tests
         public void GambleSpinWinsWithTheManagersOddsAndPaysTheStakeTimesTheMultiplier()
         {
             Session session = StartTemplate();
-            Force(session, 7);
+            Run(session, Force(7));
             Run(session, "click Spin", "wait 4", "click GambleInfo");
             Assert.Equal(5f, IG_GambleManager.GambleHouseEdge);
             int wins = 0;
@@ -222,7 +217,7 @@ namespace Games.Tests
         public void TriggerGambleLightsTheGambleButtonOrPaysTheStakeOnTheNextSpin()
         {
             Session session = StartTemplate("TemplateTriggerGamble");
-            Force(session, 7);
+            Run(session, Force(7));
             Run(session, "click Spin", "wait 4");
             Assert.True(Active("GambleButton"));
             Assert.Equal("Gamble\n" + IG_CreditManager.FormatCurrency(50000), Text("GambleButton/Active/Label"));
@@ -250,7 +245,7 @@ namespace Games.Tests
         public void MinigamePlaysToItsEndAndItsWinIsCredited(int force, int number, string info, string button)
         {
             Session session = StartTemplate();
-            Force(session, force);
+            Run(session, Force(force));
             Run(session, "click Spin", "wait 4");
             Assert.Equal(number + 1, IGB_GameStageHandler.CurrentStage);
             Assert.True(Active("MiniGame" + number) && !Active("Main"));
@@ -275,7 +270,7 @@ namespace Games.Tests
         public void MinigameDataIsWrittenAndReadThroughTheMinigameClient()
         {
             Session session = StartTemplate();
-            Force(session, 13);
+            Run(session, Force(13));
             Run(session, "click Spin", "wait 4", "click TrailInfo");
             Assert.Equal(new[] { 1, 2, 3, 4, 5, 0, -1, -2 }, IG_MiniGameClient.GetData<int[]>("GameTemplate_Trail_Multipliers"));
             Assert.Equal(50, IG_MiniGameClient.GetData<int>("EndOfTrailPrize"));
@@ -306,7 +301,7 @@ namespace Games.Tests
         {
             Session session = StartTemplate();
             Run(session, "click GambleAmount", "click GambleNone");
-            Force(session, force);
+            Run(session, Force(force));
             Run(session, "click Spin", "wait 3");
             Assert.True(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
             Assert.Equal(new[] { banner }, new[] { "AnyWin", "SmallWin", "MediumWin", "LargeWin" }.Where(b => Active("BigWins/" + b)));
@@ -318,7 +313,7 @@ namespace Games.Tests
         {
             Session session = StartTemplate();
             Run(session, "click GambleAmount", "click GambleNone");
-            Force(session, 7);
+            Run(session, Force(7));
             Run(session, "click Autospin", "click LossUp", "click Spins5", "click StartAutospin", "wait 3");
             Assert.True(Active("BigWins/MediumWin"));
             Assert.True(IG_AutospinManager.AutospinPaused);
@@ -367,10 +362,10 @@ namespace Games.Tests
         public void ForceResultsAndPreventMinigamesShapeTheDemoReels()
         {
             Session session = StartTemplate();
-            Force(session, 1);
+            Run(session, Force(1));
             Assert.Equal("Force\nLoss", Text("ForceResults/Active"));
             Assert.Contains("last win: 0", Run(session, "click Spin", "wait 4", "state"));
-            Force(session, 12);
+            Run(session, Force(12));
             Assert.Equal("Force\nM 1", Text("ForceResults/Active"));
             Assert.Equal(11, IG_ReelManager.ForceValue);
 

@@ -23,12 +23,8 @@ namespace Games.Tests
 
         public TemplateF5Tests()
         {
-            Application.productName = "Template";
-            RemoveDownloads();
-            Engine.ResetPlayerPrefs();
-            LORVARENNetworker.busy = false;
             IG_ReelManager.ForceValue = -1;
-            _server = Server.Start(FreePort(), _data, 1);
+            _server = StartServer(_data);
         }
 
         public void Dispose()
@@ -43,16 +39,12 @@ namespace Games.Tests
         /// <summary>The scene live (after the resume, its message boxes closed) or in demo mode.</summary>
         Session Start(string scene = "Template", bool live = true, int credit = 1000000)
         {
+            if (!live)
+            {
+                return StartTemplate(scene, credit);
+            }
             PlayerPrefs.SetInt("Config_Demo_Starting_Credit", credit);
-            Session session = Build(scene, live ? _server.Url : null);
-            Run(session, live ? new[] { "wait 1", "click MessageBox", "click MessageBox" } : new[] { "wait 3", "click MessageBox" });
-            return session;
-        }
-
-        static bool Shown(string path)
-        {
-            GameObject go = Engine.Find(path);
-            return go != null && go.activeInHierarchy;
+            return StartLive(scene, _server);
         }
 
         [Fact]
@@ -72,7 +64,7 @@ namespace Games.Tests
             Assert.Equal(1010000, Player.Cash);
             Assert.Equal(new[] { 1010000 }, credits);
             Assert.Equal(Player.Cash, IG_CreditManager.Credit);
-            Assert.Equal(IG_CreditManager.FormatCurrency(Player.Cash, false), Engine.Find("Bar/Credit").GetComponent<TextMesh>().text);
+            Assert.Equal(IG_CreditManager.FormatCurrency(Player.Cash, false), Text("Bar/Credit"));
             Assert.False(IG_QuickDeposit.IsShowing());
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
         }
@@ -84,7 +76,7 @@ namespace Games.Tests
             IG_LobbyWeb.LobbyAddress.quickDepositURL = _server.Url + "fail/1/quickdeposit?session=";
             Run(session, "click QuickDeposit", "wait 1");
 
-            Assert.Equal("Network Error", Engine.Find("MessageBox/Panel/Title").GetComponent<TextMesh>().text);
+            Assert.Equal("Network Error", Text("MessageBox/Panel/Title"));
             Assert.False(IG_QuickDeposit.IsShowing());
             Assert.Equal((1000000, 1000000), (Player.Cash, IG_CreditManager.Credit));
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
@@ -124,7 +116,7 @@ namespace Games.Tests
             Start(live: false, credit: credit);
             Engine.Set(typeof(IG_FreeSpinManager), "FreeSpins", freeSpins);
             IGB_QuickDepositButton.CheckHighlight();
-            bool shown = Shown("Main/Buttons/QuickDeposit/Highlight");
+            bool shown = Active("Main/Buttons/QuickDeposit/Highlight");
             Engine.Set(typeof(IG_FreeSpinManager), "FreeSpins", 0);
             Assert.Equal(flashing, shown);
         }
@@ -134,14 +126,14 @@ namespace Games.Tests
         {
             Session session = Start(live: false);
             Run(session, "click FlashDeposit");
-            Assert.True(Shown("Main/Buttons/QuickDeposit/Highlight"));
-            Assert.Equal("<color=blue>Force\nDeposit\nCRM</color>", Engine.Find("FlashDeposit/Active").GetComponent<TextMesh>().text);
+            Assert.True(Active("Main/Buttons/QuickDeposit/Highlight"));
+            Assert.Equal("<color=blue>Force\nDeposit\nCRM</color>", Text("FlashDeposit/Active"));
             Run(session, "click FlashDeposit");
-            Assert.False(Shown("Main/Buttons/QuickDeposit/Highlight"));
-            Assert.Equal("Force\nQD", Engine.Find("FlashDeposit/Active").GetComponent<TextMesh>().text);
+            Assert.False(Active("Main/Buttons/QuickDeposit/Highlight"));
+            Assert.Equal("Force\nQD", Text("FlashDeposit/Active"));
 
             Run(session, "click QuickDeposit");
-            Assert.Equal("Demo Mode", Engine.Find("MessageBox/Panel/Title").GetComponent<TextMesh>().text);
+            Assert.Equal("Demo Mode", Text("MessageBox/Panel/Title"));
         }
 
         [Theory]
@@ -157,7 +149,7 @@ namespace Games.Tests
             Assert.Contains("&amountToReverse=5000&automaticReverse=" + automatic, Engine.Find("ReverseWithdrawal/Panel").GetComponent<UniWebView>().url);
             Assert.Equal((0, 1000000 - 1000 + Player.AmountWon + 5000), (Player.Withdrawal, Player.Cash));
             Assert.Equal(Player.Cash, IG_CreditManager.Credit);
-            Assert.False(Shown("ReverseWithdrawal/Panel"));
+            Assert.False(Active("ReverseWithdrawal/Panel"));
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
         }
 
@@ -208,16 +200,16 @@ namespace Games.Tests
         {
             Session session = Start("TemplateSessionLimit", false);
             Run(session, "wait 56.9");
-            Assert.False(Shown("SessionLimit/Panel"));
+            Assert.False(Active("SessionLimit/Panel"));
             Run(session, "wait 0.2", "click Spin", "wait 3");
 
-            Assert.True(Shown("SessionLimit/Panel"));
+            Assert.True(Active("SessionLimit/Panel"));
             Assert.Equal("00:01:00", Engine.Find("SessionLimit/Panel/History/SessionTime").GetComponent<UnityEngine.UI.Text>().text);
             Assert.Equal(GameState.IN_GAME_UI, IG_MainGame.GetCurrentState());
             Assert.Equal(1000000, IG_CreditManager.Credit);
 
             Run(session, "click SessionLimit/Panel/Close");
-            Assert.False(Shown("SessionLimit/Panel"));
+            Assert.False(Active("SessionLimit/Panel"));
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(IGB_SessionLimit.SessionLimitTimeExpired);
         }
@@ -231,7 +223,7 @@ namespace Games.Tests
             Session session = Start(live: false);
             LobbyClient.player.sessionLimit = minutes;
             float start = Engine.Get<float>(IGB_SessionLimit.instance, "_sessionStartTime");
-            Run(session, "wait " + (seconds - (Time.time - start)).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            Run(session, Wait(seconds - (Time.time - start)));
             Assert.Equal((expired, expired), (IGB_SessionLimit.SessionLimitTimeExpired, IGB_SessionLimit.instance._sessionLimitWindowOpen));
         }
 
@@ -240,9 +232,9 @@ namespace Games.Tests
         {
             Session session = Start("TemplateSessionLimit", false);
             Run(session, "click GambleAmount", "click GambleNone", "wait 57", "click SessionLimit/Panel/Close");
-            Run(session, "click ForceResults", "click ForceResults", "click ForceResults", "click ForceResults", "click ForceResults", "click ForceResults", "click ForceResults");
+            Run(session, Force(7));
             Run(session, "click Autospin", "click LossUp", "click Spins5", "click StartAutospin", "wait 3");
-            Assert.True(Shown("BigWins/MediumWin"));
+            Assert.True(Active("BigWins/MediumWin"));
 
             Run(session, "wait 5.5");
             Assert.False(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
