@@ -343,10 +343,11 @@ namespace Host.Scenes
             for (int i = 0; i < men.Length; i++)
             {
                 GameObject man = Child(splat.gameObject, "JelloMan" + (i + 1));
-                man.AddComponent<SpriteRenderer>();
-                Child(man, "Splat").AddComponent<ParticleSystem>();
                 object entry = Activator.CreateInstance(jelloMan);
                 jelloMan.GetField("man").SetValue(entry, man);
+                // The sprite and its splat as the inspector sets them: Awake hides the man before it could find the splat.
+                jelloMan.GetField("_sprite").SetValue(entry, man.AddComponent<SpriteRenderer>());
+                jelloMan.GetField("_splat").SetValue(entry, Child(man, "Splat").AddComponent<ParticleSystem>());
                 jelloMan.GetField("randomStartDelay").SetValue(entry, new Vector2(0f, 0.5f));
                 men.SetValue(entry, i);
             }

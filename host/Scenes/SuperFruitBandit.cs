@@ -107,8 +107,10 @@ namespace Host.Scenes
             Engine.Set(themes, "_lowPassFreeSpinGroup", new AudioMixerGroup { name = "LowPassMusic", audioMixer = mixer });
             Roots.Add(themes.gameObject);
 
-            // The main game last: its Start reads everything above.
-            Engine.Set(MainGame(Root("MainGame"), "SuperFruitBandit", "Super Fruit Bandit"), "_mainReels", reelSet);
+            // The main game last: its Start reads everything above. Its debug mode lets the dev tools' forces hold.
+            IG_MainGame mainGame = MainGame(Root("MainGame"), "SuperFruitBandit", "Super Fruit Bandit");
+            Engine.Set(mainGame, "_debugMode", true);
+            Engine.Set(mainGame, "_mainReels", reelSet);
 
             Sounds(sound);
             WakeRoots();

@@ -101,11 +101,12 @@ namespace LordeLix.IGCommon_2_48
         }
 
         /// <summary>
-        /// Win animations stop when the game leaves the reels for gamble or a minigame.
+        /// Win animations stop when the game leaves the reels for gamble or a minigame, not on a
+        /// return to either from a state above it (their spins, the gamble info panel).
         /// </summary>
         protected virtual void HandleCurrentStateHasChanged(object sender, IG_Event_CurrentStateChangedEventArgs e)
         {
-            if (e.CurrentState == GameState.GAMBLE || e.CurrentState == GameState.MINI_GAME)
+            if ((e.CurrentState == GameState.GAMBLE || e.CurrentState == GameState.MINI_GAME) && e.PreviousState < GameState.GAMBLE)
             {
                 StopWinSymbolAnimations();
             }

@@ -220,6 +220,22 @@ namespace Games.Tests
             Assert.False(Active("JelloMen/JelloMan1"));
         }
 
+        [Fact]
+        public void IdleJelloMenSplatFallAndComeBack()
+        {
+            Session session = Start("wait 40");
+            Assert.True(Engine.Find("JelloMen/JelloMan1/Splat").GetComponent<ParticleSystem>().isPlaying);
+
+            bool fell = false, back = false;
+            for (int i = 0; i < 50; i++)
+            {
+                Run(session, "wait 0.1");
+                fell |= !Active("JelloMen/JelloMan1");
+                back |= fell && Active("JelloMen/JelloMan1");
+            }
+            Assert.True(back);
+        }
+
         [Theory]
         // Jackpot stays 8 s and a tap does not dismiss it; any win 2 s; medium 5 s.
         [InlineData(BigWinStage.JACKPOT_WIN, "JackpotWin", 8f)]

@@ -126,6 +126,14 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void GambleInfoPanelClosesOnOneClick()
+        {
+            StartGamble("click GambleInfoButton", "wait 0.6", "click GambleInfo", "wait 1.5");
+            Assert.False(Active("GambleInfo"));
+            Assert.Equal(GameState.GAMBLE, IG_MainGame.GetCurrentState());
+        }
+
+        [Fact]
         public void GambleOffHoldsTheWinOnTheGambleButton()
         {
             Session session = Start("click GambleAmount", "click GambleAbove5", "click GambleOn", "wait 0.2");
@@ -334,6 +342,15 @@ namespace Games.Tests
             Assert.Equal("Force\n50/50", Text("ForceGamble/Active"));
             Run(session, "click ForceGamble");
             Assert.Equal("No\nForce", Text("ForceGamble/Active"));
+        }
+
+        [Fact]
+        public void ForcedDieMovesTheCollectorThatManyFields()
+        {
+            Session session = StartLapper();
+            Run(session, Clicks("ForceDie", 3));
+            Run(session, "click RollDie", "wait 7");
+            Assert.Equal(3, IG_MiniGameClient.GetData<byte>("SFB_Current_Field_Idx"));
         }
 
         [Fact]
