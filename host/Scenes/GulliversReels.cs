@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using LordeLix.GulliversReels;
+using LordeLix.GulliversReels.AppCommon;
 using LordeLix.GulliversReels.DevTools;
 using LordeLix.IGCommon_2_48;
 using UnityEngine;
@@ -165,7 +166,8 @@ namespace Host.Scenes
 
         /// <summary>
         /// Gulliver over the reels: his legs (impact markers at the feet), the line markers they
-        /// swing, the rope in his hand; the guard who gets angry and cheers; the free-spins cart.
+        /// swing, the rope in his hand; the guard who gets angry and cheers; the free-spins cart and
+        /// its path.
         /// </summary>
         static void Gulliver(GameObject main)
         {
@@ -195,7 +197,10 @@ namespace Host.Scenes
 
             GameObject cart = Child(main, "FreeSpinsCart", false);
             FreeSpinsMachine machine = cart.AddComponent<FreeSpinsMachine>();
-            Engine.Set(machine, "_traverser", cart.AddComponent<Traverser>());
+            Traverser ride = cart.AddComponent<Traverser>();
+            // In from off screen on the left, over a bump, to the ground left of the reels.
+            Path(main, "FreeSpinsCartPath", ride, new Vector3(-10f, -3f, 0f), new Vector3(-8f, -2f, 0f), new Vector3(-6f, -2f, 0f), new Vector3(-5f, -3f, 0f));
+            Engine.Set(machine, "_traverser", ride);
             GameObject wheel = Child(cart, "Wheel");
             wheel.AddComponent<SpriteRenderer>().sprite = Square("CartWheel");
             Engine.Set(machine, "_wheel", wheel.transform);
@@ -209,7 +214,7 @@ namespace Host.Scenes
         /// <summary>
         /// The autospin panel: limits, spin counts (the game's amount buttons in its group) and
         /// start on content that slides in over a fading backdrop; the game's panel button and the
-        /// indicator that swings in while autospin is chosen or running.
+        /// indicator that swings in along its path while autospin is chosen or running.
         /// </summary>
         static void Autospin(GameObject buttons)
         {
@@ -261,6 +266,8 @@ namespace Host.Scenes
             GameObject indicator = Child(buttons, "AutospinIndicator", false);
             AutospinIndicator swing = indicator.AddComponent<AutospinIndicator>();
             Engine.Set(swing, "_traverser", indicator.GetComponent<Traverser>());
+            // Up from below the screen, in an arc, beside the autospin button.
+            Path(buttons, "AutospinIndicatorPath", indicator.GetComponent<Traverser>(), new Vector3(4f, -6f, 0f), new Vector3(5f, -5f, 0f), new Vector3(4f, -4f, 0f));
             Engine.Set(swing, "_displayRotationEuler", new Vector3(0f, 0f, 30f));
             indicator.SetActive(true);
         }
@@ -268,14 +275,22 @@ namespace Host.Scenes
         /// <summary>
         /// Exit: the framework's exit button opens the panel, whose procedural animator fades the
         /// overlay in and slides in the two hands, the framework's leave and stay buttons, and
-        /// bounces them now and then.
+        /// bounces them now and then. The stay hand closes the panel through its ClosePanel.
         /// </summary>
         static void Exit(GameObject buttons)
         {
             GameObject panel = Child(buttons, "ExitPanel", false);
             ExitPanelProceduralAnimator animator = panel.AddComponent<ExitPanelProceduralAnimator>();
             Engine.Set(animator, "_overlayRenderer", Sprite(panel, "Overlay"));
-            Exit<IGB_StayButton, IGB_ExitButton>(buttons, panel);
+            Exit<IGB_StayButton, IGB_ExitButton>(buttons, panel, b =>
+            {
+                // The hand's UI button calls the panel's own close, as its onClick does in Unity:
+                // the bounce and attract loop stop, the hands slide out, then MAIN_GAME. The
+                // framework stay button, which would hide the panel at once, stays off: it is only
+                // the leave button's pair.
+                b.enabled = false;
+                b.gameObject.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(animator.ClosePanel);
+            });
             Engine.Set(animator, "_exitHand", panel.transform.Find("Leave"));
             Engine.Set(animator, "_stayHand", panel.transform.Find("Stay"));
             Engine.Set(animator, "_exitHandHiddenPosition", new Vector3(-5f, 0f, 0f));
@@ -420,7 +435,10 @@ namespace Host.Scenes
             GameObject container = Child(messageObject, "Container");
             Text(container, "Title", title);
             Engine.Set(message, "_container", container);
-            Engine.Set(message, "_collider", messageObject.AddComponent<BoxCollider2D>());
+            // Off until Display turns it on, as the code turns it off after a click or timeout.
+            BoxCollider2D collider = messageObject.AddComponent<BoxCollider2D>();
+            collider.enabled = false;
+            Engine.Set(message, "_collider", collider);
             Engine.Set(message, "_animLength", length);
             Engine.Set(message, "_messageSound", Clip(name));
             if (amount)
@@ -481,6 +499,14 @@ namespace Host.Scenes
             Engine.Set(spinner, "_anchors", anchors);
             Engine.Set(spinner, "_slowDownCurve", new AnimationCurve(new Keyframe(0f, 1f, 0f, -0.8f), new Keyframe(0.95f, 0.25f, -0.8f, -5f), new Keyframe(1f, 0f, -5f, 0f)));
             return spinner;
+        }
+
+        /// <summary>The traverser's path: a Bezier curve through the points, in world space.</summary>
+        static void Path(GameObject parent, string name, Traverser traverser, params Vector3[] points)
+        {
+            BezierCurve path = Child(parent, name).AddComponent<BezierCurve>();
+            Engine.Set(path, "_points", points);
+            Engine.Set(traverser, "_path", path);
         }
 
         /// <summary>A blank sprite one unit square.</summary>

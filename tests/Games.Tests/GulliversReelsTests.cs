@@ -116,6 +116,27 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TheFreeSpinsCartRidesItsPathInOverTheBump()
+        {
+            Session session = Start(Clicks("LinesDown", 9));
+            Run(session, Clicks("ForceReels", 8));
+            Run(session, "click Spin");
+            for (int i = 0; i < 100 && !Active("FreeSpinsCart"); i++)
+            {
+                Run(session, "wait 0.1");
+            }
+            Run(session, "wait 0.5");
+            Transform cart = Engine.Find("FreeSpinsCart").transform;
+            Assert.InRange(cart.GetComponent<Traverser>().t, 0.2f, 0.8f);
+            // Half way along the path from (-10, -3) over the bump to (-5, -3).
+            Assert.InRange(cart.position.x, -9f, -6f);
+            Assert.InRange(cart.position.y, -2.9f, -2f);
+
+            Run(session, "wait 1");
+            Assert.Equal(new Vector3(-5f, -3f, 0f), cart.position);
+        }
+
+        [Fact]
         public void SplatAGuardPaysThePickedGuardsSegmentAndReturnsToTheReels()
         {
             // The knight's fifth segment is x10; the bet is 500.
@@ -141,6 +162,17 @@ namespace Games.Tests
             Assert.True(Active("Main"));
             Assert.False(Active("SplatAGuard"));
             Assert.Equal(1000000, IG_CreditManager.Credit);
+        }
+
+        [Fact]
+        public void AClickOnTheWinMessageBeforeItShowsIsIgnored()
+        {
+            Session session = Start(Clicks("ForceReels", 13));
+            Run(session, "click Spin", "wait 4");
+
+            Assert.DoesNotContain("Exception", Printed(() => Run(session, "click WinMessage")));
+            Assert.False(Active("WinMessage/Container"));
+            Assert.Equal(GameState.MINI_GAME, IG_MainGame.GetCurrentState());
         }
 
         [Theory]
@@ -187,12 +219,28 @@ namespace Games.Tests
             Assert.Equal(new Vector3(1f, 0f, 0f), Engine.Find("ExitPanel/Stay").transform.localPosition);
             Assert.Equal(Color.white, Engine.Find("ExitPanel/Overlay").GetComponent<SpriteRenderer>().material.GetColor("_Color"));
 
-            Run(session, "click Stay", "wait 0.1");
+            Run(session, "click Stay", "wait 0.6");
             Assert.False(Active("ExitPanel"));
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
 
             Run(session, "click Exit", "click Leave", "wait 0.1");
             Assert.Equal("mainMenu", Engine.LoadedScene);
+        }
+
+        [Fact]
+        public void StaySlidesTheHandsOutAndStopsTheBounceBeforeTheGameReturns()
+        {
+            Session session = Start("click Exit", "wait 1", "click Stay", "wait 0.25");
+            Assert.True(Active("ExitPanel"));
+            Assert.Equal(GameState.EXIT_GAME, IG_MainGame.GetCurrentState());
+
+            Run(session, "wait 0.5");
+            Assert.False(Active("ExitPanel"));
+            Assert.Equal(new Vector3(5f, 0f, 0f), Engine.Find("ExitPanel/Stay").transform.localPosition);
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            // The first bounce was due 2 s after the panel opened.
+            Run(session, "wait 2");
+            Assert.False(Triggered("ExitPanel", "Attract"));
         }
 
         [Fact]

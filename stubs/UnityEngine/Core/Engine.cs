@@ -118,7 +118,7 @@ namespace UnityEngine.StandIn
             Input._held = true;
             Input._downFrame = Time.frameCount;
             _pressed = go;
-            Broadcast(go, "OnMouseDown");
+            if (Hit(go)) Broadcast(go, "OnMouseDown");
         }
 
         // Input.GetMouseButtonUp(0) stays true until the next Step has run.
@@ -126,10 +126,20 @@ namespace UnityEngine.StandIn
         {
             Input._held = false;
             Input._upFrame = Time.frameCount;
-            Broadcast(go, "OnMouseUp");
-            if (_pressed == go) Broadcast(go, "OnMouseUpAsButton");
-            Broadcast(go, "OnMouseOver");
+            if (Hit(go))
+            {
+                Broadcast(go, "OnMouseUp");
+                if (_pressed == go) Broadcast(go, "OnMouseUpAsButton");
+                Broadcast(go, "OnMouseOver");
+            }
             _pressed = null;
+        }
+
+        // The mouse reaches an object through its collider: none while all its colliders are off.
+        static bool Hit(GameObject go)
+        {
+            Collider2D[] colliders = go.GetComponents<Collider2D>();
+            return colliders.Length == 0 || Array.Exists(colliders, c => c.enabled);
         }
 
         public static void Click(GameObject go)
