@@ -126,6 +126,15 @@ namespace Games.Tests
             Assert.Contains("Using downloaded minigame YAML", log);
             Assert.Contains("DefaultValue: [9, 8, 7, 6, 5, 0, -1, -2]", Engine.Get<string>(UnityEngine.Object.FindObjectOfType<IG_MainGame>(), "_minigameDataFileText"));
         }
+
+        [Fact]
+        public void TheDemoBetsDownloadedLiveAreSavedForTheNextDemoStart()
+        {
+            Start();
+            Run(Build("Template"), "wait 3");
+
+            Assert.Equal((100, 1000), (IG_BetManager.CurrentBet, IG_BetManager.TotalBet));
+        }
     
         [Fact]
         public void ANetworkErrorIsRetriedASecondApartThenReported()

@@ -58,6 +58,8 @@ namespace Games.Tests
         public static Session StartTemplate(string scene = "Template", int credit = 1000000)
         {
             Engine.ResetPlayerPrefs();
+            // saved as the scene's own, which the start reads
+            Application.productName = scene;
             PlayerPrefs.SetInt("Config_Demo_Starting_Credit", credit);
             Session session = Build(scene);
             Run(session, "wait 3", "click MessageBox");
@@ -154,10 +156,10 @@ namespace Games.Tests
             return Engine.Find(path).activeInHierarchy;
         }
 
-        /// <summary>Removes the files a live game downloads (its YAML and multipliers).</summary>
+        /// <summary>Removes the files a live game downloads (its YAML and multipliers) and its saved PlayerPrefs (the demo bets).</summary>
         public static void RemoveDownloads()
         {
-            foreach (string file in new[] { "NewYAML.yaml", "NewYAMLExtra.yaml", "Multipliers.yaml" })
+            foreach (string file in new[] { "NewYAML.yaml", "NewYAMLExtra.yaml", "Multipliers.yaml", "prefs" })
             {
                 File.Delete(Path.Combine(Application.persistentDataPath, file));
             }

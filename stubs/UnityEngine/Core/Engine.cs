@@ -4,6 +4,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
+using System.IO;
 using System.Reflection;
 using System.Runtime.CompilerServices;
 
@@ -40,7 +41,10 @@ namespace UnityEngine.StandIn
 
         // ---------------------------------------------------------------- public API
 
-        /// <summary>Destroys everything and clears the registries, Time, Input, resources and the scene record (PlayerPrefs stay).</summary>
+        /// <summary>
+        /// Destroys everything and clears the registries, Time, Input, resources and the scene record; PlayerPrefs stay in
+        /// their product's file and are read from it again, as at a start.
+        /// </summary>
         public static void Reset()
         {
             foreach (GameObject g in _gameObjects.ToArray())
@@ -62,9 +66,17 @@ namespace UnityEngine.StandIn
             Input._held = false;
             Input._downFrame = Input._upFrame = -1;
             Input.mousePosition = Vector3.zero;
+            PlayerPrefs._product = null;
         }
 
-        public static void ResetPlayerPrefs() { PlayerPrefs._values.Clear(); }
+        /// <summary>Fresh PlayerPrefs, as on a new device: none in memory and every product's saved file deleted.</summary>
+        public static void ResetPlayerPrefs()
+        {
+            PlayerPrefs._values.Clear();
+            PlayerPrefs._product = null;
+            foreach (string product in Directory.GetDirectories(Path.GetDirectoryName(Application.persistentDataPath)))
+                File.Delete(Path.Combine(product, PlayerPrefs.FileName));
+        }
 
         /// <summary>One frame of 1/60 s: Start, Update, coroutines, Invoke, animators, LateUpdate, end-of-frame coroutines, Destroy.</summary>
         public static void Step()

@@ -1,8 +1,9 @@
-// Stands in for the Unity engine: simulated Time, scripted Input, Debug (to standard output), PlayerPrefs (in memory),
+// Stands in for the Unity engine: simulated Time, scripted Input, Debug (to standard output), PlayerPrefs (kept per product),
 // Resources (registered objects and text files in folders named Resources under src/) and SceneManager.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Text.Json;
 using UnityEngine.StandIn;
 
 namespace UnityEngine
@@ -53,19 +54,67 @@ namespace UnityEngine
         public static void LogException(Exception exception) { LogError(exception); }
     }
 
+    // Kept per product (Application.productName) in the file "prefs" in its persistentDataPath folder, as Unity keeps
+    // them on Linux: read on the first use after a start (Engine.Reset) or a change of product, written on each Set.
     public static class PlayerPrefs
     {
         internal static readonly Dictionary<string, object> _values = new Dictionary<string, object>();
+        /// The product whose saved values _values holds; null: read them again on the next use.
+        internal static string _product;
+
+        /// The saved file's content: the values by type.
+        sealed class Saved
+        {
+            public Dictionary<string, int> Ints { get; set; } = new Dictionary<string, int>();
+            public Dictionary<string, float> Floats { get; set; } = new Dictionary<string, float>();
+            public Dictionary<string, string> Strings { get; set; } = new Dictionary<string, string>();
+        }
+
+        internal const string FileName = "prefs";
+        internal static string FilePath { get { return Path.Combine(Application.persistentDataPath, FileName); } }
+
+        static Dictionary<string, object> Values
+        {
+            get
+            {
+                if (_product == Application.productName) return _values;
+                _product = Application.productName;
+                _values.Clear();
+                if (!File.Exists(FilePath)) return _values;
+                Saved saved = JsonSerializer.Deserialize<Saved>(File.ReadAllText(FilePath));
+                foreach (KeyValuePair<string, int> p in saved.Ints) _values[p.Key] = p.Value;
+                foreach (KeyValuePair<string, float> p in saved.Floats) _values[p.Key] = p.Value;
+                foreach (KeyValuePair<string, string> p in saved.Strings) _values[p.Key] = p.Value;
+                return _values;
+            }
+        }
+
+        static void Set(string key, object value)
+        {
+            Values[key] = value;
+            Save();
+        }
 
         public static int GetInt(string key) { return GetInt(key, 0); }
-        public static int GetInt(string key, int defaultValue) { return _values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
-        public static void SetInt(string key, int value) { _values[key] = value; }
+        public static int GetInt(string key, int defaultValue) { return Values.TryGetValue(key, out object v) && v is int i ? i : defaultValue; }
+        public static void SetInt(string key, int value) { Set(key, value); }
         public static string GetString(string key) { return GetString(key, ""); }
-        public static string GetString(string key, string defaultValue) { return _values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
-        public static void SetString(string key, string value) { _values[key] = value; }
-        public static float GetFloat(string key, float defaultValue) { return _values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
-        public static void SetFloat(string key, float value) { _values[key] = value; }
-        public static void Save() { }
+        public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out object v) && v is string s ? s : defaultValue; }
+        public static void SetString(string key, string value) { Set(key, value); }
+        public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
+        public static void SetFloat(string key, float value) { Set(key, value); }
+
+        public static void Save()
+        {
+            Saved saved = new Saved();
+            foreach (KeyValuePair<string, object> p in Values)
+            {
+                if (p.Value is int i) saved.Ints[p.Key] = i;
+                else if (p.Value is float f) saved.Floats[p.Key] = f;
+                else saved.Strings[p.Key] = (string)p.Value;
+            }
+            File.WriteAllText(FilePath, JsonSerializer.Serialize(saved));
+        }
     }
 
     public static class Resources
