@@ -80,7 +80,7 @@ namespace Host.Scenes
                 + "; book-keeping cash " + money.MoneyAmount(LobbyClient.bookKeeping.cashCredit) + " bonus " + money.MoneyAmount(LobbyClient.bookKeeping.bonusCredit);
         }
 
-        /// <summary>Credentials saved and loaded, account ID, cards, withdrawals, limits, countries, VIP level.</summary>
+        /// <summary>Credentials saved and loaded, account ID, cards, limits, countries, the starting VIP level.</summary>
         static string PlayerData()
         {
             LORVARENPlayer player = LobbyClient.player;
@@ -102,11 +102,6 @@ namespace Host.Scenes
             cards.SelectCard(1);
             LORVARENCard card = cards.cards[cards.selectedCard];
 
-            LORVARENWithdrawals withdrawals = LobbyClient.withdrawals;
-            withdrawals.withdrawMethod = LORVARENWithdrawals._withdrawMethods.WM_TRANSFER;
-            withdrawals.bankName = "Example Bank";
-            withdrawals.sortCode = "00-00-00";
-
             LORVARENResponsibleGambling limits = player.responsibleGambling;
             bool before = limits.LimitsExist();
             limits.maxDeposit = 10000;
@@ -115,17 +110,14 @@ namespace Host.Scenes
 
             player.countryList.MakeCountryList("United Kingdom,44;Ireland,353;");
             player.countryList.crtCountryIndex = 1;
-            int vip = player.vip;
-            player.vip = VIPStatus.GOLD;
 
             return "saved and loaded " + loaded.username + "/" + loaded.passCode + " (keep passcode " + loaded.bSavePasscode + ")"
                 + "; account " + player.accountID.Value + " stored " + player.accountID.StoredValue + " changed " + player.accountID.ChangedAtLeastOnce
                 + "; card " + (cards.selectedCard + 1) + " of " + cards.count + " " + cards.crtCard.cardID + " " + card.maskedNo + " " + card.brandName
                 + " expires " + card.expiryDate + " (card 1 " + cards.cards[0].expiryDate + "), brands " + cards.nBrands
-                + "; withdraw " + withdrawals.withdrawMethod + " to " + withdrawals.bankName + " " + withdrawals.sortCode
                 + "; deposit limit " + LobbyClient.money.MoneyAmount(limits.maxDeposit) + " in " + limits.nDays + " days, limits " + before + " -> " + limits.LimitsExist()
                 + "; country " + player.countryList.Country().name + " +" + player.countryList.Country().prefix + " of " + player.countryList.nCountries
-                + "; vip " + vip + " -> " + typeof(VIPStatus).GetFields().First(f => (int)f.GetValue(null) == player.vip).Name;
+                + "; vip " + player.vip;
         }
 
         /// <summary>Each login-data parser on a reply filled the way demo mode fills one, then on a reply missing a field.</summary>
@@ -183,17 +175,19 @@ namespace Host.Scenes
             Engine.Run(0.1f);
             bool registering = PushNotifications.readyToLaunchLobby && GCM.registeredCallback != null;
 
+            WWW before = Engine.LastRequest;
             string posted = Logged(() => GCM.registeredCallback("reg-1"), "Push Notification web response");
+            string address = Engine.LastRequest == before ? "nothing" : Engine.LastRequest.url;
             string stored = PlayerPrefs.GetString("registrationID", null);
             Logged(() => GCM.messageCallback(new Dictionary<string, object> { { "openRegister", 1 } }));
             string unregistered = Logged(() => GCM.unregisteredCallback("reg-1"), "Push Notification web response");
             return "waited offline " + waited + ", online registers with GCM " + registering
-                + "; id reg-1 posted to " + LORVARENGameAttributes.serverBaseURL + "utils/gcm_register.php: " + Outcome(posted) + " (stored " + (stored ?? "null") + ")"
+                + "; id reg-1 posted to " + address + ": " + Outcome(posted) + " (stored " + (stored ?? "null") + ")"
                 + "; message openRegister=1: lobby state " + LobbyUI.lobbyState
                 + "; unregistered: " + Outcome(unregistered) + " (stored " + (PlayerPrefs.GetString("registrationID", null) ?? "null") + ")";
         }
 
-        /// <summary>AppsFlyer set up; events (one unique event sent twice); the advertising callback GET.</summary>
+        /// <summary>AppsFlyer set up; events (one unique event sent twice); the advertising callback's request and reply.</summary>
         static string Track()
         {
             Engine.Set(typeof(Tracking), "Initialised", false);
@@ -207,10 +201,10 @@ namespace Host.Scenes
             });
             string sent = string.Join(", ", events.Split('\n').Where(l => l.StartsWith("log: Attribution: event ")).Select(l => l.Substring(24).Trim()));
             bool callbacks = UnityEngine.Object.FindObjectOfType<AppsFlyerTrackerCallbacks>() != null;
+            WWW before = Engine.LastRequest;
             Tracking.SendCallbackAdvertisingTrackingEvent(CallbackAdvertisingStage.INIT);
             return "AppsFlyer callbacks object " + callbacks + "; events sent: " + sent
-                + "; advertising id " + Tracking.googleAdvertisingID + ", callback GET " + ITGURLManager.GetURL("CALLBACK_ADVERTISING_TRACKING")
-                + "?action=0&trackingType=1&trackingID=" + Tracking.googleAdvertisingID + "&gameName=" + LORVARENGameAttributes.appName;
+                + "; advertising id " + Tracking.googleAdvertisingID + ", callback " + (Engine.LastRequest == before ? "not sent" : Reply(Engine.LastRequest));
         }
 
         /// <summary>VibrateTest's buttons with vibration on and off: whether each reached the Android vibrator.</summary>
@@ -283,6 +277,17 @@ namespace Host.Scenes
         static string Outcome(string log)
         {
             return log.Contains("web response error") ? "error" : log.Contains("web response") ? "OK" : "no reply";
+        }
+
+        /// <summary>The request's address and its reply: frames run 10 ms of real time apart until it is done (at most 5 s).</summary>
+        static string Reply(WWW request)
+        {
+            for (Stopwatch watch = Stopwatch.StartNew(); !request.isDone && watch.Elapsed.TotalSeconds < 5; )
+            {
+                Thread.Sleep(10);
+                Engine.Step();
+            }
+            return request.url + ": " + (!request.isDone ? "no reply" : string.IsNullOrEmpty(request.error) ? "OK" : request.error);
         }
 
         /// <summary>

@@ -62,7 +62,6 @@ namespace Games.Tests
             Assert.Equal("C2", LobbyClient.cards.crtCard.cardID);
             Assert.True(LobbyClient.player.responsibleGambling.LimitsExist());
             Assert.Equal("Ireland", LobbyClient.player.countryList.Country().name);
-            Assert.Equal(VIPStatus.GOLD, LobbyClient.player.vip);
         }
 
         [Fact]

@@ -38,6 +38,8 @@ namespace UnityEngine.StandIn
         public static Action<string> SceneLoadRequested { get; set; }
         /// <summary>The last scene name asked for.</summary>
         public static string LoadedScene { get; internal set; }
+        /// <summary>The last WWW made: the request it sent (url), then its reply or error.</summary>
+        public static WWW LastRequest { get; internal set; }
 
         // ---------------------------------------------------------------- public API
 
@@ -58,6 +60,7 @@ namespace UnityEngine.StandIn
             _pendingDestroy.Clear();
             _resources.Clear();
             LoadedScene = null;
+            LastRequest = null;
             _pressed = null;
             _endOfFramePass = 0;
             Time._time = Time._unscaledTime = 0;

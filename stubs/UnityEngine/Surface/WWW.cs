@@ -2,6 +2,7 @@
 // loopback (127.0.0.1, localhost, ::1) with HttpClient in the background; any other host is refused
 // at once with `error` set. Yielding a WWW waits until isDone. While one is in flight the frame loop
 // runs in real time (Engine.Step), as Unity does, so a reply can arrive before a simulated timeout.
+// The last one made is Engine.LastRequest, for the host to show what a call sent.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -28,6 +29,7 @@ namespace UnityEngine
         public WWW(string url, byte[] postData, Dictionary<string, string> headers)
         {
             this.url = url;
+            StandIn.Engine.LastRequest = this;
             Uri uri;
             if (url != null && url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
