@@ -101,12 +101,12 @@ namespace Host.Scenes
             }
 
             Engine.Set(sound, "_audioClips", Clips);
-            sound.gameObject.SetActive(true);
 
             // The main game last: its Start reads everything above.
             IG_MainGame mainGame = MainGame(Child(null, "MainGame", false), "AllThe7s", "All The 7s", false);
             Engine.Set(mainGame, "_mainReels", reelSet);
             mainGame.gameObject.SetActive(true);
+            sound.gameObject.SetActive(true);
 
             // The mute buttons read IG_MainGame.Mute when they wake, so after the main game has.
             Button<AT7_Mute>(buttons, "Mute", b =>

@@ -95,12 +95,12 @@ namespace Host.Scenes
             LapperScreen(lapper);
 
             Engine.Set(sound, "_audioClips", Clips);
-            sound.gameObject.SetActive(true);
 
             // The main game last: its Start reads everything above.
             IG_MainGame mainGame = MainGame(Child(null, "MainGame", false), "BirdsOnAWinline", "Birds on a Winline");
             Engine.Set(mainGame, "_mainReels", reelSet);
             mainGame.gameObject.SetActive(true);
+            sound.gameObject.SetActive(true);
         }
 
         /// <summary>

@@ -37,7 +37,7 @@ namespace Host.Scenes
             Platform(session, "GulliversReels");
 
             new GameObject("Camera").AddComponent<Camera>();
-            IGB_SoundManager sound = SoundManager(Root("SoundManager"), out _);
+            IGB_SoundManager sound = SoundManager(Root("SoundManager", false), out _);
             Splash<SplashLoader>().gameObject.SetActive(true);
             GameObject prefabs = Prefabs();
             MessageBox<IGB_MessageBox>(Root("MessageBox"));
@@ -108,6 +108,7 @@ namespace Host.Scenes
             Engine.Set(mainGame, "_debugMode", true);
             Engine.Set(mainGame, "_mainReels", reelSet);
             mainGame.gameObject.SetActive(true);
+            sound.gameObject.SetActive(true);
 
             // The dev tools ask the main game for its debug mode as they wake.
             Dev(main);

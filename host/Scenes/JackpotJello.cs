@@ -90,12 +90,12 @@ namespace Host.Scenes
             Wheel(wheel, prefabs);
 
             Engine.Set(sound, "_audioClips", Clips);
-            sound.gameObject.SetActive(true);
 
             // The main game last: its Start reads everything above.
             IG_MainGame mainGame = MainGame(Child(null, "MainGame", false), "JackpotJello", "Jackpot Jello");
             Engine.Set(mainGame, "_mainReels", reelSet);
             mainGame.gameObject.SetActive(true);
+            sound.gameObject.SetActive(true);
 
             // The mute button reads IG_MainGame.Mute when it wakes, so after the main game has.
             Button<JELL_MuteButton>(buttons, "Mute", b =>

@@ -132,6 +132,7 @@ namespace Host.Scenes
             Engine.Set(MainGame(Root("MainGame"), "QuaroTra", "QuaroTra"), "_mainReels", reelSet);
 
             Sounds(sound);
+            Engine.Find("MainGame").SetActive(true);
             WakeRoots();
         }
 

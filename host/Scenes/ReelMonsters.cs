@@ -161,6 +161,7 @@ namespace Host.Scenes
             IG_MainGame mainGame = MainGame(Root("MainGame", false), "ReelMonsters", "Reel Monsters");
             Engine.Set(mainGame, "_mainReels", reelSet);
             mainGame.gameObject.SetActive(true);
+            Engine.Find("SoundManager").SetActive(true);
         }
 
         /// <summary>
@@ -191,7 +192,6 @@ namespace Host.Scenes
             List<MixedAudioClip> list = SymbolNames.Concat(named.Select(n => "RM_" + n)).Concat(new[] { "BigWin" })
                 .Select(name => new MixedAudioClip { name = name, clip = Clip(name), volume = 1f }).ToList();
             Engine.Set(sound, "_audioClips", list);
-            sound.gameObject.SetActive(true);
         }
 
         static AudioClip Clip(string name)

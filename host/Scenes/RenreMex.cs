@@ -107,6 +107,7 @@ namespace Host.Scenes
             Engine.Set(MainGame(Root("MainGame"), "RenreMex", "RenreMex"), "_mainReels", reelSet);
 
             Sounds(sound);
+            Engine.Find("MainGame").SetActive(true);
             WakeRoots();
         }
 

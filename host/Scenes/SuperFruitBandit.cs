@@ -111,6 +111,7 @@ namespace Host.Scenes
             Engine.Set(MainGame(Root("MainGame"), "SuperFruitBandit", "Super Fruit Bandit"), "_mainReels", reelSet);
 
             Sounds(sound);
+            Engine.Find("MainGame").SetActive(true);
             WakeRoots();
 
             // The spin button moves in as the game starts (it runs on the main game's clock).

@@ -30,7 +30,7 @@ namespace Host.Scenes
             LORVARENDataStore.AddConfigData("PROTOCOL", new Dictionary<string, string> { { "reverseWithdrawalURL", pages + "reversewithdrawal?session=" } });
 
             new GameObject("Camera").AddComponent<Camera>();
-            SoundManager(Child(null, "SoundManager", false), out _).gameObject.SetActive(true);
+            IGB_SoundManager sound = SoundManager(Child(null, "SoundManager", false), out _);
 
             // Prefabs live under an inactive root: they never wake, their copies do.
             GameObject prefabs = Child(null, "Prefabs", false);
@@ -89,7 +89,6 @@ namespace Host.Scenes
                 Engine.Set(b, "SoundOff", Text(b.gameObject, "SoundOff", "Sound off").gameObject);
             }).gameObject;
             mute.SetActive(false);
-            QuickDeposit<IGB_FlashDepositButton>(buttons);
             ForceResults(buttons, 2, 3);
             Button<IGB_ClearFreeSpins>(buttons, "ClearFreeSpins");
             MaxBet(buttons);
@@ -142,6 +141,10 @@ namespace Host.Scenes
             }
             mainGameObject.SetActive(true);
             mute.SetActive(true);
+            // The sound manager reads the mute setting as it wakes, from the main game; the quick
+            // deposit button subscribes to the credit event after the main game's credit manager.
+            sound.gameObject.SetActive(true);
+            QuickDeposit<IGB_FlashDepositButton>(buttons);
 
             // The max bet updaters start after the main game has read the max bet setting.
             Engine.Find("MaxBetPanel").AddComponent<IGB_MaxBet_BetUpdater>();

@@ -250,6 +250,26 @@ namespace Games.Tests
             Assert.True(mixer.GetFloat("Volume", out volume) && volume == 0f);
         }
 
+        [Theory]
+        [InlineData("Template")]
+        [InlineData("AllThe7s")]
+        [InlineData("BirdsOnAWinline")]
+        [InlineData("GulliversReels")]
+        [InlineData("JackpotJello")]
+        [InlineData("LumberjackPots")]
+        [InlineData("QuaroTra")]
+        [InlineData("ReelMonsters")]
+        [InlineData("RenreMex")]
+        [InlineData("SuperFruitBandit")]
+        public void SoundStartsOnWithTheMasterVolumeUp(string scene)
+        {
+            Engine.ResetPlayerPrefs();
+            Build(scene);
+            float volume;
+            Assert.False(IG_MainGame.Mute);
+            Assert.True(Engine.Get<AudioMixerGroup>(IGB_SoundManager.instance, "_masterChannel").audioMixer.GetFloat("Volume", out volume) && volume == 0f);
+        }
+
         [Fact]
         public void ClocksShowTheTimeAndCreditsTheCurrencySign()
         {

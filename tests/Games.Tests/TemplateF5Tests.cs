@@ -107,18 +107,15 @@ namespace Games.Tests
         }
 
         [Theory]
-        // The demo's total bet is 5000: the button flashes below it, or below 100, but not in free spins.
-        [InlineData(4999, 0, true)]
-        [InlineData(5000, 0, false)]
-        [InlineData(4999, 3, false)]
-        public void DepositButtonFlashesWhenCreditIsLow(int credit, int freeSpins, bool flashing)
+        // The demo's total bet is 5000: the losing spin that leaves the credit below it lights the button.
+        [InlineData(9999, true)]
+        [InlineData(10000, false)]
+        public void DepositButtonFlashesAfterTheSpinThatLeavesCreditLow(int credit, bool flashing)
         {
-            Start(live: false, credit: credit);
-            Engine.Set(typeof(IG_FreeSpinManager), "FreeSpins", freeSpins);
-            IGB_QuickDepositButton.CheckHighlight();
-            bool shown = Active("Main/Buttons/QuickDeposit/Highlight");
-            Engine.Set(typeof(IG_FreeSpinManager), "FreeSpins", 0);
-            Assert.Equal(flashing, shown);
+            Session session = Start(live: false, credit: credit);
+            Run(session, "click Spin", "wait 4");
+            Assert.Equal(credit - 5000, IG_CreditManager.Credit);
+            Assert.Equal(flashing, Active("Main/Buttons/QuickDeposit/Highlight"));
         }
 
         [Fact]
