@@ -113,6 +113,7 @@ namespace Host.Scenes
             Engine.Set(mainGame, "_mainReels", reelSet);
 
             Sounds(sound);
+            Engine.Find("MainGame").SetActive(true);
             WakeRoots();
 
             // The spin button moves in as the game starts (it runs on the main game's clock).
