@@ -1,4 +1,5 @@
 using System.Linq;
+using Backend;
 using Host;
 using LordeLix.BirdsOnAWinline;
 using LordeLix.IGCommon_2_48;
@@ -194,6 +195,30 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void ThePickerPlaysLiveAndItsSecondPickEndsItPaid()
+        {
+            // The server's first spin lands two MG1.
+            Server server = StartServer(SlotData.Load(SlotData.FindDataFolder("BirdsOnAWinline")), 36);
+            try
+            {
+                Session session = StartLive("BirdsOnAWinline", server);
+                Run(session, "click Spin", "wait 10", "click PickerInfoPanel", "click LeftBowl", "wait 4");
+                Player player = server.Game.Players[""];
+                Assert.Equal((2, "X" + player.MiniWon / 100), (player.Stage, Text("PickerUI/CurrentMultiplier")));
+
+                Run(session, "click MiddleBowl", "wait 6");
+                Assert.Equal(IG_CreditManager.FormatCurrency(player.MiniWon, false), Text("PickerUI/CurrentWin"));
+                Assert.Equal((0, GameState.MAIN_GAME), (player.Stage, IG_MainGame.GetCurrentState()));
+                Assert.Equal(1000000 - 1000 + player.MiniWon, player.Cash);
+                Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            }
+            finally
+            {
+                server.Stop();
+            }
+        }
+
+        [Fact]
         public void TheFirstDiceRollNeverHitsGameOverAndASpotPrizeAddsItsMultiplier()
         {
             Session session = Start(ForceAndSpin(14, 6));
@@ -211,6 +236,34 @@ namespace Games.Tests
             Assert.Equal(Segment.SpotPrize, BOAW_MiniGame2Lap.GetSegment(2));
             Assert.Equal(("X2", "£10"), (Text("TotalMultiplier"), Text("TotalWin")));
             Assert.True(Active("LapSpin/Active"));
+        }
+
+        [Fact]
+        public void TheLapperPlaysLiveOnTheResumesWheelToItsEnd()
+        {
+            // The server's first spin lands two MG2; its sixth roll ends the lap.
+            Server server = StartServer(SlotData.Load(SlotData.FindDataFolder("BirdsOnAWinline")), 27);
+            try
+            {
+                Session session = StartLive("BirdsOnAWinline", server);
+                Run(session, "click Spin", "wait 8", "click LapperInfoPanel");
+                Player player = server.Game.Players[""];
+                for (int roll = 0; roll < 6; roll++)
+                {
+                    Run(session, "click LapSpin", "wait 7");
+                    Assert.Equal(player.MiniFields["BirdsOnAWinline_Lapper_WheelIndex"][0], Engine.Get<int>(Engine.Find("LapBird").GetComponent<BOAW_MiniGame2Bird>(), "_targetIndex"));
+                }
+
+                Assert.Equal(IG_CreditManager.FormatCurrency(player.MiniWon, false), Text("LapperWinMessage/Message/Amount"));
+                Run(session, "wait 6");
+                Assert.Equal((0, GameState.MAIN_GAME), (player.Stage, IG_MainGame.GetCurrentState()));
+                Assert.Equal(1000000 - 1000 + player.MiniWon, player.Cash);
+                Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System.Linq;
+using Backend;
 using Host;
 using LordeLix.IGCommon_2_48;
 using LordeLix.JackpotJello;
@@ -123,6 +124,31 @@ namespace Games.Tests
             Assert.True(Active("Main"));
             Assert.Equal(Vector3.zero, Engine.Find("Main").transform.position);
             Assert.False(Active("JelloWheel"));
+        }
+
+        [Fact]
+        public void TheJelloWheelPlaysLiveOneSpinPaidAtTheServersSegment()
+        {
+            // The server's first spin lands three MG1: stake 2, multipliers [2, 5, 3, 10, 2, 5, 3, 20].
+            Server server = StartServer(SlotData.Load(SlotData.FindDataFolder("JackpotJello")), 34);
+            try
+            {
+                Session session = StartLive("JackpotJello", server);
+                Run(session, "click Spin", "wait 8", "click SpinWheel", "wait 12");
+
+                Player player = server.Game.Players[""];
+                byte segment = player.MiniFields["JackpotJello_JelloWheel_MultiplierIndex"][0];
+                Assert.Equal(new[] { 2, 5, 3, 10, 2, 5, 3, 20 }[segment] * 2 * 100, player.MiniWon);
+                Assert.Equal(segment, Engine.Get<byte>(JELL_W_Manager._instance, "_multiplierIndex"));
+                Assert.Equal(IG_CreditManager.FormatCurrency(player.MiniWon, false), Text("WheelBigWinCamera/WheelBigWin/Win"));
+                Assert.Equal((0, 0, GameState.MAIN_GAME), (player.Stage, IGB_GameStageHandler.CurrentStage, IG_MainGame.GetCurrentState()));
+                Assert.Equal(1000000 - 1000 + player.MiniWon, player.Cash);
+                Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            }
+            finally
+            {
+                server.Stop();
+            }
         }
 
         [Fact]

@@ -65,16 +65,16 @@ namespace Games.Tests
         }
 
         /// <summary>
-        /// The backend stand-in for the live Template game on a free loopback port, with the game's
-        /// downloads removed, fresh PlayerPrefs and the networker free.
+        /// The backend stand-in for the live Template game on a free loopback port, its draws from
+        /// the seed, with the game's downloads removed, fresh PlayerPrefs and the networker free.
         /// </summary>
-        public static Server StartServer(SlotData data)
+        public static Server StartServer(SlotData data, int seed = 1)
         {
             Application.productName = "Template";
             RemoveDownloads();
             Engine.ResetPlayerPrefs();
             LORVARENNetworker.busy = false;
-            return Server.Start(FreePort(), data, 1);
+            return Server.Start(FreePort(), data, seed);
         }
 
         /// <summary>The scene started live against the server, the resume answered and its message boxes closed.</summary>
