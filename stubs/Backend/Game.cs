@@ -25,7 +25,7 @@ namespace Backend
     /// LORVARENGameDataHandler send: "Game" actions 14 resume, 11 spin, 12 gamble (21) / collect (22),
     /// 13 minigame, 16 trigger gamble; and "GameData".
     /// </summary>
-    public sealed class Game
+    public sealed partial class Game
     {
         public const int JACKPOT_SEED = 100000;
         public int MinBet = 2, MaxBet = 500, DefaultBet = 100, StartingCredit = 1000000, JackpotValue = JACKPOT_SEED;
@@ -54,7 +54,7 @@ namespace Backend
                 switch (Wire.Byte(request, "SlotMachineActionID"))
                 {
                     case 14:    // the paytable goes as rows of five symbol ids and the value, as IG_ResumeHandler reads it
-                        return State(Packet.Ok().Int("SlotMachinePaytableSymbolCount", _data.Paytable.Count)
+                        return State(Resumed(Packet.Ok()).Int("SlotMachinePaytableSymbolCount", _data.Paytable.Count)
                             .Ints("SlotMachinePaytable", _data.Paytable.SelectMany(e => e.Key.Concat(new int[5]).Take(5).Append(e.Value)))
                             .Int("MinBet", MinBet).Int("MaxBet", MaxBet).Int("DefaultBet", DefaultBet).Byte("GameState_GambleFeatureThreshold", p.ThresholdIndex), p);
                     case 11: return Spin(p, request);
@@ -151,6 +151,7 @@ namespace Backend
                 p.MiniWon = p.MiniPicks = 0;
                 p.MiniFields = Fields(p.MiniGame).ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, p.BonusCount));
                 p.MiniFields["MinigameState_AmountWon"] = Wire.Int(0);
+                StartRound(p);
             }
 
             int multiple = p.AmountWon / bet;
@@ -164,7 +165,7 @@ namespace Backend
             }
             else p.Cash += p.AmountWon;
             Console.WriteLine("backend: spin " + bet + " x " + lines + " lines, reels " + string.Join(" ", p.Reels.Select(r => string.Join(",", r)))
-                + " -> won " + p.AmountWon + ", stage " + p.Stage);
+                + " -> won " + p.AmountWon + ", stage " + p.Stage + ", free spins " + p.FreeSpins + ", credit " + p.Cash);
             return State(Packet.Ok(), p);
         }
 
@@ -180,7 +181,7 @@ namespace Backend
                 amount = _random.NextDouble() < (1 - _data.HouseEdge / 100) / multiplier ? (int)Math.Ceiling(p.Stake * multiplier) : 0;
             }
             p.Cash += amount;
-            Console.WriteLine("backend: " + (action == 22 ? "collect " : "gamble x" + _data.GambleMultipliers[option] + " on ") + p.Stake + " -> " + amount);
+            Console.WriteLine("backend: " + (action == 22 ? "collect " : "gamble x" + _data.GambleMultipliers[option] + " on ") + p.Stake + " -> " + amount + ", credit " + p.Cash);
             p.Stake = p.Stage = 0;
             return State(Packet.Ok().Int("GameState_GambleFeatureWonAmount", amount), p);
         }
@@ -200,7 +201,7 @@ namespace Backend
             foreach (KeyValuePair<string, byte[]> f in request.Where(f => !f.Key.StartsWith("x-") && f.Key != "Stamp" && !f.Key.StartsWith("SlotMachine")))
                 p.MiniFields[f.Key] = f.Value;
             bool end = Wire.Byte(request, "SlotMachineMiniGameActionID") == 32;
-            if (!end)
+            if (!end && !PlayRound(p, ref end))
             {
                 var list = Fields(p.MiniGame).FirstOrDefault(f => f.Item1.Contains("Multipliers") && f.Item2.StartsWith("int"));
                 int[] multipliers = list == null ? new[] { 1, 2, 3, 5, 0 } : SlotData.Scalars(SlotData.Slice(list.Item2, list.Item3, p.BonusCount)).Select(int.Parse).ToArray();
@@ -214,7 +215,7 @@ namespace Backend
             }
             p.MiniFields["MinigameState_AmountWon"] = Wire.Int(p.MiniWon);
             if (end) { p.Cash += p.MiniWon; p.Stage = 0; }
-            Console.WriteLine("backend: minigame " + p.MiniGame + " action " + Wire.Byte(request, "SlotMachineMiniGameActionID") + " -> won " + p.MiniWon + (end ? ", paid" : ""));
+            Console.WriteLine("backend: minigame " + p.MiniGame + " action " + Wire.Byte(request, "SlotMachineMiniGameActionID") + " -> won " + p.MiniWon + (end ? ", paid" : "") + ", credit " + p.Cash);
             return State(Packet.Ok(), p);
         }
 

@@ -143,6 +143,23 @@ namespace Games.Tests
             Assert.Equal(1000000, IG_CreditManager.Credit);
         }
 
+        [Fact]
+        public void LiveTheWheelStopsWhereTheServerLandedAndTheCreditIsTheServers()
+        {
+            // Seed 3: the third spin starts Splat-a-Guard, then the wheel lands on segment 8 (knight x20).
+            PlayLive("GulliversReels", 3, (session, player) =>
+            {
+                Run(session, "click Spin", "wait 7", "click Spin", "wait 7", "click Spin", "wait 7", "click Knight", "wait 12");
+                Assert.Equal((1, 7), (IG_MiniGameClient.GetData<byte>("GulliversReels_Fight_PickedGuard"), IG_MiniGameClient.GetData<byte>("GulliversReels_Fight_WheelIndex")));
+                Assert.Equal("£20", Text("WinMessage/Container/Amount"));
+
+                Run(session, "click WinMessage", "wait 3");
+                Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+                Assert.Equal((0, 20 * 100), (player.Stage, player.MiniWon));
+                Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            });
+        }
+
         [Theory]
         // Paytables: soldier [2, 0, 3, 2, 0, 5, 2, 10], knight [5, 0, 3, 0, 10, 0, 5, 20],
         // baron [10, 0, 0, 25, 0, 0, 15, 50]; ForceWheel n lands on segment n - 1.

@@ -125,6 +125,24 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void LiveTheTrapBoardMovesByTheServersWheelAndATrapEndsIt()
+        {
+            // Seed 22: the second spin starts the trap board; the wheel gives 3 (x3) then 4 (a trap).
+            PlayLive("LumberjackPots", 22, (session, player) =>
+            {
+                Run(session, "click Spin", "wait 7", "click Spin", "wait 7", "click TrapBoard/Instructions", "wait 1", "click TrapBoard/Wheel", "wait 12");
+                Assert.Equal(Engine.Find("TrapBoard/Field3").transform.localPosition, Engine.Find("TrapBoard/Policeman").transform.localPosition);
+                Assert.Equal("X3", Text("TrapBoard/TotalMultiplier"));
+
+                Run(session, "click TrapBoard/Wheel", "wait 14");
+                Assert.Equal("YOU WIN " + IG_CreditManager.FormatCurrency(300, false), Text("TrapBoard/TotalWin"));
+                Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+                Assert.Equal((0, 300), (player.Stage, player.MiniWon));
+                Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            });
+        }
+
+        [Fact]
         public void BigWinShowsItsBannerUntilTapped()
         {
             Session session = Start(ForceAndSpin(2, 5));

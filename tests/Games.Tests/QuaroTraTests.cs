@@ -158,6 +158,50 @@ namespace Games.Tests
             Assert.False(Active("MiniGame2"));
         }
 
+                [Fact]
+        public void LiveFlyKatchersWheelIsTheServersAndStopsOnItsPick()
+        {
+            // Seed 145: the first spin starts Fly Katcher; the server's wheel (x1 to x6) stops on x6.
+            PlayLive("QuaroTra", 145, (session, player) =>
+            {
+                Run(session, "click Spin", "wait 7", "click FlyKatcherInfo", "click Fly2", "wait 6");
+                KK_FlyKatcher katcher = Engine.Find("MiniGame1").GetComponent<KK_FlyKatcher>();
+                Assert.Equal(new[] { 1, 2, 3, 4, 5, 6 }, Engine.Get<int[]>(katcher, "_spinnerMultipliers"));
+                Assert.Equal(5, Engine.Get<int>(katcher, "_stoppingIndex"));
+                Assert.Equal("Wheel Result: 6", Text("MiniGame1/Lower/WheelResult"));
+
+                Run(session, "wait 3");
+                Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+                Assert.Equal((0, 6 * 100), (player.Stage, player.MiniWon));
+                Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            });
+        }
+
+        [Fact]
+        public void LiveFightKlubShowsTheServersWheelsAndEndsAfterThreeMoves()
+        {
+            // Seed 27: the first spin starts Fight Klub; the moves picked (Move1, Move4, Move1) win x1, lose, win x1.
+            PlayLive("QuaroTra", 27, (session, player) =>
+            {
+                Run(session, "click Spin", "wait 7", "click FightKlubInfo", "wait 1");
+                KK_FightKlub fight = Engine.Find("MiniGame2").GetComponent<KK_FightKlub>();
+                Assert.Equal("x8", Text("Move5/Multiplier"));
+                // The picked wheel goes and a hidden one takes its place, as the server says.
+                Run(session, "click Move1", "wait 6");
+                Assert.Equal(new byte[] { 3, 1, 2 }, Engine.Get<byte[]>(fight, "_visibleWheels"));
+                for (int pick = 1; pick < 3; pick++)
+                {
+                    Run(session, "click Move" + (Engine.Get<byte[]>(fight, "_visibleWheels")[0] + 1), "wait 6");
+                }
+                Assert.Equal(IG_CreditManager.FormatCurrency(200, false), Text("EndWonAmount"));
+
+                Run(session, "wait 4");
+                Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+                Assert.Equal((0, 200), (player.Stage, player.MiniWon));
+                Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            });
+        }
+
         [Fact]
         public void ForcedBigWinFliesItsWordsAndTheAmountAndATapDismissesIt()
         {

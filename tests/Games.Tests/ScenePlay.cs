@@ -66,15 +66,34 @@ namespace Games.Tests
 
         /// <summary>
         /// The backend stand-in for the live Template game on a free loopback port, with the game's
-        /// downloads removed, fresh PlayerPrefs and the networker free.
+        /// downloads removed, fresh PlayerPrefs and the networker free; seed draws its outcomes.
         /// </summary>
-        public static Server StartServer(SlotData data)
+        public static Server StartServer(SlotData data, int seed = 1)
         {
             Application.productName = "Template";
             RemoveDownloads();
             Engine.ResetPlayerPrefs();
             LORVARENNetworker.busy = false;
-            return Server.Start(FreePort(), data, 1);
+            return Server.Start(FreePort(), data, seed);
+        }
+
+        /// <summary>
+        /// The game's scene played live against the backend stand-in for the game's data, seeded
+        /// with seed; the server stops and the game's downloads go when play ends.
+        /// </summary>
+        public static void PlayLive(string game, int seed, Action<Session, Player> play)
+        {
+            Server server = StartServer(SlotData.Load(SlotData.FindDataFolder(game)), seed);
+            try
+            {
+                Session session = StartLive(game, server);
+                play(session, server.Game.Players[""]);
+            }
+            finally
+            {
+                server.Stop();
+                RemoveDownloads();
+            }
         }
 
         /// <summary>The scene started live against the server, the resume answered and its message boxes closed.</summary>
