@@ -140,7 +140,9 @@ namespace LordeLix.IGCommon_2_48 {
             ReadBookKeeping();
 
             //only do this in server mode, as in demo mode this is calculated in the fabricator
+            // (the free spins a minigame won, which demo play adds in UpdateAmountWonOnFeature)
             if (IG_MainGame.DemoMode == false) {
+                ReadFreeSpins();
                 IGB_GameStageHandler.CheckStage();
             }
 

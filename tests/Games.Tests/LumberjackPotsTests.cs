@@ -125,6 +125,25 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void LiveATreesFreeSpinsShowAtOnceAndArePlayed()
+        {
+            // Seed 145: the first spin starts the tree pick and the tree holds free spins (5 for two trees).
+            PlayLive("LumberjackPots", 145, (session, player) =>
+            {
+                Run(session, "click Spin", "wait 7", "click Tree2", "click Tree2", "wait 10");
+                Assert.Equal("YOU WIN 5", Text("TreePick/Win"));
+                Assert.Equal((0, 5, 5), (player.Stage, player.FreeSpins, IG_FreeSpinManager.FreeSpins));
+                Assert.True(IG_MainGame.IsStateActive(GameState.FREE_SPIN));
+
+                int credit = player.Cash;
+                Run(session, "click Spin", "wait 7");
+                Assert.Equal(4, IG_FreeSpinManager.FreeSpins);
+                Assert.Equal(credit + player.AmountWon, IG_CreditManager.Credit);
+                Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            });
+        }
+
+        [Fact]
         public void LiveTheTrapBoardMovesByTheServersWheelAndATrapEndsIt()
         {
             // Seed 22: the second spin starts the trap board; the wheel gives 3 (x3) then 4 (a trap).
