@@ -26,7 +26,7 @@ namespace Backend
     /// LORVARENGameDataHandler send: "Game" actions 14 resume, 11 spin, 12 gamble (21) / collect (22),
     /// 13 minigame, 16 trigger gamble; and "GameData".
     /// </summary>
-    public sealed class Game
+    public sealed partial class Game
     {
         public const int JACKPOT_SEED = 100000;
         public int MinBet = 2, MaxBet = 500, DefaultBet = 100, StartingCredit = 1000000, JackpotValue = JACKPOT_SEED;
@@ -55,7 +55,7 @@ namespace Backend
                 switch (Wire.Byte(request, "SlotMachineActionID"))
                 {
                     case 14:    // the paytable goes as rows of five symbol ids and the value, as IG_ResumeHandler reads it
-                        return BirdsOnAWinlineResume(State(Packet.Ok().Int("SlotMachinePaytableSymbolCount", _data.Paytable.Count)
+                        return BirdsOnAWinlineResume(State(Resumed(Packet.Ok()).Int("SlotMachinePaytableSymbolCount", _data.Paytable.Count)
                             .Ints("SlotMachinePaytable", _data.Paytable.SelectMany(e => e.Key.Concat(new int[5]).Take(5).Append(e.Value)))
                             .Int("MinBet", MinBet).Int("MaxBet", MaxBet).Int("DefaultBet", DefaultBet).Byte("GameState_GambleFeatureThreshold", p.ThresholdIndex), p));
                     case 11: return Spin(p, request);
@@ -153,6 +153,7 @@ namespace Backend
                 p.MiniFields = Fields(p.MiniGame).ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, p.BonusCount));
                 p.MiniFields["MinigameState_AmountWon"] = Wire.Int(0);
                 JackpotJelloStake(p.MiniFields);
+                StartRound(p);
             }
 
             int multiple = p.AmountWon / bet;
@@ -207,7 +208,7 @@ namespace Backend
             foreach (KeyValuePair<string, byte[]> f in request.Where(f => !f.Key.StartsWith("x-") && f.Key != "Stamp" && !f.Key.StartsWith("SlotMachine")))
                 p.MiniFields[f.Key] = f.Value;
             bool end = Wire.Byte(request, "SlotMachineMiniGameActionID") == 32;
-            if (!end && !BirdsOnAWinlineLapper(p, ref end))
+            if (!end && !BirdsOnAWinlineLapper(p, ref end) && !PlayRound(p, ref end))
             {
                 var list = Fields(p.MiniGame).FirstOrDefault(f => f.Item1.Contains("Multipliers") && f.Item2.StartsWith("int"));
                 int[] multipliers = list == null ? new[] { 1, 2, 3, 5, 0 } : SlotData.Scalars(SlotData.Slice(list.Item2, list.Item3, p.BonusCount)).Select(int.Parse).ToArray();

@@ -79,6 +79,25 @@ namespace Games.Tests
             return Server.Start(FreePort(), data, seed);
         }
 
+        /// <summary>
+        /// The game's scene played live against the backend stand-in for the game's data, seeded
+        /// with seed; the server stops and the game's downloads go when play ends.
+        /// </summary>
+        public static void PlayLive(string game, int seed, Action<Session, Player> play)
+        {
+            Server server = StartServer(SlotData.Load(SlotData.FindDataFolder(game)), seed);
+            try
+            {
+                Session session = StartLive(game, server);
+                play(session, server.Game.Players[""]);
+            }
+            finally
+            {
+                server.Stop();
+                RemoveDownloads();
+            }
+        }
+
         /// <summary>The scene started live against the server, the resume answered and its message boxes closed.</summary>
         public static Session StartLive(string scene, Server server)
         {
