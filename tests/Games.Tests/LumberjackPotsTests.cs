@@ -41,6 +41,15 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void FiveWildsPayTheWildLine()
+        {
+            Start(ForceAndSpin(9, 7));
+
+            // Wild x5 on all 10 lines: 10 x 1000 line bets of 500, not the jackpot-payout of 5000.
+            Assert.Equal(5000000, IG_LastWinData.totalWin);
+        }
+
+        [Fact]
         public void BetAndAutospinGoThroughTheFrameworkButtonsAndTheLineButtonPulses()
         {
             Session session = Start("click BetDown");

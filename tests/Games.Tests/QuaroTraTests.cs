@@ -65,6 +65,16 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void FiveWildsPayTheWildLine()
+        {
+            Session session = Start(Force(9));
+            Run(session, "click Spin", "wait 2.2");
+
+            // Wild x5 on all 10 lines: 10 x 1000 line bets of 500, not the jackpot-payout of 5000.
+            Assert.Equal(5000000, IG_LastWinData.totalWin);
+        }
+
+        [Fact]
         public void BetAndLinesStepUpAndDown()
         {
             Start("click BetUp", "click BetUp", "click BetDown", "click LinesDown", "click LinesDown");
