@@ -23,6 +23,7 @@ namespace Host.Scenes
         static readonly int[] Traps = { 3, 6, 11, 13 };
         const int Fields = 17;
         const int TreeCount = 5;
+        const int LogTrap = 6;
 
         public static void Build(Session session)
         {
@@ -270,7 +271,12 @@ namespace Host.Scenes
                 if (System.Array.IndexOf(Traps, i) >= 0)
                 {
                     LUPO_TrapManager trap = field.AddComponent<LUPO_TrapManager>();
-                    Engine.Set(trap, "_trapAnimator", field.AddComponent<Animator>());
+                    Animator trapAnimator = field.AddComponent<Animator>();
+                    Engine.Set(trap, "_trapAnimator", trapAnimator);
+                    if (i == LogTrap)
+                    {
+                        LogTrapStates(trapAnimator);
+                    }
                     Engine.Set(trap, "_triggerTrapAnim", "Trigger");
                     Engine.Set(trap, "_overcomeTrapAnim", "Overcome");
                     Engine.Set(trap, "_stopTrapAnim", "Stop");
@@ -330,6 +336,23 @@ namespace Host.Scenes
 
             Button<LUPO_ForceMinigame2Move>(screen, "ForceMove", b => Engine.Set(b, "_textMesh", b.transform.Find("Active").GetComponent<TextMesh>()));
             return server;
+        }
+
+        /// <summary>
+        /// The log trap of step 7: a policeman caught there falls through the crack ("Trigger", as
+        /// long as his own animation), then the beaver fixes the log, which LUPO_Step7Beaver sounds.
+        /// </summary>
+        static void LogTrapStates(Animator animator)
+        {
+            AnimatorSetup.State(animator, "Idle", 0f);
+            AnimatorSetup.Default(animator, "Idle");
+            AnimatorSetup.State(animator, "Trigger", 2.4f);
+            AnimatorSetup.Trigger(animator, "Trigger", null, "Trigger");
+            AnimatorSetup.State(animator, "BeaverFix", 1f);
+            AnimatorSetup.AfterEnd(animator, "Trigger", "BeaverFix");
+            LUPO_Step7Beaver beaver = ScriptableObject.CreateInstance<LUPO_Step7Beaver>();
+            Engine.Set(beaver, "_beaverSound", Clip("BeaverFix"));
+            AnimatorSetup.Behaviour(animator, "BeaverFix", beaver);
         }
 
         /// <summary>The autospin panel: limits, spin counts and start, opened by its button.</summary>

@@ -205,6 +205,14 @@ namespace Host.Scenes
             GameObject panelObject = Child(buttons, "AutospinPanel");
             KK_AutospinPanel panel = panelObject.AddComponent<KK_AutospinPanel>();
             GameObject fan = Child(panelObject, "AutospinFan");
+            // The fan's Animator enters "Open" each time the fan is shown, which KK_AutospinFanOpen
+            // reports to the panel. Nothing plays a closing state: the fan is hidden when shut.
+            Animator fanAnimator = fan.AddComponent<Animator>();
+            AnimatorSetup.State(fanAnimator, "Open", 0.5f);
+            AnimatorSetup.Default(fanAnimator, "Open");
+            KK_AutospinFanOpen open = ScriptableObject.CreateInstance<KK_AutospinFanOpen>();
+            open.isOpen = true;
+            AnimatorSetup.Behaviour(fanAnimator, "Open", open);
             panel._lossLimitValue = Text(fan, "LossLimit", "");
             panel._maxWinValue = Text(fan, "WinLimit", "");
             panel._autospinCountText = Text(buttons, "AutospinCount", "");

@@ -134,6 +134,20 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void CaughtAtTheLogTrapThePolicemanFallsThenTheBeaverFixesTheLog()
+        {
+            Session session = Start(ForceAndSpin(14, 7));
+            // Moves of 3 then 4 land the policeman on step 7, the log trap.
+            Run(session, "click TrapBoard/Instructions", "wait 1");
+            Run(session, Clicks("ForceMove", 3));
+            Run(session, "click TrapBoard/Wheel", "wait 12", "click ForceMove", "click TrapBoard/Wheel", "wait 9");
+            Assert.False(IGB_SoundManager.IsSFXPlaying("BeaverFix"));
+
+            Run(session, "wait 2.3");
+            Assert.True(IGB_SoundManager.IsSFXPlaying("BeaverFix"));
+        }
+
+        [Fact]
         public void BigWinShowsItsBannerUntilTapped()
         {
             Session session = Start(ForceAndSpin(2, 5));

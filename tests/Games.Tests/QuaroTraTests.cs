@@ -99,6 +99,17 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void OpeningTheFanTellsThePanelItIsOpen()
+        {
+            Session session = Start();
+            KK_AutospinPanel panel = Engine.Find("AutospinPanel").GetComponent<KK_AutospinPanel>();
+            Engine.Set(panel, "_isFanOpen", false);
+
+            Run(session, "click Autospin", "wait 0.1");
+            Assert.True(Engine.Get<bool>(panel, "_isFanOpen"));
+        }
+
+        [Fact]
         public void FreeSpinsFlyTheKitesAndReddenTheSky()
         {
             Session session = Start(Force(8));
