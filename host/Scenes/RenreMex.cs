@@ -488,8 +488,8 @@ namespace Host.Scenes
         }
 
         /// <summary>
-        /// The dev tools (demo and testing mode only): the forced reel result, and the big-win
-        /// menu with a button for each big win.
+        /// The dev tools: the forced reel result and the big-win menu with a button for each big
+        /// win (demo and testing mode only), and a test wheel with its spin button.
         /// </summary>
         static void DevTools()
         {
@@ -503,6 +503,15 @@ namespace Host.Scenes
                 int bigWin = id;
                 Button<CAAH_ForceBigWinsAnimationButton>(dropDown, "Force" + Stages[id], b => Engine.Set(b, "_bigWinID", bigWin));
             }
+
+            // A test wheel; its button's onClick calls SpinnerLogic.StartSpin, which logs the stop.
+            ProceduralSpinner testWheel = Child(dev, "TestWheel").AddComponent<ProceduralSpinner>();
+            Spinner(testWheel, 8, rotation => new AnchorPoint { rotation = rotation });
+            GameObject spinnerTest = Child(dev, "SpinnerTest");
+            SpinnerLogic logic = spinnerTest.AddComponent<SpinnerLogic>();
+            Engine.Set(logic, "_spinners", new[] { testWheel });
+            Engine.Set(logic, "_debug", true);
+            spinnerTest.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(logic.StartSpin);
         }
 
         /// <summary>

@@ -231,6 +231,18 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void DevSpinnerTestSpinsTheTestWheelOntoAnAnchorAndLogsIt()
+        {
+            Session session = Start();
+            string log = Printed(() => Run(session, "click SpinnerTest", "wait 6"));
+
+            ProceduralSpinner wheel = Engine.Find("TestWheel").GetComponent<ProceduralSpinner>();
+            Assert.Equal(SpinState.None, wheel.spinState);
+            Assert.Contains("Spin stopped with result: " + wheel.lastIndex, log);
+            Assert.InRange(Mathf.DeltaAngle(wheel.transform.eulerAngles.z, wheel.anchors[wheel.lastIndex].rotation), -1f, 1f);
+        }
+
+        [Fact]
         public void SplashLoadsAndIdleBringsOutTheBubblesUntilTheNextSpin()
         {
             Session session = Start("wait 26");
