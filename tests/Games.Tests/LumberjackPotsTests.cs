@@ -41,6 +41,15 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void FiveWildsPayTheWildLine()
+        {
+            Start(ForceAndSpin(9, 7));
+
+            // Wild x5 on all 10 lines: 10 x 1000 line bets of 500, not the jackpot-payout of 5000.
+            Assert.Equal(5000000, IG_LastWinData.totalWin);
+        }
+
+        [Fact]
         public void BetAndAutospinGoThroughTheFrameworkButtonsAndTheLineButtonPulses()
         {
             Session session = Start("click BetDown");
@@ -159,6 +168,20 @@ namespace Games.Tests
                 Assert.Equal((0, 300), (player.Stage, player.MiniWon));
                 Assert.Equal(player.Cash, IG_CreditManager.Credit);
             });
+        }
+
+        [Fact]
+        public void CaughtAtTheLogTrapThePolicemanFallsThenTheBeaverFixesTheLog()
+        {
+            Session session = Start(ForceAndSpin(14, 7));
+            // Moves of 3 then 4 land the policeman on step 7, the log trap.
+            Run(session, "click TrapBoard/Instructions", "wait 1");
+            Run(session, Clicks("ForceMove", 3));
+            Run(session, "click TrapBoard/Wheel", "wait 12", "click ForceMove", "click TrapBoard/Wheel", "wait 9");
+            Assert.False(IGB_SoundManager.IsSFXPlaying("BeaverFix"));
+
+            Run(session, "wait 2.3");
+            Assert.True(IGB_SoundManager.IsSFXPlaying("BeaverFix"));
         }
 
         [Fact]

@@ -65,6 +65,16 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void FiveWildsPayTheWildLine()
+        {
+            Session session = Start(Force(9));
+            Run(session, "click Spin", "wait 2.2");
+
+            // Wild x5 on all 10 lines: 10 x 1000 line bets of 500, not the jackpot-payout of 5000.
+            Assert.Equal(5000000, IG_LastWinData.totalWin);
+        }
+
+        [Fact]
         public void BetAndLinesStepUpAndDown()
         {
             Start("click BetUp", "click BetUp", "click BetDown", "click LinesDown", "click LinesDown");
@@ -86,6 +96,17 @@ namespace Games.Tests
             Assert.Equal("x9", Text("AutospinCount"));
             Assert.Equal("£1000", Text("AutospinFan/WinLimit"));
             Assert.False(Active("AutospinFan"));
+        }
+
+        [Fact]
+        public void OpeningTheFanTellsThePanelItIsOpen()
+        {
+            Session session = Start();
+            KK_AutospinPanel panel = Engine.Find("AutospinPanel").GetComponent<KK_AutospinPanel>();
+            Engine.Set(panel, "_isFanOpen", false);
+
+            Run(session, "click Autospin", "wait 0.1");
+            Assert.True(Engine.Get<bool>(panel, "_isFanOpen"));
         }
 
         [Fact]
