@@ -60,6 +60,8 @@ namespace Host.Scenes
             Engine.Set(reelSet, "_winSymbolMaterial", new Material(Shader.Find("Sprites/Default")));
             Engine.Set(reelSet, "_dimmingTint", Color.grey);
             Engine.Set(reelSet, "_undimmedTint", Color.white);
+            // Where the Swamp Thang transition zooms when no spin has shown its symbols (a live game resumed in it).
+            Engine.Set(reelSet, "_miniGameWinningSymbol", reels.transform.GetChild(2));
             GameObject freeSpins = Child(reels, "FreeSpins", false);
             Engine.Set(reelSet, "_freeSpinGameObject", freeSpins);
             Engine.Set(reelSet, "_freeSpinsBackgroundSpriteRenderer", Sprite(reels, "Background"));

@@ -25,7 +25,7 @@ namespace Backend
     /// LORVARENGameDataHandler send: "Game" actions 14 resume, 11 spin, 12 gamble (21) / collect (22),
     /// 13 minigame, 16 trigger gamble; and "GameData".
     /// </summary>
-    public sealed class Game
+    public sealed partial class Game
     {
         public const int JACKPOT_SEED = 100000;
         public int MinBet = 2, MaxBet = 500, DefaultBet = 100, StartingCredit = 1000000, JackpotValue = JACKPOT_SEED;
@@ -151,6 +151,7 @@ namespace Backend
                 p.MiniWon = p.MiniPicks = 0;
                 p.MiniFields = Fields(p.MiniGame).ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, p.BonusCount));
                 p.MiniFields["MinigameState_AmountWon"] = Wire.Int(0);
+                StartOwnRule(p);
             }
 
             int multiple = p.AmountWon / bet;
@@ -179,6 +180,7 @@ namespace Backend
                 float multiplier = _data.GambleMultipliers[option];
                 amount = _random.NextDouble() < (1 - _data.HouseEdge / 100) / multiplier ? (int)Math.Ceiling(p.Stake * multiplier) : 0;
             }
+            if (BobCard(p, action == 21, ref amount)) return State(Packet.Ok().Int("GameState_GambleFeatureWonAmount", 0), p);
             p.Cash += amount;
             Console.WriteLine("backend: " + (action == 22 ? "collect " : "gamble x" + _data.GambleMultipliers[option] + " on ") + p.Stake + " -> " + amount);
             p.Stake = p.Stage = 0;
@@ -200,7 +202,8 @@ namespace Backend
             foreach (KeyValuePair<string, byte[]> f in request.Where(f => !f.Key.StartsWith("x-") && f.Key != "Stamp" && !f.Key.StartsWith("SlotMachine")))
                 p.MiniFields[f.Key] = f.Value;
             bool end = Wire.Byte(request, "SlotMachineMiniGameActionID") == 32;
-            if (!end)
+            bool own = !end && PlayOwnRule(p, ref end);    // the games whose minigames read fields of their own (Game.Features.cs)
+            if (!end && !own)
             {
                 var list = Fields(p.MiniGame).FirstOrDefault(f => f.Item1.Contains("Multipliers") && f.Item2.StartsWith("int"));
                 int[] multipliers = list == null ? new[] { 1, 2, 3, 5, 0 } : SlotData.Scalars(SlotData.Slice(list.Item2, list.Item3, p.BonusCount)).Select(int.Parse).ToArray();

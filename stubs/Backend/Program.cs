@@ -129,7 +129,8 @@ namespace Backend
                     : segments.Contains("unauthenticated") ? Packet.Failed(10, "Your session has expired", true)
                     : Game.Answer(request);
                 Console.WriteLine("backend: " + Wire.Text(request, "x-elvalia-request") + " action " + (int)Wire.Byte(request, "SlotMachineActionID")
-                    + " -> status " + Encoding.ASCII.GetString(reply.Fields["x-elvalia-status"]));
+                    + " -> status " + Encoding.ASCII.GetString(reply.Fields["x-elvalia-status"])
+                    + (reply.Fields.ContainsKey("BookKeeping_CashCredit") ? ", credit " + Wire.ReadInt(reply.Fields, "BookKeeping_CashCredit") : ""));
 
                 bytes = Wire.Form(reply.Fields);
                 for (int i = 0; i < bytes.Length; i++) bytes[i] ^= SCRAMBLE_KEY;

@@ -1,4 +1,5 @@
 using System.Linq;
+using Backend;
 using Host;
 using LordeLix.IGCommon_2_48;
 using LordeLix.ReelMonsters;
@@ -154,6 +155,27 @@ namespace Games.Tests
             Run(session, "wait 6");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(Active("Main") && !Active("MiniGame2"));
+        }
+
+        [Theory]
+        [InlineData(1, "click RollDice")]
+        [InlineData(2, "click SpinWheel")]
+        public void SwampThangAndMonsterMunchPlayLiveToTheServersEnd(int number, string spin)
+        {
+            Session session = StartLiveMiniGame("ReelMonsters", number, 3, out Server server);
+            Player player = server.Game.Players[""];
+            for (int turn = 0; turn < 20 && player.Stage != 0; turn++)
+            {
+                Run(session, spin, "wait 12");
+                Assert.Equal(player.MiniWon, IG_MiniGameClient.GetData<int>("MinigameState_AmountWon"));
+            }
+            Run(session, "wait 8");
+            server.Stop();
+
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.True(player.MiniWon > 0);
+            Assert.Equal(50000 + player.MiniWon, player.Cash);
+            Assert.Equal(player.Cash, IG_CreditManager.Credit);
         }
 
         [Fact]

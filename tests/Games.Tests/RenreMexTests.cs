@@ -1,5 +1,6 @@
 using System.Linq;
 using System.Reflection;
+using Backend;
 using Host;
 using LordeLix.IGCommon_2_48;
 using LordeLix.RenreMex;
@@ -148,6 +149,25 @@ namespace Games.Tests
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.True(Active("Main"));
             Assert.False(Active("MiniGame1"));
+        }
+
+        [Fact]
+        public void CashCatchPlaysLiveUntilTheServerLandsADeadFish()
+        {
+            Session session = StartLiveMiniGame("RenreMex", 1, 5, out Server server);
+            Player player = server.Game.Players[""];
+            Run(session, "click CashCatchInfo", "click CashCatchInfo");
+            for (int spin = 0; spin < 10 && player.Stage != 0; spin++)
+            {
+                Run(session, "click CashCatchSpin", "wait 10");
+            }
+            Run(session, "wait 8");
+            server.Stop();
+
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.True(player.MiniWon > 0);
+            Assert.Equal(50000 + player.MiniWon, player.Cash);
+            Assert.Equal(player.Cash, IG_CreditManager.Credit);
         }
 
         [Fact]

@@ -85,6 +85,25 @@ namespace Games.Tests
             return session;
         }
 
+        /// <summary>
+        /// The game's scene started live against the backend stand-in, its player (credit 50000, line
+        /// bet 100) in the minigame as a spin of the bonus symbols (on the first reels) starts it.
+        /// </summary>
+        public static Session StartLiveMiniGame(string game, int number, int symbols, out Server server)
+        {
+            SlotData data = SlotData.Load(SlotData.FindDataFolder(game));
+            server = StartServer(data);
+            int bonus = data.Bonus[number - 1];
+            Player player = new Player { Cash = 50000, LineBet = 100, Lines = 10, Stage = number + 1, MiniGame = number, BonusSymbol = bonus, BonusCount = symbols,
+                Reels = Enumerable.Range(0, 5).Select(reel => Enumerable.Repeat(reel < symbols ? bonus : 1, 3).ToArray()).ToArray(),
+                MiniFields = data.MiniGames[number - 1].ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, symbols)) };
+            server.Game.StartOwnRule(player);
+            server.Game.Players[""] = player;
+            Session session = StartLive(game, server);
+            RemoveDownloads();
+            return session;
+        }
+
         /// <summary>IG_Random from the seed: the same seed, the same outcomes.</summary>
         public static void Seed(ulong seed)
         {

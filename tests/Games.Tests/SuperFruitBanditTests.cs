@@ -1,4 +1,5 @@
 using System.Linq;
+using Backend;
 using Host;
 using LordeLix.IGCommon_2_48;
 using LordeLix.SuperFruitBandit;
@@ -166,6 +167,23 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void AGambleResumedLiveOnTheBobWheelGivesTheStakeBackOrNothing()
+        {
+            Server server = StartServer(SlotData.Load(SlotData.FindDataFolder("SuperFruitBandit")));
+            Player player = server.Game.Players[""] = new Player { Cash = 50000, LineBet = 100, Lines = 10, Stage = 1, Stake = 1000, AmountWon = 1000,
+                MiniFields = { ["Super_Fruit_Bandit_Gamble_Stage"] = new byte[] { 11 } } };
+            Session session = StartLive("SuperFruitBandit", server);
+            RemoveDownloads();
+            Assert.True(PSFB_Gamble.IsBob());
+
+            Run(session, "wait 3", "click GambleSpin", "wait 12");
+            server.Stop();
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.Contains(player.Cash, new[] { 50000, 51000 });
+            Assert.Equal(player.Cash, IG_CreditManager.Credit);
+        }
+
+        [Fact]
         public void WheelLapperPaysTheMultipliersLandedUntilATrap()
         {
             Session session = StartLapper();
@@ -188,6 +206,25 @@ namespace Games.Tests
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.Equal(1000000 - 5000 + won, IG_CreditManager.Credit);
             Assert.False(Active("MiniGame1"));
+        }
+
+        [Fact]
+        public void WheelLapperPlaysLiveOnTheServersTrailUntilATrap()
+        {
+            Session session = StartLiveMiniGame("SuperFruitBandit", 1, 5, out Server server);
+            Player player = server.Game.Players[""];
+            Assert.Equal(4, IG_MiniGameClient.GetData<byte[]>("SFB_Fields_Types").Count(t => t == 0));
+            for (int roll = 0; roll < 30 && player.Stage != 0; roll++)
+            {
+                Run(session, "click RollDie", "wait 8");
+            }
+            Run(session, "wait 5");
+            server.Stop();
+
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Assert.True(player.MiniWon > 0);
+            Assert.Equal(50000 + player.MiniWon, player.Cash);
+            Assert.Equal(player.Cash, IG_CreditManager.Credit);
         }
 
         [Fact]
