@@ -154,6 +154,7 @@ namespace Backend
                 p.MiniFields["MinigameState_AmountWon"] = Wire.Int(0);
                 JackpotJelloStake(p.MiniFields);
                 StartRound(p);
+                StartOwnRule(p);
             }
 
             int multiple = p.AmountWon / bet;
@@ -182,6 +183,7 @@ namespace Backend
                 float multiplier = _data.GambleMultipliers[option];
                 amount = _random.NextDouble() < (1 - _data.HouseEdge / 100) / multiplier ? (int)Math.Ceiling(p.Stake * multiplier) : 0;
             }
+            if (BobCard(p, action == 21, ref amount)) return State(Packet.Ok().Int("GameState_GambleFeatureWonAmount", 0), p);
             p.Cash += amount;
             Console.WriteLine("backend: " + (action == 22 ? "collect " : "gamble x" + _data.GambleMultipliers[option] + " on ") + p.Stake + " -> " + amount + ", credit " + p.Cash);
             p.Stake = p.Stage = 0;
@@ -208,7 +210,7 @@ namespace Backend
             foreach (KeyValuePair<string, byte[]> f in request.Where(f => !f.Key.StartsWith("x-") && f.Key != "Stamp" && !f.Key.StartsWith("SlotMachine")))
                 p.MiniFields[f.Key] = f.Value;
             bool end = Wire.Byte(request, "SlotMachineMiniGameActionID") == 32;
-            if (!end && !BirdsOnAWinlineLapper(p, ref end) && !PlayRound(p, ref end))
+            if (!end && !BirdsOnAWinlineLapper(p, ref end) && !PlayRound(p, ref end) && !PlayOwnRule(p, ref end))
             {
                 var list = Fields(p.MiniGame).FirstOrDefault(f => f.Item1.Contains("Multipliers") && f.Item2.StartsWith("int"));
                 int[] multipliers = list == null ? new[] { 1, 2, 3, 5, 0 } : SlotData.Scalars(SlotData.Slice(list.Item2, list.Item3, p.BonusCount)).Select(int.Parse).ToArray();
