@@ -152,9 +152,7 @@ namespace Backend
                 p.MiniWon = p.MiniPicks = 0;
                 p.MiniFields = Fields(p.MiniGame).ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, p.BonusCount));
                 p.MiniFields["MinigameState_AmountWon"] = Wire.Int(0);
-                JackpotJelloStake(p.MiniFields);
                 StartRound(p);
-                StartOwnRule(p);
             }
 
             int multiple = p.AmountWon / bet;
@@ -202,7 +200,7 @@ namespace Backend
         /// of 0 or less, with the list used up, or after its one draw when it keeps nowhere to play
         /// on: no sbyte[] place list and no trail position (a ...FieldIdx, ...Field_Idx or
         /// ...FieldIndex field), as a wheel spun once. A game whose code reads fields of its own
-        /// adds them below (Game-specific fields).
+        /// has them in GameRounds.cs.
         /// </summary>
         Packet MiniGame(Player p, Dictionary<string, byte[]> request)
         {
@@ -210,7 +208,7 @@ namespace Backend
             foreach (KeyValuePair<string, byte[]> f in request.Where(f => !f.Key.StartsWith("x-") && f.Key != "Stamp" && !f.Key.StartsWith("SlotMachine")))
                 p.MiniFields[f.Key] = f.Value;
             bool end = Wire.Byte(request, "SlotMachineMiniGameActionID") == 32;
-            if (!end && !BirdsOnAWinlineLapper(p, ref end) && !PlayRound(p, ref end) && !PlayOwnRule(p, ref end))
+            if (!end && !PlayRound(p, ref end))
             {
                 var list = Fields(p.MiniGame).FirstOrDefault(f => f.Item1.Contains("Multipliers") && f.Item2.StartsWith("int"));
                 int[] multipliers = list == null ? new[] { 1, 2, 3, 5, 0 } : SlotData.Scalars(SlotData.Slice(list.Item2, list.Item3, p.BonusCount)).Select(int.Parse).ToArray();
@@ -229,80 +227,6 @@ namespace Backend
             if (end) { p.Cash += p.MiniWon; p.Stage = 0; }
             Console.WriteLine("backend: minigame " + p.MiniGame + " action " + Wire.Byte(request, "SlotMachineMiniGameActionID") + " -> won " + p.MiniWon + (end ? ", paid" : "") + ", credit " + p.Cash);
             return State(Packet.Ok(), p);
-        }
-
-        // Game-specific fields: what only one game's code reads, one method a game, found by the
-        // game's own field names (the shared rules above know no game).
-
-        /// <summary>Jackpot Jello's wheel pays JackpotJello_JelloWheel_Stake line bets a multiplier: the Stakes entry for the symbols won.</summary>
-        static void JackpotJelloStake(Dictionary<string, byte[]> fields)
-        {
-            if (fields.TryGetValue("JackpotJello_JelloWheel_Stakes", out byte[] stakes)) fields["JackpotJello_JelloWheel_Stake"] = stakes;
-        }
-
-        /// <summary>The line bets a multiplier pays: Jackpot Jello's stake, 1 for other games.</summary>
-        static int Stake(Player p) => p.MiniFields.TryGetValue("JackpotJello_JelloWheel_Stake", out byte[] stake) ? stake[0] : 1;
-
-        /// <summary>Jackpot Jello's wheel stops on the segment drawn (JELL_W_Manager reads JackpotJello_JelloWheel_MultiplierIndex).</summary>
-        static void JackpotJelloWheel(Player p, int index)
-        {
-            if (p.MiniFields.ContainsKey("JackpotJello_JelloWheel_MultiplierIndex")) p.MiniFields["JackpotJello_JelloWheel_MultiplierIndex"] = new[] { (byte)index };
-        }
-
-        /// <summary>
-        /// Birds On A Winline's picker (BOAW_MiniGame1): the pick goes to the picked bowl of
-        /// BirdsOnAWinline_Picker_PickedBowls (-1 unpicked), Picker_Current_Pick holds the running
-        /// total and Picker_Stage is 1 after the first pick; a loss (which pays nothing) or the
-        /// second pick ends it.
-        /// </summary>
-        static void BirdsOnAWinlinePicker(Player p, int pick, int place, ref bool end)
-        {
-            const string PICKER = "BirdsOnAWinline_Picker_";
-            if (!p.MiniFields.TryGetValue(PICKER + "PickedBowls", out byte[] bowls)) return;
-            if (place >= 0 && place < bowls.Length / 4) Array.Copy(BitConverter.GetBytes(pick), 0, bowls, place * 4, 4);
-            if (pick <= 0) p.MiniWon = 0;
-            p.MiniFields[PICKER + "Current_Pick"] = Wire.Int(p.MiniWon / p.LineBet);
-            end = pick <= 0 || p.MiniFields[PICKER + "Stage"][0] == 1;
-            p.MiniFields[PICKER + "Stage"] = new byte[] { 1 };
-        }
-
-        /// <summary>
-        /// Birds On A Winline's lapper (BOAW_MiniGame2): the die (1 to 4, the faces of
-        /// BOAW_MiniGame2ForceButton) moves the bird on from Lapper_WheelIndex round the lap (the
-        /// WheelStructure row for the symbols won). A green (-1) or purple (-2) space moves that
-        /// trail a stage on, a spot prize (0 or more) adds its value to Lapper_SpotPrizes; a vulture
-        /// (-3) or a trail's last stage ends it. The win is the line bet times both trails'
-        /// multipliers and the spot prizes. False for other games.
-        /// </summary>
-        bool BirdsOnAWinlineLapper(Player p, ref bool end)
-        {
-            const string LAPPER = "BirdsOnAWinline_Lapper_";
-            if (!p.MiniFields.ContainsKey(LAPPER + "DiceResult")) return false;
-            Func<string, int[]> ints = name => Enumerable.Range(0, p.MiniFields[LAPPER + name].Length / 4).Select(i => BitConverter.ToInt32(p.MiniFields[LAPPER + name], i * 4)).ToArray();
-            int[] lap = ints("WheelStructure");
-            int dice = _random.Next(4) + 1, at = (p.MiniFields[LAPPER + "WheelIndex"][0] + dice) % lap.Length;
-            int spots = Wire.ReadInt(p.MiniFields, LAPPER + "SpotPrizes") + Math.Max(lap[at], 0), multiple = spots;
-            p.MiniFields[LAPPER + "DiceResult"] = new[] { (byte)dice };
-            p.MiniFields[LAPPER + "WheelIndex"] = new[] { (byte)at };
-            p.MiniFields[LAPPER + "SpotPrizes"] = Wire.Int(spots);
-            end = lap[at] == -3;
-            foreach (string trail in new[] { "Green", "Purple" })
-            {
-                int[] multipliers = ints(trail + "TrailMultipliers");
-                int stage = p.MiniFields[LAPPER + "Current" + trail + "Index"][0];
-                if (lap[at] == (trail == "Green" ? -1 : -2)) p.MiniFields[LAPPER + "Current" + trail + "Index"] = new[] { (byte)(stage = (stage + 1) % 256) };
-                end |= stage == multipliers.Length - 1;
-                multiple += stage < multipliers.Length ? multipliers[stage] : 0;
-            }
-            p.MiniWon = multiple * p.LineBet;
-            return true;
-        }
-
-        /// <summary>Birds On A Winline reads its lapper's whole WheelStructure, a row for each number of symbols, from the resume reply (BOAW_LoadWheelStructureData).</summary>
-        Packet BirdsOnAWinlineResume(Packet reply)
-        {
-            var lap = _data.MiniGames.SelectMany(g => g).FirstOrDefault(f => f.Item1 == "BirdsOnAWinline_Lapper_WheelStructure");
-            return lap == null ? reply : reply.Set(lap.Item1, SlotData.Encode(lap.Item2, lap.Item3, 0, true));
         }
 
         /// <summary>The YAMLs go only when the client's checksum is not the main YAML's MD5 (IG_FileUtility.Md5Sum).</summary>

@@ -182,6 +182,9 @@ namespace Backend
 
         public static byte[] Ints(IEnumerable<int> values) => values.SelectMany(BitConverter.GetBytes).ToArray();
 
+        /// <summary>An int array field as the client sent it or Ints wrote it.</summary>
+        public static int[] ReadInts(byte[] value) => Enumerable.Range(0, value.Length / 4).Select(i => BitConverter.ToInt32(value, i * 4)).ToArray();
+
         /// <summary>A missing or empty field reads 0xFF, as LORVARENField.GetByte gives it.</summary>
         public static byte Byte(Dictionary<string, byte[]> f, string name) => f.TryGetValue(name, out byte[] v) && v.Length > 0 ? v[0] : (byte)0xFF;
 

@@ -118,7 +118,7 @@ namespace Games.Tests
             Player player = new Player { Cash = 50000, LineBet = 100, Lines = 10, Stage = number + 1, MiniGame = number, BonusSymbol = bonus, BonusCount = symbols,
                 Reels = Enumerable.Range(0, 5).Select(reel => Enumerable.Repeat(reel < symbols ? bonus : 1, 3).ToArray()).ToArray(),
                 MiniFields = data.MiniGames[number - 1].ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, symbols)) };
-            server.Game.StartOwnRule(player);
+            server.Game.StartRound(player);
             server.Game.Players[""] = player;
             Session session = StartLive(game, server);
             RemoveDownloads();
