@@ -170,12 +170,7 @@ namespace Games.Tests
                 Assert.Equal(player.MiniWon, IG_MiniGameClient.GetData<int>("MinigameState_AmountWon"));
             }
             Run(session, "wait 8");
-            server.Stop();
-
-            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
-            Assert.True(player.MiniWon > 0);
-            Assert.Equal(50000 + player.MiniWon, player.Cash);
-            Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            AssertMiniGamePaidLive(server, player);
         }
 
         [Fact]

@@ -162,12 +162,7 @@ namespace Games.Tests
                 Run(session, "click CashCatchSpin", "wait 10");
             }
             Run(session, "wait 8");
-            server.Stop();
-
-            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
-            Assert.True(player.MiniWon > 0);
-            Assert.Equal(50000 + player.MiniWon, player.Cash);
-            Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            AssertMiniGamePaidLive(server, player);
         }
 
         [Fact]

@@ -125,6 +125,19 @@ namespace Games.Tests
             return session;
         }
 
+        /// <summary>
+        /// The live minigame of StartLiveMiniGame, played: the server stopped, the game back on the
+        /// reels, something won and paid, and the host's credit the server's.
+        /// </summary>
+        public static void AssertMiniGamePaidLive(Server server, Player player)
+        {
+            server.Stop();
+            Xunit.Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            Xunit.Assert.True(player.MiniWon > 0);
+            Xunit.Assert.Equal(50000 + player.MiniWon, player.Cash);
+            Xunit.Assert.Equal(player.Cash, IG_CreditManager.Credit);
+        }
+
         /// <summary>IG_Random from the seed: the same seed, the same outcomes.</summary>
         public static void Seed(ulong seed)
         {

@@ -227,12 +227,7 @@ namespace Games.Tests
                 Run(session, "click RollDie", "wait 8");
             }
             Run(session, "wait 5");
-            server.Stop();
-
-            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
-            Assert.True(player.MiniWon > 0);
-            Assert.Equal(50000 + player.MiniWon, player.Cash);
-            Assert.Equal(player.Cash, IG_CreditManager.Credit);
+            AssertMiniGamePaidLive(server, player);
         }
 
         [Fact]
