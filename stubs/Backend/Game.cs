@@ -166,7 +166,7 @@ namespace Backend
             }
             else p.Cash += p.AmountWon;
             Console.WriteLine("backend: spin " + bet + " x " + lines + " lines, reels " + string.Join(" ", p.Reels.Select(r => string.Join(",", r)))
-                + " -> won " + p.AmountWon + ", stage " + p.Stage + ", free spins " + p.FreeSpins + ", credit " + p.Cash);
+                + " -> won " + p.AmountWon + ", stage " + p.Stage + ", free spins " + p.FreeSpins);
             return State(Packet.Ok(), p);
         }
 
@@ -183,7 +183,7 @@ namespace Backend
             }
             if (BobCard(p, action == 21, ref amount)) return State(Packet.Ok().Int("GameState_GambleFeatureWonAmount", 0), p);
             p.Cash += amount;
-            Console.WriteLine("backend: " + (action == 22 ? "collect " : "gamble x" + _data.GambleMultipliers[option] + " on ") + p.Stake + " -> " + amount + ", credit " + p.Cash);
+            Console.WriteLine("backend: " + (action == 22 ? "collect " : "gamble x" + _data.GambleMultipliers[option] + " on ") + p.Stake + " -> " + amount);
             p.Stake = p.Stage = 0;
             return State(Packet.Ok().Int("GameState_GambleFeatureWonAmount", amount), p);
         }
@@ -225,7 +225,7 @@ namespace Backend
             }
             p.MiniFields["MinigameState_AmountWon"] = Wire.Int(p.MiniWon);
             if (end) { p.Cash += p.MiniWon; p.Stage = 0; }
-            Console.WriteLine("backend: minigame " + p.MiniGame + " action " + Wire.Byte(request, "SlotMachineMiniGameActionID") + " -> won " + p.MiniWon + (end ? ", paid" : "") + ", credit " + p.Cash);
+            Console.WriteLine("backend: minigame " + p.MiniGame + " action " + Wire.Byte(request, "SlotMachineMiniGameActionID") + " -> won " + p.MiniWon + (end ? ", paid" : ""));
             return State(Packet.Ok(), p);
         }
 
