@@ -188,6 +188,22 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TheChosenThresholdIsLitAndGambleAllGamblesAWinUnderEveryOther()
+        {
+            Session session = StartTemplate();
+            Run(session, "click GambleAmount", "click GambleAbove2", "click GambleAmount");
+            Assert.True(Active("GambleAbove2/Highlight") && !Active("GambleAbove1/Highlight"));
+
+            // "9" on reels 1-3 of the one line played wins 2 line bets (£10), under every Above threshold.
+            Run(session, Clicks("LinesDown", 9));
+            Run(session, "click GambleAll");
+            Run(session, ForceAndSpin(2, 4));
+            Assert.Equal("All", Text("SelectedThreshold"));
+            Assert.True(IG_MainGame.IsStateActive(GameState.GAMBLE));
+            Assert.Equal("Stake: " + IG_CreditManager.FormatCurrency(1000), Text("Gamble/Stake"));
+        }
+
+        [Fact]
         public void GambleSpinWinsWithTheManagersOddsAndPaysTheStakeTimesTheMultiplier()
         {
             Session session = StartTemplate();
