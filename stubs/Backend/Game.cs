@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using System.Text.RegularExpressions;
 using YamlDotNet.RepresentationModel;
 
 namespace Backend
@@ -15,6 +14,8 @@ namespace Backend
     {
         public int Cash, LineBet, Lines, FreeSpins, Stage, ThresholdIndex, AutoGamble, GambleAvailable;
         public int AmountWon, Stake, BonusSymbol, BonusCount, MiniGame, MiniWon, MiniPicks;
+        /// <summary>The minigame list entries drawn so far, by index.</summary>
+        public HashSet<int> MiniDrawn = new HashSet<int>();
         /// <summary>A withdrawal (pence) waiting to be paid out, offered for reversal; and one the server reversed itself, told once.</summary>
         public int Withdrawal, Reversed;
         public int[][] Reels;
@@ -150,6 +151,7 @@ namespace Backend
                 p.MiniGame = _data.Bonus.IndexOf(outcome.BonusSymbol) + 1;
                 p.Stage = p.MiniGame + 1;
                 p.MiniWon = p.MiniPicks = 0;
+                p.MiniDrawn.Clear();
                 p.MiniFields = Fields(p.MiniGame).ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, p.BonusCount));
                 p.MiniFields["MinigameState_AmountWon"] = Wire.Int(0);
                 StartRound(p);
@@ -194,13 +196,13 @@ namespace Backend
         /// <summary>
         /// Keeps the game's own request fields; a spin or custom pick draws one entry of the
         /// minigame's multiplier list (its first int field named ...Multipliers, the row for the
-        /// bonus symbols won): line bet times stake times a positive entry is won and the entry is
-        /// written to the "...Pick" int fields and to the picked place (MinigameOption_...Idx) of
-        /// sbyte[] place lists still at -1. The minigame ends, paid, stage 0, on collect, on an entry
-        /// of 0 or less, with the list used up, or after its one draw when it keeps nowhere to play
-        /// on: no sbyte[] place list and no trail position (a ...FieldIdx, ...Field_Idx or
-        /// ...FieldIndex field), as a wheel spun once. A game whose code reads fields of its own
-        /// has them in GameRounds.cs.
+        /// bonus symbols won), the first draw a multiplier (an entry above 0): line bet times stake
+        /// times a positive entry is won and the entry is written to the "...Pick" int fields and,
+        /// unless negative, to the picked place (MinigameOption_...Idx) of sbyte[] place lists still
+        /// at -1. With a place list each entry is drawn once, and the minigame ends, paid, stage 0,
+        /// on collect, on an entry of 0 or with the list used up; a negative entry is only used up.
+        /// Without one it ends after its one draw, as a wheel spun once. A game whose code reads
+        /// fields of its own has them in GameRounds.cs.
         /// </summary>
         Packet MiniGame(Player p, Dictionary<string, byte[]> request)
         {
@@ -212,14 +214,16 @@ namespace Backend
             {
                 var list = Fields(p.MiniGame).FirstOrDefault(f => f.Item1.Contains("Multipliers") && f.Item2.StartsWith("int"));
                 int[] multipliers = list == null ? new[] { 1, 2, 3, 5, 0 } : SlotData.Scalars(SlotData.Slice(list.Item2, list.Item3, p.BonusCount)).Select(int.Parse).ToArray();
-                int index = _random.Next(multipliers.Length), pick = multipliers[index];
+                bool places = Fields(p.MiniGame).Any(f => f.Item2 == "sbyte[]");
+                int[] open = Enumerable.Range(0, multipliers.Length).Where(i => (p.MiniPicks > 0 || multipliers[i] > 0) && !(places && p.MiniDrawn.Contains(i))).ToArray();
+                int index = open[_random.Next(open.Length)], pick = multipliers[index];
+                p.MiniDrawn.Add(index);
                 int place = request.Where(f => f.Key.StartsWith("MinigameOption_") && f.Key.EndsWith("Idx")).Select(f => (int)f.Value[0]).DefaultIfEmpty(-1).First();
                 p.MiniWon += Math.Max(pick, 0) * p.LineBet * Stake(p);
                 foreach (var f in Fields(p.MiniGame).Where(f => f.Item2 == "int" && f.Item1.EndsWith("Pick"))) p.MiniFields[f.Item1] = Wire.Int(pick);
-                foreach (var f in Fields(p.MiniGame).Where(f => f.Item2 == "sbyte[]" && place >= 0 && place < p.MiniFields[f.Item1].Length && p.MiniFields[f.Item1][place] == 0xFF))
-                    p.MiniFields[f.Item1][place] = (byte)Math.Max(pick, 0);
-                bool goesOn = Fields(p.MiniGame).Any(f => f.Item2 == "sbyte[]" || Regex.IsMatch(f.Item1, "Field_?(Idx|Index)$"));
-                end = pick <= 0 || ++p.MiniPicks >= multipliers.Length || !goesOn;
+                foreach (var f in Fields(p.MiniGame).Where(f => f.Item2 == "sbyte[]" && place >= 0 && pick >= 0 && place < p.MiniFields[f.Item1].Length && p.MiniFields[f.Item1][place] == 0xFF))
+                    p.MiniFields[f.Item1][place] = (byte)pick;
+                end = pick == 0 || ++p.MiniPicks >= multipliers.Length || !places;
                 JackpotJelloWheel(p, index);
                 BirdsOnAWinlinePicker(p, pick, place, ref end);
             }

@@ -16,6 +16,10 @@ namespace Backend
         const int FIGHT_KLUB_MOVES = 3;
         /// <summary>LumberjackPots' trap-board wheel: moves of 1 to this (LUPO_Minigame2Controller's values on the wheel).</summary>
         const int TRAP_WHEEL = 6;
+        /// <summary>Birds On A Winline's picker: the chance a bowl holds a multiplier on the first and on the second pick (BOAW_MiniGame1's odds).</summary>
+        static readonly double[] BOWL_ODDS = { 0.666, 0.5 };
+        /// <summary>The Template's trail: its last field, which pays EndOfTrailPrize line bets and ends it (IGB_Example_MiniGame1Trail).</summary>
+        const int TRAIL_END = 7;
 
         /// <summary>LumberjackPots reads its minigames' paytables from every resume (LUPO_GameStageHandler.HandleResumeResponded), whatever the stage.</summary>
         Packet Resumed(Packet reply)
@@ -75,7 +79,10 @@ namespace Backend
         /// multipliers shown, one pick; on the trap board the wheel moves the policeman 1 to 6
         /// fields, a trap (0) or the last field ends it. QuaroTra: the Fly Katcher wheel stops on
         /// one of its multipliers, one spin; a Fight Klub move wins its multiplier by its wheel's
-        /// odds, the picked wheel swaps with a hidden one, three moves. Birds On A Winline's lapper,
+        /// odds, the picked wheel swaps with a hidden one, three moves. The Template's trail: the
+        /// first spin wins a multiplier where it stands; then a multiplier moves one field on and
+        /// adds its win, 0 does nothing, -1 steps back (not below field 0), -2 ends it, and the last
+        /// field adds EndOfTrailPrize and ends it. Birds On A Winline's lapper,
         /// the lapper trails, Monster Munch and Cash Catch: see their methods.
         /// </summary>
         bool PlayRound(Player p, ref bool end)
@@ -138,6 +145,19 @@ namespace Backend
                 end = f["KarateKash_FightKlub_SpinNr"][0] >= FIGHT_KLUB_MOVES;
                 return true;
             }
+            if (f.ContainsKey("GameTemplate_Trail_CurrentFieldIdx"))
+            {
+                int[] wheel = Wire.ReadInts(f["GameTemplate_Trail_Multipliers"]).Where(m => p.MiniPicks > 0 || m > 0).ToArray();
+                int result = wheel[_random.Next(wheel.Length)], field = Wire.ReadInt(f, "GameTemplate_Trail_CurrentFieldIdx");
+                if (p.MiniPicks++ == 0) p.MiniWon = result * p.LineBet;
+                else if (result > 0) { field++; p.MiniWon += result * p.LineBet; }
+                else if (result == -1) field = Math.Max(field - 1, 0);
+                if (field == TRAIL_END) p.MiniWon += Wire.ReadInt(f, "EndOfTrailPrize") * p.LineBet;
+                f["GameTemplate_Trail_CurrentFieldIdx"] = Wire.Int(field);
+                f["GameTemplate_Trail_CurrentPick"] = Wire.Int(result);
+                end = result == -2 || field == TRAIL_END;
+                return true;
+            }
             string dice = p.MiniFields.Keys.FirstOrDefault(k => k.EndsWith("Dice_Result"));
             if (dice != null && p.MiniFields.Keys.Any(k => k.EndsWith("Current_Field_Idx"))) end = Lapper(p, dice.Substring(0, dice.Length - "Dice_Result".Length));
             else if (p.MiniFields.ContainsKey("Reel_Monster_Slots_Spinner_Landed")) end = MonsterMunch(p);
@@ -164,13 +184,14 @@ namespace Backend
         /// <summary>
         /// Birds On A Winline's picker (BOAW_MiniGame1): the pick goes to the picked bowl of
         /// BirdsOnAWinline_Picker_PickedBowls (-1 unpicked), Picker_Current_Pick holds the running
-        /// total and Picker_Stage is 1 after the first pick; a loss (which pays nothing) or the
-        /// second pick ends it.
+        /// total and Picker_Stage is 1 after the first pick. The bowl holds the pick by the game's
+        /// odds, else it is empty: a loss, which pays nothing and ends it, as the second pick does.
         /// </summary>
-        static void BirdsOnAWinlinePicker(Player p, int pick, int place, ref bool end)
+        void BirdsOnAWinlinePicker(Player p, int pick, int place, ref bool end)
         {
             const string PICKER = "BirdsOnAWinline_Picker_";
             if (!p.MiniFields.TryGetValue(PICKER + "PickedBowls", out byte[] bowls)) return;
+            if (_random.NextDouble() >= BOWL_ODDS[p.MiniFields[PICKER + "Stage"][0]]) pick = 0;
             if (place >= 0 && place < bowls.Length / 4) Array.Copy(BitConverter.GetBytes(pick), 0, bowls, place * 4, 4);
             if (pick <= 0) p.MiniWon = 0;
             p.MiniFields[PICKER + "Current_Pick"] = Wire.Int(p.MiniWon / p.LineBet);

@@ -219,6 +219,19 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void APickerLossLiveEmptiesTheBowlAndPaysNothing()
+        {
+            // Seed 3: the first bowl picked is empty.
+            Session session = StartLiveMiniGame("BirdsOnAWinline", 1, 3, out Server server, 3);
+            Run(session, "wait 3", "click PickerInfoPanel", "click LeftBowl", "wait 8");
+            server.Stop();
+            Player player = server.Game.Players[""];
+            Assert.Equal(0, IG_MiniGameClient.GetData<int[]>("BirdsOnAWinline_Picker_PickedBowls")[0]);
+            Assert.Equal((0, 0, 50000, 50000), (player.Stage, player.MiniWon, player.Cash, IG_CreditManager.Credit));
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+        }
+
+        [Fact]
         public void TheFirstDiceRollNeverHitsGameOverAndASpotPrizeAddsItsMultiplier()
         {
             Session session = Start(ForceAndSpin(14, 6));

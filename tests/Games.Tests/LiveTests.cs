@@ -20,7 +20,7 @@ namespace Games.Tests
     public class LiveTests : IDisposable
     {
         readonly SlotData _data = SlotData.Load(SlotData.FindDataFolder("IGCommon_2_48"));
-        readonly Server _server;
+        Server _server;
         readonly List<IG_Event_RequestFailed> _failures = new List<IG_Event_RequestFailed>();
         readonly string _files;
 
@@ -66,7 +66,7 @@ namespace Games.Tests
 
             Assert.Equal(_data.Paytable.Count, paytables.Single().Length);
             Assert.Equal((50000, 20, 7, 2, 0), (IG_CreditManager.Credit, IG_BetManager.CurrentBet, (int)IG_LineManager.GetActiveWinLines(), IG_FreeSpinManager.FreeSpins, IGB_GameStageHandler.CurrentStage));
-            Assert.Equal(new[] { 5, 10, 20, int.MaxValue }, IG_GambleManager.GambleThresholds);
+            Assert.Equal(new[] { 0, 5, 10, 20, int.MaxValue }, IG_GambleManager.GambleThresholds);
             Assert.Equal(2, IG_GambleManager.ThresholdIndex);
 
             string state = Run(session, "click Spin", "wait 6", "state");
@@ -90,12 +90,20 @@ namespace Games.Tests
             Assert.Equal(50000 + won, IG_CreditManager.Credit);
         }
 
+        /// <summary>The scene started live with the player (credit 50000, line bet 100) in minigame number, the server seeded with seed.</summary>
+        Session StartMiniGame(int number, int seed = 1)
+        {
+            _server.Stop();
+            _server = StartServer(_data, seed);
+            _server.Game.Players[""] = new Player { Cash = 50000, LineBet = 100, Lines = 10, Stage = number + 1, MiniGame = number,
+                MiniFields = _data.MiniGames[number - 1].ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, 3)) };
+            return Start();
+        }
+
         [Fact]
         public void AMinigameSpinsAndCollectsLive()
         {
-            _server.Game.Players[""] = new Player { Cash = 50000, LineBet = 100, Lines = 10, Stage = 2, MiniGame = 1,
-                MiniFields = _data.MiniGames[0].ToDictionary(f => f.Item1, f => SlotData.Encode(f.Item2, f.Item3, 3)) };
-            Session session = Start();
+            Session session = StartMiniGame(1);
             Assert.True(IG_MainGame.IsStateActive(GameState.MINI_GAME));
 
             Run(session, "click SpinWheel", "wait 1");
@@ -107,6 +115,47 @@ namespace Games.Tests
             Run(session, "wait 3");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
             Assert.Equal(50000 + won, IG_CreditManager.Credit);
+        }
+
+        [Fact]
+        public void TheTrailMovesLiveByItsWheelToItsEndPaid()
+        {
+            Session session = StartMiniGame(1);
+            int position = 0, won = 0, result = 0;
+            for (int spin = 0; Player.Stage == 2; spin++)
+            {
+                Run(session, "click SpinWheel", "wait 2");
+                result = IG_MiniGameClient.GetData<int>("GameTemplate_Trail_CurrentPick");
+                // The first spin wins a multiplier where the trail starts; -1 steps back, 0 does nothing.
+                Assert.True(spin > 0 || result > 0);
+                position = spin == 0 || result == 0 || result == -2 ? position : result > 0 ? position + 1 : Math.Max(position - 1, 0);
+                won += Math.Max(result, 0) * 100 + (position == 7 ? 50 * 100 : 0);
+                Assert.Equal("Current Position: " + position, Text("MiniGame1/Position"));
+            }
+            Assert.True(result == -2 || position == 7);
+            Run(session, "wait 3");
+            Assert.Equal((won, 50000 + won), (Player.MiniWon, IG_CreditManager.Credit));
+            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+        }
+
+        [Fact]
+        public void ThePickerDrawsEachEntryOnceLiveAndEndsOnZero()
+        {
+            // Seed 2: the third pick is -1, which is only used up; the fifth is 0.
+            Session session = StartMiniGame(2, 2);
+            List<int> picks = new List<int>();
+            for (int basket = 1; Player.Stage == 3; basket++)
+            {
+                Run(session, "click Basket" + basket, "wait 2");
+                picks.Add(IG_MiniGameClient.GetData<int>("GameTemplate_Picker_CurrentPick"));
+            }
+            Assert.True(picks[0] > 0);
+            Assert.Equal(picks.Count, picks.Distinct().Count());
+            Assert.Contains(-1, picks);
+            Assert.Equal(0, picks.Last());
+            Run(session, "wait 3");
+            Assert.Equal((picks.Where(p => p > 0).Sum() * 100, GameState.MAIN_GAME), (Player.MiniWon, IG_MainGame.GetCurrentState()));
+            Assert.Equal(50000 + Player.MiniWon, IG_CreditManager.Credit);
         }
 
         [Fact]

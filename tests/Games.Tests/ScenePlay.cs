@@ -108,12 +108,13 @@ namespace Games.Tests
 
         /// <summary>
         /// The game's scene started live against the backend stand-in, its player (credit 50000, line
-        /// bet 100) in the minigame as a spin of the bonus symbols (on the first reels) starts it.
+        /// bet 100) in the minigame as a spin of the bonus symbols (on the first reels) starts it;
+        /// the server seeded with seed.
         /// </summary>
-        public static Session StartLiveMiniGame(string game, int number, int symbols, out Server server)
+        public static Session StartLiveMiniGame(string game, int number, int symbols, out Server server, int seed = 1)
         {
             SlotData data = SlotData.Load(SlotData.FindDataFolder(game));
-            server = StartServer(data);
+            server = StartServer(data, seed);
             int bonus = data.Bonus[number - 1];
             Player player = new Player { Cash = 50000, LineBet = 100, Lines = 10, Stage = number + 1, MiniGame = number, BonusSymbol = bonus, BonusCount = symbols,
                 Reels = Enumerable.Range(0, 5).Select(reel => Enumerable.Repeat(reel < symbols ? bonus : 1, 3).ToArray()).ToArray(),
