@@ -136,10 +136,13 @@ namespace Games.Tests
         [Fact]
         public void LiveATreesFreeSpinsShowAtOnceAndArePlayed()
         {
-            // Seed 145: the first spin starts the tree pick and the tree holds free spins (5 for two trees).
+            // Seed 145: the first spin's two trees start the tree pick, as the main game's message says, and the tree holds free spins (5 for two trees).
             PlayLive("LumberjackPots", 145, (session, player) =>
             {
-                Run(session, "click Spin", "wait 7", "click Tree2", "click Tree2", "wait 10");
+                Assert.Contains(IG_AlphaManager._alphaMessages, m => m.Gamestate == 9999 && m.Message.StartsWith("Two Trees from the left start the tree pick"));
+                Run(session, "click Spin", "wait 7");
+                Assert.Equal((2, 2), (player.Stage, player.BonusCount));
+                Run(session, "click Tree2", "click Tree2", "wait 10");
                 Assert.Equal("YOU WIN 5", Text("TreePick/Win"));
                 Assert.Equal((0, 5, 5), (player.Stage, player.FreeSpins, IG_FreeSpinManager.FreeSpins));
                 Assert.True(IG_MainGame.IsStateActive(GameState.FREE_SPIN));
