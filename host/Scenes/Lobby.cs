@@ -180,11 +180,14 @@ namespace Host.Scenes
             string address = Engine.LastRequest == before ? "nothing" : Engine.LastRequest.url;
             string stored = PlayerPrefs.GetString("registrationID", null);
             Logged(() => GCM.messageCallback(new Dictionary<string, object> { { "openRegister", 1 } }));
-            string unregistered = Logged(() => GCM.unregisteredCallback("reg-1"), "Push Notification web response");
+            before = Engine.LastRequest;
+            GCM.unregisteredCallback("reg-1");
+            string unregistered = Engine.LastRequest == before ? "nothing sent" : Reply(Engine.LastRequest);
+            Engine.Step();
             return "waited offline " + waited + ", online registers with GCM " + registering
                 + "; id reg-1 posted to " + address + ": " + Outcome(posted) + " (stored " + (stored ?? "null") + ")"
                 + "; message openRegister=1: lobby state " + LobbyUI.lobbyState
-                + "; unregistered: " + Outcome(unregistered) + " (stored " + (PlayerPrefs.GetString("registrationID", null) ?? "null") + ")";
+                + "; unregistered via " + unregistered + " (stored " + (PlayerPrefs.GetString("registrationID", null) ?? "null") + ")";
         }
 
         /// <summary>AppsFlyer set up; events (one unique event sent twice); the advertising callback's request and reply.</summary>

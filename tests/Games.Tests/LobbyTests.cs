@@ -13,12 +13,12 @@ namespace Games.Tests
     {
         Server _server;
 
-        /// <summary>Plays the Lobby scene against the server stand-in on a free loopback port; returns what it printed.</summary>
-        string Run()
+        /// <summary>Plays the Lobby scene against the server stand-in on a free loopback port (under path); returns what it printed.</summary>
+        string Run(string path = "")
         {
             _server = Server.Start(FreePort(), SlotData.Load(null));
             Engine.ResetPlayerPrefs();
-            return Printed(() => new Session("Lobby", _server.Url));
+            return Printed(() => new Session("Lobby", _server.Url + path));
         }
 
         public void Dispose()
@@ -112,9 +112,18 @@ namespace Games.Tests
         {
             string output = Run();
 
-            Assert.Contains("job 5 push notifications: waited offline True, online registers with GCM True; id reg-1 posted to " + _server.Url + "utils/gcm_register.php: OK (stored reg-1); message openRegister=1: lobby state MS_REG_AGREE; unregistered: OK (stored null)", output);
+            Assert.Contains("job 5 push notifications: waited offline True, online registers with GCM True; id reg-1 posted to " + _server.Url + "utils/gcm_register.php: OK (stored reg-1); message openRegister=1: lobby state MS_REG_AGREE; unregistered via " + _server.Url + "utils/gcm_unregister.php: OK (stored null)", output);
             Assert.StartsWith("POST /utils/gcm_register.php regID=reg-1&gameName=Lobby&brandID=0&AID=A1001&deviceID=", _server.Calls[0]);
             Assert.Equal("POST /utils/gcm_unregister.php regID=reg-1", _server.Calls[1]);
+        }
+
+        [Fact]
+        public void TheUnregisterLineGivesItsOwnReplyNotTheRegistersLateOne()
+        {
+            // Each reply comes 6 s late: the register's arrives while the unregister waits for its own.
+            string output = Run("delay/6/");
+
+            Assert.Contains("utils/gcm_register.php: no reply (stored reg-1); message openRegister=1: lobby state MS_REG_AGREE; unregistered via " + _server.Url + "delay/6/utils/gcm_unregister.php: no reply (stored reg-1)", output);
         }
 
         [Fact]
