@@ -128,7 +128,8 @@ namespace Games.Tests
                 result = IG_MiniGameClient.GetData<int>("GameTemplate_Trail_CurrentPick");
                 // The first spin wins a multiplier where the trail starts; -1 steps back, 0 does nothing.
                 Assert.True(spin > 0 || result > 0);
-                position = spin == 0 || result == 0 || result == -2 ? position : result > 0 ? position + 1 : Math.Max(position - 1, 0);
+                if (spin > 0 && result > 0) position++;
+                else if (spin > 0 && result == -1) position = Math.Max(position - 1, 0);
                 won += Math.Max(result, 0) * 100 + (position == 7 ? 50 * 100 : 0);
                 Assert.Equal("Current Position: " + position, Text("MiniGame1/Position"));
             }
