@@ -596,7 +596,15 @@ namespace LordeLix.IGCommon_2_48
 		{
 			MixedAudioClip mixedClip = GetMixedAudioClip (audioClip);
 			if (mixedClip != null) {
-				StopSFX (mixedClip);
+				for (int i = _playingSources.Count - 1; i >= 0; i--) {
+					if (_playingSources [i] != null && _playingSources [i].clip == audioClip) {
+						if (mixedClip.fadeOutTime > 0) {
+							instance.StartCoroutine (instance.FadeOutSound (_playingSources [i], mixedClip.fadeOutTime));
+						} else {
+							StopSFX (_playingSources [i]);
+						}
+					}
+				}
 			}
 		}
 
@@ -973,6 +981,9 @@ namespace LordeLix.IGCommon_2_48
 					source.clip = Loop;
 					source.time = 0;
 					source.loop = true;
+					if (Intro == null) {
+						soundStartTime = Time.realtimeSinceStartup;
+					}
 					source.Play ();
 					while (source.isPlaying && triggerOutro == false && kill == false) {
 						yield return new WaitForEndOfFrame ();
