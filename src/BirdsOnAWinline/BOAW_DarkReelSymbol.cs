@@ -32,6 +32,7 @@ namespace LordeLix.BirdsOnAWinline
             IG_MainGame.CurrentStateHasChanged += HandleCurrentStateHasChanged;
             IGB_GameStageHandler.ChangingToFeature -= HandleChangingToFeature;
             IGB_GameStageHandler.ChangingToFeature += HandleChangingToFeature;
+            IGB_GameStageHandler.ChangeToMainGameComplete -= HandleChangedToMainGame;
             IGB_GameStageHandler.ChangeToMainGameComplete += HandleChangedToMainGame;
         }
 
@@ -141,13 +142,15 @@ namespace LordeLix.BirdsOnAWinline
             }
         }
 
-        void OnDestroy()
+        protected override void OnDestroy()
         {
+            base.OnDestroy();
             IG_ReelManager.StopSpinComplete -= HandleStopSpinComplete;
             IG_ReelManager.RequestStartSpin -= HandleStartSpinRequest;
             IG_LineManager.WinLinesUpdated -= HandleWinLinesUpdated;
             IG_MainGame.CurrentStateHasChanged -= HandleCurrentStateHasChanged;
             IGB_GameStageHandler.ChangingToFeature -= HandleChangingToFeature;
+            IGB_GameStageHandler.ChangeToMainGameComplete -= HandleChangedToMainGame;
         }
     }
 }
