@@ -290,6 +290,11 @@ namespace LordeLix.BirdsOnAWinline
                 _rightPick.SetActive(true);
             }
 
+            if (_isFirstPick == false)
+            {
+                _collectButton.ActivateButton();
+            }
+
             // The info panel opens automatically on at most _infoPanelTimesOpenMax entries. The
             // counter lives on the instance, so it counts across Resume calls.
             if (_infoPanelTimesOpen < _infoPanelTimesOpenMax)
