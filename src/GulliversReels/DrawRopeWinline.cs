@@ -92,7 +92,7 @@ namespace LordeLix.GulliversReels
 			// Remove every second point of the winline, keeping the stops
 			if (_linePositions.Length >= MAXIMUM_CONTROL_POINTS && _removePoints)
 			{
-				GameObject[] ctrlPoints = new GameObject[(_linePositions.Length / 2)];
+				GameObject[] ctrlPoints = new GameObject[((_linePositions.Length + 1) / 2)];
 
 				for (int j = 0; j < ctrlPoints.Length; ++j)
 					ctrlPoints[j] = _linePositions[j * 2];
