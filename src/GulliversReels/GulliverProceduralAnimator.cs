@@ -129,11 +129,11 @@ namespace LordeLix.GulliversReels
             // short starts from mid-motion.
             Quaternion leftLegStartLocalRot = _leftLeg.localRotation;
             Quaternion leftLegEndLocalRot = Quaternion.Euler(new Vector3(0, 0,
-                _leftLeg.localRotation.z + swingLeftLeg));
+                _leftLegTRot.eulerAngles.z + swingLeftLeg));
 
             Quaternion rightLegStartLocalRot = _rightLeg.localRotation;
             Quaternion rightLegEndLocalRot = Quaternion.Euler(new Vector3(0, 0,
-                _rightLeg.localRotation.z + swingRightLeg));
+                _rightLegTRot.eulerAngles.z + swingRightLeg));
 				
             _SoundManager.PlaySFX(_ropePull);
 
