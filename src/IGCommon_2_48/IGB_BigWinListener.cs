@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 using YamlDotNet.RepresentationModel;
@@ -124,7 +125,7 @@ namespace LordeLix.IGCommon_2_48
 					_bigWinThresholds = new float[winTypeIntervals.Children.Count];
 					for(int index = 0; index < winTypeIntervals.Children.Count; index++)
 					{
-						_bigWinThresholds[index] = float.Parse((winTypeIntervals.Children[index] as YamlScalarNode).Value);
+						_bigWinThresholds[index] = float.Parse((winTypeIntervals.Children[index] as YamlScalarNode).Value, CultureInfo.InvariantCulture);
 					}
 					Debug.Log("Using the yaml big wins thresholds");
 				}
@@ -372,7 +373,7 @@ namespace LordeLix.IGCommon_2_48
 		/// </summary>
 		public static void ResumeAutoSpin()
 		{
-			if (IG_MainGame.GetCurrentState () != GameState.PAYTABLE || IG_MainGame.GetCurrentState() != GameState.EXIT_GAME || IG_MainGame.GetCurrentState() != GameState.IN_GAME_UI)
+			if (IG_MainGame.GetCurrentState () != GameState.PAYTABLE && IG_MainGame.GetCurrentState() != GameState.EXIT_GAME && IG_MainGame.GetCurrentState() != GameState.IN_GAME_UI)
 			{
 				if (IG_AutospinManager.AutospinActive && IG_AutospinManager.AutospinPaused)
 				{

@@ -37,6 +37,24 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void TheBigWinThresholdsReadAlikeUnderACommaDecimalCulture()
+        {
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Session session = StartTemplate();
+                // A win of 3 total bets is above the "Win!" threshold of 1.5.
+                Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click ForceResults", "click ForceResults", "click Spin", "wait 4");
+                Assert.Equal(IG_CreditManager.FormatCurrency(15000), Text("BigWins/AnyWin/Text"));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
         public void SpinAndBetUpAreRefusedWhenTheCreditIsShort()
         {
             Session session = StartTemplate(credit: 5000);
