@@ -50,7 +50,13 @@ namespace LordeLix.IGCommon_2_48
 		//Keep the current selection every time this object is activated..
 		protected override void OnEnable()
 		{
-			ButtonGroupHandler(IG_GambleManager.ThresholdIndex);
+			int index = IG_GambleManager.ThresholdIndex;
+			// Same rule as OrderedArray: an index past the end selects the last button.
+			if(index >= buttonGroup.Length)
+			{
+				index = buttonGroup.Length - 1;
+			}
+			ButtonGroupHandler(index);
 		}
 
 
