@@ -229,6 +229,7 @@ namespace LordeLix.IGCommon_2_48
             // Remove the subscription so there will not be any errors
             IG_LineManager.WinLinesUpdated -= HandleWinLinesUpdated;
             IG_BetManager.BetUpdated -= HandleBetUpdated;
+            IG_SlotNetworker.CreditUpdated -= HandleCreditUpdated;
         }
     }
 }
