@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.CompilerServices;
 using System.IO;
+using System.Globalization;
 
 using LordeLix.IGCommon_2_48;
 using YamlDotNet.RepresentationModel;
@@ -72,6 +73,8 @@ namespace LordeLix.IGCommon_2_48
 			_timedMessages  	= new List<IG_AlphaMessage>();
 			_nonTimedMessages	= new List<IG_AlphaMessage>();
 			_messageDictionary	= new Dictionary<int, IG_AlphaMessage>();
+			_extraMessagesAdded	= false;
+			_alphaTimer			= 0.0f;
 
 			// Inline data takes precedence, and the data file is read only when it is null.
 			if( Values.yamlData != null )
@@ -393,20 +396,20 @@ namespace LordeLix.IGCommon_2_48
 				if (messageData.Children.ContainsKey(new YamlScalarNode("displaytime")))
 				{
 					displayTime = (YamlScalarNode)messageData.Children[new YamlScalarNode("displaytime")];
-					// float.Parse uses the current culture's decimal separator.
-					displaytime = float.Parse(displayTime.Value);
+					// Decimal values are read with the invariant culture's separator.
+					displaytime = float.Parse(displayTime.Value, CultureInfo.InvariantCulture);
 				}
 
 				if (messageData.Children.ContainsKey(new YamlScalarNode("showafter")))
 				{
 					showafter = (YamlScalarNode)messageData.Children[new YamlScalarNode("showafter")];
-					showAfter = float.Parse(showafter.Value);
+					showAfter = float.Parse(showafter.Value, CultureInfo.InvariantCulture);
 				}
 
 				if (messageData.Children.ContainsKey(new YamlScalarNode("repeatafter")))
 				{
 					repeatafter = (YamlScalarNode)messageData.Children[new YamlScalarNode("repeatafter")];
-					repeatAfter = float.Parse(repeatafter.Value);
+					repeatAfter = float.Parse(repeatafter.Value, CultureInfo.InvariantCulture);
 				}
 
 				// Animations 1 and 2 get 2 s when no display time is given. Any other animation
@@ -642,7 +645,7 @@ namespace LordeLix.IGCommon_2_48
 		{
 			if (evt.AutospinisOpen)
 			{
-				SetNewAlphaMessage(AlphaMessageID.AUTOSPIN_PREFERENCES, "Select your Auto Spin preferences", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_HIGH, 0.0f);
+				SetNewAlphaMessage(AlphaMessageID.AUTOSPIN_PREFERENCES, "Select your Auto Spin preferences", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_HIGH, 0.0f, new string[0]);
 				_hasAutospinOpened = true;
 			}
 		}
@@ -652,7 +655,7 @@ namespace LordeLix.IGCommon_2_48
 		{
 			if (evt.AutospinStartPressed)
 			{
-				SetNewAlphaMessage(AlphaMessageID.AUTOSPIN_START, "Auto Spin has been started", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_HIGH, 0.0f);
+				SetNewAlphaMessage(AlphaMessageID.AUTOSPIN_START, "Auto Spin has been started", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_HIGH, 0.0f, new string[0]);
 			}
 		}
 
@@ -661,7 +664,7 @@ namespace LordeLix.IGCommon_2_48
 		{
 			if (evt.GambleIsOpen)
 			{
-				SetNewAlphaMessage(AlphaMessageID.GAMBLE_SETUP, "Set your preferred Gamble amount, if your win is above this amount you will enter Gamble.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 0.0f);
+				SetNewAlphaMessage(AlphaMessageID.GAMBLE_SETUP, "Set your preferred Gamble amount, if your win is above this amount you will enter Gamble.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 0.0f, new string[0]);
 				_hasGambleOpened = true;
 			}
 		}
