@@ -221,7 +221,7 @@ public class LORVARENMoney
 		decimal foo = amt;
 		foo /= 100;
 		foo = decimal.Round(foo, 2);
-		return sCurrency+foo.ToString();
+		return sCurrency+foo.ToString("F2");
 	}
 
     // CAUTION ALLERT! This is not sent to us in login, but in the settings request message (message id 11)

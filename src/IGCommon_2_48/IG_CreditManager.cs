@@ -157,7 +157,7 @@ namespace LordeLix.IGCommon_2_48
                 var value = (decimal)number;
                 value /= CURRENCY_DENOMINATION;
                 value = Decimal.Round(value, 2);
-                var formattedNumberString = value.ToString(_numberFormatInfo);                
+                var formattedNumberString = value.ToString("F2", _numberFormatInfo);                
                 if (currencySymbolIsPostfix)
                 {
                     return formattedNumberString + _currency;

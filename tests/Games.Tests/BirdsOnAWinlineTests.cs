@@ -60,7 +60,7 @@ namespace Games.Tests
         {
             Session session = Start(ForceAndSpin(2, 1));
             Assert.Equal(GameState.BIG_WIN_ANIMATION, IG_MainGame.GetCurrentState());
-            Assert.Equal(("Win!", "£100"), (Text("BigWins/AnyWin/Message"), Text("BigWins/AnyWin/Amount")));
+            Assert.Equal(("Win!", "£100.00"), (Text("BigWins/AnyWin/Message"), Text("BigWins/AnyWin/Amount")));
 
             Run(session, "click AnyWin", "wait 0.1");
             Assert.False(Active("BigWins/AnyWin"));
@@ -102,7 +102,7 @@ namespace Games.Tests
 
             Run(session, "click LapperInfoPanel", "click LapperForce", "click LapSpin", "wait 5");
             Assert.True(Active("Dice/Number1"));
-            Assert.Equal(("X1", "£5"), (Text("TotalMultiplier"), Text("TotalWin")));
+            Assert.Equal(("X1", "£5.00"), (Text("TotalMultiplier"), Text("TotalWin")));
             Assert.Equal(Engine.Find("Space1").transform.position, Engine.Find("LapBird").transform.position);
             Assert.Equal(1f, Engine.Find("Highlight1").GetComponent<SpriteRenderer>().color.a);
             Assert.NotEqual(Vector3.zero, Engine.Find("Cloud1").transform.localPosition);
@@ -110,7 +110,7 @@ namespace Games.Tests
             Run(session, "click LapperForce", "click LapperForce", "click LapperForce", "click LapSpin", "wait 6.5");
             Assert.Equal(Vector3.zero, Engine.Find("Vulture").transform.localPosition);
             Run(session, "wait 2");
-            Assert.Equal("£5", Text("LapperWinMessage/Message/Amount"));
+            Assert.Equal("£5.00", Text("LapperWinMessage/Message/Amount"));
             Assert.Equal(500, IGB_GameStageHandler.GetAmountWonOnFeature());
             Run(session, "wait 3.5");
             Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
@@ -247,7 +247,7 @@ namespace Games.Tests
 
             Run(session, "click LapperInfoPanel", "click LapperForce", "click LapperForce", "click LapSpin", "wait 5");
             Assert.Equal(Segment.SpotPrize, BOAW_MiniGame2Lap.GetSegment(2));
-            Assert.Equal(("X2", "£10"), (Text("TotalMultiplier"), Text("TotalWin")));
+            Assert.Equal(("X2", "£10.00"), (Text("TotalMultiplier"), Text("TotalWin")));
             Assert.True(Active("LapSpin/Active"));
         }
 

@@ -153,7 +153,7 @@ namespace Games.Tests
             Assert.Equal(4, IG_MiniGameClient.GetData<byte>("GulliversReels_Fight_WheelIndex"));
             Assert.False(Active("Soldier"));
             Assert.False(Active("Baron"));
-            Assert.Equal("£50", Text("WinMessage/Container/Amount"));
+            Assert.Equal("£50.00", Text("WinMessage/Container/Amount"));
             Assert.Equal(5000, IGB_GameStageHandler.GetAmountWonOnFeature());
 
             Run(session, "click WinMessage", "wait 3");
@@ -183,7 +183,7 @@ namespace Games.Tests
             {
                 Run(session, "click Spin", "wait 7", "click Spin", "wait 7", "click Spin", "wait 7", "click Knight", "wait 12");
                 Assert.Equal((1, 7), (IG_MiniGameClient.GetData<byte>("GulliversReels_Fight_PickedGuard"), IG_MiniGameClient.GetData<byte>("GulliversReels_Fight_WheelIndex")));
-                Assert.Equal("£20", Text("WinMessage/Container/Amount"));
+                Assert.Equal("£20.00", Text("WinMessage/Container/Amount"));
 
                 Run(session, "click WinMessage", "wait 3");
                 Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
@@ -220,7 +220,7 @@ namespace Games.Tests
             Run(session, "click Spin", "wait 3");
             Assert.True(Active("BigWins/LargeWin"));
             Assert.Equal("Super Win!", Text("BigWins/LargeWin/Message"));
-            Assert.Equal("£10000", Text("BigWins/LargeWin/Amount"));
+            Assert.Equal("£10000.00", Text("BigWins/LargeWin/Amount"));
             Assert.True(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
 
             Run(session, "wait 4");

@@ -48,10 +48,10 @@ namespace Games.Tests
         {
             Session session = Start("click BetUp");
 
-            Assert.Equal("£10000", Text("Bar/Credit"));
-            Assert.Equal("£6", Text("Bar/Bet"));
-            Assert.Equal("£60", Text("Bar/TotalBet"));
-            Assert.Equal(0.005f, Engine.Find("Bar/Credit").GetComponent<TextMesh>().characterSize, 5);
+            Assert.Equal("£10000.00", Text("Bar/Credit"));
+            Assert.Equal("£6.00", Text("Bar/Bet"));
+            Assert.Equal("£60.00", Text("Bar/TotalBet"));
+            Assert.Equal(0.0033f, Engine.Find("Bar/Credit").GetComponent<TextMesh>().characterSize, 5);
         }
 
         [Fact]
@@ -110,7 +110,7 @@ namespace Games.Tests
 
             Assert.Equal(2, IGB_GameStageHandler.CurrentStage);
             Assert.False(Active("Main"));
-            Assert.Equal("£25", Text("JelloWheel/Stake"));
+            Assert.Equal("£25.00", Text("JelloWheel/Stake"));
             Assert.Equal("50\nx", Engine.Find("JelloWheel/Wheel/Section8").GetComponentInChildren<TextMesh>().text);
 
             Run(session, Clicks("ForceWheel", clicks));
@@ -160,7 +160,7 @@ namespace Games.Tests
 
             Assert.True(Active("BigWins/LargeWin"));
             Assert.Equal("SUPER WIN!", string.Concat(Engine.Find("BigWins/LargeWin/Message").GetComponentsInChildren<TextMesh>().Select(t => t.text)));
-            Assert.Equal("£10000", Text("BigWins/LargeWin/Amount"));
+            Assert.Equal("£10000.00", Text("BigWins/LargeWin/Amount"));
             Assert.True(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));
 
             Run(session, "click LargeWin", "wait 0.1");

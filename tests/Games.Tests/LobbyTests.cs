@@ -47,7 +47,7 @@ namespace Games.Tests
         {
             string output = Run();
 
-            Assert.Contains("job 2 money: £19.99 €19.99 $19.99 R19.99, £1.50 as £1.5; tokens \"£10 or £20; €5 €5 £5 £5 $5\"; permissions depositCard,depositPaypal,withdrawBankTransfer,reverseWithdraw; web forms depositCardWeb,hasSortCode", output);
+            Assert.Contains("job 2 money: £19.99 €19.99 $19.99 R19.99, £1.50 as £1.50; tokens \"£10 or £20; €5 €5 £5 £5 $5\"; permissions depositCard,depositPaypal,withdrawBankTransfer,reverseWithdraw; web forms depositCardWeb,hasSortCode", output);
             Assert.Equal(2500, LobbyClient.bookKeeping.cashCredit);
             Assert.Equal(300, LobbyClient.bookKeeping.bonusCredit);
         }

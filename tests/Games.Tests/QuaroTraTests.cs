@@ -81,7 +81,7 @@ namespace Games.Tests
 
             Assert.Equal(600, IG_BetManager.CurrentBet);
             Assert.Equal(8, IG_LineManager.GetActiveWinLines());
-            Assert.Equal("£48", Text("Bar/TotalBet"));
+            Assert.Equal("£48.00", Text("Bar/TotalBet"));
         }
 
         [Fact]
@@ -94,7 +94,7 @@ namespace Games.Tests
             Run(session, "click LossUp", "click WinDown", "click Spins10", "click StartAutospin", "wait 1");
             Assert.True(IG_MainGame.IsStateActive(GameState.AUTOPLAY));
             Assert.Equal("x9", Text("AutospinCount"));
-            Assert.Equal("£1000", Text("AutospinFan/WinLimit"));
+            Assert.Equal("£1000.00", Text("AutospinFan/WinLimit"));
             Assert.False(Active("AutospinFan"));
         }
 

@@ -202,7 +202,7 @@ namespace Games.Tests
             // 40 times the total bet is a large win: "Monster Win!".
             Assert.True(Active("BigWins/LARGE_WIN"));
             Assert.Equal("MONSTER WIN!", Text("BigWins/LARGE_WIN/Message"));
-            Assert.Equal("£2000", Text("BigWins/LARGE_WIN/Amount"));
+            Assert.Equal("£2000.00", Text("BigWins/LARGE_WIN/Amount"));
             Run(session, "click LARGE_WIN", "wait 0.1");
             Assert.False(Active("BigWins/LARGE_WIN"));
             Assert.False(IG_MainGame.IsStateActive(GameState.BIG_WIN_ANIMATION));

@@ -74,7 +74,7 @@ namespace Games.Tests
             Session session = Start("click BetUp", "click BetUp", "click BetDown", "click LinesDown", "wait 3", "click Line3");
             Assert.Equal(600, IG_BetManager.CurrentBet);
             Assert.Equal(9, IG_LineManager.GetActiveWinLines());
-            Assert.Equal("£54", Text("Bar/TotalBet"));
+            Assert.Equal("£54.00", Text("Bar/TotalBet"));
             Assert.True(Active("Line3/Drawn") && !Active("Line4/Drawn"));
             Assert.True(Active("Line3/Pressed"));
             Assert.False(Active("Line10/Active"));
@@ -136,13 +136,13 @@ namespace Games.Tests
             Assert.True(Active("Fish1/DeadFish"));
             Assert.True(Active("Glow1") && !Active("Glow2"));
             Assert.Equal("x5", Text("MiniGame1/Multiplier"));
-            Assert.Equal("£25", Text("MiniGame1/AmountWon"));
+            Assert.Equal("£25.00", Text("MiniGame1/AmountWon"));
             Assert.True(Active("CashCatchSpin/Active"));
 
             Run(session, "click CashCatchSpin", "wait 7", "click CashCatchSpin", "wait 7", "click CashCatchForce", "click CashCatchSpin", "wait 8");
             // Three fish of x5 and the first bar, x5: 20 x the line bet of 500.
             Assert.Equal("x20", Text("MiniGame1/Multiplier"));
-            Assert.Equal("£100", Text("CollectAmount"));
+            Assert.Equal("£100.00", Text("CollectAmount"));
             Assert.Equal(1000000 - 5000 + 10000, IG_CreditManager.Credit);
 
             Run(session, "wait 4");

@@ -71,7 +71,7 @@ namespace Games.Tests
 
             Assert.Equal(600, IG_BetManager.CurrentBet);
             Assert.Equal(8, IG_LineManager.GetActiveWinLines());
-            Assert.Equal("£48", Text("Bar/TotalBet"));
+            Assert.Equal("£48.00", Text("Bar/TotalBet"));
         }
 
         [Fact]
@@ -111,13 +111,13 @@ namespace Games.Tests
         {
             Session session = StartGamble();
             Assert.Equal(GameState.GAMBLE, IG_MainGame.GetCurrentState());
-            Assert.Equal("£2500", Text("Gamble/Stake"));
+            Assert.Equal("£2500.00", Text("Gamble/Stake"));
             Assert.False(Active("Main"));
 
             Run(session, "click Reds", "click ForceGamble", "click GambleSpin");
-            Assert.Equal("£5000", Text("SpinToWin"));
+            Assert.Equal("£5000.00", Text("SpinToWin"));
             Run(session, "wait 4");
-            Assert.Equal("£5000", Text("WinMessage/AmountWon"));
+            Assert.Equal("£5000.00", Text("WinMessage/AmountWon"));
             Assert.Contains(Engine.Find("LastResults/Panel/Last1").GetComponent<SpriteRenderer>().sprite.name, new[] { "2D", "5D", "8D", "3H", "6H", "9H" });
 
             Run(session, "wait 6");
@@ -146,7 +146,7 @@ namespace Games.Tests
             Run(session, "click Spin", "wait 3");
             Assert.Equal(0, IGB_GameStageHandler.CurrentStage);
             Assert.False(IG_MainGame.IsStateActive(GameState.GAMBLE));
-            Assert.Equal("Gamble\n£2500", Text("GambleButton/Active/Label"));
+            Assert.Equal("Gamble\n£2500.00", Text("GambleButton/Active/Label"));
         }
 
         [Theory]
@@ -197,7 +197,7 @@ namespace Games.Tests
             Session session = StartLapper();
             Assert.Equal(2, IGB_GameStageHandler.CurrentStage);
             Assert.Equal("START", Text("Segment1/SmallWin(Clone)/Multiplier"));
-            Assert.Equal("£5", Text("CurrentBet"));
+            Assert.Equal("£5.00", Text("CurrentBet"));
 
             Run(session, "click RollDie", "wait 7");
             int won = IG_MiniGameClient.GetData<int>("MinigameState_AmountWon");
@@ -340,7 +340,7 @@ namespace Games.Tests
         public void AlphaMessageShadowFollowsTheMessage()
         {
             Start("click BetUp", "wait 0.5");
-            Assert.Equal("Bet has been set to £6", Text("Bar/AlphaMessage"));
+            Assert.Equal("Bet has been set to £6.00", Text("Bar/AlphaMessage"));
             Assert.Equal(Text("Bar/AlphaMessage"), Text("AlphaMessageShadow"));
             Assert.Equal(Engine.Find("Bar/AlphaMessage").GetComponent<TextMesh>().color.a, Engine.Find("AlphaMessageShadow").GetComponent<TextMesh>().color.a);
         }

@@ -32,8 +32,8 @@ namespace Games.Tests
             Assert.Contains("credit: " + (1000000 - 5000 + 15000), state);
             Assert.Contains("last win: 15000", state);
             Assert.Equal(Enumerable.Range(1, 10), shown.Distinct().OrderBy(line => line));
-            Assert.Equal("£10100", Text("Bar/Credit"));
-            Assert.Equal("£150", Text("BigWins/AnyWin/Text"));
+            Assert.Equal("£10100.00", Text("Bar/Credit"));
+            Assert.Equal("£150.00", Text("BigWins/AnyWin/Text"));
         }
 
         [Fact]
@@ -97,8 +97,8 @@ namespace Games.Tests
         {
             Session session = StartTemplate();
             Run(session, "click BetUp");
-            Assert.Equal("£6", Text("Bar/Bet"));
-            Assert.Equal("£60", Text("Bar/TotalBet"));
+            Assert.Equal("£6.00", Text("Bar/Bet"));
+            Assert.Equal("£60.00", Text("Bar/TotalBet"));
 
             Run(session, "hold BetDown 20", "click BetDown");
             Assert.Equal(2, IG_BetManager.CurrentBet);
@@ -299,7 +299,7 @@ namespace Games.Tests
             Assert.Contains(Engine.Find("Bar/ClockPro").GetComponent<TMPro.TextMeshPro>().text, times);
             Assert.Contains(Engine.Find("Bar/CanvasClock").GetComponent<UnityEngine.UI.Text>().text, times);
             Assert.Equal("£", IG_CurrencyManager.CurrencyString);
-            Assert.Equal("£10.5", IG_CurrencyManager.FormatDecimal(1050));
+            Assert.Equal("£10.50", IG_CurrencyManager.FormatDecimal(1050));
         }
 
         [Fact]
