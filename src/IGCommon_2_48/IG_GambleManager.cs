@@ -201,7 +201,10 @@ namespace LordeLix.IGCommon_2_48
 
 			CanRaiseOpenCloseGamble = true;
 
-			IGB_Gamble.UpdateGambleValue(GambleThresholds[ThresholdIndex]);
+			if(ThresholdIndex < GambleThresholds.Length)
+			{
+				IGB_Gamble.UpdateGambleValue(GambleThresholds[ThresholdIndex]);
+			}
 			IG_SlotNetworker.ResumeResponded -= HandleResumeResponded;
 		}
 		
