@@ -64,6 +64,10 @@ namespace LordeLix.JackpotJello {
 			yield return WWWFile;
 			if (WWWFile.error != null) {
 				Debug.LogError("Could not load SplashScreen.jpg: " + WWWFile.error);
+
+				// Display the other objects even without a splash image
+				if (_rootObject != null)
+					_rootObject.SetActive(true);
 			} else {
 				// The 1x1 size is a placeholder; LoadImageIntoTexture resizes the texture to the
 				// image.
