@@ -249,8 +249,8 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				case "enableWebComponentDebug": enableWebComponentDebug = int.Parse(val.Trim()) == 1; break;
 				// The file holds the address without its scheme, since the colon splitting above
 				// could not keep one. 'none' leaves the override null.
-				case "connectionCheckOverride": if (val != "none") { connectionCheckOverride = "https://" + val; } break;
-				case "overrideLobbyURL": if (val != "none") { lobbyUrlOverride = "https://" + val; } break;
+				case "connectionCheckOverride": if (val.Trim() != "none") { connectionCheckOverride = "https://" + val.Trim(); } break;
+				case "overrideLobbyURL": if (val.Trim() != "none") { lobbyUrlOverride = "https://" + val.Trim(); } break;
 				case "UseCrossWalk": isCrossWalkBuild = (int.Parse (val) == 0 ? false : true); break;
 				case "UseWKWebKit": isWKWebViewBuild = (int.Parse (val) == 0 ? false : true); break;
 				case "runMemoryManagement": runMemoryManagement = (int.Parse (val) == 0 ? false : true); break;
