@@ -49,6 +49,8 @@ public class LORVARENPlayerSettings
     public void SaveSettings()
     {
         PlayerPrefs.SetInt("persistAuthentication", bSavePasscode ? 1 : -1);
+        if (!bSavePasscode)
+            PlayerPrefs.DeleteKey("authcode");
     }
 
     /// <summary>
@@ -67,6 +69,10 @@ public class LORVARENPlayerSettings
         if (bSavePasscode)
         {
             PlayerPrefs.SetString("authcode", this.passCode);
+        }
+        else
+        {
+            PlayerPrefs.DeleteKey("authcode");
         }
     }
 

@@ -103,6 +103,7 @@ namespace UnityEngine
         public static void SetString(string key, string value) { Set(key, value); }
         public static float GetFloat(string key, float defaultValue) { return Values.TryGetValue(key, out object v) && v is float f ? f : defaultValue; }
         public static void SetFloat(string key, float value) { Set(key, value); }
+        public static void DeleteKey(string key) { if (Values.Remove(key)) Save(); }
 
         public static void Save()
         {
