@@ -94,8 +94,11 @@ namespace LordeLix.Launcher
                 Destroy(instance.gameObject);
 
                 instance._rootObject.SetActive(false);
-                Destroy(LORVARENGameAttributes.gameLoadingIcon.texture);
-                Destroy(LORVARENGameAttributes.gameLoadingIcon);
+                if (LORVARENGameAttributes.gameLoadingIcon != null)
+                {
+                    Destroy(LORVARENGameAttributes.gameLoadingIcon.texture);
+                    Destroy(LORVARENGameAttributes.gameLoadingIcon);
+                }
                 LORVARENGameAttributes.gameLoadingIcon = null;
             }
         }
