@@ -47,8 +47,8 @@ namespace LordeLix.QuaroTra {
                 
             } else {
                 _jerkRootObject.SetActive(true);
-                // The Start handler is only hooked while visible, so a hidden character never
-                // re-enables its button.
+                // The Start handler is hooked here while visible; MoveJerk hooks it when a hidden
+                // character is shown later.
                 _jerkSpine.state.Start -= HandleJerkAnimationStart;
                 _jerkSpine.state.Start += HandleJerkAnimationStart;
             }
@@ -137,6 +137,8 @@ namespace LordeLix.QuaroTra {
             // Places the character at the target at once and shows it even if it was hidden
             // offscreen. A walk in progress is stopped first so it cannot pull the character away.
             _instance._jerkRootObject.SetActive(true);
+            _instance._jerkSpine.state.Start -= _instance.HandleJerkAnimationStart;
+            _instance._jerkSpine.state.Start += _instance.HandleJerkAnimationStart;
             if (_instance._movementCoroutine != null) {
                 _instance.StopCoroutine(_instance._movementCoroutine);
             }
