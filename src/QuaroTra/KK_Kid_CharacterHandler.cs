@@ -45,8 +45,7 @@ namespace LordeLix.QuaroTra {
                 
             } else {
                 _kidRootObject.SetActive(true);
-                // Hooked only while visible, so a hidden kid never re-enables its button or plays
-                // the jump sound.
+                // Hooked here while visible; MoveKid hooks it when a hidden kid is shown later.
                 _kidSpine.state.Start -= HandleSpineAnimationStart;
                 _kidSpine.state.Start += HandleSpineAnimationStart;
             }
@@ -130,6 +129,8 @@ namespace LordeLix.QuaroTra {
             // Shows the kid and places it at the target at once. Any walk is stopped first so it
             // cannot pull the kid away.
             _instance._kidRootObject.SetActive(true);
+            _instance._kidSpine.state.Start -= _instance.HandleSpineAnimationStart;
+            _instance._kidSpine.state.Start += _instance.HandleSpineAnimationStart;
              if (_instance._movementCoroutine != null) {
                 _instance.StopCoroutine(_instance._movementCoroutine);
             }
