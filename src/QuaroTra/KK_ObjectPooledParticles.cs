@@ -197,6 +197,10 @@ namespace LordeLix.QuaroTra
                     _obPool[x].active = true;	
                 }
                 _active = true;
+                if ((object)_animateThread == null)
+                {
+                    _animateThread = StartCoroutine(Animate());
+                }
             }
             // Auto-start only if not already running.
             if (!_active && _autoStart)
