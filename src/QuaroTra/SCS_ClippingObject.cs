@@ -62,11 +62,11 @@ public class SCS_ClippingObject : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// If no instance exists yet, this writes to the shared material.
+	/// Outside play mode, if no instance exists yet, this writes to the shared material.
 	/// </summary>
 	void OnTransformParentChanged()	{													// Scale the clip distance with the new parent's scale
 		if (_material==null)
-			_material	= GetComponent<Renderer>().sharedMaterial;
+			_material	= Application.isPlaying ? GetComponent<Renderer>().material : GetComponent<Renderer>().sharedMaterial;
 
 		if(_updateScaleOnParentChange && _material!=null)	{
 			// For example, a distance of 2 under a lossy x scale of 0.5 gives 1. At runtime with
