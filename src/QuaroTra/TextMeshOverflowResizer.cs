@@ -78,7 +78,7 @@ namespace LordeLix.QuaroTra
         public string text
         {
             get { return _text; }
-            set { _text = value; FormatText(); }
+            set { _text = value; GetRequiredComponents(); _textMesh.text = value; FormatText(); }
         }
 
         public float offsetZ
