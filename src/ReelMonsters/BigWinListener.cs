@@ -124,7 +124,7 @@ namespace LordeLix.ReelMonsters
             // BIG_WIN_ANIMATION is cleared before any autospin resume.
             IG_MainGame.DeactivateState(GameState.BIG_WIN_ANIMATION);
 
-            if (IG_MainGame.GetCurrentState() != GameState.PAYTABLE || IG_MainGame.GetCurrentState() != GameState.EXIT_GAME || IG_MainGame.GetCurrentState() != GameState.IN_GAME_UI)
+            if (IG_MainGame.GetCurrentState() != GameState.PAYTABLE && IG_MainGame.GetCurrentState() != GameState.EXIT_GAME && IG_MainGame.GetCurrentState() != GameState.IN_GAME_UI)
             {
                 if (IG_AutospinManager.AutospinActive && IG_AutospinManager.AutospinPaused)
                 {
