@@ -148,6 +148,7 @@ namespace LordeLix.ReelMonsters
                             _instance._waypoints[i].localPosition = Vector3.Lerp(_instance._waypointInitialPositions[i], _instance._waypointInitialPositions[i] + new Vector3(0f, _instance._lillypadOffset, 0f), timer);
 
                             // Each moving pad animates two consecutive ripples.
+                            _rippleIndex = i * _instance._rippleIndexScale;
                             for (int j = 0; j < 2; j++)
                             {
                                 _instance._ripples[_rippleIndex].localPosition = Vector3.Lerp(_instance._rippleInitialPositions[_rippleIndex], _instance._rippleInitialPositions[_rippleIndex] - (_instance._rippleDirections[_rippleIndex] * _instance._rippleScalar), timer);
