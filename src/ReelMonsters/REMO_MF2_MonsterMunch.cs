@@ -189,15 +189,16 @@ namespace LordeLix.ReelMonsters
                 if (_instance._functionalMultipliers[i] == 1)
                 {
                     _instance.StartCoroutine(REMO_MF2_ProceduralSpinner.SetTrap(i, 10f));
-                    _instance.StartCoroutine(_instance.SwapUI(i, 10f));
+                    int uiIndex = _instance._indexList[i];
+                    _instance.StartCoroutine(_instance.SwapUI(uiIndex, 10f));
 
                     // The food parent starts at zero so GrowBomb grows it from nothing over about
                     // one second.
-                    _instance._foodParents[i].localScale = Vector3.zero;
-                    _instance._foodItems[i].gameObject.SetActive(false);
+                    _instance._foodParents[uiIndex].localScale = Vector3.zero;
+                    _instance._foodItems[uiIndex].gameObject.SetActive(false);
 
-                    _instance._bombItems[i].gameObject.SetActive(true);
-                    _instance.StartCoroutine(_instance.GrowBomb(i, 1f));
+                    _instance._bombItems[uiIndex].gameObject.SetActive(true);
+                    _instance.StartCoroutine(_instance.GrowBomb(uiIndex, 1f));
                 }
             }
 
