@@ -145,17 +145,17 @@ namespace LordeLix.ReelMonsters
                         _freeStopTextInactive.SetActive(false);
                         _freeStopTextPressed.SetActive(false);
 
-                        if(_spriteInactive != null && StopAutoInactive != null)
+                        if(_spriteInactive != null && FreeSpinInactive != null)
                         {
                             _spriteInactive = FreeSpinInactive;
                             _freeStopTextInactive.SetActive(true);
                         }
-                        if(_spriteActive != null && StopAutoActive != null)
+                        if(_spriteActive != null && FreeSpinActive != null)
                         {
                             _spriteActive = FreeSpinActive;
 							_freeStopTextActive.SetActive(true);
                         }
-                        if(_spritePressed != null && StopAutoPress != null)
+                        if(_spritePressed != null && FreeSpinPress != null)
                         {
                             _spritePressed = FreeSpinPress;
                             _freeStopTextPressed.SetActive(true);
@@ -207,12 +207,12 @@ namespace LordeLix.ReelMonsters
                         _freeStopTextInactive.SetActive(false);
                         _freeStopTextPressed.SetActive(false);
 
-                        if (_spriteActive != null && StartAutoActive != null)
+                        if (_spriteActive != null && FreeSpinActive != null)
                         {
                             _spriteActive = FreeSpinActive;
                             _freeStartTextActive.SetActive(true);
                         }
-                        if (_spritePressed != null && StartAutoPress != null)
+                        if (_spritePressed != null && FreeSpinPress != null)
                         {
                             _spritePressed = FreeSpinPress;
                             _freeStartTextPressed.SetActive(true);
