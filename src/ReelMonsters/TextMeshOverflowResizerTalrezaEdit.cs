@@ -88,6 +88,8 @@ namespace LordeLix.ReelMonsters
 			set
 			{
 				_text			= value;
+				GetRequiredComponents();
+				_textMesh.text	= value;
 				FormatText();
 			}
 		}
