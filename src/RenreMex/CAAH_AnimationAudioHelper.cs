@@ -59,7 +59,7 @@ namespace LordeLix.RenreMex
 		}
 		private IEnumerator WaitBeforeDeactiving()
 		{
-			yield return new WaitForSeconds(_audioSource.clip.length);
+			yield return new WaitForSeconds(_audioData.delayTime + _audioSource.clip.length);
 			this.gameObject.SetActive(false);
 		}
 	}
