@@ -228,8 +228,8 @@ namespace LordeLix.RenreMex
             Vector3 startingPosition = new Vector3(target.transform.position.x, target.transform.position.y, target.transform.position.z);
             float threashold = 0.95f;
 
-            // The leg ends once eased progress reaches 0.95, not 1. The next leg starts from
-            // wherever the object stands.
+            // The leg ends once eased progress reaches 0.95, not 1. The object is then placed on
+            // the target, so the next leg starts from that exact point.
             while (lerp < 1f * threashold)
             {
                 currentLerpTime += Time.deltaTime;
@@ -237,6 +237,7 @@ namespace LordeLix.RenreMex
                 target.transform.position = Vector3.Lerp(startingPosition, targetPosition, lerp);
                 yield return null;
             }
+            target.transform.position = targetPosition;
             
             OnLerpFinished(target, lerpTime, startingPosition);
         }
