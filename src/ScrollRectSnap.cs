@@ -108,8 +108,11 @@ public class ScrollRectSnap : MonoBehaviour
         // Options are indexed from the top, but a normalized position of 1 is the top, so the
         // index is flipped. With 5 options, selection 0 targets point 1.
         int target = _options.Length - selection - 1;
-        targetV = _points[target];
-        _lerpV = true;
+        if (_points.Length > 0)
+        {
+            targetV = _points[target];
+            _lerpV = true;
+        }
     }
 
     public virtual void Clear()
@@ -204,7 +207,7 @@ public class ScrollRectSnap : MonoBehaviour
 
     public virtual void ManualUpdateCoverPosition()
     {
-        if(_points != null && _options != null)
+        if(_points != null && _options != null && _options.Length > 0)
         {
             int nearest = FindNearest( _scrollRect.verticalNormalizedPosition, _points );
             int target = _points.Length - nearest - 1;
