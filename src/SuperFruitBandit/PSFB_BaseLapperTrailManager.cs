@@ -103,6 +103,13 @@ namespace LordeLix.SuperFruitBandit
         {
             // The list is rebuilt from the assigned segments on every call and then padded or
             // trimmed to the trail length.
+            for (int i = 0; i < _segments.Count; i++)
+            {
+                if (_segments[i] != null && System.Array.IndexOf(_assignedSegments, _segments[i]) < 0)
+                {
+                    Destroy(_segments[i].gameObject);
+                }
+            }
             _segments.Clear();
             for (int i = 0; i < _assignedSegments.Length; i++)
             {
