@@ -77,15 +77,16 @@ namespace LordeLix.SuperFruitBandit
 			// Sets text
 			_text.text = "Time\n" + _timescales[_currentTimescaleSelection].timeScale;
 			
+			// Stops delay coroutine if it is already running
+			if (_coroutine != null)
+			{
+				IG_MainGame.RemoteStopCoroutine(_coroutine);
+				_coroutine = null;
+			}
+			
 			// If there is a duration
 			if (!_timescales[_currentTimescaleSelection].duration.Equals(-1f))
 			{
-				// Stops delay coroutine if it is already running
-				if (_coroutine != null)
-				{
-					IG_MainGame.RemoteStopCoroutine(_coroutine);
-				}
-				
 				// Time is adjusted to account for time scale so that the game is active for the duration time set in the inspector regardless of the time scale
 				float timer = _timescales[_currentTimescaleSelection].duration * _timescales[_currentTimescaleSelection].timeScale;
 				
