@@ -278,7 +278,7 @@ namespace LordeLix.SuperFruitBandit
                 }
                 else if (state == GameState.MINI_GAME)
                 {
-                    _mainThemeSource.volume = 0;
+                    _freeSpinsLoopSource.volume = 0;
                     StartMiniGameTheme();
                 }
             }
