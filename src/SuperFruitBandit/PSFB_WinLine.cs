@@ -72,6 +72,10 @@ namespace LordeLix.SuperFruitBandit
                     {
                         // The coroutine is hosted on IG_MainGame, so disabling this object does
                         // not stop it. HideWinLine stops it explicitly.
+                        if (_coroutine != null)
+                        {
+                            IG_MainGame.RemoteStopCoroutine(_coroutine);
+                        }
                         _coroutine = IG_MainGame.RemoteStartCoroutine(AnimateWinLine());
                     }
                     FlashWinLine();
