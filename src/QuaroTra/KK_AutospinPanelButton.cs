@@ -191,6 +191,13 @@ namespace LordeLix.QuaroTra
 			_idleSounds.StopIdleNoOutro();
         }
 
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			IG_BetManager.BetUpdated -= HandleBetUpdated;
+			IG_LineManager.WinLinesUpdated -= HandleWinLinesUpdated;
+			IG_SlotNetworker.CreditUpdated -= HandleCreditUpdated;
+		}
 		
 	}
 
