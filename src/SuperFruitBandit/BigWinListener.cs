@@ -144,8 +144,8 @@ namespace LordeLix.SuperFruitBandit {
           protected virtual void OnBigWinDismissed () {
             IG_MainGame.DeactivateState(GameState.BIG_WIN_ANIMATION);
             if (IG_MainGame.GetCurrentState() != GameState.PAYTABLE
-              || IG_MainGame.GetCurrentState() != GameState.EXIT_GAME
-              || IG_MainGame.GetCurrentState() != GameState.IN_GAME_UI
+              && IG_MainGame.GetCurrentState() != GameState.EXIT_GAME
+              && IG_MainGame.GetCurrentState() != GameState.IN_GAME_UI
             ) {
               if (IG_AutospinManager.AutospinActive && IG_AutospinManager.AutospinPaused) {
                 IG_AutospinManager.ResumeAutospin(IG_LastWinData.totalWin);
