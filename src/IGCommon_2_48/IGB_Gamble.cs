@@ -159,7 +159,10 @@ namespace LordeLix.IGCommon_2_48
                 }
 
                 // Re-announces the current selection so displays match the refreshed buttons.
-                UpdateGambleValue(IG_GambleManager.GambleThresholds[IG_GambleManager.ThresholdIndex]);
+                if (IG_GambleManager.ThresholdIndex < IG_GambleManager.GambleThresholds.Length)
+                {
+                    UpdateGambleValue(IG_GambleManager.GambleThresholds[IG_GambleManager.ThresholdIndex]);
+                }
             }
             else
             {

@@ -77,6 +77,18 @@ namespace Games.Tests
             Assert.Equal(Player.AmountWon, IG_LastWinData.totalWin);
         }
 
+        [Fact]
+        public void AResumeWithTheGambleNoneIndexReachesTheReelsAndTheMenuLightsNone()
+        {
+            // The server's gamble-none index is one past the thresholds.
+            _server.Game.Players[""] = new Player { Cash = 50000, LineBet = 20, Lines = 7, ThresholdIndex = 5 };
+            Session session = Start();
+            Assert.Equal((GameState.MAIN_GAME, 5), (IG_MainGame.GetCurrentState(), IG_GambleManager.ThresholdIndex));
+
+            Run(session, "click GambleAmount", "click GambleAmount", "click GambleAmount");
+            Assert.True(Active("GambleNone/Highlight"));
+        }
+
         [Theory]
         [InlineData("GambleSpin", 2000)]
         [InlineData("Collect", 1000)]
