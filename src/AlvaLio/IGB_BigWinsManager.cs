@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using YamlDotNet.RepresentationModel;
 using UnityEngine;
@@ -110,7 +111,7 @@ namespace LordeLix.IGCommon_2_48
 					desc.animation = int.Parse (bigWinEntryAnim.Value);
 
 					var bigWinEntryThreshold = LoadEntry (bigWinEntryNode, IG_DefaultBigWinMessages.yamlThresholdEntryName);
-					desc.threshold = float.Parse (bigWinEntryThreshold.Value);
+					desc.threshold = float.Parse (bigWinEntryThreshold.Value, CultureInfo.InvariantCulture);
 
 					var bigWinEntryDismiss = LoadEntry (bigWinEntryNode, IG_DefaultBigWinMessages.yamlDismissibleEntryName);
 					desc.dismissable = byte.Parse (bigWinEntryDismiss.Value) == 0 ? false : true;

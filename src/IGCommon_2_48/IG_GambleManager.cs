@@ -1,6 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using System;
 using YamlDotNet.RepresentationModel;
 using System.IO;
@@ -311,12 +312,12 @@ namespace LordeLix.IGCommon_2_48
 				
 				for(int i = 0; i < GambleSettingsNode.Children.Count; i++)//loop through and fill the chosen gamble multipliers array
 				{
-					GambleSettings[i] = float.Parse((GambleSettingsNode.Children[i] as YamlScalarNode).Value);
+					GambleSettings[i] = float.Parse((GambleSettingsNode.Children[i] as YamlScalarNode).Value, CultureInfo.InvariantCulture);
 				}
 				//If any of the settings are missing, they'll keep their previous value.
 				if(GambleHouseEdgeNode != null)
 				{
-					GambleHouseEdge = float.Parse(GambleHouseEdgeNode.Value);
+					GambleHouseEdge = float.Parse(GambleHouseEdgeNode.Value, CultureInfo.InvariantCulture);
 				}
 					
 				if(GambleLimitNode != null)
