@@ -767,22 +767,22 @@ namespace LordeLix.IGCommon_2_48
 				float timeMarker = (60 / _currentMixerState.beatsPerMinute) * _currentMixerState.beatsPerEvent;
 				float timePlayed = (Time.realtimeSinceStartup - _currentMixerState.soundStartTime) % timeMarker;					
 				//if the played time has wrapped around then we know we're past the divider.
-				if (timePlayed < _lastBeatTriggerTime) {
+				if (timePlayed < _lastBarTriggerTime) {
 					OnBarTrigger.Invoke ();
 				}
-				// Despite its name, this field holds the bar-period phase from the previous frame.
+				// This field holds the bar-period phase from the previous frame.
 				// It must be stored every frame so the next frame can spot the wrap.
-				_lastBeatTriggerTime = timePlayed;
+				_lastBarTriggerTime = timePlayed;
 
-				// The same wrap test is repeated with the one-beat period. _lastBarTriggerTime
+				// The same wrap test is repeated with the one-beat period. _lastBeatTriggerTime
 				// holds that beat phase. At most one beat and one bar event fire per frame, so a
 				// frame longer than a period drops events.
 				timeMarker = (60 / _currentMixerState.beatsPerMinute);
 				timePlayed = (Time.realtimeSinceStartup - _currentMixerState.soundStartTime) % timeMarker;	
-				if (timePlayed < _lastBarTriggerTime) {
+				if (timePlayed < _lastBeatTriggerTime) {
 					OnBeatTrigger.Invoke ();
 				}
-				_lastBarTriggerTime = timePlayed;
+				_lastBeatTriggerTime = timePlayed;
 
 			}
 		}
