@@ -14,7 +14,7 @@ namespace LordeLix.IGCommon_2_48
         /// <summary>
         /// True while the idle animation runs, between IdleAnimationBegin and IdleAnimationEnd.
         /// </summary>
-        protected bool ul;
+        protected bool _idleAnimationRunning;
 
         protected virtual void Awake()
         {
@@ -29,16 +29,16 @@ namespace LordeLix.IGCommon_2_48
         {
             if (enabled && evt.EventType == _animationType)
             {
-                ul = true;
+                _idleAnimationRunning = true;
                 IdleAnimationBegin();
             }
         }
 
         private void IdleAnimationEndReceived(IG_Event_IdleAnimationEvent evt)
         {
-            if (ul && evt.EventType == _animationType)
+            if (_idleAnimationRunning && evt.EventType == _animationType)
             {
-                ul = false;
+                _idleAnimationRunning = false;
                 IdleAnimationEnd();
             }
         }

@@ -111,7 +111,7 @@ namespace LordeLix.LumberjackPots
 
         void Update()
         {
-            if (ul)
+            if (_idleAnimationRunning)
             {
                 _time += Time.deltaTime;
                 if (_time > _timer)

@@ -87,7 +87,7 @@ namespace LordeLix.QuaroTra {
 		/// </summary>
 		protected void Update() {
 			// If we're animating the UI, and this object allows UI animation, then animate.
-			if(!_isLogo && ul && _uiButtonAnimate){
+			if(!_isLogo && _idleAnimationRunning && _uiButtonAnimate){
 				// Calculates a time offset and animation for each instance.
 				float		time					= _cycleOffset + (transform.position.x * _xPositionOffset) + (transform.position.y * _yPositionOffset);
 				
