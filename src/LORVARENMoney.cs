@@ -218,10 +218,10 @@ public class LORVARENMoney
     /// <param name="amt">Money amount</param>
 	public string MoneyAmount(int amt)
 	{
-		decimal foo = amt;
-		foo /= 100;
-		foo = decimal.Round(foo, 2);
-		return sCurrency+foo.ToString("F2");
+		decimal decimalAmount = amt;
+		decimalAmount /= 100;
+		decimalAmount = decimal.Round(decimalAmount, 2);
+		return sCurrency+decimalAmount.ToString("F2");
 	}
 
     // CAUTION ALLERT! This is not sent to us in login, but in the settings request message (message id 11)
