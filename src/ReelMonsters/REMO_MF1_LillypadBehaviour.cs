@@ -268,18 +268,18 @@ namespace LordeLix.ReelMonsters
             _instance._lillypads[index].gameObject.SetActive(false);
             _instance._vines[index].SetActive(false);
             _instance._brokenVines[(index * _instance._brokenVineIndexScale) + 1].SetActive(true);
-            int voop = (index * _instance._brokenVineIndexScale);
+            int brokenVineIndex = (index * _instance._brokenVineIndexScale);
             if (index < 0)
             {
-                voop += _instance._lillypads.Length;
+                brokenVineIndex += _instance._lillypads.Length;
             }
             else if (index > _instance._lillypads.Length)
             {
-                voop -= _instance._lillypads.Length;
+                brokenVineIndex -= _instance._lillypads.Length;
             }
 
             _instance._vines[index -1].SetActive(false);
-            _instance._brokenVines[voop - 2].SetActive(true);
+            _instance._brokenVines[brokenVineIndex - 2].SetActive(true);
         }
 
         /// <summary>
