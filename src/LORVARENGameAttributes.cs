@@ -149,19 +149,19 @@ public class LORVARENGameAttributes : MonoBehaviour {
 		foreach (string data in gameData) {
 			// RemoveEmptyEntries drops empty pieces. So 'key:' yields a single part and is skipped
 			// below, and 'a::b' reads like 'a:b'.
-			string[] flng = data.Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = data.Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				// The colons are not put back: 'key:10:30' yields '1030'.
 				int i = 1;
-				while (i < flng.Length) {
-					val += flng[i];
+				while (i < parts.Length) {
+					val += parts[i];
 					i++;
 				}
-			} else if (flng.Length > 1) {
-				val = flng[1];
+			} else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			// Everything after the first // is a trailing note, e.g. 'isBingo:1 // on' gives '1 '.
@@ -176,7 +176,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 
 			// Unknown keys fall through and are only logged. int.Parse throws FormatException on a
 			// non-number, which stops Init and leaves HasInitialised false.
-			switch (flng[0].Trim()) {
+			switch (parts[0].Trim()) {
 				case "appName": appName = val.Trim(); break;
 				case "appID": appID = val.Trim(); break;
 				case "serverVersionAndroid": serverVersionApp = val.Trim(); break;
@@ -257,7 +257,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 			}
 			// Logs the raw key and cleaned value for every line that had a value, including
 			// unknown keys.
-			debugLog += "\n" + flng[0] + ": " + val.Trim();
+			debugLog += "\n" + parts[0] + ": " + val.Trim();
 		}		
 		Debug.Log (debugLog);
 
@@ -286,18 +286,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 
 		string[] gameData = gameDataFile.text.Split (new string[] {"\n"}, StringSplitOptions.RemoveEmptyEntries);
 		foreach (string data in gameData) {
-			string[] flng = data.Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = data.Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				int i = 1;
-				while (i < flng.Length) {
-					val += flng[i];
+				while (i < parts.Length) {
+					val += parts[i];
 					i++;
 				}
-			} else if (flng.Length > 1) {
-				val = flng[1];
+			} else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			string[] description = val.Split (new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries);
@@ -311,7 +311,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 			// Only game-level keys are handled. App keys such as brandID are ignored, so isBingo
 			// uses the brand Init set. The logo, bundle and colour fields are shared with Init and
 			// get overwritten.
-			switch (flng[0].Trim()) {
+			switch (parts[0].Trim()) {
 				case "gameName": gameName = val.Trim(); break;
 				case "gameID": gameID = val.Trim(); break;
 				// Same key as in Init, but stored in serverVersionGame so the app version is kept.
@@ -354,7 +354,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				case "loadingTextTint": loadingTextTint = LORVARENColourTools.HexToColor(val); break;
 				case "backgroundColor": backgroundColor = LORVARENColourTools.HexToColor(val); break;
 			}
-			debugLog += "\n" + flng[0] + ": " + val.Trim();
+			debugLog += "\n" + parts[0] + ": " + val.Trim();
 		}		
 		Debug.Log (debugLog);
 	}
@@ -448,18 +448,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 
 		string appname = string.Empty;
         for (int i = 0; i < gameData.Length; i++) {
-            string[] flng = gameData[i].Split (new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
+            string[] parts = gameData[i].Split (new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries);
             string val = string.Empty;
 
             // If the value itself contains ":", join all of its parts back together
-            if (flng.Length > 2) {
+            if (parts.Length > 2) {
                 int j = 1;
-                while (j < flng.Length) {
-                    val += flng[j];
+                while (j < parts.Length) {
+                    val += parts[j];
                     j++;
                 }
-            } else if (flng.Length > 1) {
-                val = flng[1];
+            } else if (parts.Length > 1) {
+                val = parts[1];
             }
 
             string[] description =
@@ -471,7 +471,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 
             // The key is compared untrimmed here and in the getters below. 'appName :x' matches in
             // Init but not here.
-            if (flng[0] == "appName") {
+            if (parts[0] == "appName") {
                 appname = val.Trim ().ToLower ();
                 break;
             }
@@ -486,18 +486,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 		string andAPIVersionOverride = "19";// The lowest allowed
 
 		for (int i = 0; i < gameData.Length; i++) {
-			string[] flng = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				int j = 1;
-				while (j < flng.Length) {
-					val += flng[j];
+				while (j < parts.Length) {
+					val += parts[j];
 					j++;
 				}
-			}else if (flng.Length > 1) {
-				val = flng[1];
+			}else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			string[] description = val.Split (new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries);
@@ -505,7 +505,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				val = description[0];
 			}
 			
-			if (flng[0] == "AndroidAPIVersionOverride") {
+			if (parts[0] == "AndroidAPIVersionOverride") {
 				andAPIVersionOverride = val.Trim();
 				break;
 			}
@@ -528,18 +528,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 		string urlName = string.Empty;
 		
 		for (int i = 0; i < gameData.Length; i++) {
-			string[] flng = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				int j = 1;
-				while (j < flng.Length) {
-					val += flng[j];
+				while (j < parts.Length) {
+					val += parts[j];
 					j++;
 				}
-			}else if (flng.Length > 1) {
-				val = flng[1];
+			}else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			string[] description = val.Split (new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries);
@@ -547,7 +547,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				val = description[0];
 			}
 			
-			if (flng[0] == (dev ? "associatedAndroidDevURL" : "associatedAndroidURL")) {
+			if (parts[0] == (dev ? "associatedAndroidDevURL" : "associatedAndroidURL")) {
 				urlName = val.Trim();
 				break;
 			}
@@ -563,18 +563,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 		bool 	 isTesting = false;
 		
 		for (int i = 0; i < gameData.Length; i++) {
-			string[] flng = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				int j = 1;
-				while (j < flng.Length) {
-					val += flng[j];
+				while (j < parts.Length) {
+					val += parts[j];
 					j++;
 				}
-			}else if (flng.Length > 1) {
-				val = flng[1];
+			}else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			string[] description = val.Split (new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries);
@@ -582,7 +582,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				val = description[0];
 			}
 			
-			if (flng[0] == "isTestingMode") {
+			if (parts[0] == "isTestingMode") {
 				isTesting = int.Parse(val.Trim()) == 1;
 				break;
 			}
@@ -599,18 +599,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 		string[] gameData = Resources.Load<TextAsset>("game_data").text.Split (new string[] {"\n"}, StringSplitOptions.RemoveEmptyEntries);
 		
 		for (int i = 0; i < gameData.Length; i++) {
-			string[] flng = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				int j = 1;
-				while (j < flng.Length) {
-					val += flng[j];
+				while (j < parts.Length) {
+					val += parts[j];
 					j++;
 				}
-			}else if (flng.Length > 1) {
-				val = flng[1];
+			}else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			string[] description = val.Split (new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries);
@@ -618,7 +618,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				val = description[0];
 			}
 			
-			if (flng[0] == key) {
+			if (parts[0] == key) {
 				return val.Trim() == "1" ? true : false;
 			}
 		}
@@ -635,18 +635,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 		bool 	 isPreRelease = false;
 		
 		for (int i = 0; i < gameData.Length; i++) {
-			string[] flng = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				int j = 1;
-				while (j < flng.Length) {
-					val += flng[j];
+				while (j < parts.Length) {
+					val += parts[j];
 					j++;
 				}
-			}else if (flng.Length > 1) {
-				val = flng[1];
+			}else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			string[] description = val.Split (new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries);
@@ -654,7 +654,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				val = description[0];
 			}
 			
-			if (flng[0] == "lobbyAddressMode") {
+			if (parts[0] == "lobbyAddressMode") {
 				isPreRelease = int.Parse(val.Trim()) != 0;
 				break;
 			}
@@ -671,18 +671,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 		string appToken = string.Empty;
 		
 		for (int i = 0; i < gameData.Length; i++) {
-			string[] flng = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				int j = 1;
-				while (j < flng.Length) {
-					val += flng[j];
+				while (j < parts.Length) {
+					val += parts[j];
 					j++;
 				}
-			}else if (flng.Length > 1) {
-				val = flng[1];
+			}else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			string[] description = val.Split (new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries);
@@ -690,7 +690,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				val = description[0];
 			}
 			
-			if (flng[0] == "adjustUniversalLink") {
+			if (parts[0] == "adjustUniversalLink") {
 				appToken = val.Trim().ToLower();
 				break;
 			}
@@ -707,18 +707,18 @@ public class LORVARENGameAttributes : MonoBehaviour {
 		string appToken = string.Empty;
 		
 		for (int i = 0; i < gameData.Length; i++) {
-			string[] flng = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
+			string[] parts = gameData[i].Split (new char[] {':'}, StringSplitOptions.RemoveEmptyEntries);
 			string val = string.Empty;
 			
 			// If the value itself contains ":", join all of its parts back together
-			if (flng.Length > 2) {
+			if (parts.Length > 2) {
 				int j = 1;
-				while (j < flng.Length) {
-					val += flng[j];
+				while (j < parts.Length) {
+					val += parts[j];
 					j++;
 				}
-			}else if (flng.Length > 1) {
-				val = flng[1];
+			}else if (parts.Length > 1) {
+				val = parts[1];
 			}
 			
 			string[] description = val.Split (new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries);
@@ -726,7 +726,7 @@ public class LORVARENGameAttributes : MonoBehaviour {
 				val = description[0];
 			}
 			
-			if (flng[0] == "adjustUniversalLink") {
+			if (parts[0] == "adjustUniversalLink") {
 				appToken = val.Trim().ToLower();
 				break;
 			}
