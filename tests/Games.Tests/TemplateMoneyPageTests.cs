@@ -16,12 +16,12 @@ namespace Games.Tests
     /// served by the backend stand-in on a free loopback port) and the session limit, and the rules
     /// under them.
     /// </summary>
-    public class TemplateF5Tests : IDisposable
+    public class TemplateMoneyPageTests : IDisposable
     {
         readonly SlotData _data = SlotData.Load(SlotData.FindDataFolder("IGCommon_2_48"));
         readonly Server _server;
 
-        public TemplateF5Tests()
+        public TemplateMoneyPageTests()
         {
             IG_ReelManager.ForceValue = -1;
             _server = StartServer(_data);

@@ -15,7 +15,7 @@ namespace Games.Tests
     /// The framework's own jobs in the Template scene, driven by its buttons through the host's
     /// commands, and the rules they rest on.
     /// </summary>
-    public class TemplateF3Tests
+    public class TemplateMainGameTests
     {
         [Fact]
         public void SpinTakesTheBetAndPaysTheWinOfTheLinesItShows()

@@ -17,7 +17,7 @@ namespace Games.Tests
     /// rules they rest on. ForceResults forces its symbol on reels 1-3; n clicks pick label n
     /// (1 Loss, 7 "A", 8 Free, 13 "M 1", 14 "M 2").
     /// </summary>
-    public class TemplateF4Tests
+    public class TemplateFeatureTests
     {
         [Fact]
         public void AutospinPanelStartsCountsDownAndStops()
