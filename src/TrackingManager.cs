@@ -155,7 +155,7 @@ public static class Tracking
             AndroidJavaClass clientClass = new AndroidJavaClass("com.google.android.gms.ads.identifier.AdvertisingIdClient");
             AndroidJavaObject adInfoObject = clientClass.CallStatic<AndroidJavaObject>("getAdvertisingIdInfo", mContext);
 
-            googleAdvertisingID = (string)adInfoObject.Call<string>("getId").ToString();
+            googleAdvertisingID = adInfoObject.Call<string>("getId").ToString();
             googleLimitTracking = adInfoObject.Call<bool>("isLimitAdTrackingEnabled");
         }
         catch(System.Exception ex)

@@ -99,7 +99,7 @@ namespace LordeLix.GulliversReels
             // the loop.
             if (_shadow == null)
             {
-                _shadow = Instantiate(_shadowPrefab, _impactMarker.position, _shadowPrefab.transform.localRotation) as GameObject;
+                _shadow = Instantiate(_shadowPrefab, _impactMarker.position, _shadowPrefab.transform.localRotation);
                 _shadow.transform.SetParent(_impactMarker, true);
 
                 _shadowRenderer = _shadow.GetComponent<Renderer>();

@@ -190,7 +190,7 @@ namespace LordeLix.IGCommon_2_48
 					// Integer division truncates before CeilToInt, so this is the multiple at or
 					// below CurrentBet. The step covers the rest, e.g. for 37: 30, then step 10 −
 					// 7 = 3.
-					var upNextHighestStep = (int)Mathf.CeilToInt(CurrentBet / BET_STEP_2) * BET_STEP_2;
+					var upNextHighestStep = Mathf.CeilToInt(CurrentBet / BET_STEP_2) * BET_STEP_2;
 
 					if (upNextHighestStep != CurrentBet)
 					{
@@ -205,7 +205,7 @@ namespace LordeLix.IGCommon_2_48
 				{
 					if (CurrentBet < BET_THRESHOLD_3)
 					{
-						var upNextHighestStep = (int)Mathf.CeilToInt(CurrentBet / BET_STEP_3) * BET_STEP_3;
+						var upNextHighestStep = Mathf.CeilToInt(CurrentBet / BET_STEP_3) * BET_STEP_3;
 
 						if (upNextHighestStep != CurrentBet)
 						{
@@ -218,7 +218,7 @@ namespace LordeLix.IGCommon_2_48
 					}
 					else
 					{
-						var upNextHighestStep = (int)Mathf.CeilToInt(CurrentBet / BET_STEP_4) * BET_STEP_4;
+						var upNextHighestStep = Mathf.CeilToInt(CurrentBet / BET_STEP_4) * BET_STEP_4;
 
 						if (upNextHighestStep != CurrentBet)
 						{
@@ -253,7 +253,7 @@ namespace LordeLix.IGCommon_2_48
 			{
 				if (CurrentBet <= BET_THRESHOLD_2)
 				{
-					var downNextLowestStep = (int)Mathf.CeilToInt(CurrentBet / BET_STEP_2) * BET_STEP_2;
+					var downNextLowestStep = Mathf.CeilToInt(CurrentBet / BET_STEP_2) * BET_STEP_2;
 					if (downNextLowestStep != CurrentBet)
 					{
 						DownStep = CurrentBet - downNextLowestStep;
@@ -267,7 +267,7 @@ namespace LordeLix.IGCommon_2_48
 				{
 					if (CurrentBet <= BET_THRESHOLD_3)
 					{
-						var downNextLowestStep = (int)Mathf.CeilToInt(CurrentBet / BET_STEP_3) * BET_STEP_3;
+						var downNextLowestStep = Mathf.CeilToInt(CurrentBet / BET_STEP_3) * BET_STEP_3;
 						if (downNextLowestStep != CurrentBet)
 						{
 							DownStep = CurrentBet - downNextLowestStep;
@@ -279,7 +279,7 @@ namespace LordeLix.IGCommon_2_48
 					}
 					else
 					{
-						var downNextLowestStep = (int)Mathf.CeilToInt(CurrentBet / BET_STEP_4) * BET_STEP_4;
+						var downNextLowestStep = Mathf.CeilToInt(CurrentBet / BET_STEP_4) * BET_STEP_4;
 						if (downNextLowestStep != CurrentBet)
 						{
 							DownStep = CurrentBet - downNextLowestStep;
@@ -410,17 +410,17 @@ namespace LordeLix.IGCommon_2_48
 			{
 				if (CurrentBet < BET_THRESHOLD_2)
 				{
-					return (int)Mathf.CeilToInt(CurrentBet / BET_STEP_2) * BET_STEP_2;
+					return Mathf.CeilToInt(CurrentBet / BET_STEP_2) * BET_STEP_2;
 				}
 				else
 				{
 					if (CurrentBet < BET_THRESHOLD_3)
 					{
-						return (int)Mathf.CeilToInt(CurrentBet / BET_STEP_3) * BET_STEP_3;
+						return Mathf.CeilToInt(CurrentBet / BET_STEP_3) * BET_STEP_3;
 					}
 					else
 					{
-						return (int)Mathf.CeilToInt(CurrentBet / BET_STEP_4) * BET_STEP_4;
+						return Mathf.CeilToInt(CurrentBet / BET_STEP_4) * BET_STEP_4;
 					}
 				}
 			}

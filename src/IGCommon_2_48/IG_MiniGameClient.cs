@@ -501,7 +501,7 @@ namespace LordeLix.IGCommon_2_48 {
 					// The result is a new array, not the one returned by the networker.
 					sbyte[] val = shorterValues != null ? new sbyte[shorterValues.Length] : null;
 					for(int i = 0; val != null && i < shorterValues.Length; i++) {
-						val[i] = (sbyte)shorterValues[i];
+						val[i] = shorterValues[i];
 					}
 					if(val != null) {
 						return (T)(object)val;

@@ -21,7 +21,7 @@ namespace LordeLix.IGCommon_2_48 {
 				if( _qdRoot != null ) return _qdRoot;
 				GameObject go;
 
-				UnityEngine.Object panel = (UnityEngine.Object)Resources.Load("QuickDeposit");
+				UnityEngine.Object panel = Resources.Load("QuickDeposit");
 				go = (GameObject)UnityEngine.Object.Instantiate(panel);
 
 				if ( go == null ) {

@@ -151,7 +151,7 @@ namespace LordeLix.JackpotJello {
         }
 
         protected virtual JELL_BigWinLetter CreateLetter() {
-            GameObject letterObject = Instantiate(_letterPrefab, Vector3.zero, Quaternion.identity) as GameObject;
+            GameObject letterObject = Instantiate(_letterPrefab, Vector3.zero, Quaternion.identity);
 
             letterObject.transform.SetParent(transform);
             letterObject.transform.position = transform.position;

@@ -31,7 +31,7 @@ namespace LordeLix.JackpotJello
 		{
 			if (_aim == null)
 			{
-				_aim = GetComponent<Animator>() as Animator;
+				_aim = GetComponent<Animator>();
 			}
 
 			// Subscribed in Awake and removed in OnDestroy, so it reacts even while disabled.

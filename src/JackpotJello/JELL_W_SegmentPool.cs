@@ -137,7 +137,7 @@ namespace LordeLix.JackpotJello {
 		public GameObject CreateObject(GameObject spawnItem) {
 			// Spawned off screen with the pool's rotation and kept under the pool until a section
 			// takes it.
-			GameObject temp = Instantiate(spawnItem, _offScreenPosition, transform.rotation) as GameObject;
+			GameObject temp = Instantiate(spawnItem, _offScreenPosition, transform.rotation);
 			temp.transform.SetParent(transform);
 			_tileCounter++;
 			// The name is "Tile <prefab name> <n>", where n counts tiles of every colour.

@@ -48,7 +48,7 @@ namespace LordeLix.JackpotJello
             }
             else
             {
-                _lineRenderer.sortingOrder = (int)_winLineID;
+                _lineRenderer.sortingOrder = _winLineID;
             }
         }
 

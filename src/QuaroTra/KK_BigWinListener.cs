@@ -97,7 +97,7 @@ public class KK_BigWinListener : MonoBehaviour
 
         for (int i = 0; i < splitMessages.Length; i++)
         {
-            _presentationInstance = Instantiate(_presentationObject, _bigWins[_currentBigWin].transform.position, Quaternion.identity) as KK_BigWin_PresentationMessage;
+            _presentationInstance = Instantiate(_presentationObject, _bigWins[_currentBigWin].transform.position, Quaternion.identity);
 
             // More than two words are laid out in left/right pairs, with an odd last word centred.
             // "BIG" at i = 0 sits at x = -(3 + 1) * 0.1 = -0.4. Depth falls by one per word.
@@ -134,7 +134,7 @@ public class KK_BigWinListener : MonoBehaviour
 
         // The amount goes below the words. With _lineSpacing 0.5 and four words: 0.5/3 + 4 * 0.08
         // * 0.5 ≈ 0.33 lower.
-        _presentationInstance = Instantiate(_presentationObject, _bigWins[_currentBigWin].transform.position, Quaternion.identity) as KK_BigWin_PresentationMessage;
+        _presentationInstance = Instantiate(_presentationObject, _bigWins[_currentBigWin].transform.position, Quaternion.identity);
         _presentationInstance.PresentMessage(new Vector3(0, _presentationInstance.transform.position.y - ((_lineSpacing / 3) + (_currentBigWin == 0 ? _lineSpacing / SPACING_SCALAR_THREE : (splitMessages.Length > 2 ? splitMessages.Length * SPACING_SCALAR_MODIFIER * _lineSpacing : 0f))), _presentationInstance.transform.position.z),
 												AnimationToDuration(_currentBigWin),
 												_currentBigWin == 1 || _currentBigWin == 2 ? 0f : splitMessages.Length / (float)AnimationToDuration(_currentBigWin),

@@ -108,7 +108,7 @@ namespace LordeLix.QuaroTra {
                 Debug.Log("=====BEGIN=====");
                 foreach (KeyValuePair<int, IG_WinResult> win in wins) {
                     for (int i = 0; i < win.Value.winSymbols.Count; ++i) {
-                        Debug.Log("WINLINE: " + ((int)(win.Key + 1)));
+                        Debug.Log("WINLINE: " + (win.Key + 1));
                         Debug.Log("INDEXES: " + win.Value.indexes.ToListString());
                         Debug.Log("SYMBOL: " + win.Value.winSymbols[i]);
                         Debug.Log("NUMBER: " + win.Value.nSymbols[i]);

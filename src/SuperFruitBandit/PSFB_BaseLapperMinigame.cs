@@ -360,7 +360,7 @@ namespace LordeLix.SuperFruitBandit
                         _serverSim = fallbackNullObj.GetComponent<PSFB_BaseLapperServerSimulator>();
                         Debug.LogError("LAPPER: No server simulator is present in the scene (BaseLapperServerSimulator) and there is no prefab assigned.");
                     } else {
-                        var fallbackInstance = Instantiate(FALLBACK_serverSimulator, transform.position, Quaternion.identity) as GameObject;
+                        var fallbackInstance = Instantiate(FALLBACK_serverSimulator, transform.position, Quaternion.identity);
                         _serverSim = fallbackInstance.GetComponent<PSFB_BaseLapperServerSimulator>();
                         if (_serverSim == default(PSFB_BaseLapperServerSimulator)) 
                         {

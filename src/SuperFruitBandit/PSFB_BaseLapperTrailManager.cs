@@ -74,7 +74,7 @@ namespace LordeLix.SuperFruitBandit
             if (_itemPrefabs.Length > itemType)
             {
                 // The item is created inactive at the origin. The caller places and activates it.
-                newItemObject = Instantiate(_itemPrefabs[i].gameObject, Vector3.zero, Quaternion.identity) as GameObject;
+                newItemObject = Instantiate(_itemPrefabs[i].gameObject, Vector3.zero, Quaternion.identity);
 
                 newItemObject.SetActive(false);
                 newItem = newItemObject.GetComponent<PSFB_BaseLapperItem>();
@@ -182,7 +182,7 @@ namespace LordeLix.SuperFruitBandit
 
             if (prefab != null)
             {
-                newSegmentObject = Instantiate(prefab, transform.position, Quaternion.identity) as GameObject;
+                newSegmentObject = Instantiate(prefab, transform.position, Quaternion.identity);
                 newSegment = newSegmentObject.GetComponent<PSFB_BaseLapperSegment>();
 
                 if (newSegment == null)

@@ -535,7 +535,7 @@ namespace LordeLix.IGCommon_2_48.IG_ReelModuleSystem.Implemented.Standard {
             Dictionary<int, List<int>> reelStructure = GetActiveReelStructure();
             // Integer division, so 15 symbols over 5 reels gives 3 per reel. A remainder leaves
             // trailing slots at 0.
-            int reelSize = (int)(amount / IGB_ReelSet.main.ReelWidth);
+            int reelSize = amount / IGB_ReelSet.main.ReelWidth;
             int aRIdx = 0;
 
             // Output is laid out reel by reel, with consecutive strip positions that wrap at the
