@@ -59,8 +59,7 @@ public class LORVARENAccountID {
     {
         get
         {
-            string value = PlayerPrefs.GetString(keyStored, string.Empty);
-            return value;
+            return PlayerPrefs.GetString(keyStored, string.Empty);
         }
 
         private set { PlayerPrefs.SetString(keyStored, value); }

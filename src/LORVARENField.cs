@@ -446,8 +446,7 @@ public class LORVARENField
     {
         if (this.data != null)
         {
-            sbyte[] result = Array.ConvertAll<byte, sbyte>(this.data, delegate(byte b) { return (sbyte)b; });
-            return result;
+            return Array.ConvertAll<byte, sbyte>(this.data, delegate(byte b) { return (sbyte)b; });
         }
 
         return null;

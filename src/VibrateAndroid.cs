@@ -62,8 +62,7 @@ public class VibrateAndroid : VibrateBase {
             AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
             AndroidJavaObject activity = unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
     
-            var result = activity.Call<AndroidJavaObject>("getSystemService", activity.GetStatic<string>("VIBRATOR_SERVICE"));
-            return result;
+            return activity.Call<AndroidJavaObject>("getSystemService", activity.GetStatic<string>("VIBRATOR_SERVICE"));
         }
         catch(System.Exception e){
             Debug.LogError("Vibrate Exception > " + e.Message + "\n" + e.StackTrace);

@@ -138,8 +138,7 @@ namespace LordeLix.JackpotJello {
         }
 
         public float GetLetterWidth() {
-            Renderer _renderer = _textComponent.GetComponent<Renderer>();
-            return _renderer.bounds.size.x;
+            return _textComponent.GetComponent<Renderer>().bounds.size.x;
         }
 
         public float GetLetterSpacing() {

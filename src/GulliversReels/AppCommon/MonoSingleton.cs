@@ -58,8 +58,7 @@ namespace LordeLix.GulliversReels.AppCommon
         private static T CreateSingletonInstance () 
         {
             var go = new GameObject(typeof(T).ToString());
-            T singleton = go.AddComponent<T>();
-            return singleton;
+            return go.AddComponent<T>();
         }
   
         #endregion Functions

@@ -341,8 +341,7 @@ namespace LordeLix.IGCommon_2_48.IG_ReelModuleSystem
 		/// <returns>The active modules.</returns>
 		public List<IG_BaseReelModule> GetActiveModules()
 		{
-			List<IG_BaseReelModule> activeModules = new List<IG_BaseReelModule>(modules.Where(module => module.enabled == true));
-			return activeModules;
+			return new List<IG_BaseReelModule>(modules.Where(module => module.enabled == true));
 		}
 		
 		/// <summary>

@@ -57,8 +57,7 @@ namespace LordeLix.IGCommon_2_48.IG_ReelModuleSystem
 		/// <typeparam name="T">The 1st type parameter.</typeparam>
 		public static T CreateDefaultModuleSystem<T>() where T : IGB_ModuleManager
 		{
-			IG_ModuleSystemFabricator fabricator = new IG_ModuleSystemFabricator();
-			return fabricator.CreateSceneObjects<T>(new IG_ModuleSystemDefaults());
+			return new IG_ModuleSystemFabricator().CreateSceneObjects<T>(new IG_ModuleSystemDefaults());
 		}
 	}
 }
