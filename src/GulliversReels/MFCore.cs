@@ -230,7 +230,7 @@ namespace LordeLix.GulliversReels
 		{
 			if (networkGameState.MinigameState_AmountWon == 0)
 			{
-				IG_AlphaManager.SetNewAlphaMessage("Better Luck Next Time!", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 6f);
+				IG_AlphaManager.SetNewAlphaMessage(CONST.MESSAGE_BETTER_LUCK, AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, CONST.MESSAGE_BETTER_LUCK_TIME);
 			}
 
 			if (RequestEndMiniGame != null)

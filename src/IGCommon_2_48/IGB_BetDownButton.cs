@@ -77,7 +77,7 @@ namespace LordeLix.IGCommon_2_48
 				if (IG_FreeSpinManager.FreeSpins > 0) {
 					IG_MessageBoxManager.NewPresetMessageBox ("FreeSpinsBetLines");
 				} else if (IG_BetManager.CurrentBet <= IG_BetManager.MinimumBet) {
-					IG_AlphaManager.SetNewAlphaMessage (202, "Minimum bet limit",
+					IG_AlphaManager.SetNewAlphaMessage (AlphaMessageID.BETBAR_MIN_BET_LIMIT, "Minimum bet limit",
 						AlphaAnimationType.ALPHA_FLASH,AlphaPriority.PRIORITY_MEDIUM, 2f);
 				}
 			}

@@ -218,7 +218,7 @@ namespace LordeLix.IGCommon_2_48
 				if(IG_FreeSpinManager.FreeSpins > 0) {
 					IG_MessageBoxManager.NewPresetMessageBox("FreeSpinsBetLines");
 				} else if (IG_BetManager.CurrentBet >= IG_BetManager.MaximumBet) {
-					IG_AlphaManager.SetNewAlphaMessage(203, "Maximum bet limit", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2f);
+					IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.BETBAR_MAX_BET_LIMIT, "Maximum bet limit", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2f);
 				} else if (CanIncreaseBet == false) {
 					IG_MessageBoxManager.NewPresetMessageBox("NotEnoughCreditMessage");
 				}

@@ -184,7 +184,7 @@ namespace LordeLix.IGCommon_2_48 {
 
 			// Leaves out the same three trailing entries as NON_MULTIPLIER_LENGTH.
 			// _spinnerMultipliersText needs at least Length minus 3 slots.
-			for (int i = 0; i < _spinnerMultipliers.Length - 3; i++) {
+			for (int i = 0; i < _spinnerMultipliers.Length - NON_MULTIPLIER_LENGTH; i++) {
 				_spinnerMultipliersText[i].text = "x" + _spinnerMultipliers[i];
 			}
 		}

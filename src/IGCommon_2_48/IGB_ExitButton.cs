@@ -53,7 +53,7 @@ namespace LordeLix.IGCommon_2_48
 				// The waiting message is shown only if the reels are still spinning when the
 				// button is pressed.
 				if(IG_MainGame.IsStateActive(GameState.SPINNING_REELS)) {
-					IG_AlphaManager.SetNewAlphaMessage(13, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10f);
+					IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.MAIN_REELS_WAIT_SPIN, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10f);
 				}
 				// EXIT_GAME is activated at once on both waiting paths, before the panel opens.
 				IG_MainGame.ActivateState(GameState.EXIT_GAME);
@@ -63,7 +63,7 @@ namespace LordeLix.IGCommon_2_48
 				// HandleStopSpinComplete.
 				IG_ReelManager.StopSpinComplete     -= HandleStopSpinComplete;
 				IG_ReelManager.StopSpinComplete     += HandleStopSpinComplete;
-				IG_AlphaManager.SetNewAlphaMessage(13, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10f);
+				IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.MAIN_REELS_WAIT_SPIN, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10f);
 				IG_MainGame.ActivateState(GameState.EXIT_GAME);
 				
 			} else {

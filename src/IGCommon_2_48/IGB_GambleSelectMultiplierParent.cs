@@ -51,7 +51,7 @@ namespace LordeLix.IGCommon_2_48
 		protected virtual void HandleChangeToMainGameComplete(object sender, System.EventArgs e)
 		{
 			// Only a return from stage 1 clears the selection.
-			if(IGB_GameStageHandler.PreviousStage == 1) {
+			if(IGB_GameStageHandler.PreviousStage == IGB_GameStageHandler.Stage.Gamble) {
 				ClearButtonSelection();
 			}
 		}

@@ -87,7 +87,7 @@ namespace LordeLix.IGCommon_2_48
                 else if (IG_LineManager.GetActiveWinLines() <= 1)
                 {
                     // This shows when no more lines can be decreased
-                    IG_AlphaManager.SetNewAlphaMessage(204, "Minimum win lines", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2.0f);
+                    IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.BETBAR_MIN_LINE_LIMIT, "Minimum win lines", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2.0f);
                 }
             }
         }

@@ -212,7 +212,7 @@ namespace LordeLix.IGCommon_2_48
                 // If we have reached the max amount of win lines then show a message
                 else if (IG_LineManager.GetActiveWinLines() >= IG_LineManager.GetMaxWinLines())
                 {
-                    IG_AlphaManager.SetNewAlphaMessage(205, "Maximum win lines", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2.0f);
+                    IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.BETBAR_MAX_LINE_LIMIT, "Maximum win lines", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2.0f);
                 }
                 // If there is not enough credit then show a message
                 else if (!CanIncreaseLines)

@@ -143,7 +143,7 @@ namespace LordeLix.IGCommon_2_48
 				{
 					IG_ReelManager.StopSpinComplete -= HandleStopSpinComplete;
 					IG_ReelManager.StopSpinComplete += HandleStopSpinComplete;
-					IG_AlphaManager.SetNewAlphaMessage(13, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10);
+					IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.MAIN_REELS_WAIT_SPIN, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10);
 				}
 				else
 				{

@@ -135,19 +135,19 @@ namespace LordeLix.IGCommon_2_48
 				IG_AlphaManager.ClearCurrentAlphaMessage(true);
 				if (GambleAllButton)
 				{
-					IG_AlphaManager.SetNewAlphaMessage(105, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"Gamble all"});
+					IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.GAMBLE_AMOUNT_SET, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"Gamble all"});
 				}
 				else if (GambleNoneButton || (IG_GambleManager.GambleLimit > 0 && _gambleThreshold*IG_BetManager.CurrentBet > IG_GambleManager.GambleLimit))
 				{
-					IG_AlphaManager.SetNewAlphaMessage(105, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"Gamble none"});
+					IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.GAMBLE_AMOUNT_SET, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"Gamble none"});
 				}
 				else if (IG_GambleManager.GambleLimit > 0 && _gambleThreshold*IG_BetManager.CurrentBet == IG_GambleManager.GambleLimit)
 				{
-					IG_AlphaManager.SetNewAlphaMessage(105, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {IG_CreditManager.FormatCurrency(_gambleThreshold*IG_BetManager.CurrentBet, false)});
+					IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.GAMBLE_AMOUNT_SET, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {IG_CreditManager.FormatCurrency(_gambleThreshold*IG_BetManager.CurrentBet, false)});
 				}
 				else
 				{
-					IG_AlphaManager.SetNewAlphaMessage(105, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"above " + IG_CreditManager.FormatCurrency(_gambleThreshold*IG_BetManager.CurrentBet, false)});
+					IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.GAMBLE_AMOUNT_SET, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"above " + IG_CreditManager.FormatCurrency(_gambleThreshold*IG_BetManager.CurrentBet, false)});
 				}
 			}
 			else

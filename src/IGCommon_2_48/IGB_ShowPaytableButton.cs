@@ -65,7 +65,7 @@ namespace LordeLix.IGCommon_2_48
                 // Ensure the alpha is still active until the spin stops.
                 if (IG_MainGame.IsStateActive(GameState.SPINNING_REELS))
                 {
-                    IG_AlphaManager.SetNewAlphaMessage(13, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10.0f);
+                    IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.MAIN_REELS_WAIT_SPIN, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10.0f);
                 }
             }
             else if (IG_MainGame.IsStateActive(GameState.SPINNING_REELS))
@@ -77,7 +77,7 @@ namespace LordeLix.IGCommon_2_48
                 IG_ReelManager.StopSpinComplete += HandleStopSpinComplete;
 
                 // Put a message on the alpha to let the user know that the paytable button was pressed
-                IG_AlphaManager.SetNewAlphaMessage(13, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10.0f);
+                IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.MAIN_REELS_WAIT_SPIN, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10.0f);
             }
             else
             {

@@ -98,12 +98,12 @@ namespace LordeLix.IGCommon_2_48
 			if (IG_GambleManager.GambleEnabled == 1)
 			{
 				IG_GambleManager.GambleEnabled = 0;
-				IG_AlphaManager.SetNewAlphaMessage(105, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"Gamble none"});
+				IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.GAMBLE_AMOUNT_SET, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"Gamble none"});
 			}
 			else
 			{
 				IG_GambleManager.GambleEnabled = 1;
-				IG_AlphaManager.SetNewAlphaMessage(105, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"Gamble all"});
+				IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.GAMBLE_AMOUNT_SET, "Your set Gamble amount is {0}.", AlphaAnimationType.ALPHA_SCROLL, AlphaPriority.PRIORITY_MEDIUM, 2, new [] {"Gamble all"});
 			}
 
 			// In demo mode the manager is told, since there is no server to record the change.

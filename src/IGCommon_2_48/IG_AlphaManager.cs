@@ -264,7 +264,7 @@ namespace LordeLix.IGCommon_2_48
 
 		internal static void SetNewAlphaMessage(string Message, AlphaAnimationType AnimationId, AlphaPriority Priority, float DisplayTime)
 		{			
-			SetNewAlphaMessage(0, Message, AnimationId, Priority, DisplayTime);
+			SetNewAlphaMessage(AlphaMessageID.NONE, Message, AnimationId, Priority, DisplayTime);
 		}
 
 		internal static void SetNewAlphaMessage(int messageID, params string[] args)
@@ -453,7 +453,7 @@ namespace LordeLix.IGCommon_2_48
 			}
 			else
 			{
-				SetNewAlphaMessage(0, string.Empty, AlphaAnimationType.ALPHA_STATIC, AlphaPriority.PRIORITY_NONE, 1.0f);
+				SetNewAlphaMessage(AlphaMessageID.NONE, string.Empty, AlphaAnimationType.ALPHA_STATIC, AlphaPriority.PRIORITY_NONE, 1.0f);
 			}
 		}
 
@@ -582,7 +582,7 @@ namespace LordeLix.IGCommon_2_48
 			{
 				// Stage 1 shows the stake for as long as the win animation runs instead of the
 				// fixed win time.
-				if (IGB_GameStageHandler.CurrentStage != 1)
+				if (IGB_GameStageHandler.CurrentStage != IGB_GameStageHandler.Stage.Gamble)
 				{
 					SetNewAlphaMessage(AlphaMessageID.MAIN_REELS_WIN, "You win: {0}", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, WIN_MESSAGE_DISPLAY_TIME, IG_CreditManager.FormatCurrency(evt.totalWin, false));
 				}

@@ -33,7 +33,7 @@ namespace LordeLix.IGCommon_2_48 {
             
             // Spin, collect and custom requests all go through SetMinigameRequestFields and differ
             // only in the byte passed.
-            SetMinigameRequestFields(31);
+            SetMinigameRequestFields(MINI_GAME_ACTION_ID_SPIN);
 
             //get number of the mini game for bookkeeping info
             CurrentMiniGameNumber = IGB_GameStageHandler.CurrentStage - 1;
@@ -60,7 +60,7 @@ namespace LordeLix.IGCommon_2_48 {
                 Debug.Log("IG_MiniGameRequestHandler: Sending Collect Request.");
             }
             
-            SetMinigameRequestFields(32);
+            SetMinigameRequestFields(MINI_GAME_ACTION_ID_COLLECT);
 
             //get number of the mini game for bookkeeping info
             CurrentMiniGameNumber = IGB_GameStageHandler.CurrentStage - 1;
@@ -105,10 +105,10 @@ namespace LordeLix.IGCommon_2_48 {
         protected virtual void FakeRequest() {
             if (IG_MainGame.DebugMode) {
                 Debug.Log("IG_MiniGameRequestHandler: Delaying fake request for: " +
-                0.1f);
+                IG_MainGame.DEMO_SERVER_DELAY_TIME);
             }
 
-            IG_MainGame.RemoteStartCoroutine(DelayResponse(0.1f));
+            IG_MainGame.RemoteStartCoroutine(DelayResponse(IG_MainGame.DEMO_SERVER_DELAY_TIME));
         }
 
         protected virtual IEnumerator DelayResponse(float WaitTime) {

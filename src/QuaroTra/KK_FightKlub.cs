@@ -342,11 +342,11 @@ namespace LordeLix.QuaroTra
             // so after 2 spins this reads "1 SPIN REMAINS".
             if (_spinsMade == MAX_SPINS - 1)
             {
-                _spinsRemainingText.text = "+ + + " + (3 - _spinsMade) + " SPIN REMAINS + + +";
+                _spinsRemainingText.text = "+ + + " + (MAX_SPINS - _spinsMade) + " SPIN REMAINS + + +";
             }
             else
             {
-                _spinsRemainingText.text = "+ + + " + (3 - _spinsMade) + " SPINS REMAIN + + +";
+                _spinsRemainingText.text = "+ + + " + (MAX_SPINS - _spinsMade) + " SPINS REMAIN + + +";
             }
 
             // _multiplierText needs at least as many entries as _multipliers.

@@ -27,7 +27,7 @@ namespace LordeLix.RenreMex
 
             float StartTime = Time.time;
             // Repeats every _repeatHoldTime seconds while held, capped at 60 seconds per hold.
-            while (Time.time - StartTime < 60f && (MouseHeldDown && _isActive))
+            while (Time.time - StartTime < MAXHOLDTIME && (MouseHeldDown && _isActive))
             {
                 MouseBeingHeldDown();
                 yield return new WaitForSeconds(_repeatHoldTime);

@@ -73,7 +73,7 @@ namespace LordeLix.RenreMex
 				if (IG_FreeSpinManager.FreeSpins > 0) {
 					IG_MessageBoxManager.NewPresetMessageBox ("FreeSpinsBetLines");
 				} else if (IG_BetManager.CurrentBet <= IG_BetManager.MinimumBet) {
-					IG_AlphaManager.SetNewAlphaMessage (202, "Minimum bet limit", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2.0f);
+					IG_AlphaManager.SetNewAlphaMessage (AlphaMessageID.BETBAR_MIN_BET_LIMIT, "Minimum bet limit", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2.0f);
 				}
 			}
 		}
@@ -90,7 +90,7 @@ namespace LordeLix.RenreMex
 			}
 
 			float StartTime = Time.time;
-			while (Time.time - StartTime < 60f && (MouseHeldDown && _isActive))
+			while (Time.time - StartTime < MAXHOLDTIME && (MouseHeldDown && _isActive))
 			{
 				MouseBeingHeldDown();
 				yield return new WaitForSeconds(_repeatHoldTime);

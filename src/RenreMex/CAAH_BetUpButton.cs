@@ -163,7 +163,7 @@ namespace LordeLix.RenreMex
 				if (IG_FreeSpinManager.FreeSpins > 0) {
 					IG_MessageBoxManager.NewPresetMessageBox ("FreeSpinsBetLines");
 				} else if (IG_BetManager.CurrentBet >= IG_BetManager.MaximumBet) {
-					IG_AlphaManager.SetNewAlphaMessage (203, "Maximum bet limit", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2.0f);
+					IG_AlphaManager.SetNewAlphaMessage (AlphaMessageID.BETBAR_MAX_BET_LIMIT, "Maximum bet limit", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_MEDIUM, 2.0f);
 				} else if (!CanIncreaseBet) {
 					IG_MessageBoxManager.NewPresetMessageBox ("NotEnoughCreditMessage");
 				}
@@ -182,7 +182,7 @@ namespace LordeLix.RenreMex
 			}
 			
 			float StartTime = Time.time;
-			while (Time.time - StartTime < 60f && (MouseHeldDown && _isActive))
+			while (Time.time - StartTime < MAXHOLDTIME && (MouseHeldDown && _isActive))
 			{
 				MouseBeingHeldDown();
 				yield return new WaitForSeconds(_repeatHoldTime);

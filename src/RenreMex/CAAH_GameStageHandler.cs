@@ -126,9 +126,9 @@ namespace LordeLix.RenreMex
 
 				// Stage 0 changes at once and stage 1 uses the gamble delay. Higher stages index
 				// _miniGameChangeDelay from 2, so stage 2 uses entry 0.
-				if (CurrentStage == 0) {
+				if (CurrentStage == Stage.BASIC) {
 					SetNewStage (CurrentStage);
-				} else if (CurrentStage == 1) {
+				} else if (CurrentStage == Stage.Gamble) {
 					switch (_gambleChangeDelay) {
 					case StageChangeDelay.SPIN_ENDED:
 						{

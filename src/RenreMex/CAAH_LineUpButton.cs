@@ -47,7 +47,7 @@ namespace LordeLix.RenreMex
 			}
 			var startTime = Time.time;
 			
-			while (Time.time - startTime < 60 && (MouseHeldDown && _isActive)) {
+			while (Time.time - startTime < MAXHOLDTIME && (MouseHeldDown && _isActive)) {
 				MouseBeingHeldDown ();
 				yield return new WaitForSeconds (_repeatHoldTime);
 				

@@ -64,7 +64,7 @@ namespace LordeLix.RenreMex
                 {
                     // The wait message shows only while a spin is running. Autoplay paused between
                     // spins shows no message.
-                    IG_AlphaManager.SetNewAlphaMessage(13, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10f);
+                    IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.MAIN_REELS_WAIT_SPIN, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10f);
                 }
             }
             // check if in reel spin and let stop first
@@ -76,7 +76,7 @@ namespace LordeLix.RenreMex
                 IG_ReelManager.StopSpinComplete += new System.EventHandler<IG_Event_ReelStopCompleteArgs>(HandleStopSpinComplete);
 
                 //since we're waiting for the spin to be stopped before opening the paytable
-                IG_AlphaManager.SetNewAlphaMessage(13, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10f);
+                IG_AlphaManager.SetNewAlphaMessage(AlphaMessageID.MAIN_REELS_WAIT_SPIN, "Waiting for spin", AlphaAnimationType.ALPHA_FLASH, AlphaPriority.PRIORITY_HIGH, 10f);
             }
             else
             {
