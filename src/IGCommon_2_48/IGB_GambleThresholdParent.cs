@@ -50,13 +50,8 @@ namespace LordeLix.IGCommon_2_48
 		//Keep the current selection every time this object is activated..
 		protected override void OnEnable()
 		{
-			int index = IG_GambleManager.ThresholdIndex;
 			// Same rule as OrderedArray: an index past the end selects the last button.
-			if(index >= buttonGroup.Length)
-			{
-				index = buttonGroup.Length - 1;
-			}
-			ButtonGroupHandler(index);
+			ButtonGroupHandler(Mathf.Min(IG_GambleManager.ThresholdIndex, buttonGroup.Length - 1));
 		}
 
 
