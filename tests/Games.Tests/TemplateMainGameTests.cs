@@ -45,7 +45,8 @@ namespace Games.Tests
             {
                 Session session = StartTemplate();
                 // A win of 3 total bets is above the "Win!" threshold of 1.5.
-                Run(session, "click GambleAmount", "click GambleNone", "click ForceResults", "click ForceResults", "click ForceResults", "click Spin", "wait 4");
+                Run(session, "click GambleAmount", "click GambleNone");
+                Run(session, ForceAndSpin(3, 4));
                 Assert.Equal(IG_CreditManager.FormatCurrency(15000), Text("BigWins/AnyWin/Text"));
             }
             finally
