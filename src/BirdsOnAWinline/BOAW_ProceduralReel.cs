@@ -76,6 +76,7 @@ namespace LordeLix.BirdsOnAWinline
         {
             if (_flownIntoSpot)
             {
+                _flownIntoSpot = false;
                 RaiseReelHasStoppedEvent();
             }
         }

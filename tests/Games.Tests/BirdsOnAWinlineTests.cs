@@ -41,7 +41,11 @@ namespace Games.Tests
             Assert.Equal(Color.gray, Engine.Find("Main/Reels/Reel1/Row1").GetComponentInChildren<SpriteRenderer>().color);
 
             // The next spin squeezes the reels onto the middle and sends the old birds off screen
-            // before the new ones arrive: the results are not shown while the reels close.
+            // before the new ones arrive: the results are not shown while the reels close. Each
+            // reel reports its stop once.
+            int stops = 0;
+            System.Action stopped = () => stops++;
+            IGB_SpinningReel.ReelHasStopped += stopped;
             IG_ReelManager.ForceValue = -1;
             Run(session, "click Spin", "wait 0.15");
             Assert.Equal(Color.white, Engine.Find("Main/Reels/Reel1/Row1").GetComponentInChildren<SpriteRenderer>().color);
@@ -50,7 +54,8 @@ namespace Games.Tests
             Run(session, "wait 0.22");
             Assert.True(Y("Main/Reels/Reel1/Row1") > 2f);
             Run(session, "wait 3");
-            Assert.Equal(GameState.MAIN_GAME, IG_MainGame.GetCurrentState());
+            IGB_SpinningReel.ReelHasStopped -= stopped;
+            Assert.Equal((GameState.MAIN_GAME, 5), (IG_MainGame.GetCurrentState(), stops));
             Assert.Equal(0.3905f, Y("Main/Reels/Reel1/Row1"), 3);
             Assert.Equal(1f, Engine.Find("Snake").transform.localScale.x, 3);
         }
