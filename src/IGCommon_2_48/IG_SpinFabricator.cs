@@ -43,13 +43,14 @@ namespace LordeLix.IGCommon_2_48 {
             ITGNetworker.SetDummyByte("GameState_BonusSymbolCount", IG_DemoClient.bonusSymbolCount);
 
             // On max-bet spins the bet written is IG_DemoClient.bet and the maximized flag is set;
-            // the stored spin details are not updated.
+            // the stored spin details are not updated. Other spins clear the flag.
             if (IGB_MaxBet_Manager.isMaxBetSpin) {
                 SetIsMaxBet();
                 SetBet(IG_DemoClient.bet);
                 SetLines(IG_DemoClient.activeWinLines);
             }
             else {
+                SetIsMaxBet(0x00);
                 IG_SpinFabricator.IG_ServerSpinDetails.linesUsed = IG_DemoClient.activeWinLines;
                 IG_SpinFabricator.IG_ServerSpinDetails.betUsed = IG_DemoClient.spinBet;
                 SetBet(IG_SpinFabricator.IG_ServerSpinDetails.betUsed);

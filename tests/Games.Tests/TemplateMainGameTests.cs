@@ -183,6 +183,9 @@ namespace Games.Tests
             Assert.Equal(480, IG_BetManager.CurrentBet);
             Assert.Equal(9, IG_LineManager.GetActiveWinLines());
             Assert.Equal(1000000 - 4320 - 95000, IG_CreditManager.Credit);
+            Assert.Equal(1, LORVARENNetworker.GetFieldByte("BetInfo_MaximizedBet"));
+            Run(session, "click Spin", "wait 4");
+            Assert.Equal(0, LORVARENNetworker.GetFieldByte("BetInfo_MaximizedBet"));
 
             // The tick box skips the confirmation next time.
             Run(session, "click MaxBet");
