@@ -7,8 +7,8 @@ namespace LordeLix.QuaroTra {
 	public class KK_IdleAnimation : IGB_IdleAnimationResponder {
 		
 		/// <summary>
-		/// Captured on every enable and restored by IdleAnimationEnd, so the pulse never drifts
-		/// from the authored scale.
+		/// Captured on every enable outside a pulse and restored by IdleAnimationEnd, so the pulse
+		/// never drifts from the authored scale.
 		/// </summary>
 		private	Vector3			_startScale;				// Keeps track of the unchanged scale of the object.
 		[SerializeField]
@@ -46,11 +46,11 @@ namespace LordeLix.QuaroTra {
 		[SerializeField]
 		private Animator		logoAnimator;				// Reference to the logo animation
 		
-		// Store the initial scale on enable.
+		// Store the initial scale on enable. Mid-pulse the scale is enlarged, so the stored one is kept.
 		private void OnEnable() {
 			
 			// Initialize.
-			_startScale = transform.localScale;
+			if (!_idleAnimationRunning) _startScale = transform.localScale;
 			
 		}
 

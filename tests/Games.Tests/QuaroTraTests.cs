@@ -299,6 +299,11 @@ namespace Games.Tests
             Run(session, "wait 12");
             Assert.NotEqual(Vector3.one, Engine.Find("Spin").transform.localScale);
             Assert.NotEqual(Vector3.zero, Engine.Find("Clouds1").transform.localPosition);
+            // Hidden and shown mid-pulse, the button still ends the pulse at its own scale.
+            Engine.Find("Spin").SetActive(false);
+            Engine.Find("Spin").SetActive(true);
+            Run(session, "click BetUp", "wait 0.1");
+            Assert.Equal(Vector3.one, Engine.Find("Spin").transform.localScale);
 
             Engine.SendMessage(Engine.Find("Dev"), "OnApplicationFocus", false);
             Assert.True(Time.timeScale < 0.001f);
