@@ -43,7 +43,7 @@ namespace LordeLix.IGCommon_2_48 {
                         for(int j = 0; j < capturedFields.Count; j++){
                             // A mapped field is renamed to its client name in both the data line
                             // and capturedFields, so all later lookups use the client name.
-                            if(mappingData[i].serverYamlField == capturedFields[j] && newYamlFile[k].Contains(capturedFields[j])){
+                            if(mappingData[i].serverYamlField == capturedFields[j] && newYamlFile[k].StartsWith(capturedFields[j] + ":")){
                                 newYamlFile[k] = newYamlFile[k].Replace(capturedFields[j], mappingData[i].clientYamlField);
                                 capturedFields[j] = mappingData[i].clientYamlField;
                             }
@@ -55,8 +55,8 @@ namespace LordeLix.IGCommon_2_48 {
                 Dictionary<string, string> newYamlFieldData = new Dictionary<string, string>();
                 for(int i = 0; i < capturedFields.Count; i++){
                     for(int j = NEW_YAML_REDUNDANT_LINES; j < newYamlFile.Length; j++){
-                        // Only the first data line containing a field name is used for that field.
-                        if(!newYamlFieldData.ContainsKey(capturedFields[i]) && newYamlFile[j].Contains(capturedFields[i])){
+                        // Only the first data line of a field name is used for that field.
+                        if(!newYamlFieldData.ContainsKey(capturedFields[i]) && newYamlFile[j].StartsWith(capturedFields[i] + ":")){
                             newYamlFieldData.Add(capturedFields[i], newYamlFile[j].Replace(capturedFields[i] + ":", string.Empty));
                         }
                     }
@@ -66,10 +66,10 @@ namespace LordeLix.IGCommon_2_48 {
                 for(int i = 0; i < yamlFileLines.Length; i++){
                     for(int k = 0; k < capturedFields.Count; k++){
 
-                        // Each field patches only the first template line that contains it,
-                        // because its entry is removed afterwards. Such a line needs two more
-                        // lines after it, or the index runs past the array.
-                        if(newYamlFieldData.ContainsKey(capturedFields[k]) && yamlFileLines[i].Contains(capturedFields[k])){
+                        // Each field patches only the first template line that ends with its
+                        // whole name, because its entry is removed afterwards. Such a line needs
+                        // two more lines after it, or the index runs past the array.
+                        if(newYamlFieldData.ContainsKey(capturedFields[k]) && yamlFileLines[i].TrimEnd().EndsWith(" " + capturedFields[k])){
                             //change the next line in the data we alter the next line now to accomodate the numbers down the line                    
                             string type = yamlFileLines[i + VALUE_LINE_DIFFERENCE - 1];
                             yamlFileLines[i + VALUE_LINE_DIFFERENCE] = FormatDataField(yamlFileLines[i + VALUE_LINE_DIFFERENCE], newYamlFieldData[capturedFields[k]], type);
