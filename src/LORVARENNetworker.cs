@@ -538,8 +538,8 @@ public class LORVARENNetworker : MonoBehaviour
 	        Debug.Log("Networker: dummy request");
 	        yield return new WaitForSeconds(m_dummyDelay);
 		
-			m_responseFunction(_responseCodes.RESP_OK);
 			busy = false;
+			m_responseFunction(_responseCodes.RESP_OK);
 	    }
 	    else
 	    {
@@ -576,8 +576,8 @@ public class LORVARENNetworker : MonoBehaviour
 
 								if (bRequestMayContinue && requestID == lastRequestID)
 								{
-					        		m_responseFunction(_responseCodes.RESP_NETWORK_ERROR);
 									busy = false;
+					        		m_responseFunction(_responseCodes.RESP_NETWORK_ERROR);
 									break;
 								}
 								else
@@ -601,9 +601,9 @@ public class LORVARENNetworker : MonoBehaviour
 
 							if (bRequestMayContinue && requestID == lastRequestID)
 							{
+								busy = false;
 								m_responseFunction(_responseCodes.RESP_OK);
 								RaiseServerRespondedEvent();
-								busy = false;
 							}
 							else
 							{
