@@ -658,13 +658,13 @@ namespace LordeLix.IGCommon_2_48 {
 				}else if(DataToSet is byte[][][]) {
 					ITGNetworker.SetFieldByteArray3D(FieldName, (byte[][][])DataToSet);
 				}else if(DataToSet is sbyte || DataToSet is char) {
-					ITGNetworker.SetFieldSByte(FieldName, (sbyte)DataToSet);
+					ITGNetworker.SetFieldSByte(FieldName, DataToSet is char ? (sbyte)(char)DataToSet : (sbyte)DataToSet);
 				}else if(DataToSet is sbyte[] || DataToSet is char[]) {
-					ITGNetworker.SetFieldSByteArray(FieldName, (sbyte[])DataToSet);
+					ITGNetworker.SetFieldSByteArray(FieldName, DataToSet is char[] ? Array.ConvertAll((char[])DataToSet, c => (sbyte)c) : (sbyte[])DataToSet);
 				}else if(DataToSet is sbyte[][] || DataToSet is char[][]) {
-					ITGNetworker.SetFieldSByteArray2D(FieldName, (sbyte[][])DataToSet);
+					ITGNetworker.SetFieldSByteArray2D(FieldName, DataToSet is char[][] ? Array.ConvertAll((char[][])DataToSet, row => Array.ConvertAll(row, c => (sbyte)c)) : (sbyte[][])DataToSet);
 				}else if(DataToSet is sbyte[][][] || DataToSet is char[][][]) {
-					ITGNetworker.SetFieldSByteArray3D(FieldName, (sbyte[][][])DataToSet);
+					ITGNetworker.SetFieldSByteArray3D(FieldName, DataToSet is char[][][] ? Array.ConvertAll((char[][][])DataToSet, plane => Array.ConvertAll(plane, row => Array.ConvertAll(row, c => (sbyte)c))) : (sbyte[][][])DataToSet);
 				}else if(DataToSet is int) {
 					ITGNetworker.SetFieldInt(FieldName, (int)DataToSet);
 				}else if(DataToSet is int[]) {
