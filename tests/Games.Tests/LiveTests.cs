@@ -190,6 +190,53 @@ namespace Games.Tests
         }
 
         [Fact]
+        public void AServerFieldPatchesOnlyTheFieldOfItsWholeName()
+        {
+            // Jackpot Jello's stake follows its stakes, whose name begins with the stake's.
+            string stake = "JackpotJello_JelloWheel_Stake", stakes = stake + "s";
+            string fields = stakes + "," + stake + "\n#Minigames multipliers\n" + stakes + ":" + Convert.ToBase64String(new byte[] { 2, 2, 3, 4, 6 }) + "\n" + stake + ":" + Convert.ToBase64String(new byte[] { 9 }) + "\n";
+            string yaml = new GameObject().AddComponent<IG_MinigameYamlUpdater>().ReplaceYamlFields(Host.Scenes.SceneParts.Data("JackpotJello", "MiniGames.yaml").text, fields);
+
+            Assert.Contains("FieldName: " + stakes + "\n        Type: \"byte[]sym\"\n        DefaultValue: [2, 2, 3, 4, 6]\n", yaml);
+            Assert.Contains("FieldName: " + stake + "\n        Type: \"byte\"\n        DefaultValue: 9\n", yaml);
+        }
+
+        [Fact]
+        public void CharDataIsSentAsSignedBytes()
+        {
+            Start();
+            LORVARENPacket packet = LORVARENNetworker.the.crtPacket;
+            IG_MiniGameClient.SetData("Letter", 'a');
+            IG_MiniGameClient.SetData("Letters", new[] { 'a', 'b' });
+            IG_MiniGameClient.SetData("Letters2D", new[] { new[] { 'c' } });
+            IG_MiniGameClient.SetData("Letters3D", new[] { new[] { new[] { 'd' } } });
+
+            Assert.Equal((sbyte)'a', packet.GetFieldSByte("Letter"));
+            Assert.Equal(new sbyte[] { 97, 98 }, packet.GetFieldSByteArray("Letters"));
+            Assert.Equal((sbyte)'c', packet.GetFieldSByteArray2d("Letters2D", 1, 1)[0][0]);
+            Assert.Equal((sbyte)'d', packet.GetFieldSByteArray3d("Letters3D", 1, 1, 1)[0][0][0]);
+        }
+
+        [Fact]
+        public void ARequestSentFromAnAnswersHandlerIsSent()
+        {
+            Session session = Start();
+            List<LORVARENNetworker._responseCodes> codes = new List<LORVARENNetworker._responseCodes>();
+            LORVARENNetworker.ResetServerURL(_server.Url + "fail/1/");
+            // The error's handler retries at once; the retry's handler sends the next request.
+            LORVARENNetworker.Request(error =>
+            {
+                codes.Add(error);
+                LORVARENNetworker.ResetServerURL(_server.Url);
+                LORVARENNetworker.Request(ok => { codes.Add(ok); LORVARENNetworker.Request(codes.Add); });
+            }, false, 0);
+            Run(session, "wait 2");
+
+            Assert.Equal(new[] { LORVARENNetworker._responseCodes.RESP_NETWORK_ERROR, LORVARENNetworker._responseCodes.RESP_OK, LORVARENNetworker._responseCodes.RESP_OK }, codes);
+            Assert.False(LORVARENNetworker.busy);
+        }
+
+        [Fact]
         public void TheDemoBetsDownloadedLiveAreSavedForTheNextDemoStart()
         {
             Start();
